@@ -1,0 +1,124 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Fills a grid under this object with one cloned prefab per row of friend-search data, then shifts
+/// each row's area label to sit right after its name label.
+/// </summary>
+public class SearchFriendUIGridInitialization : MonoBehaviour
+{
+
+    GameObject itemPrefabs;
+
+    /// <summary>
+    /// Every entry of list must be a Hashtable, or the foreach cast throws; if the prefab is null
+    /// no rows are made but the grid is still repositioned.
+    /// </summary>
+    void SetDataForItems(IList list)
+    {
+        if (ValueManager.getInstance != null)
+        {
+            itemPrefabs = ValueManager.getInstance.gameObjectValues;
+        }
+
+        int i_part = 0;
+
+        if (itemPrefabs != null)
+        {
+            foreach (Hashtable ht in list)
+            {
+                float fPosX;
+
+                GameObject item = UnityEngine.Object.Instantiate(itemPrefabs) as GameObject;
+
+                item.BroadcastMessage("LoadTextureFromFileOrWWW", ht, SendMessageOptions.DontRequireReceiver);
+                item.BroadcastMessage("LoadText", ht);
+                item.BroadcastMessage("setActive", ht, SendMessageOptions.DontRequireReceiver);
+
+                item.transform.parent = transform;
+                item.transform.localScale = Vector3.one;
+
+                // The tag lookups run after the new item is parented, so the i_part-th match is
+                // meant to pair with this item; the order FindGameObjectsWithTag returns is not
+                // guaranteed.
+                GameObject[] search_name_label = GameObject.FindGameObjectsWithTag("search_name_label");
+                GameObject[] search_area_label = GameObject.FindGameObjectsWithTag("search_area_label");
+	
+				UILabel Unamelabel = search_name_label[i_part].GetComponent<UILabel>();
+				UILabel Uarealabel = search_area_label[i_part].GetComponent<UILabel>();
+	
+				// The area label starts 8 units right of the name label's printed width; e.g.
+				// relativeSize.x 3.5 at font size 20 from x 10 gives 3.5*20+10+8 = 88.
+				fPosX = Unamelabel.relativeSize.x * Unamelabel.font.size + Unamelabel.transform.localPosition.x + 8;
+	
+				Uarealabel.transform.localPosition = new Vector3(fPosX, Uarealabel.transform.localPosition.y, Uarealabel.transform.localPosition.z);
+                
+                // Names are the index as text, so the grid's sort follows insertion order.
+                item.name = i_part.ToString();
+                ++i_part;
+
+                // The prefab's own UIPanel is removed so the item draws through the grid's panel.
+                Destroy(item.GetComponent<UIPanel>());
+            }
+        }
+
+        GetComponent<UIGrid>().Reposition();
+    }
+
+    /// <summary>
+    /// obj holds the list, a start index and an end index (exclusive); only rows in that range are
+    /// built.
+    /// </summary>
+    void SetDataForObject(System.Object[] obj)
+    {
+        IList alist = (IList)obj[0];
+        int starti = (int)obj[1];
+        int endi = (int)obj[2];
+		
+		if (ValueManager.getInstance != null)
+        {
+            itemPrefabs = ValueManager.getInstance.gameObjectValues;
+        }
+		
+		// i_part counts from 0 for tag lookups while item names keep the absolute list index i.
+		int i_part = 0;
+
+        float fPosX;
+
+        for (int i = starti; i < endi; ++i)
+        {
+            GameObject item = UnityEngine.Object.Instantiate(itemPrefabs) as GameObject;
+			
+			// A non-Hashtable entry arrives here as null and is passed on to the receivers as is.
+			Hashtable ht = alist[i] as Hashtable;
+			
+            item.BroadcastMessage("LoadTextureFromFileOrWWW", ht, SendMessageOptions.DontRequireReceiver);
+            item.BroadcastMessage("LoadText", ht);
+            item.BroadcastMessage("setActive", ht, SendMessageOptions.DontRequireReceiver);
+
+			item.transform.parent = transform;
+            item.transform.localScale = Vector3.one;
+
+            GameObject[] search_name_label = GameObject.FindGameObjectsWithTag("search_name_label");
+            GameObject[] search_area_label = GameObject.FindGameObjectsWithTag("search_area_label");
+
+			UILabel Unamelabel = search_name_label[i_part].GetComponent<UILabel>();
+			UILabel Uarealabel = search_area_label[i_part].GetComponent<UILabel>();
+
+			fPosX = Unamelabel.relativeSize.x * Unamelabel.font.size + Unamelabel.transform.localPosition.x + 8;
+
+			Uarealabel.transform.localPosition = new Vector3(fPosX, Uarealabel.transform.localPosition.y, Uarealabel.transform.localPosition.z);
+            
+            item.name = i.ToString();
+            ++i_part;
+
+            item.transform.localPosition = new Vector3(0, 0, 0);
+			
+			Destroy(item.GetComponent<UIPanel>());
+        }
+
+        GetComponent<UIGrid>().Reposition();
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// Declares no members, so attaching it adds no behaviour.
+/// </summary>
+public class TimeGauge : MonoBehaviour {}
