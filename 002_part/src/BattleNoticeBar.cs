@@ -84,8 +84,8 @@ public class BattleNoticeBar : MonoBehaviour
 		
 		countdownSprite.spriteName = "icon_educombo_num" + countdownTime;
 		
-		string member_name = BattleFunc.ExtensionMethods.getObject(ValueManagerBattle.Battle_RivalInfo, "member_name", string.Empty).ToString();
-		string member_email = BattleFunc.ExtensionMethods.getObject(ValueManagerBattle.Battle_RivalInfo, "member_email", string.Empty).ToString();
+		string member_name = ExtensionMethods.getObject(ValueManagerBattle.Battle_RivalInfo, "member_name", string.Empty).ToString();
+		string member_email = ExtensionMethods.getObject(ValueManagerBattle.Battle_RivalInfo, "member_email", string.Empty).ToString();
 		// The label gets the bar width minus 550, leaving room for photo and buttons; a bar
 		// narrower than that gives a negative width.
 		message.lineWidth = Mathf.FloorToInt(panelScale.x - 550);

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using BattleFunc;
 
 /// <summary>
 /// Paged ranking list that reuses at most 20 item rows and polls rival online state every 3 seconds

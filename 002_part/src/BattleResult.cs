@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using System;
-using BattleFunc;
 
 /// <summary>
 /// Result popup that loads the final score for room_id and fills both player panels.
@@ -28,7 +27,7 @@ public class BattleResult : MonoBehaviour
         {
 	        if (ValueManagerBattle.getInstance != null)
 	        {
-		        targetNo.text 	= BattleFunc.ExtensionMethods.getObject(ValueManagerBattle.Battle_RivalInfo, "member_no", string.Empty).ToString();
+		        targetNo.text 	= ExtensionMethods.getObject(ValueManagerBattle.Battle_RivalInfo, "member_no", string.Empty).ToString();
 	        }
 	        
 	        // Without a rival number the result is never requested and the popup stays empty.

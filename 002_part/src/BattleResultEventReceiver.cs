@@ -1,5 +1,4 @@
 using UnityEngine;
-using BattleFunc;
 
 /// <summary>
 /// Buttons on the result popup: rematch, close to lobby, or close the room connection only.

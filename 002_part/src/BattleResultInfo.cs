@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using BattleFunc;
 
 /// <summary>
 /// One player's panel on the result popup, filled by setData from the result reply.
@@ -30,17 +29,17 @@ public class BattleResultInfo : MonoBehaviour
 	void setData(Hashtable ht)
 	{
 		MemberInfo = ht;
-		SettingProfilePhoto(BattleFunc.ExtensionMethods.getObject(ht, "member_image", string.Empty).ToString());		//양쪽 다 오긴왔네
-		SettingFlag(BattleFunc.ExtensionMethods.getObject(ht, "flag_image", string.Empty).ToString());				//양쪽 다 오긴왔네
-		SettingNameLabel(BattleFunc.ExtensionMethods.getObject(ht, "member_name", string.Empty).ToString());			//양쪽 다 오긴왔네
-		SettingCompanyNameLabel(BattleFunc.ExtensionMethods.getObject(ht, "company_name", string.Empty).ToString());	//양쪽 다 오긴왔네
-		SettingWinner(BattleFunc.ExtensionMethods.getObject(ht, "WinnerState", "N").ToString());
+		SettingProfilePhoto(ExtensionMethods.getObject(ht, "member_image", string.Empty).ToString());		//양쪽 다 오긴왔네
+		SettingFlag(ExtensionMethods.getObject(ht, "flag_image", string.Empty).ToString());				//양쪽 다 오긴왔네
+		SettingNameLabel(ExtensionMethods.getObject(ht, "member_name", string.Empty).ToString());			//양쪽 다 오긴왔네
+		SettingCompanyNameLabel(ExtensionMethods.getObject(ht, "company_name", string.Empty).ToString());	//양쪽 다 오긴왔네
+		SettingWinner(ExtensionMethods.getObject(ht, "WinnerState", "N").ToString());
 		
 		// Score or bingo layout applies only to VO battles; other types keep the prefab layout.
-		if (BattleFunc.ExtensionMethods.getObject(ht, "play_type", "WR2").ToString().Equals("VO"))
+		if (ExtensionMethods.getObject(ht, "play_type", "WR2").ToString().Equals("VO"))
 		{
 			// A VO winner with bingo shows the bingo mark instead of a score.
-			if (BattleFunc.ExtensionMethods.getObject(ht, "WinnerState", "N").ToString().Equals("Y") && BattleFunc.ExtensionMethods.getObject(ht, "bingo_yn", "N").ToString().Equals("Y"))
+			if (ExtensionMethods.getObject(ht, "WinnerState", "N").ToString().Equals("Y") && ExtensionMethods.getObject(ht, "bingo_yn", "N").ToString().Equals("Y"))
 			{
 				WinLose.transform.localPosition = new Vector3(WinLose.transform.localPosition.x, -65, WinLose.transform.localPosition.z);
 				bingo.SetActive(true);
@@ -49,7 +48,7 @@ public class BattleResultInfo : MonoBehaviour
 			{
 				WinLose.transform.localPosition = new Vector3(WinLose.transform.localPosition.x, -65, WinLose.transform.localPosition.z);
 				MemberScore.SetActive(true);
-				SettingScoreLabel(BattleFunc.ExtensionMethods.getObject(ht, "score", "0").ToString());
+				SettingScoreLabel(ExtensionMethods.getObject(ht, "score", "0").ToString());
 			}
 	
 		}

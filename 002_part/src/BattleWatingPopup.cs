@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using ArabicSupport;
-using CommonCs;
-using com.garvalia.tp.client;
+using com.timecontents.tp.client;
 
 /// <summary>
 /// Waiting popup for a battle: loads the player's info first, then the rival's, then runs the
@@ -82,11 +80,11 @@ public class BattleWatingPopup : MonoBehaviour {
 	/// </summary>
 	IEnumerator initSceneData(string member_no) {
 
-		PlayType playType = PlayType.VOCA;
+		PlayType playType = PlayType.VocaLongTerm;
 		if (ValueManagerBattle.Battle_Service_Type.Equals("VO")) {
-			playType = PlayType.VOCA;
+			playType = PlayType.VocaLongTerm;
 		} else if (ValueManagerBattle.Battle_Service_Type.Equals("WR2")) {
-			playType = PlayType.WORD_SENTENCE;
+			playType = PlayType.SentenceLongTerm;
 		}
 		
 		Hashtable ht_input = new Hashtable();

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System;
-using Garnerel;
 using System.Collections;
 using System.Collections.Generic;
-using Language = LanguageType.Language;
 
 /// <summary>
 /// Shows the player's card collection: a scrolling grid of cards on the left and, for the selected

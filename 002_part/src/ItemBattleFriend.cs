@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using ArabicSupport;
-using CommonCs;
 
 /// <summary>
 /// One row in the friend or ranking list, filled through SettingData.

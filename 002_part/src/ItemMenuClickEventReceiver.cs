@@ -1,7 +1,4 @@
 using UnityEngine;
-using Garnerel;
-using sdslabs.timecontent.data;
-using sdslabs.timecontent;
 using ICSharpCode.SharpZipLib.Zip;
 
 

@@ -73,7 +73,7 @@ public class ListeningBlankLabelManager : MonoBehaviour
 
         switch(type)
         {
-            case ListeningBlankType.NONE:
+            case ListeningBlankType.NOTHING:
                 Bg.SetActive(false);
                 Label.SetActive(false);
                 LabelNumber.SetActive(false);

@@ -89,7 +89,7 @@ public class ListeningManager : MonoBehaviour {
 	// Use this for initialization
 	private void Start ()
 	{
-        BattleSocketManager.ChangeChannelState(com.garvalia.tp.client.SessionStateType.LISTENING);
+        BattleSocketManager.ChangeChannelState(com.timecontents.tp.client.SessionStateType.LISTENING);
 
 		OnEventAdd();
 
@@ -1283,7 +1283,7 @@ public class ListeningManager : MonoBehaviour {
 	{
         _runTime.Stop();
         // Leaving this screen returns the channel to the video state.
-        BattleSocketManager.ChangeChannelState(com.garvalia.tp.client.SessionStateType.VIDEO);
+        BattleSocketManager.ChangeChannelState(com.timecontents.tp.client.SessionStateType.VIDEO);
         AudioSource using_sound = SoundManager.StoredAudioSource[Sound.BGM_STU_LI.Name()] as AudioSource;		
 		if(using_sound != null)
 		{

@@ -165,7 +165,7 @@ public class ListeningSequenceSetting : MonoBehaviour {
 	}
 	
 	private string OnVelocitySetting(ListeningSequenceType type) {
-		if(type == ListeningSequenceType.SEQ_1) {
+		if(type == ListeningSequenceType.SEQ_1_1) {
 			return "li_2_0";
 		} else if(type == ListeningSequenceType.SEQ_1_2) {
 			return "li_1_5";

@@ -146,7 +146,7 @@ public class ListeningSoundPlay : MonoBehaviour {
 	
 	public void OnPinch(ListeningSequenceType value) {
 		_pinch = 1.0f;
-		if(value == ListeningSequenceType.SEQ_1) {
+		if(value == ListeningSequenceType.SEQ_1_1) {
 			_pinch = 2.0f;
 		} else if(value == ListeningSequenceType.SEQ_1_2) {
 			_pinch = 1.5f;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using ArabicSupport;
 
 /// <summary>
 /// Shows a dimmed full-screen layer while something loads. It starts fading in as soon as it is

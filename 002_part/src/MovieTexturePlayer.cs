@@ -19,7 +19,7 @@ public class MovieTexturePlayer : UnityEngine.MonoBehaviour {
 
     private void Start()
     {
-        BattleSocketManager.ChangeChannelState(com.torvotos.tp.client.SessionStateType.MOVIE);
+        BattleSocketManager.ChangeChannelState(com.timecontents.tp.client.SessionStateType.MOVIE);
         this.PlayCloseBtn.SetActive(false);
         // Scales the quad and its collider to screen pixels so a tap anywhere reaches the video.
         this.transform.localScale = new UnityEngine.Vector3((float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height, 1f);
@@ -93,7 +93,7 @@ public class MovieTexturePlayer : UnityEngine.MonoBehaviour {
     /// </summary>
     private void OnDestroy()
     {
-        BattleSocketManager.ChangeChannelState(com.torvotos.tp.client.SessionStateType.NONE);
+        BattleSocketManager.ChangeChannelState(com.timecontents.tp.client.SessionStateType.NONE);
         if (UnityEngine.Application.loadedLevelName == Scene.SC_TODO_CHK.Attribute()) {
             UnityEngine.GameObject gameObject = UnityEngine.GameObject.FindGameObjectWithTag("TodoCheck");
             if (gameObject != null) {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-using Belvovan;
 
 public class NewSentenceBattleIncorrectTimerManager : MonoBehaviour
 {

@@ -6,11 +6,8 @@ using System.Text;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-using Belvovan;
 
-using SimpleJSON;
 
-using BelvovanBattle;
 
 /// <summary>
 /// Builds one sentence puzzle. It makes the answer label with a marked blank and the dice pool of
@@ -536,7 +533,7 @@ public class NewSentenceBattleManager : MonoBehaviour
                 diceLine.BroadcastMessage("Gogo", forces[j] * Screen.height / Screen.width);
             }
         }
-        SoundManager.PlaySound(BelvovanBattle.Sound.EFF_DICE_ROLLING);
+        SoundManager.PlaySound(Sound.EFF_DICE_ROLLING);
         StartCoroutine(CheckAllDiceDown());
         EnableAllControllers();
         On5TimerAnimationStart();
@@ -620,7 +617,7 @@ public class NewSentenceBattleManager : MonoBehaviour
 
     void EarthQuake()
     {
-        SoundManager.PlaySound(BelvovanBattle.Sound.EFF_EARTHQUAKE);
+        SoundManager.PlaySound(Sound.EFF_EARTHQUAKE);
         iTween.ShakePosition(camera.gameObject, 0.3f * Vector3.one, 8f);
         iTween.ShakePosition(wall, 0.3f * Vector3.one, 8f);
     }

@@ -25,6 +25,13 @@ public class PopupManager : MonoBehaviour
 	public bool makePersistent = true;
 	
 	public static PopupManager Instance { get; private set; }
+
+	/// <summary>The keys of the window hashtables.</summary>
+	public static class Key
+	{
+		public const string Controller_Name = "Controller_Name", Event_OK_Target = "Event_OK_Target",
+			Event_OK_Message = "Event_OK_Message", Set_Label = "Set_Label";
+	}
 	
 	void Awake() 
 	{

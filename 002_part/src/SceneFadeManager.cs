@@ -1,5 +1,4 @@
 using UnityEngine;
-using TimeContent_U3D;
 
 public class SceneFadeManager : MonoBehaviour
 {

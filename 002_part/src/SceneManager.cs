@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using TimeContent_U3D;
 
 public class SceneManager : MonoBehaviour
 {

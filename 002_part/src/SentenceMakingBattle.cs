@@ -4,10 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-using Belvovan;
-using BelvovanBattle;
 
-using SimpleJSON;
 
 /// <summary>
 /// Runs one sentence-battle round. It picks the current sentence and a decoy sentence from the
@@ -42,7 +39,7 @@ public class SentenceMakingBattle : MonoBehaviour
         Study_TimeGauage_Manager.isItemState = true;
         
         SoundManager.StopLoopingSound();
-        SoundManager.PlaySound(BelvovanBattle.Sound.BGM_BATTLE_GAME, true);
+        SoundManager.PlaySound(Sound.BGM_BATTLE_GAME, true);
 
         // Clears the shared room values before the round count is raised and the round is
         // initialised.

@@ -55,7 +55,7 @@ public class Sentence_LM_Tutorial : MonoBehaviour {
 	
 	void Start () 
 	{
-		BattleSocketManager.ChangeChannelState(com.garvalia.tp.client.SessionStateType.CHALLENGE);
+		BattleSocketManager.ChangeChannelState(com.timecontents.tp.client.SessionStateType.CHALLENGE);
 		isSentenceMakingBasicTutorialMode = true;
 		isCorrOk = false;
 

@@ -1,8 +1,5 @@
 using UnityEngine;
-using sdslabs.timecontent.data;
-using sdslabs.timecontent;
 using ICSharpCode.SharpZipLib.Zip;
-using Garnerel;
 
 /// <summary>
 /// Routes shop screen button clicks, chosen by the inspector-set targetName, to ShopDetail or to

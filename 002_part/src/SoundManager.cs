@@ -88,7 +88,7 @@ public class SoundManager : MonoBehaviour
         {
             if (name.Equals(audioL.name) == false)
             {
-                SuperLog.Log(SLogType.TRACE, "another audio listner : ", audioL);
+                Log.I("TRACE", "another audio listner : ", audioL);
             }
         }
     }
@@ -125,7 +125,7 @@ public class SoundManager : MonoBehaviour
         }
 
         AudioClip clip = Resources.Load(sound.Attribute()) as AudioClip;
-        SuperLog.Log(SLogType.TRACE, sound);
+        Log.I("TRACE", sound);
 
         playableAudioSoruce.clip = clip;
 
@@ -276,7 +276,7 @@ public class SoundManager : MonoBehaviour
     /// <param name="sound"></param>
     /// <param name="isNeedStoreAudioSource"></param>
     /// <returns></returns>
-    public static AudioSource PlaySVOSound(Sound sound, bool isNeedStoreAudioSource)
+    public static AudioSource PlaySVOSound(Sound sound, bool isNeedStoreAudioSource = false)
     {
         // The fixed 0.05 volume is applied after PlaySound, so it also holds when effects are
         // switched off; the toggles later reset it to 0 or 0.3.

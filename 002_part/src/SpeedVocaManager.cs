@@ -76,7 +76,7 @@ public class SpeedVocaManager : MonoBehaviour
 	{
 		// The socket channel is switched to the chapter state here and back to the push state in
 		// OnDestroy.
-		BattleSocketManager.ChangeChannelState(com.garvalia.tp.client.SessionStateType.CHAPTER);
+		BattleSocketManager.ChangeChannelState(com.timecontents.tp.client.SessionStateType.CHAPTER);
 
 		_SaveObject = (GameObject)Instantiate(Resources.Load("Prefabs/SpeedVocaSaveDataConnect"));
 
@@ -157,7 +157,7 @@ public class SpeedVocaManager : MonoBehaviour
 
 		BombAnimation.GetComponent<SpeedVocaBombAnimationSetting>().OnAnimationStop();
 		// Battle/Multi socket
-		BattleSocketManager.ChangeChannelState(com.garvalia.tp.client.SessionStateType.PUSH);
+		BattleSocketManager.ChangeChannelState(com.timecontents.tp.client.SessionStateType.PUSH);
 
 		AudioSource audio = (AudioSource)SoundManager.StoredAudioSource[Sound.BGM_STU_SVO_01.Name()];
 		if(audio != null)

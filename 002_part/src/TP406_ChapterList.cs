@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Linq;
 using System.Collections.Generic;
-using ArabicSupport;
 
 public class TP406_ChapterList : MonoBehaviour {
 	public GameObject TP406_ScrollPanel;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System;
-using ArabicSupport;
 using System.Collections.Generic;
 
 //사전탐험 게임 종료. 관장님결과

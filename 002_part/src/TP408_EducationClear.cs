@@ -1,5 +1,4 @@
 using System.Collections;
-using TimeContent_Unity;
 using UnityEngine;
 
 /// <summary>

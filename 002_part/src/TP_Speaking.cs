@@ -5,9 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using com.garvalia.tp.client;
-using SCFCS.TCP;
-using SCFCS.TCP.Packet;
+using com.timecontents.tp.client;
 
 
 // TP-4320(스피킹 학습 - SPECIAL), TP-4321(스피킹 학습 - SCHOOL), TP-4322(스피킹 학습 - ACADEMIC), TP-4323(스피킹 학습 - WINNER)

@@ -10,7 +10,6 @@ using System.Text.RegularExpressions;
 
 using UnityEngine;
 
-using ArabicSupport;
 
 public class TodoCheck : MonoBehaviour 
 {
@@ -278,8 +277,8 @@ public class TodoCheck : MonoBehaviour
 					PlayerPrefs.SetString("LOGIN_TOKEN", _access_token);
 
 					_allelixLogin = Instantiate(Resources.Load("Prefabs/Login")) as GameObject;
-					_allelixLogin.GetComponent<Login>().IsAllelixLoginState = true;
-					_allelixLogin.GetComponent<Login>().OnAllelixAutoLogin();
+					_allelixLogin.GetComponent<Login>().IsPturnLoginState = true;
+					_allelixLogin.GetComponent<Login>().OnPturnAutoLogin();
 
 				} else {
 					this.OnLoadLogin();

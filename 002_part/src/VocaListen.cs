@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System;
-using mClassLibrary;
-using LitJson;
 
 /// <summary>
 /// Plays narration clips in turn until about 15 s have passed or none are left, then advances to

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System;
-using mClassLibrary;
-using LitJson;
 
 /// <summary>
 /// Plays a single clip, then sends bridgeToNext after one second, or right away plus one second if

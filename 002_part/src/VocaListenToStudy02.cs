@@ -3,9 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System;
-using mClassLibrary;
-using LitJson;
-using fsm;
 
 /// <summary>
 /// Plays a single clip, then sends bridgeToStudy03, with a shorter wait after longer clips.

@@ -1,8 +1,7 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using ArabicSupport;
-using com.torvotos.tp.client;
+using com.timecontents.tp.client;
 
 public class VocaMissionController : MonoBehaviour {
 	// status Constant 

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System;
-using mClassLibrary;
-using LitJson;
 
 /// <summary>
 /// Plays one narration clip for a mission word and advances to study step 05 when it ends, or

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using com.garvalia.tp.client;
+using com.timecontents.tp.client;
 
 /// <summary>
 /// Drives the vocabulary tutorial panels; every step is reached by name through SendMessage, so

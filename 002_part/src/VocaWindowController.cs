@@ -4,8 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
-using SimpleJson;
-using com.torvotos.tp.client;
+using com.timecontents.tp.client;
 
 public class VocaWindowController : MonoBehaviour {
 	const float VOCA_MIN_SECOND = 1.5f;

@@ -3,7 +3,7 @@ using System.Collections;
 
 /// <summary>
 /// Holds one request plus what is needed to resend it: the job id and either the hashtable or the
-/// form, depending on which constructor built it.
+/// form, whichever the data is.
 /// </summary>
 public class WWWRetry {
 	public WWW WWW;
@@ -12,15 +12,10 @@ public class WWWRetry {
 	public WWWForm WWWFormData;
 	public int RetryCount = 2;
 	
-	public WWWRetry(WWW www, string jobid, Hashtable hashdata){
+	public WWWRetry(WWW www, string jobid, object data = null){
 		this.WWW = www;
 		this.JobId = jobid;
-		this.HashData = hashdata;
-	}
-	
-	public WWWRetry(WWW www, string jobid, WWWForm wwwForm){
-		this.WWW = www;
-		this.JobId = jobid;
-		this.WWWFormData = wwwForm;
+		this.HashData = data as Hashtable;
+		this.WWWFormData = data as WWWForm;
 	}
 }

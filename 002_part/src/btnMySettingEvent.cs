@@ -3,7 +3,6 @@ using System.Collections;
 using System.Text;
 
 using UnityEngine;
-using DownloadDataSpace;
 
 public class btnMySettingEvent : MonoBehaviour 
 {

@@ -1,0 +1,56 @@
+using System;
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// The mission-clear reward popup (Prefabs/MissionClear): shows the cleared missions one after another,
+/// marks each all-clear medal as shown, and raises MissionRewardEnd when the last one is closed.
+/// </summary>
+public class MissionReward : MonoBehaviour
+{
+	public static event EventHandler MissionRewardEnd;
+
+	public UILabel missionName;
+	public UILabel rewardPoint;
+
+	IList missions = new ArrayList();
+	int index;
+
+	/// <summary>The rewards the chapter clear stored for this screen.</summary>
+	void MissionClearReward()
+	{
+		MissionClearReward(MissionChapterClear.missionClearLst ?? new ArrayList());
+	}
+
+	void MissionClearReward(IList list)
+	{
+		missions = list;
+		index = 0;
+		ShowCurrent();
+	}
+
+	void ShowCurrent()
+	{
+		if (index >= missions.Count)
+		{
+			if (MissionRewardEnd != null)
+				MissionRewardEnd(this, EventArgs.Empty);
+			Destroy(gameObject);
+			return;
+		}
+		IDictionary mission = missions[index] as IDictionary;
+		missionName.text = mission.get("mission_name", string.Empty);
+		rewardPoint.text = mission.get("reward_point", mission.get("reward_stnd", string.Empty));
+		string shownKey = mission.get("misssionClearKey", string.Empty);
+		if (shownKey != string.Empty)
+			PlayerPrefs.SetString(shownKey, "Y");
+	}
+
+	/// <summary>The popup's OK button.</summary>
+	void OnClick()
+	{
+		SoundManager.PlaySound(Sound.EFF_BTN_CLK);
+		index++;
+		ShowCurrent();
+	}
+}

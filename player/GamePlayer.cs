@@ -1,0 +1,79 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using GameServer;
+using UnityEngine;
+
+namespace Player
+{
+	/// <summary>
+	/// Unity's part: starts the server stand-ins (unless the setting PLAYER_HOST_MAP names running ones, or
+	/// PLAYER_SERVERS=none asks for none), sends the game's host names to them, and loads the first scene.
+	/// </summary>
+	public static class GamePlayer
+	{
+		/// <summary>The game's own server hosts, as its code names them.</summary>
+		public static readonly string[] GameHosts = { "www.learning-service.example", "www.sample-host.example" };
+		public static Servers Servers { get; private set; }
+
+		public static void Start()
+		{
+			Stop();
+			if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("PLAYER_HOST_MAP")))
+			{
+				WWW.HostMap.Clear();
+				if (Environment.GetEnvironmentVariable("PLAYER_SERVERS") != "none")
+				{
+					Servers = Servers.Start();
+					foreach (string host in GameHosts) WWW.HostMap[host] = "127.0.0.1:" + Servers.Job.Port;
+				}
+			}
+			Engine.GameAssembly = typeof(TodoCheck).Assembly;
+			Scenes.Register();
+			Engine.Reset();
+			Engine.LoadFirstScene(Scene.SC_TODO_CHK.Attribute());
+		}
+
+		public static void Stop()
+		{
+			if (Servers != null) Servers.Dispose();
+			Servers = null;
+		}
+
+		/// <summary>An active object by path ("A/B/C") or by name.</summary>
+		public static GameObject Find(string nameOrPath)
+		{
+			return GameObject.Find(nameOrPath) ?? Engine.LiveObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == nameOrPath);
+		}
+
+		public static string Path(GameObject g)
+		{
+			return g.transform.parent == null ? g.name : Path(g.transform.parent.gameObject) + "/" + g.name;
+		}
+
+		/// <summary>What the screen shows: the active objects with their labels, sprites, inputs and checkboxes.</summary>
+		public static string Show()
+		{
+			var sb = new StringBuilder();
+			foreach (GameObject g in Engine.LiveObjects().Where(g => g.activeInHierarchy))
+			{
+				var parts = new List<string>();
+				foreach (Component c in g.GetComponents<Component>())
+				{
+					if (c is UILabel && ((UILabel)c).enabled) parts.Add("label \"" + ((UILabel)c).text + "\"");
+					else if (c is UISprite && ((UISprite)c).enabled && !string.IsNullOrEmpty(((UISprite)c).spriteName)) parts.Add("sprite " + ((UISprite)c).spriteName);
+					else if (c is UIInput) parts.Add("input \"" + ((UIInput)c).text + "\"");
+					else if (c is UICheckbox) parts.Add(((UICheckbox)c).isChecked ? "[x]" : "[ ]");
+				}
+				if (parts.Count == 0 && Engine.IsPlaceholder(g)) continue;
+				int depth = 0;
+				for (Transform t = g.transform.parent; t != null; t = t.parent) depth++;
+				sb.Append(new string(' ', depth * 2)).Append(g.name);
+				if (parts.Count > 0) sb.Append("  ").Append(string.Join("  ", parts));
+				sb.AppendLine();
+			}
+			return sb.ToString();
+		}
+	}
+}

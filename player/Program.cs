@@ -1,0 +1,76 @@
+using System;
+using System.Globalization;
+using UnityEngine;
+
+namespace Player
+{
+	/// <summary>
+	/// The console player: reads one command a line and runs the game's frames on simulated time.
+	/// click|type|submit|key|tap|wait|show|scene|quit; see the README.
+	/// </summary>
+	static class Program
+	{
+		const float Settle = 2f, StartUp = 5f;
+
+		static int Main()
+		{
+			Engine.Log = (type, text) => Console.WriteLine((type == LogType.Log ? "[log] " : "[" + type.ToString().ToLower() + "] ") + text);
+			Engine.OpenedUrl = url => Console.WriteLine("[open url] " + url);
+			GamePlayer.Start();
+			Engine.Run(StartUp);
+			Console.WriteLine("[scene] " + Application.loadedLevelName);
+			string line;
+			while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
+			{
+				line = line.Trim();
+				if (line.Length == 0) continue;
+				string[] words = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+				try
+				{
+					if (!Command(words)) break;
+				}
+				catch (Exception e) { Console.WriteLine("[error] " + e.Message); }
+			}
+			if (Engine.QuitRequested) Console.WriteLine("[quit]");
+			GamePlayer.Stop();
+			return 0;
+		}
+
+		static bool Command(string[] w)
+		{
+			string verb = w[0].ToLowerInvariant();
+			string rest = w.Length > 1 ? string.Join(" ", w, 1, w.Length - 1) : string.Empty;
+			switch (verb)
+			{
+				case "quit": return false;
+				case "show": Engine.RunGUI(); Console.Write(GamePlayer.Show()); return true;
+				case "scene": Console.WriteLine("[scene] " + Application.loadedLevelName); return true;
+				case "wait": Engine.Run(float.Parse(rest, CultureInfo.InvariantCulture)); return true;
+				case "key":
+					Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
+					break;
+				case "click":
+					Target(w[1]).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+					break;
+				case "type":
+					Target(w[1]).GetComponent<UIInput>().text = w.Length > 2 ? w[2] : string.Empty;
+					return true;
+				case "submit":
+					Target(w[1]).GetComponent<UIInput>().Submit();
+					break;
+				default:
+					Console.WriteLine("[error] unknown command: " + verb);
+					return true;
+			}
+			Engine.Run(Settle);
+			return true;
+		}
+
+		static GameObject Target(string name)
+		{
+			GameObject g = GamePlayer.Find(name);
+			if (g == null) throw new ArgumentException("no active object " + name);
+			return g;
+		}
+	}
+}

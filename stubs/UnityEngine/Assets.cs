@@ -1,0 +1,136 @@
+// Stand-in for Unity's assets and Resources: blank placeholder art, silent audio clips, text assets from game/Resources.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+
+namespace UnityEngine
+{
+	public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, KeypadEnter = 271, CapsLock = 301, Mouse0 = 323 }
+
+	public class Texture : Object
+	{
+		public virtual int width { get; set; }
+		public virtual int height { get; set; }
+	}
+
+	/// <summary>A blank image of a size; LoadImage reads the size of a PNG or JPEG.</summary>
+	public class Texture2D : Texture
+	{
+		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		internal Texture2D() : this(2, 2) { }
+		public bool LoadImage(byte[] data)
+		{
+			if (data == null || data.Length < 24) return false;
+			if (data[0] == 0x89 && data[1] == 'P')
+			{
+				width = data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19];
+				height = data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23];
+				return true;
+			}
+			return data[0] == 0xFF && data[1] == 0xD8;
+		}
+	}
+
+	public sealed class TextAsset : Object
+	{
+		internal byte[] data;
+		public string text { get { return Encoding.UTF8.GetString(data).TrimStart('\uFEFF'); } }
+		public byte[] bytes { get { return data; } }
+	}
+
+	public sealed class Font : Object { }
+	public class Material : Object
+	{
+		public Color color = Color.white;
+		public Texture mainTexture;
+	}
+
+	/// <summary>Silent: only a length, in samples at a frequency.</summary>
+	public sealed class AudioClip : Object
+	{
+		public int samples = 44100, channels = 1, frequency = 44100;
+		public float length { get { return frequency == 0 ? 0 : (float)samples / frequency; } }
+		public bool isReadyToPlay { get { return true; } }
+		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream)
+		{
+			return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
+		}
+	}
+
+	/// <summary>A blank movie has no frames: it is ready at once and its playing ends as soon as it begins.</summary>
+	public sealed class MovieTexture : Texture
+	{
+		public bool isReadyToPlay { get { return true; } }
+		public bool isPlaying { get { return false; } }
+		public AudioClip audioClip { get { return new AudioClip { name = name, samples = 0 }; } }
+		public void Play() { }
+		public void Pause() { }
+		public void Stop() { }
+	}
+
+	internal static class Assets
+	{
+		internal static Object Blank(Type type, string name)
+		{
+			if (type == typeof(Texture)) type = typeof(Texture2D);
+			if (type.IsAbstract || type == typeof(TextAsset)) return null;
+			var o = (Object)Activator.CreateInstance(type, true);
+			o.name = name;
+			return o;
+		}
+
+		/// <summary>An AudioClip from the bytes of a WAV file: its length is read from the header.</summary>
+		internal static AudioClip Clip(string name, byte[] wav)
+		{
+			var c = new AudioClip { name = name };
+			if (wav != null && wav.Length >= 44 && Encoding.ASCII.GetString(wav, 0, 4) == "RIFF")
+			{
+				c.channels = BitConverter.ToInt16(wav, 22);
+				c.frequency = BitConverter.ToInt32(wav, 24);
+				int bytesPerSample = Math.Max(1, BitConverter.ToInt16(wav, 34) / 8);
+				c.samples = (wav.Length - 44) / (bytesPerSample * Math.Max(1, c.channels));
+			}
+			return c;
+		}
+	}
+
+	public static class Resources
+	{
+		static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
+
+		public static Object Load(string path) { return Load(path, typeof(Object)); }
+		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+		public static Object Load(string path, Type type)
+		{
+			string file = FileFor(path);
+			if (file != null) return FromFile(file);
+			Type kind = Engine.PlaceholderFolders.Where(p => path.StartsWith(p.Key)).Select(p => p.Value).FirstOrDefault();
+			if (kind == typeof(GameObject) || Engine.Prefabs.ContainsKey(path)) return Engine.LoadPrefab(path);
+			if (kind == null && type == typeof(Object)) return null;
+			Type t = type != typeof(Object) ? type : kind;
+			return typeof(Component).IsAssignableFrom(t) ? null : Assets.Blank(t, path.Substring(path.LastIndexOf('/') + 1));
+		}
+		public static T[] LoadAll<T>(string path) where T : Object
+		{
+			string dir = Path.Combine(Root, path);
+			if (!Directory.Exists(dir)) return new T[0];
+			return Directory.GetFiles(dir).Select(FromFile).OfType<T>().ToArray();
+		}
+
+		static string FileFor(string path)
+		{
+			string dir = Path.GetDirectoryName(Path.Combine(Root, path));
+			if (!Directory.Exists(dir)) return null;
+			return Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault();
+		}
+		static Object FromFile(string file)
+		{
+			string name = Path.GetFileNameWithoutExtension(file);
+			byte[] data = File.ReadAllBytes(file);
+			if (file.EndsWith(".wav")) return Assets.Clip(name, data);
+			return new TextAsset { name = name, data = data };
+		}
+	}
+}

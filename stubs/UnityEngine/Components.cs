@@ -1,0 +1,120 @@
+// Stand-in for Unity's built-in components: colliders, camera, audio.
+using System;
+
+namespace UnityEngine
+{
+	public abstract class Collider : Component
+	{
+		public bool enabled = true;
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center;
+		public Vector3 size = Vector3.one;
+	}
+
+	public class MeshCollider : Collider
+	{
+		public PhysicMaterial material;
+	}
+
+	public class PhysicMaterial : Object { }
+
+	/// <summary>Draws nothing; its text and colour are kept.</summary>
+	public class GUIText : Behaviour
+	{
+		public string text = string.Empty;
+		public Material material = new Material();
+	}
+
+	public class ParticleSystem : Component
+	{
+		public bool loop = true;
+		public float duration = 5f;
+	}
+
+	public class Camera : Behaviour
+	{
+		public float orthographicSize = 5f, fieldOfView = 60f;
+		public bool orthographic;
+		public Rect rect = new Rect(0, 0, 1, 1);
+
+		/// <summary>The enabled camera tagged MainCamera.</summary>
+		public static Camera main
+		{
+			get
+			{
+				GameObject g = GameObject.FindGameObjectWithTag("MainCamera");
+				return g == null ? null : g.GetComponent<Camera>();
+			}
+		}
+
+		/// <summary>A screen point (pixels, z = distance from the camera) in world space, through this camera's viewport.</summary>
+		public Vector3 ScreenToWorldPoint(Vector3 p)
+		{
+			float w = Screen.width * rect.width, h = Screen.height * rect.height;
+			float nx = (p.x - Screen.width * rect.x) / w * 2 - 1, ny = (p.y - Screen.height * rect.y) / h * 2 - 1;
+			float halfHeight = orthographic ? orthographicSize : p.z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+			return transform.position + transform.rotation * new Vector3(nx * halfHeight * w / h, ny * halfHeight, p.z);
+		}
+	}
+
+	public class Renderer : Component
+	{
+		public bool enabled = true;
+		public Material material = new Material();
+	}
+
+	public enum ForceMode { Force, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+
+	/// <summary>Keeps the forces it is given as velocities; the engine does not simulate physics.</summary>
+	public class Rigidbody : Component
+	{
+		public float mass = 1f;
+		public Vector3 velocity, angularVelocity;
+		public void AddForce(Vector3 force, ForceMode mode) { velocity += mode == ForceMode.VelocityChange || mode == ForceMode.Acceleration ? force : force / mass; }
+		public void AddTorque(Vector3 torque, ForceMode mode) { angularVelocity += mode == ForceMode.VelocityChange || mode == ForceMode.Acceleration ? torque : torque / mass; }
+	}
+
+	/// <summary>Layers by name: the host names them, as a project's tag manager would.</summary>
+	public static class LayerMask
+	{
+		public static readonly System.Collections.Generic.List<string> Names = new System.Collections.Generic.List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+		public static int NameToLayer(string name) { return Names.IndexOf(name); }
+	}
+
+	public enum AudioRolloffMode { Logarithmic, Linear, Custom }
+
+	public sealed class AudioListener : Behaviour { }
+
+	/// <summary>Plays nothing: isPlaying stays true for the clip's length (in game time, at its pitch) or while it loops.</summary>
+	public sealed class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public bool mute, playOnAwake = true, loop, bypassEffects;
+		public float volume = 1f, pitch = 1f, minDistance = 1f, maxDistance = 500f;
+		public AudioRolloffMode rolloffMode;
+		float started = -1, pausedAt = -1;
+
+		public bool isPlaying
+		{
+			get
+			{
+				if (started < 0 || clip == null || pausedAt >= 0) return false;
+				return loop || Time.realtimeSinceStartup - started < clip.length / Math.Max(0.01f, Math.Abs(pitch));
+			}
+		}
+		public float time
+		{
+			get { return started < 0 || clip == null ? 0 : ((pausedAt >= 0 ? pausedAt : Time.realtimeSinceStartup) - started) * pitch % Math.Max(clip.length, 0.001f); }
+			set { started = Time.realtimeSinceStartup - value / Math.Max(0.01f, pitch); }
+		}
+		public void Play() { started = Time.realtimeSinceStartup; pausedAt = -1; }
+		/// <summary>Plays a clip over what this source plays; as nothing is heard, it leaves the source as it was.</summary>
+		public void PlayOneShot(AudioClip c) { }
+		public void PlayDelayed(float delay) { started = Time.realtimeSinceStartup + delay; pausedAt = -1; }
+		public void Stop() { started = -1; pausedAt = -1; }
+		public void Pause() { if (started >= 0 && pausedAt < 0) pausedAt = Time.realtimeSinceStartup; }
+	}
+}

@@ -1,0 +1,387 @@
+// Stand-in for Unity's object model: Object, GameObject, Component, Transform, Behaviour, MonoBehaviour.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+
+	public class Object
+	{
+		string _name = string.Empty;
+		internal bool destroyed;
+
+		public virtual string name { get { return _name; } set { _name = value; } }
+
+		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
+		public override bool Equals(object o) { return this == (o as Object) && (o is Object || o == null); }
+		public override int GetHashCode() { return base.GetHashCode(); }
+
+		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
+		public static bool operator ==(Object a, Object b) { return ReferenceEquals(a, b) || (IsNull(a) && IsNull(b)); }
+		public static bool operator !=(Object a, Object b) { return !(a == b); }
+		public static implicit operator bool(Object o) { return !IsNull(o); }
+
+		public static Object Instantiate(Object original) { return Engine.Instantiate(original); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+		{
+			Object o = Engine.Instantiate(original);
+			Transform t = o is GameObject ? ((GameObject)o).transform : o is Component ? ((Component)o).transform : null;
+			if (t != null) { t.position = position; t.rotation = rotation; }
+			return o;
+		}
+		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Instantiate(original); }
+
+		public static void Destroy(Object obj) { Engine.Destroy(obj, 0f); }
+		public static void Destroy(Object obj, float t) { Engine.Destroy(obj, t); }
+		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
+		public static void DontDestroyOnLoad(Object target)
+		{
+			GameObject go = target is Component ? ((Component)target).gameObject : target as GameObject;
+			if (go != null) go.transform.root.gameObject.keep = true;
+		}
+
+		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
+		public static Object[] FindObjectsOfType(Type type)
+		{
+			var found = Engine.LiveObjects().Where(g => g.activeInHierarchy)
+				.SelectMany(g => g.components).Where(c => type.IsInstanceOfType(c)).Cast<Object>().ToList();
+			if (type == typeof(GameObject)) found = Engine.LiveObjects().Where(g => g.activeInHierarchy).Cast<Object>().ToList();
+			Array a = Array.CreateInstance(type, found.Count);
+			for (int i = 0; i < found.Count; i++) a.SetValue(found[i], i);
+			return (Object[])a;
+		}
+	}
+
+	public sealed class GameObject : Object
+	{
+		internal readonly List<Component> components = new List<Component>();
+		internal bool activeSelfValue = true, keep, isAsset, isPlaceholder;
+		Transform _transform;
+
+		public string tag = "Untagged";
+		public int layer;
+
+		public GameObject() : this("New Game Object") { }
+		public GameObject(string name) : this(name, Engine.BuildingAsset) { }
+		public GameObject(string name, params Type[] types) : this(name) { foreach (Type t in types) AddComponent(t); }
+		internal GameObject(string name, bool asset)
+		{
+			this.name = name;
+			isAsset = asset;
+			_transform = new Transform();
+			_transform.go = this;
+			components.Add(_transform);
+			Engine.Register(this);
+		}
+
+		public Transform transform { get { return _transform; } }
+		public GameObject gameObject { get { return this; } }
+		public bool activeSelf { get { return activeSelfValue; } }
+		public bool activeInHierarchy
+		{
+			get { return activeSelfValue && !destroyed && (_transform.parent == null || _transform.parent.gameObject.activeInHierarchy); }
+		}
+		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
+		public void SetActive(bool value)
+		{
+			if (activeSelfValue == value) return;
+			bool was = activeInHierarchy;
+			activeSelfValue = value;
+			if (was != activeInHierarchy) Engine.ActivationChanged(this, !was);
+		}
+		public void SetActiveRecursively(bool value)
+		{
+			foreach (Transform t in _transform.children.ToList()) t.gameObject.SetActiveRecursively(value);
+			SetActive(value);
+		}
+		public bool CompareTag(string t) { return tag == t; }
+
+		public Collider collider { get { return GetComponent<Collider>(); } }
+		public Renderer renderer { get { return GetComponent<Renderer>(); } }
+		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
+		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
+		public Camera camera { get { return GetComponent<Camera>(); } }
+
+		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
+		public Component GetComponent(Type type)
+		{
+			foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
+			if (isPlaceholder && typeof(Component).IsAssignableFrom(type)) return Engine.AddPlaceholderComponent(this, type);
+			return null;
+		}
+		public Component GetComponent(string type)
+		{
+			return components.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed);
+		}
+		public T[] GetComponents<T>() where T : Component { return components.OfType<T>().Where(c => !c.destroyed).ToArray(); }
+		public Component[] GetComponents(Type type) { return components.Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray(); }
+		public T GetComponentInChildren<T>() where T : Component { return GetComponentsInChildren<T>(false).FirstOrDefault(); }
+		public Component GetComponentInChildren(Type type) { return GetComponentsInChildren(type, false).FirstOrDefault(); }
+		public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren<T>(false); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
+		{
+			return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray();
+		}
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+		{
+			var list = new List<Component>();
+			Collect(this, type, includeInactive, list);
+			return list.ToArray();
+		}
+		static void Collect(GameObject g, Type type, bool inactive, List<Component> list)
+		{
+			if (!inactive && !g.activeInHierarchy) return;
+			list.AddRange(g.components.Where(c => type.IsInstanceOfType(c) && !c.destroyed));
+			foreach (Transform t in g._transform.children) Collect(t.gameObject, type, inactive, list);
+		}
+
+		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+		public Component AddComponent(Type type) { return Engine.AddComponent(this, type, false); }
+		public Component AddComponent(string className)
+		{
+			Type t = Engine.FindType(className);
+			return t == null ? null : AddComponent(t);
+		}
+
+		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
+		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		{
+			Messages.Send(new[] { this }, methodName, value, options);
+		}
+		public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
+		public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
+		public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
+		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
+		{
+			Messages.Send(_transform.SelfAndDescendants().Select(t => t.gameObject).ToList(), methodName, parameter, options);
+		}
+		public void SendMessageUpwards(string methodName) { SendMessageUpwards(methodName, null, SendMessageOptions.RequireReceiver); }
+		public void SendMessageUpwards(string methodName, object value) { SendMessageUpwards(methodName, value, SendMessageOptions.RequireReceiver); }
+		public void SendMessageUpwards(string methodName, SendMessageOptions options) { SendMessageUpwards(methodName, null, options); }
+		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
+		{
+			var chain = new List<GameObject>();
+			for (Transform t = _transform; t != null; t = t.parent) chain.Add(t.gameObject);
+			Messages.Send(chain, methodName, value, options);
+		}
+
+		/// <summary>A name or a path ("a/b/c", "/root/child") among the active objects of the scene.</summary>
+		public static GameObject Find(string name)
+		{
+			if (name.Contains("/"))
+			{
+				string[] parts = name.TrimStart('/').Split('/');
+				foreach (GameObject root in Engine.LiveObjects().Where(g => g.transform.parent == null && g.activeInHierarchy && g.name == parts[0]))
+				{
+					Transform t = parts.Length == 1 ? root.transform : root.transform.FindPath(string.Join("/", parts.Skip(1)), false);
+					if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+				}
+				if (name.StartsWith("/")) return null;
+				foreach (GameObject g in Engine.LiveObjects().Where(g => g.activeInHierarchy && g.name == parts[0]))
+				{
+					Transform t = g.transform.FindPath(string.Join("/", parts.Skip(1)), false);
+					if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+				}
+				return null;
+			}
+			return Engine.LiveObjects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
+		}
+		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
+		public static GameObject FindGameObjectWithTag(string tag)
+		{
+			return Engine.LiveObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
+		}
+		public static GameObject[] FindGameObjectsWithTag(string tag)
+		{
+			return Engine.LiveObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
+		}
+	}
+
+	public class Component : Object
+	{
+		internal GameObject go;
+
+		public GameObject gameObject { get { return go; } }
+		public Transform transform { get { return go == null ? null : go.transform; } }
+		public override string name { get { return go.name; } set { go.name = value; } }
+		public string tag { get { return go.tag; } set { go.tag = value; } }
+
+		public Collider collider { get { return go.collider; } }
+		public Renderer renderer { get { return go.renderer; } }
+		public Rigidbody rigidbody { get { return go.rigidbody; } }
+		public AudioSource audio { get { return go.audio; } }
+		public Camera camera { get { return go.camera; } }
+
+		public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
+		public Component GetComponent(Type type) { return go.GetComponent(type); }
+		public Component GetComponent(string type) { return go.GetComponent(type); }
+		public T[] GetComponents<T>() where T : Component { return go.GetComponents<T>(); }
+		public Component[] GetComponents(Type type) { return go.GetComponents(type); }
+		public T GetComponentInChildren<T>() where T : Component { return go.GetComponentInChildren<T>(); }
+		public T[] GetComponentsInChildren<T>() where T : Component { return go.GetComponentsInChildren<T>(); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return go.GetComponentsInChildren<T>(includeInactive); }
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return go.GetComponentsInChildren(type, includeInactive); }
+		public bool CompareTag(string t) { return go.tag == t; }
+
+		public void SendMessage(string methodName) { go.SendMessage(methodName); }
+		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
+		public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }
+		public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
+		public void BroadcastMessage(string methodName) { go.BroadcastMessage(methodName); }
+		public void BroadcastMessage(string methodName, object parameter) { go.BroadcastMessage(methodName, parameter); }
+		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { go.BroadcastMessage(methodName, parameter, options); }
+		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) { go.SendMessageUpwards(methodName, value, options); }
+	}
+
+	public class Behaviour : Component
+	{
+		bool _enabled = true;
+		public bool enabled
+		{
+			get { return _enabled; }
+			set
+			{
+				if (_enabled == value) return;
+				_enabled = value;
+				Engine.EnabledChanged(this);
+			}
+		}
+	}
+
+	public class MonoBehaviour : Behaviour
+	{
+		internal bool awoken, started, onEnabled;
+		public bool useGUILayout = true;
+
+		public Coroutine StartCoroutine(IEnumerator routine) { return Coroutines.Start(this, routine, null); }
+		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+		public Coroutine StartCoroutine(string methodName, object value)
+		{
+			IEnumerator e = Messages.InvokeForEnumerator(this, methodName, value);
+			return e == null ? null : Coroutines.Start(this, e, methodName);
+		}
+		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
+		public void StopCoroutine(string methodName) { Coroutines.Stop(this, methodName); }
+		public void StopCoroutine(IEnumerator routine) { Coroutines.Stop(this, routine); }
+		public void StopCoroutine(Coroutine routine) { Coroutines.Stop(this, routine); }
+		public void StopAllCoroutines() { Coroutines.StopAll(this); }
+
+		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
+		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
+		public void CancelInvoke() { Engine.CancelInvoke(this, null); }
+		public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
+		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
+		public bool IsInvoking() { return Engine.IsInvoking(this, null); }
+
+		public static void print(object message) { Debug.Log(message); }
+	}
+
+	/// <summary>Positions are plain values: world position is the parent's position plus the local one, scaled and rotated by the parents.</summary>
+	public class Transform : Component, IEnumerable
+	{
+		internal Transform parentValue;
+		internal readonly List<Transform> children = new List<Transform>();
+
+		public Vector3 localPosition;
+		public Quaternion localRotation = Quaternion.identity;
+		public Vector3 localScale = Vector3.one;
+
+		public Transform parent
+		{
+			get { return parentValue; }
+			set
+			{
+				if (parentValue == value) return;
+				bool was = gameObject.activeInHierarchy;
+				if (parentValue != null) parentValue.children.Remove(this);
+				parentValue = value;
+				if (value != null) value.children.Add(this);
+				if (was != gameObject.activeInHierarchy) Engine.ActivationChanged(gameObject, !was);
+			}
+		}
+		public void SetParent(Transform p) { parent = p; }
+		public void SetParent(Transform p, bool worldPositionStays) { parent = p; }
+		public Transform root { get { Transform t = this; while (t.parentValue != null) t = t.parentValue; return t; } }
+		public int childCount { get { return children.Count; } }
+		public Transform GetChild(int index) { return children[index]; }
+		public void DetachChildren() { foreach (Transform c in children.ToList()) c.parent = null; }
+		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
+		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentValue) if (t == p) return true; return false; }
+		public int GetSiblingIndex() { return parentValue == null ? 0 : parentValue.children.IndexOf(this); }
+
+		public Transform Find(string name) { return FindPath(name, gameObject.isPlaceholder); }
+		public Transform FindChild(string name) { return Find(name); }
+		internal Transform FindPath(string path, bool makePlaceholder)
+		{
+			Transform t = this;
+			foreach (string part in path.Split('/'))
+			{
+				Transform next = t.children.FirstOrDefault(c => c.name == part && !c.destroyed);
+				if (next == null && (makePlaceholder || t.gameObject.isPlaceholder)) next = Engine.PlaceholderChild(t.gameObject, part).transform;
+				if (next == null) return null;
+				t = next;
+			}
+			return t;
+		}
+		internal IEnumerable<Transform> SelfAndDescendants()
+		{
+			yield return this;
+			foreach (Transform c in children.ToList()) foreach (Transform d in c.SelfAndDescendants()) yield return d;
+		}
+
+		public Vector3 lossyScale { get { return parentValue == null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale); } }
+		public Quaternion rotation
+		{
+			get { return parentValue == null ? localRotation : parentValue.rotation * localRotation; }
+			set { localRotation = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value; }
+		}
+		public Vector3 position
+		{
+			get { return parentValue == null ? localPosition : parentValue.TransformPoint(localPosition); }
+			set { localPosition = parentValue == null ? value : parentValue.InverseTransformPoint(value); }
+		}
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } }
+		public Vector3 up { get { return rotation * Vector3.up; } }
+		public Vector3 right { get { return rotation * Vector3.right; } }
+
+		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
+		public Vector3 InverseTransformPoint(Vector3 p)
+		{
+			Vector3 s = lossyScale, v = Quaternion.Inverse(rotation) * (p - position);
+			return new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
+		}
+		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
+		public void Translate(Vector3 t) { localPosition += t; }
+		public void Translate(float x, float y, float z) { localPosition += new Vector3(x, y, z); }
+		public void Rotate(Vector3 euler) { localRotation = localRotation * Quaternion.Euler(euler); }
+		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
+		public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
+	}
+
+	public sealed class Coroutine : YieldInstruction
+	{
+		internal bool done;
+		internal Coroutine() { }
+	}
+	public class YieldInstruction { }
+	public sealed class WaitForSeconds : YieldInstruction
+	{
+		internal float seconds;
+		public WaitForSeconds(float seconds) { this.seconds = seconds; }
+	}
+	public sealed class WaitForEndOfFrame : YieldInstruction { }
+	public sealed class WaitForFixedUpdate : YieldInstruction { }
+
+	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
+	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
+	[AttributeUsage(AttributeTargets.Class)] public sealed class RequireComponent : Attribute { public RequireComponent(Type t) { } }
+	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menu) { } }
+	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
+}
