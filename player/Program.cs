@@ -6,7 +6,7 @@ namespace Player
 {
 	/// <summary>
 	/// The console player: reads one command a line and runs the game's frames on simulated time.
-	/// click|type|submit|key|tap|wait|show|scene|quit; see the README.
+	/// click|type|submit|key|tap|doubletap|longpress|swipe|drag|pinch|wait|show|scene|quit; see the README.
 	/// </summary>
 	static class Program
 	{
@@ -43,14 +43,27 @@ namespace Player
 			switch (verb)
 			{
 				case "quit": return false;
-				case "show": Engine.RunGUI(); Console.Write(GamePlayer.Show()); return true;
+				case "show":
+					Engine.RunGUI();
+					Console.Write(GamePlayer.Show());
+					foreach (string drawn in GUI.Drawn) Console.WriteLine("[gui] " + drawn);
+					return true;
 				case "scene": Console.WriteLine("[scene] " + Application.loadedLevelName); return true;
 				case "wait": Engine.Run(float.Parse(rest, CultureInfo.InvariantCulture)); return true;
 				case "key":
 					Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
 					break;
 				case "click":
-					Target(w[1]).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+					if (GamePlayer.Find(rest) != null) Target(rest).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+					else { GUI.Click = rest; Engine.RunGUI(); if (GUI.Click != null) throw new ArgumentException("no active object or button " + rest); }
+					break;
+				case "tap":
+				case "doubletap":
+				case "longpress":
+				case "swipe":
+				case "drag":
+				case "pinch":
+					Gestures.Raise(verb, rest);
 					break;
 				case "type":
 					Target(w[1]).GetComponent<UIInput>().text = w.Length > 2 ? w[2] : string.Empty;
@@ -66,7 +79,7 @@ namespace Player
 			return true;
 		}
 
-		static GameObject Target(string name)
+		internal static GameObject Target(string name)
 		{
 			GameObject g = GamePlayer.Find(name);
 			if (g == null) throw new ArgumentException("no active object " + name);
