@@ -17,15 +17,17 @@ namespace Player
 		public static readonly string[] GameHosts = { "www.learning-service.example", "www.sample-host.example" };
 		public static Servers Servers { get; private set; }
 
+		/// <summary>Starts the game; servers already started (by an earlier start in this process) go on running.</summary>
 		public static void Start()
 		{
-			Stop();
 			if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("PLAYER_HOST_MAP")))
 			{
 				WWW.HostMap.Clear();
-				if (Environment.GetEnvironmentVariable("PLAYER_SERVERS") != "none")
+				if (Environment.GetEnvironmentVariable("PLAYER_SERVERS") == "none")
+					Stop();
+				else
 				{
-					Servers = Servers.Start();
+					if (Servers == null) Servers = Servers.Start();
 					foreach (string host in GameHosts) WWW.HostMap[host] = "127.0.0.1:" + Servers.Job.Port;
 				}
 			}
@@ -41,9 +43,12 @@ namespace Player
 			Servers = null;
 		}
 
-		/// <summary>An active object by path ("A/B/C") or by name.</summary>
+		/// <summary>An active object by path ("A/B/C") or by name; "name#3" is the third active object of that name.</summary>
 		public static GameObject Find(string nameOrPath)
 		{
+			int hash = nameOrPath.LastIndexOf('#'), n;
+			if (hash > 0 && int.TryParse(nameOrPath.Substring(hash + 1), out n))
+				return Engine.LiveObjects().Where(g => g.activeInHierarchy && g.name == nameOrPath.Substring(0, hash)).Skip(n - 1).FirstOrDefault();
 			return GameObject.Find(nameOrPath) ?? Engine.LiveObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == nameOrPath);
 		}
 
@@ -62,7 +67,8 @@ namespace Player
 				foreach (Component c in g.GetComponents<Component>())
 				{
 					if (c is UILabel && ((UILabel)c).enabled) parts.Add("label \"" + ((UILabel)c).text + "\"");
-					else if (c is UISprite && ((UISprite)c).enabled && !string.IsNullOrEmpty(((UISprite)c).spriteName)) parts.Add("sprite " + ((UISprite)c).spriteName);
+					else if (c is UISprite && ((UISprite)c).enabled && !string.IsNullOrEmpty(((UISprite)c).spriteName))
+						parts.Add("sprite " + ((UISprite)c).spriteName + (((UISprite)c).color.r < 1f ? " (dimmed)" : string.Empty));
 					else if (c is UIInput) parts.Add("input \"" + ((UIInput)c).text + "\"");
 					else if (c is UICheckbox) parts.Add(((UICheckbox)c).isChecked ? "[x]" : "[ ]");
 				}

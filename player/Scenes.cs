@@ -38,20 +38,42 @@ namespace Player
 			};
 			Engine.Scenes["Login"] = () =>
 			{
-				GameObject login = Obj("Login", null, typeof(Login));
-				GameObject ui = Child(login, "UI Root (2D)");
-				GameObject email = Child(ui, "EmailInput", typeof(UIInput));
-				GameObject password = Child(ui, "PasswordInput", typeof(UIInput));
-				GameObject keep = Child(ui, "KeepLogin", typeof(UICheckbox), typeof(BoxCollider));
-				GameObject capsLock = Child(ui, "CapsLockLabel", typeof(UILabel));
-				LoginButton button = Child(ui, "LoginButton", typeof(LoginButton), typeof(BoxCollider)).GetComponent<LoginButton>();
-				button.goEmailInput = email;
-				button.goPasswordInput = password;
-				button.pwdInput = password.GetComponent<UIInput>();
-				button.checkboxState = keep;
-				button.CapsLockLabel = capsLock;
+				LoginRoot(new GameObject("Login"));
 				Obj("Perform", null, typeof(Perform));
 			};
+			Engine.Scenes["Main"] = () =>
+			{
+				GameObject main = Obj("Main", null, typeof(Main), typeof(TypeManager));
+				foreach (string name in new[] { "LibraryBtn", "MissionBtn", "RankingBtn", "MessageBtn", "FriendBtn", "ShopBtn", "BattleBtn", "OptionBtn" })
+				{
+					GameObject button = Message(Child(main, name, typeof(UIButton)), main, "OnMenu");
+					Child(button, "Label", typeof(UILabel)).GetComponent<UILabel>().text = name.Replace("Btn", string.Empty);
+					Child(button, "Background", typeof(UISprite)).GetComponent<UISprite>().spriteName = "main_btn_" + name.ToLower();
+				}
+				main.GetComponent<Main>().BattleBtn = Find(main, "BattleBtn");
+				main.GetComponent<TypeManager>().MessageBtn = Find(main, "MessageBtn");
+				Obj("Perform", null, typeof(Perform));
+			};
+			Engine.Prefabs["Prefabs/Login"] = root => LoginRoot(root);
+			Engine.Prefabs["Prefabs/PopupLogin"] = root =>
+			{
+				LoginForm(root);
+				Child(root, "btn_close", typeof(BoxCollider), typeof(ExitPopup)).GetComponent<ExitPopup>().goPopup = root;
+			};
+			Engine.Prefabs["Prefabs/ConditionSetting"] = root =>
+			{
+				root.tag = "ConditionSetting";
+				Add(root, typeof(ConditionSetting));
+				foreach (string name in new[] { "Checkbox_TearmAndConditions", "Checkbox_PrivateAndPolicy" })
+					Checkbox(root, name, typeof(ConditionSelectButtonSetting));
+			};
+			Engine.Prefabs["Prefabs/NoticeWindowControllerNew"] = root =>
+			{
+				Add(root, typeof(NoticeWindowControllerNew));
+				Message(Child(root, "btn_close"), root, "NoticeWindowClose");
+				root.GetComponent<NoticeWindowControllerNew>().ObjCheckbox = Message(Child(root, "btn_reject"), root, "NoticeWindowReject");
+			};
+			PopupRegist();
 
 			Engine.Prefabs["Prefabs/UserNationChoice"] = root =>
 			{
@@ -103,11 +125,181 @@ namespace Player
 			{
 				root.tag = "event_window_controller";
 				EventWindowController events = Add(root, typeof(EventWindowController)).GetComponent<EventWindowController>();
-				events.checkBox = Button(root, "EventWindow_CheckBox", "EventWindow_CheckBox").AddComponent<UICheckbox>();
-				events.checkBox.startsChecked = false;
+				events.checkBox = Checkbox(root, "EventWindow_CheckBox", typeof(ClickEventReceiver)).GetComponent<UICheckbox>();
+				events.checkBox.GetComponent<ClickEventReceiver>().targetName = "EventWindow_CheckBox";
 				events.checkBox.eventReceiver = root;
 				Button(root, "EventWindow_Close_Button", "EventWindow_Close_Button");
+				Button(root, "Event_Popup", "Event_Popup");
 			};
+		}
+
+		/// <summary>The Login scene's controller, with the login form under "UI Root (2D)" and the buttons bound to it.</summary>
+		static void LoginRoot(GameObject login)
+		{
+			Add(login, typeof(Login));
+			GameObject ui = Child(login, "UI Root (2D)");
+			LoginForm(ui);
+			Message(Child(ui, "btn_guest"), login, "GuestLogin");
+			Message(Child(ui, "btn_join"), login, "ShowJoin");
+			login.GetComponent<Login>().ExitBtn = Message(Child(ui, "btn_exit"), login, "ConfirmExit");
+		}
+
+		static void LoginForm(GameObject parent)
+		{
+			GameObject email = Child(parent, "EmailInput", typeof(UIInput), typeof(BoxCollider), typeof(emailBG));
+			GameObject password = Child(parent, "PasswordInput", typeof(UIInput), typeof(BoxCollider), typeof(passwordBG));
+			LoginButton button = Child(parent, "LoginButton", typeof(LoginButton), typeof(BoxCollider)).GetComponent<LoginButton>();
+			button.goEmailInput = email;
+			button.goPasswordInput = password;
+			button.pwdInput = password.GetComponent<UIInput>();
+			button.checkboxState = Checkbox(parent, "KeepLogin");
+			button.checkboxState.GetComponent<UICheckbox>().startsChecked = true;
+			button.CapsLockLabel = Child(parent, "CapsLockLabel", typeof(UILabel));
+		}
+
+		/// <summary>
+		/// The sign-up popup: four steps side by side in "registStep01to03", which slides to show one.
+		/// Step 1 finds an academy (or lists the general-member choices), step 2 shows its terms, step 3
+		/// takes the form, step 4 ends it.
+		/// </summary>
+		static void PopupRegist()
+		{
+			Engine.Prefabs["Prefabs/AcademyListItem"] = row =>
+			{
+				AcademySelectButton select = ListItem(row, typeof(AcademySelectButton)).GetComponent<AcademySelectButton>();
+				select.academySearchList = row;
+				select.ObjLabelBZ = Find(row, "LabelBusiness");
+				select.ObjLabelBZ_Num = Find(row, "LabelBusiness_N");
+				select.LabelOfficeNum_Yn = Find(row, "LabelOfficeNum_Yn");
+			};
+			Engine.Prefabs["Prefabs/NormalMemberListItem"] = row => ListItem(row, typeof(NormalMemberSelectButton));
+			Engine.Prefabs["Prefabs/RegistPaging"] = root =>
+			{
+				Paging paging = Add(root, typeof(Paging)).GetComponent<Paging>();
+				foreach (string key in new[] { "btn_prev", "btn_next" })
+				{
+					GameObject b = Child(root, key, typeof(UIButton), typeof(BoxCollider), typeof(RegistPagingEventReceiver));
+					b.GetComponent<RegistPagingEventReceiver>().strButtonKey = key;
+					Child(b, "Background", typeof(UISprite));
+				}
+				paging.prevButton = Find(root, "btn_prev").GetComponent<UIButton>();
+				paging.nextButton = Find(root, "btn_next").GetComponent<UIButton>();
+			};
+			Engine.Prefabs["Prefabs/PopupRegist"] = root =>
+			{
+				Child(root, "btn_close", typeof(BoxCollider), typeof(ExitPopup)).GetComponent<ExitPopup>().goPopup = root;
+				GameObject steps = Child(root, "registStep01to03");
+				GameObject[] step = new GameObject[4];
+				for (int i = 0; i < 4; i++)
+				{
+					step[i] = Child(steps, "registStep0" + (i + 1));
+					step[i].transform.localPosition = new Vector3(1000 * i, 0, 0);
+				}
+
+				GameObject search = Child(step[0], "SearchInput", typeof(UIInput), typeof(BoxCollider));
+				GameObject grid = Child(Child(step[0], "Panel", typeof(UIPanel), typeof(UIDraggablePanel)), "Grid", typeof(UIGrid), typeof(AcademySearchList));
+				grid.GetComponent<AcademySearchList>().goAcademyListItem = (GameObject)Resources.Load("Prefabs/AcademyListItem");
+				AcademySearchbutton button = Child(step[0], "btnAcademySearch", typeof(BoxCollider), typeof(AcademySearchbutton)).GetComponent<AcademySearchbutton>();
+				button.goSearchInput = search;
+				button.SearchInput = search.GetComponent<UIInput>();
+				button.goGriditem = grid;
+				CheckBoxState academy = Checkbox(step[0], "Checkbox_Academy", typeof(CheckBoxState)).GetComponent<CheckBoxState>();
+				academy.GetComponent<UICheckbox>().startsChecked = true;
+				academy.inputSearchBox = search;
+				academy.btnSearch = button.gameObject;
+				academy.grideitemOneList = grid;
+				GameObject normalPanel = Child(step[0], "NormalPanel", typeof(UIPanel), typeof(UIDraggablePanel));
+				GameObject normalGrid = Child(normalPanel, "NormalGrid", typeof(UIGrid), typeof(AcademySearchList));
+				normalGrid.GetComponent<AcademySearchList>().goAcademyListItem = (GameObject)Resources.Load("Prefabs/NormalMemberListItem");
+				CheckBoxStateNormalMember normal = Checkbox(step[0], "Checkbox_Normal", typeof(CheckBoxStateNormalMember)).GetComponent<CheckBoxStateNormalMember>();
+				normal.panel_normal_List = normalPanel;
+				normal.GridNormalItem = normalGrid;
+				foreach (UICheckbox c in new[] { academy.GetComponent<UICheckbox>(), normal.GetComponent<UICheckbox>() }) c.radioButtonRoot = step[0].transform;
+
+				foreach (string name in new[] { "LabelAcademyName", "LabelHomepage", "LabelCompanyCode", "LabelBusinessPref" }) Child(step[1], name, typeof(UILabel));
+				Child(step[1], "TextureIcon", typeof(UITexture));
+				foreach (string name in new[] { "Label_TermAndConditions", "Label_PrivateAndPolicy" }) Child(step[1], name, typeof(UILabel), typeof(BoxCollider));
+				Child(step[1], "btnHomepage", typeof(BoxCollider), typeof(btnHomepageLink));
+				AgreementState agree = Add(step[1], typeof(AgreementState)).GetComponent<AgreementState>();
+				agree.tearmAndConditions = Checkbox(step[1], "Checkbox_TermAndConditions", typeof(AgreementEnable));
+				agree.privateAndPolicy = Checkbox(step[1], "Checkbox_PrivateAndPolicy", typeof(AgreementEnable));
+				foreach (GameObject c in new[] { agree.tearmAndConditions, agree.privateAndPolicy }) c.GetComponent<AgreementEnable>().agreeState = step[1];
+				agree.CompanyName = Find(step[1], "LabelAcademyName");
+				agree.HomePage = Find(step[1], "LabelHomepage");
+				agree.TextureIcon = Find(step[1], "TextureIcon");
+				agree.firstStep = step[0];
+				agree.ThirdStep = step[2];
+
+				foreach (string name in new[] { "Stp03LabelBz", "ThirdName", "ThirdHomepage" }) Child(step[2], name, typeof(UILabel));
+				Child(step[2], "ThirdTextureIcon", typeof(UITexture));
+				Child(step[2], "Panel", typeof(UIPanel), typeof(UIDraggablePanel));
+				agree.ThirdName = Find(step[2], "ThirdName");
+				agree.ThirdHomepage = Find(step[2], "ThirdHomepage");
+				agree.ThirdTexxtureIcon = Find(step[2], "ThirdTextureIcon");
+				GameObject form = agree.item_Normal = Child(step[2], "Item_Normal");
+				GameObject members = Child(form, "memberCheckbox");
+				foreach (string name in new[] { "Checkbox_student", "Checkbox_parent", "Checkbox_teacher" })
+					Checkbox(members, name).GetComponent<UICheckbox>().radioButtonRoot = members.transform;
+				members.transform.Find("Checkbox_student").GetComponent<UICheckbox>().startsChecked = true;
+				foreach (string name in new[] { "Input_Name", "Input_Email", "Input_Password", "Input_OfficeNumber" }) Child(form, name, typeof(UIInput), typeof(BoxCollider));
+				Child(form, "bg_middle", typeof(BoxCollider));
+				Child(form, "6Label_Office", typeof(UILabel));
+				GameObject nation = Child(form, "Nation", typeof(registStep03));
+				foreach (string code in new[] { "KR", "CN", "TH", "JP" })
+					Checkbox(nation, code).GetComponent<UICheckbox>().radioButtonRoot = nation.transform;
+				RegistSubmit submit = Child(form, "btnSubmit_N", typeof(BoxCollider), typeof(RegistSubmit)).GetComponent<RegistSubmit>();
+				submit.firstStep = step[0];
+				submit.SecondStep = step[1];
+				submit.ForthStep = step[3];
+				submit.memberCheckBox = members;
+				submit.Name = Find(form, "Input_Name");
+				submit.Email = Find(form, "Input_Email");
+				submit.Password = Find(form, "Input_Password");
+				submit.OfficeNumber = Find(form, "Input_OfficeNumber");
+				submit.Nation = nation;
+
+				registStep04 last = Add(step[3], typeof(registStep04)).GetComponent<registStep04>();
+				last.step1 = Child(step[3], "step1");
+				Child(last.step1, "label_step1_email", typeof(UILabel));
+				last.step2_B2BC_B2C = Child(step[3], "step2_B2BC_B2C");
+				foreach (string name in new[] { "label_step2_homepage", "Label_B2BC_1", "Label_B2BC_2", "Sprite (in_check_type01on)" }) Child(last.step2_B2BC_B2C, name, typeof(UILabel));
+				last.step2_B2C_FC = Child(step[3], "step2_B2C_FC");
+				foreach (string name in new[] { "Label_FC_1", "Label_FC_2" }) Child(last.step2_B2C_FC, name, typeof(UILabel), typeof(UILocalize));
+				Child(last.step2_B2C_FC, "label_step2_homepage", typeof(UILabel));
+				Child(step[3], "btnComplete", typeof(BoxCollider), typeof(RegistComplete)).GetComponent<RegistComplete>().popupClose = root;
+			};
+		}
+
+		/// <summary>A list row: the labels the game's list fills, and its select button script.</summary>
+		static GameObject ListItem(GameObject row, Type select)
+		{
+			Add(row, typeof(BoxCollider), select);
+			foreach (string name in new[] { "LabelCompanycode", "LabelName", "LabelHomepage", "LabelBusiness_N", "LabelOfficeNum_Yn" }) Child(row, name, typeof(UILabel));
+			Child(row, "LabelBusiness", typeof(UILabel), typeof(UILocalize));
+			Child(row, "LogoTexture", typeof(UITexture));
+			return row;
+		}
+
+		static GameObject Find(GameObject root, string name)
+		{
+			foreach (Transform t in root.GetComponentsInChildren<Transform>(true)) if (t.name == name) return t.gameObject;
+			return null;
+		}
+
+		static GameObject Checkbox(GameObject parent, string name, params Type[] scripts)
+		{
+			GameObject c = Child(parent, name, typeof(UICheckbox), typeof(BoxCollider));
+			c.GetComponent<UICheckbox>().startsChecked = false;
+			return Add(c, scripts);
+		}
+
+		/// <summary>A button bound in the scene to a method of target (NGUI's UIButtonMessage).</summary>
+		static GameObject Message(GameObject button, GameObject target, string function)
+		{
+			Add(button, typeof(BoxCollider), typeof(UIButtonMessage));
+			button.GetComponent<UIButtonMessage>().target = target;
+			button.GetComponent<UIButtonMessage>().functionName = function;
+			return button;
 		}
 
 		static GameObject Obj(string name, string tag, params Type[] scripts)

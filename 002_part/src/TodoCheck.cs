@@ -276,9 +276,7 @@ public class TodoCheck : MonoBehaviour
 					PlayerPrefs.SetString("LOGIN_EMAIL", _email);
 					PlayerPrefs.SetString("LOGIN_TOKEN", _access_token);
 
-					_allelixLogin = Instantiate(Resources.Load("Prefabs/Login")) as GameObject;
-					_allelixLogin.GetComponent<Login>().IsPturnLoginState = true;
-					_allelixLogin.GetComponent<Login>().OnPturnAutoLogin();
+					OnAutoLogin();
 
 				} else {
 					this.OnLoadLogin();
@@ -291,7 +289,18 @@ public class TodoCheck : MonoBehaviour
 		}
 	}
 
+	private void OnAutoLogin() {
+		_allelixLogin = Instantiate(Resources.Load("Prefabs/Login")) as GameObject;
+		_allelixLogin.GetComponent<Login>().IsPturnLoginState = true;
+		_allelixLogin.GetComponent<Login>().OnPturnAutoLogin();
+	}
+
 	private void OnLoadLogin() {
+		// A login kept from the last session ("keep login") signs in again with its token, as the launcher's does.
+		if(PlayerPrefs.GetString("LOGIN_PW_SAVE_CHECK").Equals("Y") && !string.IsNullOrEmpty(PlayerPrefs.GetString("LOGIN_TOKEN"))) {
+			OnAutoLogin();
+			return;
+		}
 		if(SceneManager.getInstance() != null)
 		{
 			SceneManager.getInstance().LoadScene(Scene.SC_LOGIN.Attribute(), true);

@@ -61,6 +61,18 @@ public static class WWWFactory
 		}
 	}
 
+	/// <summary>
+	/// The language that texts kept per language (the login's sns_message) are read in: the one the
+	/// player chose for the game, whose names are SystemLanguage names, else the system's.
+	/// </summary>
+	public static SystemLanguage retSystemLanguage()
+	{
+		string chosen = PlayerPrefs.GetString("Language");
+		if (Enum.IsDefined(typeof(SystemLanguage), chosen))
+			return (SystemLanguage)Enum.Parse(typeof(SystemLanguage), chosen);
+		return Application.systemLanguage;
+	}
+
 	/// <summary>A guest keeps its session token under its own key.</summary>
 	static string SecureToken()
 	{

@@ -1,6 +1,7 @@
 // Stand-in for Unity's application services: Application, Time, Screen, Input, PlayerPrefs, Debug, SystemInfo.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
@@ -10,6 +11,8 @@ namespace UnityEngine
 	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, OSXWebPlayer, OSXDashboardPlayer, WindowsWebPlayer, WindowsEditor = 7, IPhonePlayer, Android = 11 }
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 	public enum LogType { Error, Assert, Warning, Log, Exception }
+	public enum SystemLanguage { Arabic = 1, Chinese = 6, English = 10, Japanese = 22, Korean = 23, Thai = 36, Vietnamese = 39, Unknown = 42 }
+	public enum IMECompositionMode { Auto, On, Off }
 
 	public static class Application
 	{
@@ -18,6 +21,15 @@ namespace UnityEngine
 		public static int loadedLevel { get; internal set; } = -1;
 		public static bool isPlaying { get { return true; } }
 		public static bool isEditor { get { return false; } }
+		/// <summary>The language of the system's user interface, by its English name.</summary>
+		public static SystemLanguage systemLanguage
+		{
+			get
+			{
+				SystemLanguage l;
+				return Enum.TryParse(CultureInfo.CurrentUICulture.EnglishName.Split(' ')[0], out l) ? l : SystemLanguage.Unknown;
+			}
+		}
 		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 		/// <summary>The data folder: the setting PLAYER_DATA_DIR, else PlayerData under the working folder.</summary>
 		public static string persistentDataPath
@@ -70,39 +82,62 @@ namespace UnityEngine
 		public static string deviceUniqueIdentifier { get { return Environment.MachineName.GetHashCode().ToString("x8"); } }
 	}
 
-	/// <summary>Keys and mouse state that the host sets (the player's key command).</summary>
+	/// <summary>Keys, typed text and mouse state that the host sets (the player's key command).</summary>
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 		public static Vector3 mousePosition;
+		/// <summary>The characters typed in this frame: Backspace gives "\b" and Return "\n".</summary>
+		public static string inputString { get; private set; } = string.Empty;
+		/// <summary>Read by the host: Off asks for finished characters only.</summary>
+		public static IMECompositionMode imeCompositionMode { get; set; }
 		public static bool GetKey(KeyCode k) { return held.Contains(k); }
 		public static bool GetKeyDown(KeyCode k) { return down.Contains(k); }
 		public static bool GetKeyUp(KeyCode k) { return up.Contains(k); }
 		public static bool GetMouseButtonDown(int b) { return down.Contains(KeyCode.Mouse0 + b); }
 		public static bool anyKeyDown { get { return down.Count > 0; } }
 		/// <summary>Presses a key for one frame: down in the next frame, up in the one after.</summary>
-		public static void Press(KeyCode k) { held.Add(k); down.Add(k); }
+		public static void Press(KeyCode k)
+		{
+			held.Add(k); down.Add(k);
+			inputString += k == KeyCode.Backspace ? "\b" : k == KeyCode.Return || k == KeyCode.KeypadEnter ? "\n" : k == KeyCode.Space ? " " : "";
+		}
+		/// <summary>Types text: it is the inputString of the next frame.</summary>
+		public static void Type(string text) { inputString += text; }
 		internal static void EndFrame()
 		{
+			inputString = string.Empty;
 			up.Clear();
 			foreach (KeyCode k in down) { held.Remove(k); up.Add(k); }
 			down.Clear();
 		}
-		internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); }
+		internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); inputString = string.Empty; imeCompositionMode = IMECompositionMode.Auto; }
 	}
 
 	/// <summary>Kept in one JSON file in the data folder, written on each change.</summary>
 	public static class PlayerPrefs
 	{
-		static Dictionary<string, JsonElement> values = new Dictionary<string, JsonElement>();
+		static Dictionary<string, JsonElement> loaded = new Dictionary<string, JsonElement>();
+		static string loadedFrom;
 		static readonly object gate = new object();
 		static string File { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); } }
+
+		/// <summary>The values of the data folder the setting names now.</summary>
+		static Dictionary<string, JsonElement> values
+		{
+			get
+			{
+				if (loadedFrom != File) Load();
+				return loaded;
+			}
+		}
 
 		internal static void Load()
 		{
 			lock (gate)
 			{
-				values = System.IO.File.Exists(File)
+				loadedFrom = File;
+				loaded = System.IO.File.Exists(File)
 					? JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(System.IO.File.ReadAllText(File))
 					: new Dictionary<string, JsonElement>();
 			}
@@ -144,7 +179,6 @@ namespace UnityEngine
 		public static void DeleteAll() { lock (gate) { values.Clear(); System.IO.File.WriteAllText(File, "{}"); } }
 		public static void Save() { }
 
-		static PlayerPrefs() { Load(); }
 	}
 
 	public static class Debug

@@ -1,13 +1,17 @@
 // Stand-in for Unity's assets and Resources: blank placeholder art, silent audio clips, text assets from game/Resources.
 using System;
+using System.Buffers.Binary;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
 using System.Text;
 
 namespace UnityEngine
 {
 	public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, KeypadEnter = 271, CapsLock = 301, Mouse0 = 323 }
+
+	public enum TextureFormat { RGBA32 = 4 }
 
 	public class Texture : Object
 	{
@@ -19,7 +23,35 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
 		internal Texture2D() : this(2, 2) { }
+		/// <summary>Sends the pixels to the graphics card: there is none.</summary>
+		public void Apply() { }
+		/// <summary>A PNG of the texture's size, every pixel blank (transparent black).</summary>
+		public byte[] EncodeToPNG()
+		{
+			var pixels = new MemoryStream();
+			using (var z = new ZLibStream(pixels, CompressionLevel.Fastest, true))
+				for (int y = 0; y < height; y++) z.Write(new byte[1 + width * 4]);
+			var header = new byte[13];
+			BinaryPrimitives.WriteInt32BigEndian(header, width);
+			BinaryPrimitives.WriteInt32BigEndian(header.AsSpan(4), height);
+			header[8] = 8; header[9] = 6;
+			var png = new MemoryStream();
+			png.Write(new byte[] { 0x89, (byte)'P', (byte)'N', (byte)'G', 13, 10, 26, 10 });
+			Chunk(png, "IHDR", header); Chunk(png, "IDAT", pixels.ToArray()); Chunk(png, "IEND", new byte[0]);
+			return png.ToArray();
+		}
+		static void Chunk(Stream s, string type, byte[] data)
+		{
+			byte[] head = new byte[8], crc = new byte[4];
+			BinaryPrimitives.WriteInt32BigEndian(head, data.Length);
+			Encoding.ASCII.GetBytes(type, 0, 4, head, 4);
+			uint c = 0xFFFFFFFF;
+			foreach (byte b in head.Skip(4).Concat(data)) { c ^= b; for (int k = 0; k < 8; k++) c = (c >> 1) ^ (0xEDB88320 & (uint)-(int)(c & 1)); }
+			BinaryPrimitives.WriteUInt32BigEndian(crc, ~c);
+			s.Write(head); s.Write(data); s.Write(crc);
+		}
 		public bool LoadImage(byte[] data)
 		{
 			if (data == null || data.Length < 24) return false;
@@ -47,16 +79,40 @@ namespace UnityEngine
 		public Texture mainTexture;
 	}
 
-	/// <summary>Silent: only a length, in samples at a frequency.</summary>
+	/// <summary>Silent unless samples are set: a length, in samples at a frequency, and the sample data written to it.</summary>
 	public sealed class AudioClip : Object
 	{
 		public int samples = 44100, channels = 1, frequency = 44100;
+		internal float[] pcm;
 		public float length { get { return frequency == 0 ? 0 : (float)samples / frequency; } }
 		public bool isReadyToPlay { get { return true; } }
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream)
 		{
 			return new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
 		}
+		/// <summary>Copies samples out from offsetSamples on, wrapping round at the end of the clip.</summary>
+		public bool GetData(float[] data, int offsetSamples)
+		{
+			int n = samples * channels;
+			if (n == 0) return false;
+			for (int i = 0; i < data.Length; i++) data[i] = pcm == null ? 0f : pcm[(offsetSamples * channels + i) % n];
+			return true;
+		}
+		/// <summary>Writes samples in from offsetSamples on, wrapping round at the end of the clip.</summary>
+		public bool SetData(float[] data, int offsetSamples)
+		{
+			int n = samples * channels;
+			if (n == 0) return false;
+			if (pcm == null) pcm = new float[n];
+			for (int i = 0; i < data.Length; i++) pcm[(offsetSamples * channels + i) % n] = data[i];
+			return true;
+		}
+	}
+
+	/// <summary>A blank clip: no keys, and a length of a second, as a blank audio clip has.</summary>
+	public sealed class AnimationClip : Object
+	{
+		public float length { get { return 1f; } }
 	}
 
 	/// <summary>A blank movie has no frames: it is ready at once and its playing ends as soon as it begins.</summary>
@@ -112,6 +168,8 @@ namespace UnityEngine
 			Type t = type != typeof(Object) ? type : kind;
 			return typeof(Component).IsAssignableFrom(t) ? null : Assets.Blank(t, path.Substring(path.LastIndexOf('/') + 1));
 		}
+		/// <summary>Assets here are plain objects that the runtime frees once nothing holds them: nothing is left to unload.</summary>
+		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
 		public static T[] LoadAll<T>(string path) where T : Object
 		{
 			string dir = Path.Combine(Root, path);

@@ -1,5 +1,6 @@
-// Stand-in for Unity's built-in components: colliders, camera, audio.
+// Stand-in for Unity's built-in components: colliders, camera, animation, audio.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -66,6 +67,31 @@ namespace UnityEngine
 		public Material material = new Material();
 	}
 
+	/// <summary>Plays its clips for their length in game time: isPlaying holds until then.</summary>
+	public class Animation : Behaviour
+	{
+		readonly Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
+		AnimationClip playing;
+		float started;
+
+		public bool isPlaying { get { return playing != null && Time.time - started < playing.length; } }
+		public void AddClip(AnimationClip clip, string newName)
+		{
+			if (clip == null) { Debug.LogError("Argument clip is null"); return; }
+			clips[newName] = clip;
+		}
+		public bool Play(string animation)
+		{
+			if (!clips.TryGetValue(animation, out playing))
+			{
+				Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!");
+				return false;
+			}
+			started = Time.time;
+			return true;
+		}
+	}
+
 	public enum ForceMode { Force, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
 
 	/// <summary>Keeps the forces it is given as velocities; the engine does not simulate physics.</summary>
@@ -113,6 +139,7 @@ namespace UnityEngine
 		public void Play() { started = Time.realtimeSinceStartup; pausedAt = -1; }
 		/// <summary>Plays a clip over what this source plays; as nothing is heard, it leaves the source as it was.</summary>
 		public void PlayOneShot(AudioClip c) { }
+		public void PlayOneShot(AudioClip c, float volumeScale) { }
 		public void PlayDelayed(float delay) { started = Time.realtimeSinceStartup + delay; pausedAt = -1; }
 		public void Stop() { started = -1; pausedAt = -1; }
 		public void Pause() { if (started >= 0 && pausedAt < 0) pausedAt = Time.realtimeSinceStartup; }

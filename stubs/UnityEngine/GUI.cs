@@ -19,5 +19,16 @@ namespace UnityEngine
 		}
 
 		public static void Label(Rect position, string text) { Drawn.Add("label: " + text); }
+
+		/// <summary>A grid of buttons: the one clicked becomes the selection.</summary>
+		public static int SelectionGrid(Rect position, int selected, string[] texts, int xCount)
+		{
+			for (int i = 0; i < texts.Length; i++) if (Button(position, texts[i])) selected = i;
+			return selected;
+		}
+
+		/// <summary>Nothing scrolls: all that is inside is drawn, and the scroll position stays.</summary>
+		public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect) { return scrollPosition; }
+		public static void EndScrollView() { }
 	}
 }

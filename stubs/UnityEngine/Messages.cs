@@ -62,7 +62,7 @@ namespace UnityEngine
 			return v;
 		}
 
-		internal static void Send(IList<GameObject> targets, string name, object value, SendMessageOptions options)
+		internal static void Send(IList<GameObject> targets, string name, object value, SendMessageOptions options, string kind = "SendMessage")
 		{
 			bool received = false;
 			foreach (GameObject g in targets)
@@ -72,15 +72,16 @@ namespace UnityEngine
 					if (c is MonoBehaviour && !c.destroyed && Call(c, name, value, value != null)) received = true;
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver && targets.Count > 0)
-				Debug.LogError("SendMessage " + name + " has no receiver!");
+				Debug.LogError(kind + " " + name + " has no receiver!");
 		}
 
+		/// <summary>StartCoroutine by name: a method that returns no enumerator just runs.</summary>
 		internal static IEnumerator InvokeForEnumerator(MonoBehaviour target, string name, object value)
 		{
-			MethodInfo m = Find(target.GetType(), name).FirstOrDefault(x => typeof(IEnumerator).IsAssignableFrom(x.ReturnType));
+			MethodInfo m = Find(target.GetType(), name).OrderBy(x => typeof(IEnumerator).IsAssignableFrom(x.ReturnType) ? 0 : 1).FirstOrDefault();
 			if (m == null) { Debug.LogError("Coroutine '" + name + "' couldn't be started!"); return null; }
 			object[] args = m.GetParameters().Length == 0 ? null : new[] { Convert(value, m.GetParameters()[0].ParameterType) };
-			try { return (IEnumerator)m.Invoke(target, args); }
+			try { return m.Invoke(target, args) as IEnumerator; }
 			catch (TargetInvocationException e) { Engine.LogException(e.InnerException); return null; }
 		}
 

@@ -1,6 +1,9 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -32,7 +35,67 @@ namespace Game.Tests
 			try { Directory.Delete(DataDir, true); } catch (IOException) { }
 		}
 
-		protected void Start() { GamePlayer.Start(); }
+		static List<(FieldInfo field, object value)> initial;
+
+		/// <summary>
+		/// Starts the program again as a new process would: the game's static fields get back the values
+		/// they had before the first start (collections as copies), and the old battle channel closes.
+		/// </summary>
+		protected void Start()
+		{
+			if (initial == null)
+				initial = typeof(TodoCheck).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition)
+					.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+					.Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, Copy(f.GetValue(null)))).ToList();
+			else
+			{
+				if (BattleSocketManager._channel != null) BattleSocketManager._channel.Dispose();
+				foreach (var (field, value) in initial) field.SetValue(null, Copy(value));
+			}
+			GamePlayer.Start();
+		}
+
+		static object Copy(object value)
+		{
+			if (value is ICloneable && !(value is string)) return ((ICloneable)value).Clone();
+			if (value == null || !value.GetType().IsGenericType || !(value is IEnumerable)) return value;
+			return Activator.CreateInstance(value.GetType(), value);
+		}
+
+		/// <summary>Starts on a data folder that has chosen English, and waits for the Login screen.</summary>
+		protected void StartAtLogin()
+		{
+			PlayerPrefs.SetString("Language", "English");
+			PlayerPrefs.SetString("STUDY_LANGUAGE", "English");
+			Start();
+			RunUntilScene("Login");
+			Engine.Run(0.5f);
+		}
+
+		protected void LogIn(string email, string password)
+		{
+			Find("EmailInput").GetComponent<UIInput>().text = email;
+			Find("PasswordInput").GetComponent<UIInput>().text = password;
+			Click("LoginButton");
+		}
+
+		/// <summary>The player program itself, with these arguments and these commands on its input.</summary>
+		protected string RunPlayer(string arguments, string commands)
+		{
+			var info = new System.Diagnostics.ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\" " + arguments)
+			{
+				RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false, WorkingDirectory = AppContext.BaseDirectory
+			};
+			info.Environment["PLAYER_DATA_DIR"] = DataDir;
+			using (var p = System.Diagnostics.Process.Start(info))
+			{
+				var output = p.StandardOutput.ReadToEndAsync();
+				p.StandardInput.Write(commands);
+				p.StandardInput.Close();
+				Assert.True(p.WaitForExit(60000), "the player did not end");
+				return output.Result;
+			}
+		}
 
 		/// <summary>Runs frames until the condition holds; fails after the game time runs out.</summary>
 		protected void RunUntil(Func<bool> condition, string what, float seconds = 20f)
@@ -44,8 +107,10 @@ namespace Game.Tests
 
 		protected static GameObject Find(string name) { return GamePlayer.Find(name); }
 
+		/// <summary>A click comes at the earliest a frame after what it clicks appeared.</summary>
 		protected static void Click(string name)
 		{
+			Engine.Step();
 			GameObject g = Find(name);
 			Assert.True(g != null, "no active object " + name);
 			g.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
