@@ -20,6 +20,7 @@ namespace Player
 			Engine.PlaceholderFolders["Sound/"] = typeof(AudioClip);
 			Engine.PlaceholderFolders["Font/"] = typeof(Font);
 			Engine.PlaceholderFolders["Materials/"] = typeof(Material);
+			Engine.PlaceholderFolders["Animations/"] = typeof(AnimationClip);
 
 			Engine.Scenes["TodoCheck"] = () =>
 			{
