@@ -8,7 +8,7 @@ namespace Player
 	/// the scripts on each and the named objects the scripts look up. Anything else a script needs comes
 	/// from the engine's placeholders.
 	/// </summary>
-	public static class Scenes
+	public static partial class Scenes
 	{
 		public static void Register()
 		{
@@ -75,6 +75,14 @@ namespace Player
 				root.GetComponent<NoticeWindowControllerNew>().ObjCheckbox = Message(Child(root, "btn_reject"), root, "NoticeWindowReject");
 			};
 			PopupRegist();
+			Library();
+			Mission();
+			Ranking();
+			Message();
+			MyFriendList();
+			ShopGateway();
+			BattleLobby();
+			MyOptionSetting();
 
 			Engine.Prefabs["Prefabs/UserNationChoice"] = root =>
 			{
@@ -133,6 +141,15 @@ namespace Player
 				Button(root, "Event_Popup", "Event_Popup");
 			};
 		}
+
+		static partial void Library();
+		static partial void Mission();
+		static partial void Ranking();
+		static partial void Message();
+		static partial void MyFriendList();
+		static partial void ShopGateway();
+		static partial void BattleLobby();
+		static partial void MyOptionSetting();
 
 		/// <summary>The Login scene's controller, with the login form under "UI Root (2D)" and the buttons bound to it.</summary>
 		static void LoginRoot(GameObject login)

@@ -12,7 +12,7 @@ using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 
 namespace GameServer {
-    public class JobServer : IDisposable {
+    public partial class JobServer : IDisposable {
         const string JobPath = "/tp/interface/", ContentPath = "/content/", JsonType = "application/json; charset=utf-8";
         static readonly byte[] BlankPng = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAAC0lEQVR4nGNgAAIAAAUAAXpeqz8AAAAASUVORK5CYII=");
         static readonly byte[] SilentWav = Wav(8000);
@@ -22,6 +22,8 @@ namespace GameServer {
         readonly ArrayList companies = new ArrayList(), members = new ArrayList();
         readonly string generalCompany;
         readonly int guestDays;
+        // The codes the other screens ask for, added by their files of this class.
+        readonly Dictionary<string, Func<Hashtable, Hashtable>> jobs = new Dictionary<string, Func<Hashtable, Hashtable>>();
         readonly Dictionary<string, Hashtable> loginTokens = new Dictionary<string, Hashtable>(), secureTokens = new Dictionary<string, Hashtable>();
         HttpListener listener;
 
@@ -37,6 +39,8 @@ namespace GameServer {
             generalCompany = S(co, "general_company");
             guestDays = Convert.ToInt32(co["guest_days"]);
             foreach (Hashtable c in (ArrayList)co["list"]) companies.Add(Merge((Hashtable)co["defaults"], c));
+            LibraryJobs(dataDir); MissionJobs(dataDir); RankingJobs(dataDir); MessageJobs(dataDir);
+            FriendJobs(dataDir); ShopJobs(dataDir); BattleLobbyJobs(dataDir); MyOptionJobs(dataDir);
             memberDefaults = (Hashtable)me["defaults"];
             foreach (Hashtable m in (ArrayList)me["list"]) {
                 Hashtable member = Merge(memberDefaults, m);
@@ -44,6 +48,15 @@ namespace GameServer {
                 if (S(member, "login_token") != "") loginTokens[S(member, "login_token")] = member;
             }
         }
+
+        partial void LibraryJobs(string dataDir);
+        partial void MissionJobs(string dataDir);
+        partial void RankingJobs(string dataDir);
+        partial void MessageJobs(string dataDir);
+        partial void FriendJobs(string dataDir);
+        partial void ShopJobs(string dataDir);
+        partial void BattleLobbyJobs(string dataDir);
+        partial void MyOptionJobs(string dataDir);
 
         public void Start(int port = 0) {
             for (int tries = 0; ; tries++) {
@@ -168,7 +181,9 @@ namespace GameServer {
                     if (m == null) return Fail("9001", "Please log in again.");
                     m["stipul_used_yn"] = "Y";
                     return Ok(new Hashtable());
-                default: return null;
+                default:
+                    Func<Hashtable, Hashtable> job;
+                    return jobs.TryGetValue(code, out job) ? job(q) : null;
             }
         }
 

@@ -1,0 +1,109 @@
+using System.Collections.Generic;
+using System.Linq;
+using Player;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>Sign-up, terms acceptance and the Login screen's event banners.</summary>
+	public class SignUpTests : GameTest
+	{
+		static void Type(string name, string text) { Find(name).GetComponent<UIInput>().text = text; }
+
+		void OpenSignUpAndAgree()
+		{
+			StartAtLogin();
+			Click("btn_join");
+			RunUntil(() => Find("AcademySearchList") != null, "the academy list");
+			Assert.NotNull(Find("btn_next"));
+			Click("AcademySearchList#1");
+			RunUntil(() => Jobs().Contains("tp1030"), "the terms");
+			Click("Checkbox_TermAndConditions");
+			Click("Checkbox_PrivateAndPolicy");
+			Engine.Run(1f);
+		}
+
+		void Fill(string name, string email, string password)
+		{
+			Type("Input_Name", name);
+			Type("Input_Email", email);
+			Type("Input_Password", password);
+			Click("btnSubmit_N");
+		}
+
+		[Fact]
+		public void ANewMemberSignsUpThenLogsIn()
+		{
+			OpenSignUpAndAgree();
+			Fill("Newbie", "newbie@example.com", "secret12");
+			RunUntil(() => Jobs().Contains("tp1041"), "the sign-up");
+			Engine.Run(1f);
+			Click("btnComplete");
+			Engine.Run(1f);
+			Assert.Null(Find("registStep01to03"));
+
+			LogIn("newbie@example.com", "secret12");
+			RunUntilScene("Main");
+		}
+
+		[Fact]
+		public void ATakenEmailIsReportedAndNotSignedUp()
+		{
+			OpenSignUpAndAgree();
+			Fill("Somebody", "student1@example.com", "secret12");
+			RunUntil(() => Find("AlertMsgLabel") != null, "the alert");
+			Assert.Equal("This email is already in use.", Label("AlertMsgLabel"));
+			Assert.DoesNotContain("tp1041", Jobs());
+		}
+
+		[Fact]
+		public void TheFormIsCheckedBeforeAnythingIsSent()
+		{
+			OpenSignUpAndAgree();
+			Fill("X", "x@example.com", "secret12");
+			Assert.Equal("The name must be 2 to 8 characters long.", Label("AlertMsgLabel"));
+			Click("OK");
+			Engine.Run(1f);
+			Fill("Somebody", "not-an-email", "secret12");
+			Assert.Equal("The email address is not valid.", Label("AlertMsgLabel"));
+			Assert.DoesNotContain("tp1040", Jobs());
+		}
+
+		[Fact]
+		public void AMemberWhoHasNotAcceptedTheTermsDoesSoBeforeTheMainMenu()
+		{
+			StartAtLogin();
+			LogIn("newterms@example.com", "pass1234");
+			RunUntil(() => Find("Checkbox_PrivateAndPolicy") != null, "the terms");
+			Engine.Run(1f);
+			Assert.Equal("Login", Application.loadedLevelName);
+			Click("Checkbox_TearmAndConditions");
+			Click("Checkbox_PrivateAndPolicy");
+			RunUntilScene("Main");
+			Assert.Contains("tp1043", Jobs());
+
+			Start();
+			RunUntilScene("Main");
+		}
+
+		[Fact]
+		public void TheEventBannersOpenTheirLinkAndCanBeHiddenForTheDay()
+		{
+			var opened = new List<string>();
+			Engine.OpenedUrl = opened.Add;
+			StartAtLogin();
+			Assert.Equal(2, Engine.LiveObjects().Count(g => g.name == "EventWindowController"));
+			Click("Event_Popup#1");
+			Assert.Equal(new[] { "http://www.learning-site.example/event/1" }, opened);
+
+			Click("EventWindow_CheckBox#1");
+			Engine.Run(1f);
+			Assert.Contains("_1_", PlayerPrefs.GetString("MAIN_EVENT_POPUP_SEQ"));
+			Assert.Single(Engine.LiveObjects().Where(g => g.name == "EventWindowController"));
+
+			StartAtLogin();
+			Assert.Single(Engine.LiveObjects().Where(g => g.name == "EventWindowController"));
+		}
+	}
+}
