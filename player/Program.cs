@@ -6,7 +6,7 @@ namespace Player
 {
 	/// <summary>
 	/// The console player: reads one command a line and runs the game's frames on simulated time.
-	/// click|type|submit|key|tap|doubletap|longpress|swipe|drag|pinch|wait|show|scene|quit; see the README.
+	/// click|type|submit|key|keys|tap|doubletap|longpress|swipe|drag|pinch|wait|show|scene|quit; see the README.
 	/// </summary>
 	static class Program
 	{
@@ -52,6 +52,9 @@ namespace Player
 				case "wait": Engine.Run(float.Parse(rest, CultureInfo.InvariantCulture)); return true;
 				case "key":
 					Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
+					break;
+				case "keys":
+					Input.Type(rest);
 					break;
 				case "click":
 					if (GamePlayer.Find(rest) != null) Target(rest).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);

@@ -21,6 +21,7 @@ namespace Player
 			Engine.PlaceholderFolders["Font/"] = typeof(Font);
 			Engine.PlaceholderFolders["Materials/"] = typeof(Material);
 			Engine.PlaceholderFolders["Animations/"] = typeof(AnimationClip);
+			foreach (string layer in new[] { "2DUILayer", "DiceLayer" }) if (!LayerMask.Names.Contains(layer)) LayerMask.Names.Add(layer);
 
 			Engine.Scenes["TodoCheck"] = () =>
 			{

@@ -20,7 +20,6 @@ namespace UnityEngine
 		public static string loadedLevelName { get; internal set; } = string.Empty;
 		public static int loadedLevel { get; internal set; } = -1;
 		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
 		/// <summary>The language of the system's user interface, by its English name.</summary>
 		public static SystemLanguage systemLanguage
 		{
@@ -42,7 +41,6 @@ namespace UnityEngine
 				return dir;
 			}
 		}
-		public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
 		public static void LoadLevel(string name) { Engine.RequestLevel(name, false); }
 		public static void LoadLevel(int index) { Engine.RequestLevel(index, false); }
 		public static AsyncOperation LoadLevelAsync(string name) { Engine.RequestLevel(name, false); return new AsyncOperation(); }
@@ -85,33 +83,28 @@ namespace UnityEngine
 	/// <summary>Keys, typed text and mouse state that the host sets (the player's key command).</summary>
 	public static class Input
 	{
-		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
-		public static Vector3 mousePosition;
+		static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>();
 		/// <summary>The characters typed in this frame: Backspace gives "\b" and Return "\n".</summary>
 		public static string inputString { get; private set; } = string.Empty;
 		/// <summary>Read by the host: Off asks for finished characters only.</summary>
 		public static IMECompositionMode imeCompositionMode { get; set; }
 		public static bool GetKey(KeyCode k) { return held.Contains(k); }
 		public static bool GetKeyDown(KeyCode k) { return down.Contains(k); }
-		public static bool GetKeyUp(KeyCode k) { return up.Contains(k); }
-		public static bool GetMouseButtonDown(int b) { return down.Contains(KeyCode.Mouse0 + b); }
-		public static bool anyKeyDown { get { return down.Count > 0; } }
-		/// <summary>Presses a key for one frame: down in the next frame, up in the one after.</summary>
+		/// <summary>Presses a key for the next frame.</summary>
 		public static void Press(KeyCode k)
 		{
 			held.Add(k); down.Add(k);
-			inputString += k == KeyCode.Backspace ? "\b" : k == KeyCode.Return || k == KeyCode.KeypadEnter ? "\n" : k == KeyCode.Space ? " " : "";
+			Type(k == KeyCode.Backspace ? "\b" : k == KeyCode.Return || k == KeyCode.KeypadEnter ? "\n" : k == KeyCode.Space ? " " : "");
 		}
-		/// <summary>Types text: it is the inputString of the next frame.</summary>
+		/// <summary>Types text on the keyboard: it is the inputString of the next frame.</summary>
 		public static void Type(string text) { inputString += text; }
 		internal static void EndFrame()
 		{
 			inputString = string.Empty;
-			up.Clear();
-			foreach (KeyCode k in down) { held.Remove(k); up.Add(k); }
+			foreach (KeyCode k in down) held.Remove(k);
 			down.Clear();
 		}
-		internal static void Reset() { held.Clear(); down.Clear(); up.Clear(); inputString = string.Empty; imeCompositionMode = IMECompositionMode.Auto; }
+		internal static void Reset() { held.Clear(); down.Clear(); inputString = string.Empty; imeCompositionMode = IMECompositionMode.Auto; }
 	}
 
 	/// <summary>Kept in one JSON file in the data folder, written on each change.</summary>
@@ -154,7 +147,6 @@ namespace UnityEngine
 
 		public static void SetString(string key, string value) { Set(key, value ?? string.Empty); }
 		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static string GetString(string key) { return GetString(key, string.Empty); }
 		public static string GetString(string key, string defaultValue)
 		{
@@ -168,15 +160,8 @@ namespace UnityEngine
 			int i;
 			return e != null && e.Value.ValueKind == JsonValueKind.Number && e.Value.TryGetInt32(out i) ? i : defaultValue;
 		}
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
-		public static float GetFloat(string key, float defaultValue)
-		{
-			JsonElement? e = Get(key);
-			return e != null && e.Value.ValueKind == JsonValueKind.Number ? e.Value.GetSingle() : defaultValue;
-		}
 		public static bool HasKey(string key) { return Get(key) != null; }
 		public static void DeleteKey(string key) { lock (gate) { if (values.Remove(key)) System.IO.File.WriteAllText(File, JsonSerializer.Serialize(values)); } }
-		public static void DeleteAll() { lock (gate) { values.Clear(); System.IO.File.WriteAllText(File, "{}"); } }
 		public static void Save() { }
 
 	}

@@ -38,7 +38,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 5f, fieldOfView = 60f;
-		public bool orthographic;
 		public Rect rect = new Rect(0, 0, 1, 1);
 
 		/// <summary>The enabled camera tagged MainCamera.</summary>
@@ -51,12 +50,12 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>A screen point (pixels, z = distance from the camera) in world space, through this camera's viewport.</summary>
+		/// <summary>A screen point (pixels, z = distance from the camera) in world space, through this perspective camera's viewport.</summary>
 		public Vector3 ScreenToWorldPoint(Vector3 p)
 		{
 			float w = Screen.width * rect.width, h = Screen.height * rect.height;
 			float nx = (p.x - Screen.width * rect.x) / w * 2 - 1, ny = (p.y - Screen.height * rect.y) / h * 2 - 1;
-			float halfHeight = orthographic ? orthographicSize : p.z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+			float halfHeight = p.z * Mathf.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 			return transform.position + transform.rotation * new Vector3(nx * halfHeight * w / h, ny * halfHeight, p.z);
 		}
 	}
@@ -98,7 +97,7 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public float mass = 1f;
-		public Vector3 velocity, angularVelocity;
+		internal Vector3 velocity, angularVelocity;
 		public void AddForce(Vector3 force, ForceMode mode) { velocity += mode == ForceMode.VelocityChange || mode == ForceMode.Acceleration ? force : force / mass; }
 		public void AddTorque(Vector3 torque, ForceMode mode) { angularVelocity += mode == ForceMode.VelocityChange || mode == ForceMode.Acceleration ? torque : torque / mass; }
 	}

@@ -410,8 +410,6 @@ namespace UnityEngine
 			QuitRequested = true;
 		}
 
-		public static void Focus(bool focus) { foreach (MonoBehaviour m in Behaviours()) Messages.Lifecycle(m, "OnApplicationFocus", focus); }
-
 		internal static void LogException(Exception e) { Log(LogType.Exception, e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace); }
 
 		internal static Type FindType(string name)
