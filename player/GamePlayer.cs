@@ -43,6 +43,21 @@ namespace Player
 			Servers = null;
 		}
 
+		[System.Runtime.InteropServices.DllImport("user32.dll")]
+		static extern void keybd_event(byte key, byte scan, uint flags, UIntPtr extra);
+		static readonly Dictionary<KeyCode, byte> virtualKeys = new Dictionary<KeyCode, byte> {
+			{ KeyCode.Backspace, 0x08 }, { KeyCode.Tab, 0x09 }, { KeyCode.Return, 0x0D }, { KeyCode.CapsLock, 0x14 }, { KeyCode.Escape, 0x1B }, { KeyCode.Space, 0x20 } };
+
+		/// <summary>A key press: the game sees it in the next frame, and the system's key state (Caps Lock on or off) follows it.</summary>
+		public static void Press(KeyCode key)
+		{
+			Input.Press(key);
+			byte vk;
+			if (!virtualKeys.TryGetValue(key, out vk)) return;
+			keybd_event(vk, 0, 0, UIntPtr.Zero);
+			keybd_event(vk, 0, 2, UIntPtr.Zero);
+		}
+
 		/// <summary>An active object by path ("A/B/C") or by name; "name#3" is the third active object of that name.</summary>
 		public static GameObject Find(string nameOrPath)
 		{

@@ -51,7 +51,7 @@ namespace Player
 				case "scene": Console.WriteLine("[scene] " + Application.loadedLevelName); return true;
 				case "wait": Engine.Run(float.Parse(rest, CultureInfo.InvariantCulture)); return true;
 				case "key":
-					Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
+					GamePlayer.Press((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
 					break;
 				case "keys":
 					Input.Type(rest);

@@ -135,5 +135,19 @@ namespace Game.Tests
 			RunUntil(() => Find("registStep01") != null, "the sign-up");
 			Assert.Equal("Login", Application.loadedLevelName);
 		}
+
+		[Fact]
+		public void CapsLockIsShownAndReadAgainByTheNextLoginScreen()
+		{
+			StartAtLogin();
+			Assert.Equal(string.Empty, Label("CapsLockLabel"));
+			GamePlayer.Press(KeyCode.CapsLock);
+			Engine.Step();
+			Assert.Equal("CapsLock", Label("CapsLockLabel"));
+
+			StartAtLogin();
+			Assert.Equal("CapsLock", Label("CapsLockLabel"));
+			GamePlayer.Press(KeyCode.CapsLock);
+		}
 	}
 }
