@@ -1,0 +1,54 @@
+// Stand-in for the job server's weekly ranking (tp2130), and the ranked lists it shares with the mission medals.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace GameServer {
+    public partial class JobServer {
+        static readonly string[] RankingTypes = { "TS", "VO", "WR", "SP", "LI", "DI", "SVO", "WR2" };
+
+        partial void RankingJobs(string dataDir) {
+            Hashtable data = (Hashtable)JsonHash.Parse(File.ReadAllText(Path.Combine(dataDir, "ranking.json")));
+            // list_type A = world, C = the member's campus (company), B = battle; chap_serv_type picks the score.
+            jobs["tp2130"] = q => {
+                Hashtable me = SessionMember(q);
+                if (me == null) return Fail("9001", "Please log in again.");
+                string list = S(q, "list_type"), type = S(q, "chap_serv_type");
+                if ((list != "A" && list != "B" && list != "C") || Array.IndexOf(RankingTypes, type) < 0) return Fail("2130", "The ranking was not found.");
+                var scores = (Hashtable)data[list == "B" ? "battle" : "scores"];
+                return Ok(new Hashtable { { "list", Ranked(me, "score", m => {
+                    var s = scores[S(m, "member_no")] as Hashtable;
+                    if (s == null || s[type] == null || (list == "C" && S(m, "company_code") != S(me, "company_code"))) return null;
+                    return new Hashtable { { "score", s[type] } };
+                }) } });
+            };
+        }
+
+        // The members that rowOf gives a row, high key first (equal values share a rank), each with the
+        // member's name, email and company; the asking member (0 if rowOf gives none) is also row 0. No rows: empty.
+        ArrayList Ranked(Hashtable me, string key, Func<Hashtable, Hashtable> rowOf) {
+            var rows = new List<Hashtable>();
+            Hashtable mine = null;
+            foreach (Hashtable m in members) {
+                Hashtable r = rowOf(m);
+                if (r == null && m != me) continue;
+                Hashtable c = Company(S(m, "company_code")) ?? new Hashtable();
+                r = Merge(new Hashtable { { key, 0L }, { "member_no", m["member_no"] }, { "member_name", m["member_name"] },
+                    { "member_email", m["member_email"] }, { "company_name", S(c, "company_name") } }, r ?? new Hashtable());
+                rows.Add(r);
+                if (m == me) mine = r;
+            }
+            var list = new ArrayList();
+            if (rows.Count == 1 && rowOf(me) == null) return list;
+            foreach (Hashtable r in rows.OrderByDescending(r => Convert.ToInt64(r[key]))) {
+                bool tie = list.Count > 0 && Convert.ToInt64(r[key]) == Convert.ToInt64(((Hashtable)list[list.Count - 1])[key]);
+                r["rank"] = tie ? S((Hashtable)list[list.Count - 1], "rank") : (list.Count + 1).ToString();
+                list.Add(r);
+            }
+            list.Insert(0, new Hashtable(mine));
+            return list;
+        }
+    }
+}
