@@ -6,7 +6,9 @@ using UnityEngine;
 /// The main menu (object "Main" of the Main scene). Once after each login it shows the notices and
 /// missions not yet seen, one after another (each popup sends ShowNextNoticeWindow when it closes),
 /// and the event banners; its buttons open the other screens. The battle button is drawn usable while
-/// the battle channel is open, and leads on only then.
+/// the battle channel is open, and leads on only then. Reaching it marks the session as after login
+/// (LOGIN_BEFORE_AFTER "Y", which Login sets back to "N"): the options screen then offers the MY tab
+/// and logout, and its exit returns here.
 /// </summary>
 public class Main : MonoBehaviour
 {
@@ -21,6 +23,7 @@ public class Main : MonoBehaviour
 
 	void Start()
 	{
+		PlayerPrefs.SetString("LOGIN_BEFORE_AFTER", "Y");
 		UIButton battle = BattleBtn.GetComponent<UIButton>();
 		if (BattleSocketManager.IsChannelOpened)
 			battle.EnableButtonSprite();
