@@ -47,6 +47,33 @@ namespace Game.Tests
 			RunUntilScene("Main");
 		}
 
+		static int Rows(string name) { return Engine.LiveObjects().Count(g => g.activeInHierarchy && g.name == name); }
+
+		[Fact]
+		public void TheAcademySearchPagesTwentyAtATimeAndTheGeneralListComesFromTheServer()
+		{
+			StartAtLogin();
+			Click("btn_join");
+			RunUntil(() => Find("btn_next") != null, "the academy pages");
+			Assert.Equal(20, Rows("AcademySearchList"));
+			Click("btn_next");
+			Engine.Step();
+			Assert.Equal(5, Rows("AcademySearchList"));
+
+			Type("SearchInput", "english");
+			Click("btnAcademySearch");
+			RunUntil(() => Rows("AcademySearchList") == 10 && Find("btn_next") == null, "the search");
+
+			Click("Checkbox_Normal");
+			RunUntil(() => Jobs().Contains("tp1021"), "the general list");
+			Engine.Run(1f);
+			GameObject[] rows = Engine.LiveObjects().Where(g => g.activeInHierarchy && g.name == "AcademySearchList").ToArray();
+			Assert.NotEmpty(rows);
+			Assert.All(rows, row => Assert.NotNull(row.GetComponent<NormalMemberSelectButton>()));
+			Assert.All(rows, row => Assert.Equal("4", row.transform.Find("LabelBusiness_N").GetComponent<UILabel>().text));
+			Assert.Null(Find("btnAcademySearch"));
+		}
+
 		[Fact]
 		public void ATakenEmailIsReportedAndNotSignedUp()
 		{
