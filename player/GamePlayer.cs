@@ -72,7 +72,7 @@ namespace Player
 			return g.transform.parent == null ? g.name : Path(g.transform.parent.gameObject) + "/" + g.name;
 		}
 
-		/// <summary>What the screen shows: the active objects with their labels, sprites, inputs and checkboxes.</summary>
+		/// <summary>What the screen shows: the active objects with their visible labels and sprites, inputs and checkboxes.</summary>
 		public static string Show()
 		{
 			var sb = new StringBuilder();
@@ -81,6 +81,7 @@ namespace Player
 				var parts = new List<string>();
 				foreach (Component c in g.GetComponents<Component>())
 				{
+					if (c is UIWidget && !((UIWidget)c).isVisible) continue;
 					if (c is UILabel && ((UILabel)c).enabled) parts.Add("label \"" + ((UILabel)c).text + "\"");
 					else if (c is UISprite && ((UISprite)c).enabled && !string.IsNullOrEmpty(((UISprite)c).spriteName))
 						parts.Add("sprite " + ((UISprite)c).spriteName + (((UISprite)c).color.r < 1f ? " (dimmed)" : string.Empty));

@@ -19,8 +19,8 @@ namespace UnityEngine
 		/// <summary>Resources folders whose missing assets are blank placeholders of that type ("Prefabs/" → GameObject).</summary>
 		public static readonly Dictionary<string, Type> PlaceholderFolders = new Dictionary<string, Type>();
 		/// <summary>Concrete component added when a placeholder is asked for an abstract one.</summary>
-		public static readonly Dictionary<Type, Type> Concrete = new Dictionary<Type, Type> { { typeof(Collider), typeof(BoxCollider) } };
-		public static float FrameTime = 1f / 30f;
+		static readonly Dictionary<Type, Type> Concrete = new Dictionary<Type, Type> { { typeof(Collider), typeof(BoxCollider) } };
+		const float FrameTime = 1f / 30f;
 		public static Action<LogType, string> Log = (t, s) => Console.WriteLine(s);
 		public static Action<string> OpenedUrl = s => Console.WriteLine("OpenURL " + s);
 		public static bool QuitRequested;

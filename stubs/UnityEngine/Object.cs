@@ -314,7 +314,7 @@ namespace UnityEngine
 			foreach (Transform c in children.ToList()) foreach (Transform d in c.SelfAndDescendants()) yield return d;
 		}
 
-		public Vector3 lossyScale { get { return parentValue == null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale); } }
+		internal Vector3 lossyScale { get { return parentValue == null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale); } }
 		public Quaternion rotation
 		{
 			get { return parentValue == null ? localRotation : parentValue.rotation * localRotation; }

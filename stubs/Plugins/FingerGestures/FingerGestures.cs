@@ -42,17 +42,15 @@ public class PinchGesture : ContinuousGesture
 	public float Delta;
 }
 
-/// <summary>Sends EventMessageName (its default when empty) with the gesture to its own object, when enabled and active.</summary>
+/// <summary>Sends its message with the gesture to its own object, when enabled and active.</summary>
 public abstract class GestureRecognizer : MonoBehaviour
 {
-	public string EventMessageName = "";
-
-	protected abstract string DefaultMessageName { get; }
+	protected abstract string MessageName { get; }
 
 	protected void Send(Gesture gesture)
 	{
 		if (!enabled || !gameObject.activeInHierarchy) return;
-		gameObject.SendMessage(string.IsNullOrEmpty(EventMessageName) ? DefaultMessageName : EventMessageName, gesture, SendMessageOptions.DontRequireReceiver);
+		gameObject.SendMessage(MessageName, gesture, SendMessageOptions.DontRequireReceiver);
 	}
 
 	protected static T Make<T>(GameObject selection, Vector2 position) where T : Gesture, new()
@@ -66,7 +64,7 @@ public class TapRecognizer : GestureRecognizer
 {
 	public int RequiredTaps = 1;
 
-	protected override string DefaultMessageName { get { return RequiredTaps > 1 ? "OnDoubleTap" : "OnTap"; } }
+	protected override string MessageName { get { return RequiredTaps > 1 ? "OnDoubleTap" : "OnTap"; } }
 
 	/// <summary>A tap (or RequiredTaps taps) on selection at position; elapsedTime is how long the finger was down.</summary>
 	public void Raise(GameObject selection, Vector2 position, float elapsedTime = 0f)
@@ -79,22 +77,20 @@ public class TapRecognizer : GestureRecognizer
 
 public class LongPressRecognizer : GestureRecognizer
 {
-	public float Duration = 1f;
+	protected override string MessageName { get { return "OnLongPress"; } }
 
-	protected override string DefaultMessageName { get { return "OnLongPress"; } }
-
-	/// <summary>A finger held Duration seconds on selection at position.</summary>
+	/// <summary>A finger held a second on selection at position.</summary>
 	public void Raise(GameObject selection, Vector2 position)
 	{
 		LongPressGesture g = Make<LongPressGesture>(selection, position);
-		g.ElapsedTime = Duration;
+		g.ElapsedTime = 1f;
 		Send(g);
 	}
 }
 
 public class SwipeRecognizer : GestureRecognizer
 {
-	protected override string DefaultMessageName { get { return "OnSwipe"; } }
+	protected override string MessageName { get { return "OnSwipe"; } }
 
 	/// <summary>A swipe from start to end in duration seconds, beginning on selection; the direction is the nearest of eight.</summary>
 	public void Raise(GameObject selection, Vector2 start, Vector2 end, float duration)
@@ -112,7 +108,7 @@ public class SwipeRecognizer : GestureRecognizer
 
 public class DragRecognizer : GestureRecognizer
 {
-	protected override string DefaultMessageName { get { return "OnDrag"; } }
+	protected override string MessageName { get { return "OnDrag"; } }
 
 	/// <summary>A drag from start to end beginning on selection: sends the Started, Updated (DeltaMove end - start) and Ended phases.</summary>
 	public void Raise(GameObject selection, Vector2 start, Vector2 end)
@@ -134,7 +130,7 @@ public class DragRecognizer : GestureRecognizer
 
 public class PinchRecognizer : GestureRecognizer
 {
-	protected override string DefaultMessageName { get { return "OnPinch"; } }
+	protected override string MessageName { get { return "OnPinch"; } }
 
 	/// <summary>A pinch centred at center that changes the finger gap by delta pixels (more than 0: apart): sends the Started, Updated and Ended phases.</summary>
 	public void Raise(GameObject selection, Vector2 center, float delta)

@@ -60,7 +60,6 @@ public class UIGrid : MonoBehaviour
 	public float cellWidth = 200f;
 	public float cellHeight = 200f;
 	public bool repositionNow;
-	public bool sorted;
 	bool mStarted;
 
 	void Start() { mStarted = true; Reposition(); }
@@ -74,7 +73,6 @@ public class UIGrid : MonoBehaviour
 		var list = new List<Transform>();
 		for (int i = 0; i < transform.childCount; i++)
 			if (transform.GetChild(i).gameObject.activeInHierarchy) list.Add(transform.GetChild(i));
-		if (sorted) list.Sort((a, b) => string.Compare(a.name, b.name));
 		int x = 0, y = 0;
 		foreach (Transform t in list)
 		{
@@ -97,7 +95,6 @@ public class UIDraggablePanel : MonoBehaviour
 	public enum DragEffect { None, Momentum, MomentumAndSpring }
 
 	public DragEffect dragEffect = DragEffect.MomentumAndSpring;
-	public bool restrictWithinPanel = true;
 	/// <summary>Drag amount per axis; 0 locks an axis.</summary>
 	public Vector3 scale = Vector3.one;
 	/// <summary>Set it to go back to the start of the content at the end of the frame.</summary>
@@ -207,14 +204,6 @@ public class UIDraggablePanel : MonoBehaviour
 		UpdateScrollbars(false);
 	}
 
-	/// <summary>A drag of the content by delta pixels (scaled per axis); then it springs back inside when restricted.</summary>
-	public void Drag(Vector2 delta)
-	{
-		DisableSpring();
-		MoveRelative(Vector3.Scale(delta, scale));
-		if (restrictWithinPanel) RestrictWithinBounds(false);
-	}
-
 	/// <summary>Sets the scroll bars' size and position from the content and the view.</summary>
 	public void UpdateScrollbars(bool recalculateBounds)
 	{
@@ -247,14 +236,10 @@ public class UIDraggablePanel : MonoBehaviour
 	void DisableSpring() { foreach (SpringPanel sp in GetComponents<SpringPanel>()) sp.enabled = false; }
 }
 
-/// <summary>Content of a draggable panel (its own, or the first one above it): NGUI's OnDrag(Vector2) on it drags that panel.</summary>
+/// <summary>Content of a draggable panel: a finger dragging it drags that panel, which the player's commands do not do.</summary>
 public class UIDragPanelContents : MonoBehaviour
 {
 	[HideInInspector] public UIDraggablePanel draggablePanel;
-
-	void Start() { if (draggablePanel == null) draggablePanel = NGUITools.FindInParents<UIDraggablePanel>(gameObject); }
-
-	void OnDrag(Vector2 delta) { if (enabled && draggablePanel != null) draggablePanel.Drag(delta); }
 }
 
 /// <summary>Springs a panel to a target position in real time, moving its clipRange the other way, and calls onFinished on arrival.</summary>

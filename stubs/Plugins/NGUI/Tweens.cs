@@ -18,20 +18,16 @@ public class IgnoreTimeScale : MonoBehaviour
 }
 
 /// <summary>
-/// Moves a factor from 0 to 1 over duration seconds (after delay), shaped by method, and applies it; the time is real
-/// time unless ignoreTimeScale is off. A Once tween that ends sends callWhenFinished(this) to eventReceiver and
-/// switches itself off.
+/// Moves a factor from 0 to 1 over duration seconds (after delay), in real time, shaped by method, and applies it.
+/// When it ends it sends callWhenFinished(this) to eventReceiver and switches itself off.
 /// </summary>
 public abstract class UITweener : IgnoreTimeScale
 {
 	public enum Method { Linear, EaseIn, EaseOut, EaseInOut, BounceIn, BounceOut }
-	public enum Style { Once, Loop, PingPong }
 
 	public Method method = Method.Linear;
-	public Style style = Style.Once;
 	public float delay;
 	public float duration = 1f;
-	public bool ignoreTimeScale = true;
 	[HideInInspector] public GameObject eventReceiver;
 	public string callWhenFinished;
 	bool mStarted;
@@ -39,18 +35,12 @@ public abstract class UITweener : IgnoreTimeScale
 
 	void Update()
 	{
-		float delta = ignoreTimeScale ? UpdateRealTimeDelta() : Time.deltaTime;
-		float time = ignoreTimeScale ? Time.realtimeSinceStartup : Time.time;
+		float delta = UpdateRealTimeDelta();
+		float time = Time.realtimeSinceStartup;
 		if (!mStarted) { mStarted = true; mStartTime = time + delay; }
 		if (time < mStartTime) return;
 		mFactor += mDirection * (duration > 0f ? 1f / duration : 1000f) * delta;
-		if (style == Style.Loop) { if (mFactor > 1f) mFactor -= Mathf.Floor(mFactor); }
-		else if (style == Style.PingPong)
-		{
-			if (mFactor > 1f) { mFactor = 1f - (mFactor - Mathf.Floor(mFactor)); mDirection = -mDirection; }
-			else if (mFactor < 0f) { mFactor = -mFactor - Mathf.Floor(-mFactor); mDirection = -mDirection; }
-		}
-		if (style == Style.Once && (mFactor > 1f || mFactor < 0f))
+		if (mFactor > 1f || mFactor < 0f)
 		{
 			mFactor = Mathf.Clamp01(mFactor);
 			Sample(mFactor, true);
@@ -103,7 +93,6 @@ public abstract class UITweener : IgnoreTimeScale
 		comp.duration = duration;
 		comp.mFactor = 0f;
 		comp.mDirection = 1f;
-		comp.style = Style.Once;
 		comp.eventReceiver = null;
 		comp.callWhenFinished = null;
 		comp.enabled = true;

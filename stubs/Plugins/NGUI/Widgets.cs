@@ -1,5 +1,4 @@
 // Stand-in for NGUI 2.x widgets: UIWidget, UILabel, UISprite, UITexture, and the UIFont and UIAtlas they draw with.
-using System.Collections.Generic;
 using System.Text;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -45,15 +44,14 @@ public class UILabel : UIWidget
 	public UIFont font;
 	[SerializeField] string mText = "";
 	public int lineWidth;
-	public int maxLineCount;
 	public Effect effectStyle;
 
 	public string text { get { return mText; } set { mText = value ?? ""; } }
 
-	/// <summary>The text as drawn: wrapped at lineWidth pixels and cut after maxLineCount lines (0: no limit).</summary>
+	/// <summary>The text as drawn: wrapped at lineWidth pixels.</summary>
 	public string processedText
 	{
-		get { return font == null ? mText : font.WrapText(mText, lineWidth > 0 && font.size > 0 ? (float)lineWidth / font.size : 0f, maxLineCount); }
+		get { return font == null ? mText : font.WrapText(mText, lineWidth > 0 && font.size > 0 ? (float)lineWidth / font.size : 0f); }
 	}
 
 	/// <summary>The printed size of the processed text in units of the font size (pixels = relativeSize × font.size).</summary>
@@ -82,13 +80,11 @@ public class UISprite : UIWidget
 	public string spriteName { get { return mSpriteName; } set { mSpriteName = value ?? ""; } }
 	public float fillAmount { get { return mFillAmount; } set { mFillAmount = Mathf.Clamp01(value); } }
 
-	/// <summary>The atlas entry of spriteName, or null when the atlas does not hold it.</summary>
-	public UIAtlas.Sprite GetAtlasSprite() { return atlas == null ? null : atlas.spriteList.Find(s => s.name == mSpriteName); }
+	/// <summary>The atlas entry of spriteName: a blank one, as the atlases are blank.</summary>
+	public UIAtlas.Sprite GetAtlasSprite() { return atlas == null ? null : new UIAtlas.Sprite(); }
 
 	public override void MakePixelPerfect()
 	{
-		UIAtlas.Sprite s = GetAtlasSprite();
-		if (s != null) transform.localScale = new Vector3(s.outer.width, s.outer.height, 1f);
 		base.MakePixelPerfect();
 	}
 }
@@ -104,17 +100,13 @@ public class UITexture : UIWidget
 	}
 }
 
-/// <summary>A sprite sheet: named rectangles. Scene atlases are blank here, so their list is empty unless a host fills it.</summary>
+/// <summary>A sprite sheet: named rectangles. The atlases are blank art here, so every sprite in them is empty.</summary>
 public class UIAtlas : MonoBehaviour
 {
-	[System.Serializable]
 	public class Sprite
 	{
-		public string name = "";
 		public Rect outer;
 	}
-
-	public List<Sprite> spriteList = new List<Sprite>();
 }
 
 /// <summary>
@@ -147,26 +139,23 @@ public class UIFont : MonoBehaviour
 	}
 
 	/// <summary>Breaks lines wider than maxWidth (in ems; 0: no limit) at the last space, or inside a word that has none; ends after maxLines lines (0: no limit), before the word that does not fit.</summary>
-	internal string WrapText(string text, float maxWidth, int maxLines)
+	internal string WrapText(string text, float maxWidth)
 	{
 		var sb = new StringBuilder();
-		int lines = 1, lastSpace = -1;
+		int lastSpace = -1;
 		float x = 0f;
 		for (int i = 0; i < text.Length; i++)
 		{
 			char c = text[i];
 			if (c == '\n')
 			{
-				if (maxLines > 0 && lines == maxLines) break;
-				sb.Append(c); lines++; x = 0f; lastSpace = -1;
+				sb.Append(c); x = 0f; lastSpace = -1;
 				continue;
 			}
 			int start = i;
 			float w = Advance(text, ref i, true);
 			if (maxWidth > 0f && x > 0f && x + w > maxWidth)
 			{
-				if (maxLines > 0 && lines == maxLines) { if (c != ' ' && lastSpace >= 0) sb.Length = lastSpace; break; }
-				lines++;
 				if (c == ' ') { sb.Append('\n'); x = 0f; lastSpace = -1; continue; }
 				if (lastSpace >= 0)
 				{
