@@ -8,12 +8,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheLobbyShowsTheBattleRankingAndTheSelectedBook()
 		{
-			StartAtLogin();
-			LogIn("student1@example.com", "pass1234");
-			RunUntilScene("Main");
-			RunUntil(() => BattleSocketManager.IsChannelOpened, "the battle channel");
-			Click("BattleBtn");
-			RunUntilScene("BattleLobby");
+			OpenFromMain("BattleBtn", "BattleLobby");
 			RunUntil(() => Find("00") != null, "the ranking rows");
 			Assert.Equal("Junho Lee", Label("00/nameLabel"));
 			Assert.Equal("(75%)", Label("00/percentage"));

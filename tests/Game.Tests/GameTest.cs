@@ -79,6 +79,17 @@ namespace Game.Tests
 			Click("LoginButton");
 		}
 
+		/// <summary>Logs in as a sample member and opens a screen with its Main menu button.</summary>
+		protected void OpenFromMain(string button, string scene)
+		{
+			StartAtLogin();
+			LogIn("student1@example.com", "pass1234");
+			RunUntilScene("Main");
+			if (button == "BattleBtn") RunUntil(() => BattleSocketManager.IsChannelOpened, "the battle channel");
+			Click(button);
+			RunUntilScene(scene);
+		}
+
 		/// <summary>The player program itself, with these arguments and these commands on its input.</summary>
 		protected string RunPlayer(string arguments, string commands)
 		{

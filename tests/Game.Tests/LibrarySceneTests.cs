@@ -11,11 +11,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheLibraryShowsTheMembersBooksAndClosesToMain()
 		{
-			StartAtLogin();
-			LogIn("student1@example.com", "pass1234");
-			RunUntilScene("Main");
-			Click("LibraryBtn");
-			RunUntilScene("Library");
+			OpenFromMain("LibraryBtn", "Library");
 			RunUntil(() => Find("BookGrid/P000000606") != null, "the book rows");
 			Assert.Equal("Everyday English 1", Label("BookGrid/P000001320/Label"));
 			Assert.Equal("First Words", Label("BookGrid/P000000606/Label"));

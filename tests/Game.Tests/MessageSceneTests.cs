@@ -8,11 +8,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheMessageScreenOpensOnTheNoticesAndClosesToMain()
 		{
-			StartAtLogin();
-			LogIn("student1@example.com", "pass1234");
-			RunUntilScene("Main");
-			Click("MessageBtn");
-			RunUntilScene("Message");
+			OpenFromMain("MessageBtn", "Message");
 			RunUntil(() => Find("0/Title") != null, "the first notice");
 			Assert.Equal("Spring reading contest", Label("0/Title"));
 			Assert.Equal("2026.03.02", Label("0/Date"));

@@ -10,11 +10,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheWeekShowsTheMembersMissionDaysAndRankThenExitReturnsToMain()
 		{
-			StartAtLogin();
-			LogIn("student1@example.com", "pass1234");
-			RunUntilScene("Main");
-			Click("MissionBtn");
-			RunUntilScene("Mission");
+			OpenFromMain("MissionBtn", "Mission");
 			RunUntil(() => Jobs().Contains("tp1200"), "the week's missions");
 			MissionWeekDayButtonSetting wednesday = Find("Day3").GetComponent<MissionWeekDayButtonSetting>();
 			RunUntil(() => wednesday.End.transform.Find("TotalLabel").GetComponent<UILabel>().text == "3", "the day's chapters");

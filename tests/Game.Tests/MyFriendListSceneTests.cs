@@ -10,11 +10,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheFriendScreenListsTheMembersFriendsAndClosesToMain()
 		{
-			StartAtLogin();
-			LogIn("student1@example.com", "pass1234");
-			RunUntilScene("Main");
-			Click("FriendBtn");
-			RunUntilScene("MyFriendList");
+			OpenFromMain("FriendBtn", "MyFriendList");
 			RunUntil(() => Find("fItem") != null, "the friend rows");
 			string[] rows = GameObject.FindGameObjectsWithTag("FriendItem").Select(row => row.transform.Find("MsgBtn/Label").GetComponent<UILabel>().text
 				+ " " + row.transform.Find("UserGroup/NameLabel").GetComponent<UILabel>().text).ToArray();

@@ -9,11 +9,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheOptionsTabShowsTheCompanyPhoneAndTheBattleInvitationChoice()
 		{
-			StartAtLogin();
-			LogIn("student1@example.com", "pass1234");
-			RunUntilScene("Main");
-			Click("OptionBtn");
-			RunUntilScene("MyOptionSetting");
+			OpenFromMain("OptionBtn", "MyOptionSetting");
 			Engine.Step();
 			Assert.Equal("02-000-0000", Label("CompanyPhone"));
 			Assert.Equal("English", Label("ProgramLabel"));

@@ -11,11 +11,7 @@ namespace Game.Tests
 		[Fact]
 		public void TheWorldRankingListsTheMembersRowFirstThenCloseReturnsToMain()
 		{
-			StartAtLogin();
-			LogIn("student1@example.com", "pass1234");
-			RunUntilScene("Main");
-			Click("RankingBtn");
-			RunUntilScene("Ranking");
+			OpenFromMain("RankingBtn", "Ranking");
 			RunUntil(() => Find("Grid/0") != null, "the ranking rows");
 			var request = GamePlayer.Servers.Job.Received.Last(r => r.Key == "tp2130").Value;
 			Assert.Equal(("A", "TS"), (request["list_type"].ToString(), request["chap_serv_type"].ToString()));

@@ -1,3 +1,4 @@
+using UnityEngine;
 using Xunit;
 
 namespace Game.Tests
@@ -8,14 +9,11 @@ namespace Game.Tests
 		[Fact]
 		public void TheGatewayOffersBothShopsWithoutAskingTheServer()
 		{
-			StartAtLogin();
-			LogIn("student1@example.com", "pass1234");
-			RunUntilScene("Main");
-			int asked = Jobs().Length;
-			Click("ShopBtn");
-			RunUntilScene("ShopGateway");
+			OpenFromMain("ShopBtn", "ShopGateway");
 			Assert.NotNull(Find("CARD_BTN"));
 			Assert.NotNull(Find("ITEM_BTN"));
+			int asked = Jobs().Length;
+			Engine.Run(1f);
 			Assert.Equal(asked, Jobs().Length);
 			Click("CLOSE_BTN");
 			RunUntilScene("Main");

@@ -127,10 +127,10 @@ namespace Game.Tests
 			Click("EventWindow_CheckBox#1");
 			Engine.Run(1f);
 			Assert.Contains("_1_", PlayerPrefs.GetString("MAIN_EVENT_POPUP_SEQ"));
-			Assert.Single(Engine.LiveObjects().Where(g => g.name == "EventWindowController"));
+			Assert.Single(Engine.LiveObjects(), g => g.name == "EventWindowController");
 
 			StartAtLogin();
-			Assert.Single(Engine.LiveObjects().Where(g => g.name == "EventWindowController"));
+			Assert.Single(Engine.LiveObjects(), g => g.name == "EventWindowController");
 		}
 	}
 }
