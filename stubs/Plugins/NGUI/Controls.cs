@@ -125,28 +125,14 @@ public class UISlider : MonoBehaviour
 	}
 }
 
-/// <summary>A scroll bar: a position from 0 to 1 and the visible share of the content; a draggable panel that holds it follows scrollValue.</summary>
+/// <summary>A scroll bar: a position from 0 to 1 and the visible share of the content (all of it, as no panel is bound to one here).</summary>
 public class UIScrollBar : MonoBehaviour
 {
-	public delegate void OnScrollBarChange(UIScrollBar sb);
-
-	[System.NonSerialized] public OnScrollBarChange onChange;
 	[SerializeField] float mScroll;
-	[SerializeField] float mSize = 1f;
 
-	public float scrollValue
-	{
-		get { return mScroll; }
-		set
-		{
-			float v = Mathf.Clamp01(value);
-			if (mScroll == v) return;
-			mScroll = v;
-			if (onChange != null) onChange(this);
-		}
-	}
+	public float scrollValue { get { return mScroll; } set { mScroll = Mathf.Clamp01(value); } }
 
-	public float barSize { get { return mSize; } internal set { mSize = Mathf.Clamp01(value); } }
+	public float barSize { get { return 1f; } }
 }
 
 /// <summary>A drop-down list; its selection starts as the first item.</summary>

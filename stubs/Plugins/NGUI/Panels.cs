@@ -66,7 +66,7 @@ public class UIGrid : MonoBehaviour
 
 	void Update() { if (repositionNow) { repositionNow = false; Reposition(); } }
 
-	/// <summary>Before Start this waits for Start. Afterwards the panel that holds the grid updates its scroll bars.</summary>
+	/// <summary>Before Start this waits for Start.</summary>
 	public void Reposition()
 	{
 		if (!mStarted) { repositionNow = true; return; }
@@ -80,8 +80,6 @@ public class UIGrid : MonoBehaviour
 			t.localPosition = arrangement == Arrangement.Horizontal ? new Vector3(cellWidth * x, -cellHeight * y, z) : new Vector3(cellWidth * y, -cellHeight * x, z);
 			if (++x >= maxPerLine && maxPerLine > 0) { x = 0; ++y; }
 		}
-		UIDraggablePanel drag = NGUITools.FindInParents<UIDraggablePanel>(gameObject);
-		if (drag != null) drag.UpdateScrollbars(true);
 	}
 }
 
@@ -99,8 +97,6 @@ public class UIDraggablePanel : MonoBehaviour
 	public Vector3 scale = Vector3.one;
 	/// <summary>Set it to go back to the start of the content at the end of the frame.</summary>
 	public bool repositionClipping;
-	[HideInInspector] public UIScrollBar horizontalScrollBar;
-	[HideInInspector] public UIScrollBar verticalScrollBar;
 
 	protected Transform mTrans;
 	protected UIPanel mPanel;
@@ -108,7 +104,6 @@ public class UIDraggablePanel : MonoBehaviour
 	protected bool mCalculatedBounds;
 	protected Vector3 mMomentum;
 	protected float mScroll;
-	bool mIgnoreCallbacks;
 
 	public UIPanel panel { get { return mPanel; } }
 
@@ -133,12 +128,8 @@ public class UIDraggablePanel : MonoBehaviour
 		if (mPanel == null) mPanel = gameObject.AddComponent<UIPanel>();
 	}
 
-	public virtual void Start()
-	{
-		UpdateScrollbars(true);
-		if (horizontalScrollBar != null) horizontalScrollBar.onChange += OnScrollBar;
-		if (verticalScrollBar != null) verticalScrollBar.onChange += OnScrollBar;
-	}
+	/// <summary>Nothing to set up: no scroll bar is bound to a panel here.</summary>
+	public virtual void Start() { }
 
 	void LateUpdate()
 	{
@@ -183,7 +174,6 @@ public class UIDraggablePanel : MonoBehaviour
 		cr.x = ox;
 		cr.y = oy;
 		mPanel.clipRange = cr;
-		if (updateScrollbars) UpdateScrollbars(false);
 	}
 
 	/// <summary>Back to the start of the content, measured afresh.</summary>
@@ -201,36 +191,6 @@ public class UIDraggablePanel : MonoBehaviour
 		cr.x -= relative.x;
 		cr.y -= relative.y;
 		mPanel.clipRange = cr;
-		UpdateScrollbars(false);
-	}
-
-	/// <summary>Sets the scroll bars' size and position from the content and the view.</summary>
-	public void UpdateScrollbars(bool recalculateBounds)
-	{
-		if (mPanel == null) return;
-		if (recalculateBounds) mCalculatedBounds = false;
-		if (horizontalScrollBar == null && verticalScrollBar == null) return;
-		Bounds b = bounds;
-		Vector4 cr = mPanel.clipRange;
-		mIgnoreCallbacks = true;
-		SetBar(horizontalScrollBar, b.min.x, b.max.x, cr.x, cr.z * 0.5f, false);
-		SetBar(verticalScrollBar, b.min.y, b.max.y, cr.y, cr.w * 0.5f, true);
-		mIgnoreCallbacks = false;
-	}
-
-	static void SetBar(UIScrollBar sb, float min, float max, float center, float extents, bool vertical)
-	{
-		if (sb == null || max <= min) return;
-		float before = Mathf.Clamp01((center - extents - min) / (max - min)), after = Mathf.Clamp01((max - extents - center) / (max - min));
-		float sum = before + after;
-		sb.barSize = 1f - sum;
-		sb.scrollValue = sum > 0.001f ? (vertical ? 1f - before / sum : before / sum) : 0f;
-	}
-
-	void OnScrollBar(UIScrollBar sb)
-	{
-		if (mIgnoreCallbacks) return;
-		SetDragAmount(horizontalScrollBar != null ? horizontalScrollBar.scrollValue : 0f, verticalScrollBar != null ? verticalScrollBar.scrollValue : 0f, false);
 	}
 
 	void DisableSpring() { foreach (SpringPanel sp in GetComponents<SpringPanel>()) sp.enabled = false; }
@@ -262,8 +222,6 @@ public class SpringPanel : IgnoreTimeScale
 		transform.localPosition = after;
 		UIPanel p = GetComponent<UIPanel>();
 		if (p != null) { Vector4 cr = p.clipRange; cr.x -= after.x - before.x; cr.y -= after.y - before.y; p.clipRange = cr; }
-		UIDraggablePanel drag = GetComponent<UIDraggablePanel>();
-		if (drag != null) drag.UpdateScrollbars(false);
 		if (arrived && onFinished != null) onFinished();
 	}
 
