@@ -8,7 +8,7 @@ using UnityEngine;
 namespace Player
 {
 	/// <summary>
-	/// Unity's part: starts the server stand-ins (unless the setting PLAYER_HOST_MAP names running ones, or
+	/// Unity's part: starts the server stand-ins, keeping their state in the data folder (unless the setting PLAYER_HOST_MAP names running ones, or
 	/// PLAYER_SERVERS=none asks for none), sends the game's host names to them, and loads the first scene.
 	/// </summary>
 	public static class GamePlayer
@@ -27,7 +27,7 @@ namespace Player
 					Stop();
 				else
 				{
-					if (Servers == null) Servers = Servers.Start();
+					if (Servers == null) Servers = Servers.Start(stateDir: Application.persistentDataPath);
 					foreach (string host in GameHosts) WWW.HostMap[host] = "127.0.0.1:" + Servers.Job.Port;
 				}
 			}

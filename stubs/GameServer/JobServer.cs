@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Security.Cryptography;
@@ -19,19 +20,28 @@ namespace GameServer {
 
         readonly object gate = new object();
         readonly Hashtable version, notices, memberDefaults;
-        readonly ArrayList companies = new ArrayList(), members = new ArrayList();
+        readonly ArrayList companies = new ArrayList();
+        readonly ArrayList members = new ArrayList();
         readonly string generalCompany;
         readonly int guestDays;
         // The codes the other screens ask for, added by their files of this class.
         readonly Dictionary<string, Func<Hashtable, Hashtable>> jobs = new Dictionary<string, Func<Hashtable, Hashtable>>();
         readonly Dictionary<string, Hashtable> loginTokens = new Dictionary<string, Hashtable>(), secureTokens = new Dictionary<string, Hashtable>();
+        // What runs wrote (members, kept-login tokens, and what the screens change), kept in the state
+        // folder so that a later start meets the same server; the sample data in data/ is not touched.
+        readonly string stateFile;
+        readonly Hashtable saved = new Hashtable();
         HttpListener listener;
 
         public string SessionEndpoint { get; set; }
         public int Port { get; private set; }
         public List<KeyValuePair<string, Hashtable>> Received { get; } = new List<KeyValuePair<string, Hashtable>>();
 
-        public JobServer(string dataDir) {
+        public JobServer(string dataDir, string stateDir = null) {
+            if (stateDir != null) {
+                stateFile = Path.Combine(stateDir, "server-state.json");
+                if (File.Exists(stateFile)) saved = (Hashtable)JsonHash.Parse(File.ReadAllText(stateFile));
+            }
             Func<string, Hashtable> load = name => (Hashtable)JsonHash.Parse(File.ReadAllText(Path.Combine(dataDir, name + ".json")));
             version = load("version");
             notices = load("notices");
@@ -42,11 +52,24 @@ namespace GameServer {
             LibraryJobs(dataDir); MissionJobs(dataDir); RankingJobs(dataDir); MessageJobs(dataDir);
             FriendJobs(dataDir); ShopJobs(dataDir); BattleLobbyJobs(dataDir); MyOptionJobs(dataDir);
             memberDefaults = (Hashtable)me["defaults"];
-            foreach (Hashtable m in (ArrayList)me["list"]) {
-                Hashtable member = Merge(memberDefaults, m);
-                members.Add(member);
-                if (S(member, "login_token") != "") loginTokens[S(member, "login_token")] = member;
-            }
+            foreach (Hashtable m in (ArrayList)me["list"]) members.Add(Merge(memberDefaults, m));
+            members = Kept("members", members);
+            var tokens = Kept("login_tokens", new Hashtable());
+            foreach (Hashtable m in members) if (S(m, "login_token") != "") tokens[S(m, "login_token")] = m["member_no"];
+            foreach (DictionaryEntry t in tokens) loginTokens[(string)t.Key] = members.Cast<Hashtable>().First(m => S(m, "member_no") == t.Value.ToString());
+        }
+
+        // The kept value under key, or first as it is, kept from now on; it is written after each request.
+        T Kept<T>(string key, T first) {
+            if (saved.ContainsKey(key)) return (T)saved[key];
+            saved[key] = first;
+            return first;
+        }
+
+        void Save() {
+            if (stateFile == null) return;
+            Directory.CreateDirectory(Path.GetDirectoryName(stateFile));
+            File.WriteAllText(stateFile, JsonHash.Write(saved));
         }
 
         partial void LibraryJobs(string dataDir);
@@ -114,6 +137,7 @@ namespace GameServer {
                 lock (gate) {
                     Hashtable answer = Answer(code, fields);
                     json = answer == null ? null : JsonHash.Write(answer);
+                    Save();
                 }
                 if (json == null) Send(res, 404, "text/plain", Encoding.UTF8.GetBytes("unknown job " + code));
                 else Send(res, 200, JsonType, Encoding.UTF8.GetBytes(json));
@@ -214,7 +238,7 @@ namespace GameServer {
             foreach (DictionaryEntry e in Pick(m, "member_option", "login_type", "country_code", "stipul_used_yn")) a[e.Key] = e.Value;
             a["login_member_no"] = m["member_no"];
             a["login_member_email"] = m["member_email"];
-            if (keepToken) { string t = Token(); loginTokens[t] = m; a["login_token"] = t; }
+            if (keepToken) { string t = Token(); loginTokens[t] = m; ((Hashtable)saved["login_tokens"])[t] = m["member_no"]; a["login_token"] = t; }
             string secure = Token();
             secureTokens[secure] = m;
             a["secure_token"] = secure;

@@ -9,11 +9,14 @@ namespace GameServer
 		public JobServer Job { get; private set; }
 		public SessionServer Session { get; private set; }
 
-		/// <summary>Both servers on free ports (or the ports given), the job server naming the session server in its login answers.</summary>
-		public static Servers Start(int jobPort = 0, int sessionPort = 0, string dataDir = null)
+		/// <summary>
+		/// Both servers on free ports (or the ports given), the job server naming the session server in its
+		/// login answers; with a state folder, the job server keeps there what runs write.
+		/// </summary>
+		public static Servers Start(int jobPort = 0, int sessionPort = 0, string dataDir = null, string stateDir = null)
 		{
 			dataDir = dataDir ?? Path.Combine(AppContext.BaseDirectory, "data");
-			var s = new Servers { Job = new JobServer(dataDir), Session = new SessionServer(dataDir) };
+			var s = new Servers { Job = new JobServer(dataDir, stateDir), Session = new SessionServer(dataDir) };
 			s.Session.ResolveSecureToken = s.Job.MemberNoBySecureToken;
 			s.Session.Start(sessionPort);
 			s.Job.SessionEndpoint = s.Session.Endpoint;

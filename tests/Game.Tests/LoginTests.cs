@@ -67,6 +67,7 @@ namespace Game.Tests
 			LogIn("student1@example.com", "pass1234");
 			RunUntilScene("Main");
 
+			GamePlayer.Stop();
 			Start();
 			bool sawLogin = false;
 			RunUntil(() => { sawLogin |= Application.loadedLevelName == "Login"; return Application.loadedLevelName == "Main"; }, "scene Main");
@@ -99,10 +100,11 @@ namespace Game.Tests
 			Assert.Equal("guest", PlayerPrefs.GetString("LOGIN_TYPE"));
 			Assert.False(BattleSocketManager.IsChannelOpened);
 
+			GamePlayer.Stop();
 			StartAtLogin();
 			Click("btn_guest");
 			RunUntilScene("Main");
-			Assert.Equal(new[] { "tp1010", "tp1011" }, Jobs().Where(j => j.StartsWith("tp101")).ToArray());
+			Assert.Equal(new[] { "tp1011" }, Jobs().Where(j => j.StartsWith("tp101")).ToArray());
 		}
 
 		void GuestOf(string member)
