@@ -17,6 +17,7 @@ namespace Player
 				GameObject bg = Child(root, "1.Bg_Sprite");
 				// CommonClickReceiver reads its button's grandparent before the target name.
 				Child(bg, "btn_close_screen", typeof(BoxCollider), typeof(CommonClickReceiver)).GetComponent<CommonClickReceiver>().targetName = "btn_close_screen";
+				Child(root, "SHOP_BTN", typeof(BoxCollider), typeof(BattleLobbyClickEventReceiver)).GetComponent<BattleLobbyClickEventReceiver>().targetName = "SHOP_BTN";
 				lobby.RankingList = Child(root, "RankingList", typeof(BattleRanking));
 				lobby.RankingList.tag = "RankingList";
 				lobby.RankingList.GetComponent<BattleRanking>().grid = Child(lobby.RankingList, "UIGrid", typeof(UIGrid)).GetComponent<UIGrid>();

@@ -82,6 +82,7 @@ namespace Player
 			Message();
 			MyFriendList();
 			ShopGateway();
+			ShopDetail();
 			BattleLobby();
 			MyOptionSetting();
 
@@ -149,6 +150,7 @@ namespace Player
 		static partial void Message();
 		static partial void MyFriendList();
 		static partial void ShopGateway();
+		static partial void ShopDetail();
 		static partial void BattleLobby();
 		static partial void MyOptionSetting();
 
