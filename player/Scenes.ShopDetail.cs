@@ -62,17 +62,23 @@ namespace Player
 					countBG.SetActive(false);
 					Child(countBG, "Label", typeof(UILabel), typeof(MessageSettingText)).GetComponent<MessageSettingText>().key_name = "card_count";
 					Child(button, "Background", typeof(UISprite), typeof(SettingCardBackground));
+					Child(button, "Alphabet", typeof(UISprite), typeof(SettingAlphabet)).GetComponent<SettingAlphabet>().sprite_name = "shop_card_";
+					Number(button, "Point", "card_point");
 				};
-			// An item row: locked above the member's level; its count, name, new mark; the button opens ItemDetail.
+			// An item row: its level (locked above the member's), count, name, new mark, picture and price; the button opens ItemDetail.
 			Engine.Prefabs["Prefabs/ShopItem"] = item =>
 			{
 				Child(item, "Lock").SetActive(false);
+				Child(item, "Level", typeof(UILabel), typeof(MessageSettingText)).GetComponent<MessageSettingText>().key_name = "item_level";
 				Child(item, "New", typeof(UISprite)).SetActive(false);
-				GameObject button = ShopButton(item, "ITEM_MY_BTN");
+				GameObject button = Child(item, "Button", typeof(UIButton), typeof(BoxCollider), typeof(ShopDetailClickEventReceiver));
+				button.GetComponent<ShopDetailClickEventReceiver>().targetName = "ITEM_MY_BTN";
 				GameObject count = Child(button, "Count");
 				count.SetActive(false);
 				Child(count, "Label", typeof(UILabel), typeof(MessageSettingText)).GetComponent<MessageSettingText>().key_name = "item_count";
 				Child(Child(item, "Descript"), "Label", typeof(UILabel));
+				Child(item, "Texture", typeof(UITexture), typeof(SettingTexture)).GetComponent<SettingTexture>().key_name = "item_image";
+				Number(item, "Point", "item_point");
 			};
 			Engine.Prefabs["Prefabs/ItemDetail"] = detail =>
 			{
@@ -80,6 +86,9 @@ namespace Player
 				item.itemName = Child(detail, "ItemName", typeof(UILabel)).GetComponent<UILabel>();
 				item.countBG = Child(detail, "CountBG");
 				item.countBG.SetActive(false);
+				item.number = Number(detail, "Point", "item_point");
+				item.itemTexture = Child(detail, "Texture", typeof(UITexture), typeof(SettingTexture)).GetComponent<UITexture>();
+				item.itemTexture.GetComponent<SettingTexture>().key_name = "item_image";
 				item.item_count_label = Child(item.countBG, "CountLabel", typeof(UILabel)).GetComponent<UILabel>();
 				ShopItemDetailUIGridInitialization grid = Child(detail, "DetailGrid", typeof(UIGrid), typeof(ShopItemDetailUIGridInitialization)).GetComponent<ShopItemDetailUIGridInitialization>();
 				grid.itemPrefabs = (GameObject)Resources.Load("Prefabs/ItemDetailKind");
@@ -107,6 +116,13 @@ namespace Player
 				Child(window, "OK_BTN", typeof(BoxCollider), typeof(LevelupClickEventReceiver)).GetComponent<LevelupClickEventReceiver>().targetName = "OK_BTN";
 			};
 			Engine.Prefabs["Prefabs/LevelupNumber"] = digit => Add(digit, typeof(UISprite));
+		}
+
+		static GameObject Number(GameObject parent, string name, string key)
+		{
+			GameObject number = Child(parent, name, typeof(UILabel), typeof(SettingNumberWithComma));
+			number.GetComponent<SettingNumberWithComma>().key_name = key;
+			return number;
 		}
 
 		static GameObject ShopButton(GameObject parent, string key)
