@@ -6,7 +6,7 @@ namespace Player
 	{
 		/// <summary>
 		/// The battle lobby (tag UIRoot): the battle ranking list (tag RankingList, rows in "UIGrid"), the
-		/// service buttons named by kind (their "_yn" flag in the selected book), and the close button.
+		/// service buttons named by kind (their "_yn" flag in the selected book), the shop button and the close button.
 		/// </summary>
 		static partial void BattleLobby()
 		{
