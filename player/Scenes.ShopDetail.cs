@@ -62,7 +62,7 @@ namespace Player
 					countBG.SetActive(false);
 					Child(countBG, "Label", typeof(UILabel), typeof(MessageSettingText)).GetComponent<MessageSettingText>().key_name = "card_count";
 					Child(button, "Background", typeof(UISprite), typeof(SettingCardBackground));
-					Child(button, "Alphabet", typeof(UISprite), typeof(SettingAlphabet)).GetComponent<SettingAlphabet>().sprite_name = "shop_card_";
+					Child(button, "Alphabet", typeof(UISprite), typeof(SettingSpriteName)).GetComponent<SettingSpriteName>().sprite_name = "shop_card_";
 					Number(button, "Point", "card_point");
 				};
 			// An item row: its level (locked above the member's), count, name, new mark, picture and price; the button opens ItemDetail.

@@ -1,7 +1,8 @@
 using System.Collections;
+using System.Globalization;
 using UnityEngine;
 
-/// <summary>Receives LoadNumberWithComma: the row's key_name value, a whole number, with thousands commas in the object's UILabel.</summary>
+/// <summary>Shows the number under key_name with thousands commas: 1250 becomes "1,250".</summary>
 public class SettingNumberWithComma : MonoBehaviour
 {
 	public string key_name;
@@ -9,6 +10,6 @@ public class SettingNumberWithComma : MonoBehaviour
 	void LoadNumberWithComma(Hashtable hashtable)
 	{
 		if (hashtable[key_name] != null)
-			GetComponent<UILabel>().text = long.Parse(hashtable[key_name].ToString()).ToString("#,0");
+			GetComponent<UILabel>().text = double.Parse(hashtable[key_name].ToString(), CultureInfo.InvariantCulture).ToString("#,##0", CultureInfo.InvariantCulture);
 	}
 }

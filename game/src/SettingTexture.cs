@@ -1,17 +1,21 @@
 using System.Collections;
+using System.IO;
 using UnityEngine;
 
-/// <summary>Receives LoadTextureFromFileOrWWW: the picture at the row's key_name address (a file:// one or a web one) in the object's UITexture.</summary>
+/// <summary>
+/// Shows the picture that key_name names in this object's UITexture: the file itself when it is on
+/// this machine, else the address through WWW. An empty or missing value leaves the texture as it is.
+/// </summary>
 public class SettingTexture : MonoBehaviour
 {
 	public string key_name;
 
 	IEnumerator LoadTextureFromFileOrWWW(Hashtable hashtable)
 	{
-		string url = hashtable.getObject(key_name, string.Empty).ToString();
-		if (url.Equals(string.Empty))
+		if (hashtable == null || hashtable.getObject(key_name, string.Empty).ToString() == string.Empty)
 			yield break;
-		WWW www = new WWW(url);
+		string path = hashtable[key_name].ToString();
+		WWW www = new WWW(File.Exists(path) ? "file://" + Path.GetFullPath(path) : path);
 		yield return www;
 		if (string.IsNullOrEmpty(www.error))
 			GetComponent<UITexture>().mainTexture = www.texture;
