@@ -9,12 +9,13 @@ namespace Player
 {
 	/// <summary>
 	/// Unity's part: starts the server stand-ins, keeping their state in the data folder (unless the setting PLAYER_HOST_MAP names running ones, or
-	/// PLAYER_SERVERS=none asks for none), sends the game's host names to them, and loads the first scene.
+	/// PLAYER_SERVERS=none asks for none), sends the game's host names to them, and loads the first scene (TodoCheck, or the one the setting
+	/// PLAYER_START_SCENE names, as a developer opens a scene in the editor).
 	/// </summary>
 	public static class GamePlayer
 	{
-		/// <summary>The game's own server hosts, as its code names them.</summary>
-		public static readonly string[] GameHosts = { "www.learning-service.example", "www.sample-host.example" };
+		/// <summary>The game's own server hosts, as its code names them, and the content host of its tester.</summary>
+		public static readonly string[] GameHosts = { "www.learning-service.example", "www.sample-host.example", "files.example" };
 		public static Servers Servers { get; private set; }
 
 		/// <summary>Starts the game; servers already started (by an earlier start in this process) go on running.</summary>
@@ -34,7 +35,8 @@ namespace Player
 			Engine.GameAssembly = typeof(TodoCheck).Assembly;
 			Scenes.Register();
 			Engine.Reset();
-			Engine.LoadFirstScene(Scene.SC_TODO_CHK.Attribute());
+			string first = Environment.GetEnvironmentVariable("PLAYER_START_SCENE");
+			Engine.LoadFirstScene(string.IsNullOrEmpty(first) ? Scene.SC_TODO_CHK.Attribute() : first);
 		}
 
 		public static void Stop()
@@ -72,7 +74,7 @@ namespace Player
 			return g.transform.parent == null ? g.name : Path(g.transform.parent.gameObject) + "/" + g.name;
 		}
 
-		/// <summary>What the screen shows: the active objects with their visible labels and sprites, inputs and checkboxes.</summary>
+		/// <summary>What the screen shows: the active objects with their visible labels and sprites, inputs, checkboxes and GUI texts.</summary>
 		public static string Show()
 		{
 			var sb = new StringBuilder();
@@ -87,6 +89,7 @@ namespace Player
 						parts.Add("sprite " + ((UISprite)c).spriteName + (((UISprite)c).color.r < 1f ? " (dimmed)" : string.Empty));
 					else if (c is UIInput) parts.Add("input \"" + ((UIInput)c).text + "\"");
 					else if (c is UICheckbox) parts.Add(((UICheckbox)c).isChecked ? "[x]" : "[ ]");
+					else if (c is GUIText && ((GUIText)c).enabled) parts.Add("text \"" + ((GUIText)c).text + "\"");
 				}
 				if (parts.Count == 0 && Engine.IsPlaceholder(g)) continue;
 				int depth = 0;

@@ -85,6 +85,7 @@ namespace Player
 			ShopDetail();
 			BattleLobby();
 			MyOptionSetting();
+			Inspection();
 
 			Engine.Prefabs["Prefabs/UserNationChoice"] = root =>
 			{
@@ -153,6 +154,7 @@ namespace Player
 		static partial void ShopDetail();
 		static partial void BattleLobby();
 		static partial void MyOptionSetting();
+		static partial void Inspection();
 
 		/// <summary>The Login scene's controller, with the login form under "UI Root (2D)" and the buttons bound to it.</summary>
 		static void LoginRoot(GameObject login)
@@ -240,6 +242,7 @@ namespace Player
 				foreach (string name in new[] { "LabelAcademyName", "LabelHomepage", "LabelCompanyCode", "LabelBusinessPref" }) Child(step[1], name, typeof(UILabel));
 				Child(step[1], "TextureIcon", typeof(UITexture));
 				foreach (string name in new[] { "Label_TermAndConditions", "Label_PrivateAndPolicy" }) Child(step[1], name, typeof(UILabel), typeof(BoxCollider));
+				for (int i = 1; i < 3; i++) Child(step[i], "btn_back", typeof(BoxCollider), typeof(MoveBackPopup)).GetComponent<MoveBackPopup>().PrevStep = step[i - 1];
 				Child(step[1], "btnHomepage", typeof(BoxCollider), typeof(btnHomepageLink));
 				AgreementState agree = Add(step[1], typeof(AgreementState)).GetComponent<AgreementState>();
 				agree.tearmAndConditions = Checkbox(step[1], "Checkbox_TermAndConditions", typeof(AgreementEnable));

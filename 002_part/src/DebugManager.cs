@@ -31,7 +31,8 @@ public class DebugManager : MonoBehaviour
 			LoadingManager.ProgressbarWindow(LoadingManager.Hash(
 				"Controller_Name", "Prefabs/LoadingProgressbarController",
 				"Event_FullGage_Target", gameObject,
-				"Event_FullGage_Message", "ProgressbarFullGage"
+				"Event_FullGage_Message", "ProgressbarFullGage",
+				"Set_Label", "Progressbar Window"
 			));
 			
 			progressbarValue = 0;

@@ -110,6 +110,10 @@ public class ProfileWindowController : MonoBehaviour {
 	
 
 	private void SetUserInfo(Hashtable hash) {
+		nameLabel.text = hash["userName"].ToString();
+		emailLabel.text = hash["userId"].ToString();
+		academyLabel.text = hash["userAcademy"].ToString();
+		userMessageLabel.text = hash["userMessage"].ToString();
 	}
 	
 	void ShowAlertWindow() 

@@ -122,8 +122,8 @@ namespace GameServer {
             HttpListenerResponse res = ctx.Response;
             try {
                 string path = ctx.Request.Url.AbsolutePath;
-                if (path.StartsWith(ContentPath)) {
-                    // Content files (banners, logos, sounds) are blank placeholders made here.
+                if (path.StartsWith(ContentPath) || path.StartsWith("/contents/")) {
+                    // Content files (banners, logos, sounds, and the content tester's files) are blank placeholders made here.
                     string ext = Path.GetExtension(path).ToLowerInvariant();
                     bool image = ext == ".png" || ext == ".jpg" || ext == ".jpeg", sound = ext == ".wav" || ext == ".mp3";
                     Send(res, 200, image ? "image/png" : sound ? "audio/wav" : "application/octet-stream", image ? BlankPng : sound ? SilentWav : new byte[0]);

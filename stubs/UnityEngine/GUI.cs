@@ -7,13 +7,13 @@ namespace UnityEngine
 	{
 		/// <summary>What the last OnGUI pass drew: "button: text" and "label: text".</summary>
 		public static readonly List<string> Drawn = new List<string>();
-		/// <summary>The text of the button the host clicks in the next OnGUI pass.</summary>
+		/// <summary>The text of the button the host clicks in the next OnGUI pass, or the start of it up to a space (a button whose text shows the time).</summary>
 		public static string Click;
 
 		public static bool Button(Rect position, string text)
 		{
 			Drawn.Add("button: " + text);
-			if (Click != text) return false;
+			if (Click == null || (Click != text && !text.StartsWith(Click + " "))) return false;
 			Click = null;
 			return true;
 		}

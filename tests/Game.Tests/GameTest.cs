@@ -24,6 +24,7 @@ namespace Game.Tests
 		{
 			Environment.SetEnvironmentVariable("PLAYER_DATA_DIR", DataDir);
 			Environment.SetEnvironmentVariable("PLAYER_SERVERS", null);
+			Environment.SetEnvironmentVariable("PLAYER_START_SCENE", null);
 			Engine.Log = (type, text) => { };
 		}
 

@@ -75,6 +75,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void TheBackButtonsStepBackThroughTheForm()
+		{
+			OpenSignUpAndAgree();
+			Transform steps = Find("registStep01to03").transform;
+			Assert.Equal(-2000f, steps.localPosition.x);
+			Click("registStep03/btn_back");
+			Engine.Run(1f);
+			Assert.Equal(-1000f, steps.localPosition.x);
+			Click("registStep02/btn_back");
+			Engine.Run(1f);
+			Assert.Equal(0f, steps.localPosition.x);
+		}
+
+		[Fact]
 		public void ATakenEmailIsReportedAndNotSignedUp()
 		{
 			OpenSignUpAndAgree();
