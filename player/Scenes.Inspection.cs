@@ -21,7 +21,8 @@ namespace Player
 			Engine.Scenes["Debug"] = () =>
 			{
 				Obj("DebugManager", null, typeof(DebugManager), typeof(Debuger), typeof(DistributeSetting));
-				Obj("ProfileDebugManager", null, typeof(ProfileDebugManager), typeof(ProfilePopupManager));
+				Obj("ProfileDebugManager", null, typeof(ProfileDebugManager));
+				Obj("ProfilePopupManager", null, typeof(ProfilePopupManager));
 				Obj("SoundManager", null, typeof(SoundManager), typeof(AudioListener));
 				Obj("FPSIndicator", null, typeof(FPSIndicator));
 				foreach (string name in new[] { "Facebook", "Twitter" })
