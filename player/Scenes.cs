@@ -86,6 +86,7 @@ namespace Player
 			BattleLobby();
 			MyOptionSetting();
 			Inspection();
+			StudyManager();
 
 			Engine.Prefabs["Prefabs/UserNationChoice"] = root =>
 			{
@@ -155,6 +156,7 @@ namespace Player
 		static partial void BattleLobby();
 		static partial void MyOptionSetting();
 		static partial void Inspection();
+		static partial void StudyManager();
 
 		/// <summary>The Login scene's controller, with the login form under "UI Root (2D)" and the buttons bound to it.</summary>
 		static void LoginRoot(GameObject login)
