@@ -87,6 +87,7 @@ namespace Player
 			MyOptionSetting();
 			Inspection();
 			StudyManager();
+			ChapterList();
 
 			Engine.Prefabs["Prefabs/UserNationChoice"] = root =>
 			{
@@ -157,6 +158,7 @@ namespace Player
 		static partial void MyOptionSetting();
 		static partial void Inspection();
 		static partial void StudyManager();
+		static partial void ChapterList();
 
 		/// <summary>The Login scene's controller, with the login form under "UI Root (2D)" and the buttons bound to it.</summary>
 		static void LoginRoot(GameObject login)

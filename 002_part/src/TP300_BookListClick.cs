@@ -47,6 +47,8 @@ public class TP300_BookListClick: MonoBehaviour
                     ValueManager.getInstance.hashValue["gram_yn"]       = "N";
                     ValueManager.getInstance.hashValue["speak_yn"]      = "N";
                     ValueManager.getInstance.hashValue["lc_yn"]         = "N";
+                    ValueManager.getInstance.hashValue["dic_yn"]        = "N";
+                    ValueManager.getInstance.hashValue["svoca_yn"]      = "N";
                     ValueManager.getInstance.hashValue["mov_yn"]        = "Y";
                 }
 

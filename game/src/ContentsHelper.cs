@@ -12,6 +12,8 @@ public static class ContentsHelper
 {
 	public static event EventHandler<ContentsHelperEventArgs> OnDownloadFinished;
 	public static event EventHandler<ContentsHelperEventArgs> OnError;
+	/// <summary>The share of the current download's files done, from 0 to 1.</summary>
+	public static float Progress;
 
 	class Runner : MonoBehaviour { }
 	static Runner runner;
@@ -39,6 +41,10 @@ public static class ContentsHelper
 
 	static IEnumerator Products(List<Hashtable> products)
 	{
+		int total = 0, done = 0;
+		foreach (Hashtable product in products)
+			total += ((List<string>)product["product_contents"]).Count;
+		Progress = 0f;
 		foreach (Hashtable product in products)
 		{
 			string folder = Path.Combine(Consts.contentsRootPath, product["product_id"].ToString());
@@ -49,6 +55,7 @@ public static class ContentsHelper
 			foreach (string url in (List<string>)product["product_contents"])
 			{
 				string file = Path.Combine(folder, Path.GetFileName(new Uri(url).AbsolutePath));
+				Progress = (float)done++ / total;
 				if (current && File.Exists(file))
 					continue;
 				WWW www = new WWW(url);
@@ -62,6 +69,7 @@ public static class ContentsHelper
 			}
 			File.WriteAllText(versionFile, version);
 		}
+		Progress = 1f;
 		Raise(OnDownloadFinished);
 	}
 

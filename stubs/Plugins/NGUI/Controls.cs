@@ -66,14 +66,23 @@ public class UICheckbox : MonoBehaviour
 	}
 }
 
-/// <summary>A text field. The host sets text (typing) and calls Submit (the Enter key).</summary>
+/// <summary>A text field, shown by the label under it. The host sets text (typing) and calls Submit (the Enter key).</summary>
 public class UIInput : MonoBehaviour
 {
 	public string functionName = "OnSubmit";
 	[HideInInspector] public GameObject eventReceiver;
 	[SerializeField] string mText = "";
 
-	public string text { get { return mText; } set { mText = value ?? ""; } }
+	public string text
+	{
+		get { return mText; }
+		set
+		{
+			mText = value ?? "";
+			UILabel label = GetComponentInChildren<UILabel>();
+			if (label != null) label.text = mText;
+		}
+	}
 
 	/// <summary>Whether the field has the keyboard focus (UICamera.selectedObject).</summary>
 	public bool selected
