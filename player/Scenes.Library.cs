@@ -18,7 +18,14 @@ namespace Player
 				GameObject root = Obj("Library", "UIRoot", typeof(TP300_BookMain), typeof(TypeManager));
 				GameObject tabs = Child(root, "MenuButtons");
 				foreach (string name in new[] { "btn_my", "btn_program", "btn_category" })
-					Checkbox(tabs, name, typeof(TP300_ClickEventReceiver)).GetComponent<UICheckbox>().radioButtonRoot = tabs.transform;
+				{
+					GameObject tab = Checkbox(tabs, name, typeof(TP300_ClickEventReceiver));
+					tab.GetComponent<UICheckbox>().radioButtonRoot = tabs.transform;
+					tab.GetComponent<TP300_ClickEventReceiver>().targetName = name;
+				}
+				// The tab checked while a search's result shows.
+				root.GetComponent<TP300_BookMain>().btn_tmp_button = Checkbox(tabs, "btn_tmp_button");
+				root.GetComponent<TP300_BookMain>().btn_tmp_button.GetComponent<UICheckbox>().radioButtonRoot = tabs.transform;
 				GameObject program = Child(root, "ProgramWindow", typeof(TP300_ProgramList));
 				Child(program, "ProgramGrid", typeof(UIGrid)).GetComponent<UIGrid>().arrangement = UIGrid.Arrangement.Vertical;
 				Child(program, "ScrollBar", typeof(UIScrollBar));

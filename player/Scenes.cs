@@ -30,7 +30,7 @@ namespace Player
 				Obj("ValueManager", null, typeof(ValueManager));
 				Obj("ValueManagerBattle", null, typeof(ValueManagerBattle));
 				Obj("SoundManager", null, typeof(SoundManager), typeof(AudioListener));
-				Obj("MP3Player", null, typeof(MP3Player));
+				Obj("MP3Player", null, typeof(MP3Player), typeof(AudioSource));
 				Obj("LoadingManager", null, typeof(LoadingManager));
 				Obj("PopupManager", null, typeof(PopupManager));
 				Obj("ItemManager", null, typeof(ItemManager));
