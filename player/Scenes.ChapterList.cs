@@ -73,8 +73,10 @@ namespace Player
 				ChapterButton(sub, "TP406_SubNumber", "btn_sentence");
 				Child(sub, "chapter_lock", typeof(UISprite), typeof(BoxCollider)).GetComponent<UISprite>().spriteName = "chapter_lock";
 			};
+			// A video; tagged like the chapters, so that a change of tab clears it.
 			Engine.Prefabs["Prefabs/TP406_ChapterMovie"] = row =>
 			{
+				row.tag = "TP406_SentenceMainGrid";
 				TP406_VodItemSetting setting = Add(row, typeof(TP406_VodItemSetting)).GetComponent<TP406_VodItemSetting>();
 				GameObject main = Child(row, "TP406_ChapterMain", typeof(BoxCollider));
 				Child(main, "chapter_lock_main", typeof(UISprite)).GetComponent<UISprite>().spriteName = "chapter_lock";
