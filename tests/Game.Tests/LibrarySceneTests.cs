@@ -186,7 +186,7 @@ namespace Game.Tests
 
 			Click("btn_book_list");
 			RunUntilScene("ChapterList");
-			RunUntil(() => Label("txt_Study_Title") == "Everyday English 1", "the chapter list");
+			RunUntil(() => Label("txt_Study_Title") == "Everyday English 1" && Jobs().Contains("tp4003"), "the chapter list");
 			Assert.Equal("P000001320", Last("tp4003")["goods_code"]);
 		}
 
@@ -233,6 +233,7 @@ namespace Game.Tests
 			RunUntil(() => Find("BookGrid/P000002001") != null, "the video book");
 			Click("BookGrid/P000002001");
 			RunUntilScene("ChapterList");
+			RunUntil(() => Jobs().Contains("tp3031"), "the book added");
 			Assert.Equal("P000002001", Last("tp3031")["goods_code"]);
 			RunUntil(() => Find("TP406_ScrollPanel_Chapter_Mov_Grid_Other/C000200102") != null, "the videos");
 			Assert.Null(Find("C000200103"));
