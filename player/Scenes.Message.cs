@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 namespace Player
@@ -5,8 +6,10 @@ namespace Player
 	public static partial class Scenes
 	{
 		/// <summary>
-		/// Message: the notice and letter tabs of MessageWindowController (found by that name). It opens
-		/// on the notices, built into its grid from the notice row prefab; CloseBtn leads back to Main.
+		/// Message: MessageWindowController (found by that name) with its notice and letter tabs (each with
+		/// its count badge), the edit buttons of the letter tab, the list's grid and the close button back to
+		/// Main. Rows open the notice and letter windows; a letter's reply and the friend picker open the
+		/// letter writing window.
 		/// </summary>
 		static partial void Message()
 		{
@@ -14,19 +17,112 @@ namespace Player
 			{
 				GameObject root = Obj("MessageWindowController", null, typeof(MessageWindowController));
 				MessageWindowController window = root.GetComponent<MessageWindowController>();
-				window._grid = Child(root, "Grid", typeof(UIGrid), typeof(MessageUIGridInitialization)).GetComponent<UIGrid>();
+				GameObject notice = Receiver(root, "NoticeBtn", typeof(MessageClickEventReceiver), "NOTICE_BTN"), letter = Receiver(root, "LetterBtn", typeof(MessageClickEventReceiver), "LETTER_BTN");
+				window.noticeSprite = Child(notice, "Background", typeof(UISprite)).GetComponent<UISprite>();
+				window.noticeBG = Child(notice, "CountBG");
+				window.noticeLabel = Text(window.noticeBG, "CountLabel");
+				window.letterSprite = Child(letter, "Background", typeof(UISprite)).GetComponent<UISprite>();
+				window.letterBG = Child(letter, "CountBG");
+				window.letterLabel = Text(window.letterBG, "CountLabel");
+				window.modifyBtn = Receiver(root, "ModifyBtn", typeof(MessageClickEventReceiver), "MODIFY_BTN");
+				window.searchBtn = Receiver(root, "SearchBtn", typeof(MessageClickEventReceiver), "SEARCH_BTN");
+				window.deleteBtn = Receiver(root, "DeleteBtn", typeof(MessageClickEventReceiver), "DELETE_BTN");
+				window.allBtn = Receiver(root, "AllBtn", typeof(MessageClickEventReceiver), "ALL_BTN");
+				window.finishBtn = Receiver(root, "FinishBtn", typeof(MessageClickEventReceiver), "FINISH_BTN");
+				window.CloseBtn = Receiver(root, "CloseBtn", typeof(MessageClickEventReceiver), "CLOSE_BTN");
+				window.NODATA = Child(root, "NODATA");
+				window.NODATA.SetActive(false);
+				GameObject scroll = Child(root, "ScrollPanel", typeof(UIPanel), typeof(UIDraggablePanel));
+				window.scrollPanel = scroll.GetComponent<UIPanel>();
+				window._grid = Child(scroll, "Grid", typeof(UIGrid), typeof(MessageUIGridInitialization)).GetComponent<UIGrid>();
 				window.noticeItemPrefabs = (GameObject)Resources.Load("Prefabs/NoticeItem");
-				window.CloseBtn = Child(root, "CloseBtn", typeof(BoxCollider), typeof(MessageClickEventReceiver));
-				window.CloseBtn.GetComponent<MessageClickEventReceiver>().targetName = "CLOSE_BTN";
+				window.letterItemPrefabs = (GameObject)Resources.Load("Prefabs/LetterItem");
 				Obj("Perform", null, typeof(Perform));
 			};
 			// A notice row: its labels show the keys of the tp2000 row that MessageSettingText names.
 			Engine.Prefabs["Prefabs/NoticeItem"] = row =>
 			{
 				row.tag = "_NoticeItem";
-				foreach (string[] label in new[] { new[] { "Title", "article_title" }, new[] { "Date", "notice_start_dtime" } })
-					Child(row, label[0], typeof(UILabel), typeof(MessageSettingText)).GetComponent<MessageSettingText>().key_name = label[1];
+				Add(row, typeof(BoxCollider), typeof(MessageClickEventReceiver)).GetComponent<MessageClickEventReceiver>().targetName = "NOTICE_GRID";
+				Child(row, "New", typeof(UISprite)).GetComponent<UISprite>().spriteName = "icon_new";
+				TextLabels(row, "Title", "article_title", "Date", "notice_start_dtime");
 			};
+			// A letter row: in edit mode "Main" slides aside (its tween) for the checkbox.
+			Engine.Prefabs["Prefabs/LetterItem"] = row =>
+			{
+				row.tag = "_MessageItem";
+				Add(row, typeof(BoxCollider), typeof(MessageClickEventReceiver)).GetComponent<MessageClickEventReceiver>().targetName = "LETTER_GRID";
+				Child(row, "New", typeof(UISprite)).GetComponent<UISprite>().spriteName = "icon_new";
+				GameObject main = Child(row, "Main", typeof(TweenTransform));
+				main.GetComponent<TweenTransform>().enabled = false;
+				TextLabels(main, "Name", "member_name", "Title", "message_text", "Date", "reg_date");
+				Checkbox(row, "Checkbox", typeof(MessageOnActiveReceiver)).SetActive(false);
+			};
+			Engine.Prefabs["Prefabs/MessagePaging"] = root => Paging(root, "message");
+			Engine.Prefabs["Prefabs/_NoticeReadWindow"] = root =>
+			{
+				NoticeReadWindowController read = Add(root, typeof(NoticeReadWindowController)).GetComponent<NoticeReadWindowController>();
+				read.titleLabel = Text(root, "TitleLabel");
+				read.nameLabel = Text(root, "NameLabel");
+				read.emailLabel = Text(root, "EmailLabel");
+				read.areaLabel = Text(root, "AreaLabel");
+				read.dateLabel = Text(root, "DateLabel");
+				read.contentLabel = Text(root, "ContentLabel");
+				foreach (string name in new[] { "NoticeReadList", "NoticeReadClose" }) Receiver(root, name, typeof(MessageClickEventReceiver), name);
+			};
+			Engine.Prefabs["Prefabs/_LetterReadWindow"] = root =>
+			{
+				LetterReadWindowController read = Add(root, typeof(LetterReadWindowController)).GetComponent<LetterReadWindowController>();
+				read.nameLabel = Text(root, "NameLabel");
+				read.emailLabel = Text(root, "EmailLabel");
+				read.areaLabel = Text(root, "AreaLabel");
+				read.todayMsg = Text(root, "TodayLabel");
+				read.messageLabel = Text(root, "MessageLabel");
+				foreach (string name in new[] { "Reply", "Reject", "LetterReadList", "LetterReadClose" }) Receiver(root, name, typeof(MessageClickEventReceiver), name);
+			};
+			// The letter to write: the input's label is the message, showing "no comment" until typed in.
+			Engine.Prefabs["Prefabs/_LetterWriteWindow"] = root =>
+			{
+				LetterWriteWindowController write = Add(root, typeof(LetterWriteWindowController)).GetComponent<LetterWriteWindowController>();
+				write.nameLabel = Text(root, "NameLabel");
+				write.emailLabel = Text(root, "EmailLabel");
+				write.areaLabel = Text(root, "AreaLabel");
+				write.todayMsg = Text(root, "TodayLabel");
+				write.messageLabel = Text(Child(root, "MessageInput", typeof(UIInput), typeof(BoxCollider)), "Label");
+				Add(write.messageLabel.gameObject, typeof(UILocalize)).GetComponent<UILocalize>().key = "COM_NO_COMMENT";
+				foreach (string name in new[] { "LetterWriteOk", "LetterWriteCancel", "LetterWriteClose" }) Receiver(root, name, typeof(MessageClickEventReceiver), name);
+			};
+		}
+
+		/// <summary>A button whose receiver script dispatches the click by its targetName.</summary>
+		static GameObject Receiver(GameObject parent, string name, Type receiver, string targetName)
+		{
+			GameObject b = Child(parent, name, typeof(BoxCollider), receiver);
+			receiver.GetField("targetName").SetValue(b.GetComponent(receiver), targetName);
+			return b;
+		}
+
+		static UILabel Text(GameObject parent, string name) { return Child(parent, name, typeof(UILabel)).GetComponent<UILabel>(); }
+
+		/// <summary>Labels (name, key, name, key…) that show that key of the row (MessageSettingText).</summary>
+		static void TextLabels(GameObject parent, params string[] nameKey)
+		{
+			for (int i = 0; i < nameKey.Length; i += 2)
+				Child(parent, nameKey[i], typeof(UILabel), typeof(MessageSettingText)).GetComponent<MessageSettingText>().key_name = nameKey[i + 1];
+		}
+
+		/// <summary>A list's paging block: its page labels (PageController) and the buttons that page the list of listType.</summary>
+		static void Paging(GameObject root, string listType)
+		{
+			PageController page = Add(root, typeof(UIPanel), typeof(PageController)).GetComponent<PageController>();
+			page.CurrentPage = Text(root, "CurrentPage");
+			page.TotalPage = Text(root, "TotalPage");
+			foreach (string[] b in new[] { new[] { "PrevBtn", "PREV_BTN" }, new[] { "NextBtn", "NEXT_BTN" } })
+			{
+				PageClickEventController button = Child(root, b[0], typeof(BoxCollider), typeof(PageClickEventController)).GetComponent<PageClickEventController>();
+				button.ListType = listType;
+				button.targetName = b[1];
+			}
 		}
 	}
 }

@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 namespace Player
@@ -6,15 +7,19 @@ namespace Player
 	{
 		/// <summary>
 		/// The weekly ranking screen: the controller (found by name by the click receivers), the objects
-		/// it finds as it wakes, the scroll panel (tag scroll_panel) whose grid builds the rows, and the
-		/// close button.
+		/// it finds as it wakes, the world, campus and battle tabs (TypeManager hides the world tab where the
+		/// academy has no world ranking), the countdown, the scroll panel (tag scroll_panel) whose grid builds
+		/// the rows, the close button, and the subject menus (MenuBtn shows them): one for the study
+		/// rankings, one for battle.
 		/// </summary>
 		static partial void Ranking()
 		{
 			Engine.Scenes["Ranking"] = () =>
 			{
-				GameObject root = Obj("WeekRankingController", null, typeof(WeekRankingController));
+				GameObject root = Obj("WeekRankingController", null, typeof(WeekRankingController), typeof(TypeManager));
 				WeekRankingController ranking = root.GetComponent<WeekRankingController>();
+				TypeManager type = root.GetComponent<TypeManager>();
+				Type click = typeof(WeekRankingClickEventReceiver);
 				GameObject main = Child(root, "MainWindow");
 				Child(main, "NODATA").SetActive(false);
 				GameObject scroll = Child(main, "ScrollPanel", typeof(UIPanel), typeof(UIDraggablePanel));
@@ -22,27 +27,66 @@ namespace Player
 				ranking.scrollPanel = scroll.GetComponent<UIPanel>();
 				ranking._uigrid = Child(scroll, "Grid", typeof(UIGrid), typeof(WeekRankingUIGridInitialization)).GetComponent<UIGrid>();
 				WeekRankingUIGridInitialization rows = ranking._uigrid.GetComponent<WeekRankingUIGridInitialization>();
-				rows.itemPrefabs = rows.myItemPrefabs = (GameObject)Resources.Load("Prefabs/WeekRankingItem");
+				rows.itemPrefabs = rows.itemBattlePrefabs = (GameObject)Resources.Load("Prefabs/WeekRankingItem");
+				rows.myItemPrefabs = rows.myItemBattlePrefabs = (GameObject)Resources.Load("Prefabs/MyWeekRankingItem");
+				ranking.prefs = rows.itemPrefabs;
 				Child(main, "MainTitle", typeof(UISprite));
 				Child(Child(main, "DdayBtn", typeof(UIButton)), "Label", typeof(UILabel));
-				Child(main, "CLOSE_BTN", typeof(BoxCollider), typeof(WeekRankingClickEventReceiver)).GetComponent<WeekRankingClickEventReceiver>().targetName = "CLOSE_BTN";
+				Receiver(main, "CLOSE_BTN", click, "CLOSE_BTN");
+				type.WWR_AllBtn = Receiver(main, "WorldBtn", click, "WORLD_BTN");
+				type.WWR_AcademyBtn = Receiver(main, "CampusBtn", click, "ACADEMY_BTN");
+				type.WWR_BattleBtn = Receiver(main, "BattleBtn", click, "BATTLE_BTN");
+				ranking.worldBtnSprite = Child(type.WWR_AllBtn, "Background", typeof(UISprite)).GetComponent<UISprite>();
+				ranking.campusBtnSprite = Child(type.WWR_AcademyBtn, "Background", typeof(UISprite)).GetComponent<UISprite>();
+				ranking.battleBtnSprite = Child(type.WWR_BattleBtn, "Background", typeof(UISprite)).GetComponent<UISprite>();
+				Receiver(main, "MenuBtn", click, "SELECT_BTN");
 				GameObject menuWindow = Child(root, "MenuWindow");
-				Child(menuWindow, "MenuPanel");
-				foreach (string name in new[] { "Menu", "Menu_Battle" })
-				{
-					GameObject menu = Child(menuWindow, name);
-					Child(menu, "MenuBG");
-					Child(menu, "RadioLines");
-				}
+				Receiver(Child(menuWindow, "MenuPanel"), "SelectBtn", click, "SELECT_HIDE_BTN").SetActive(false);
+				ranking.RadioRoot = Menu(menuWindow, "Menu", "ALL", "VO", "WR", "SP", "LI", "DI", "V2");
+				ranking.RadioRoot_battle = Menu(menuWindow, "Menu_Battle", "ALL", "VO", "WR2");
 				Obj("Perform", null, typeof(Perform));
 			};
-			// A ranking row: the name and email labels the grid lines up by their tags.
-			Engine.Prefabs["Prefabs/WeekRankingItem"] = row =>
+			Engine.Prefabs["Prefabs/WeekRankingItem"] = row => RankingRow(row, false);
+			Engine.Prefabs["Prefabs/MyWeekRankingItem"] = row => RankingRow(row, true);
+			Engine.Prefabs["Prefabs/RankingPaging"] = root => Paging(root, "ranking");
+			Engine.Prefabs["Prefabs/RankingNumber"] = root => Add(root, typeof(UISprite));
+		}
+
+		/// <summary>A subject menu: its background, lines and radio buttons Checkbox_ALL, Checkbox_VO… (MenuClickEventReceiver's Check_ names).</summary>
+		static GameObject Menu(GameObject menuWindow, string name, params string[] subjects)
+		{
+			GameObject menu = Child(menuWindow, name);
+			Child(menu, "MenuBG");
+			Child(menu, "RadioLines");
+			GameObject radios = Child(menu, "RadioRoot");
+			foreach (string subject in subjects)
 			{
-				row.tag = "RankingItem";
-				Child(row, "NameLabel", typeof(UILabel)).tag = "name_label";
-				Child(row, "EmailLabel", typeof(UILabel)).tag = "email_label";
-			};
+				GameObject radio = Checkbox(radios, "Checkbox_" + subject, typeof(MenuClickEventReceiver));
+				radio.GetComponent<UICheckbox>().radioButtonRoot = radios.transform;
+				radio.GetComponent<MenuClickEventReceiver>().targetName = "Check_" + subject;
+			}
+			return radios;
+		}
+
+		/// <summary>
+		/// A ranking row (the member's own, first, on its own background): the rank as digits (LoadNumber),
+		/// or for the first three a medal (LoadNumberTop3), and the name and email labels the grid lines up
+		/// by their tags.
+		/// </summary>
+		static void RankingRow(GameObject row, bool mine)
+		{
+			row.tag = "RankingItem";
+			Child(row, "BG", typeof(UISprite)).GetComponent<UISprite>().spriteName = mine ? "ranking_list_box_my_bg" : "ranking_list_box_bg";
+			VocaSettingNumber number = Child(row, "RankNumber", typeof(VocaSettingNumber)).GetComponent<VocaSettingNumber>();
+			number.key_name = "rank";
+			number.sprite_name = "ranking_num_";
+			number.pref = (GameObject)Resources.Load("Prefabs/RankingNumber");
+			SettingNumberTop3 medal = Child(row, "RankMedal", typeof(UISprite), typeof(SettingNumberTop3)).GetComponent<SettingNumberTop3>();
+			medal.key_name = "rank";
+			medal.sprite_name = "result_icon_medal_0";
+			TextLabels(row, "NameLabel", "member_name", "EmailLabel", "member_email", "AreaLabel", "company_name");
+			Find(row, "NameLabel").tag = "name_label";
+			Find(row, "EmailLabel").tag = "email_label";
 		}
 	}
 }

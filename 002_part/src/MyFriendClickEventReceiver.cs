@@ -204,6 +204,12 @@ public class MyFriendClickEventReceiver : UnityEngine.MonoBehaviour {
                                                                             return;
                                                                         }
                                                                     }
+                                                                    else if (MyFriendClickEventReceiver.USER_IMG.Equals(this.targetName)) {
+                                                                        UnityEngine.GameObject imgTarget = UnityEngine.GameObject.Find("MyFriend");
+                                                                        if (imgTarget != null) {
+                                                                            imgTarget.SendMessage("ShowProfileWindow", base.gameObject.GetComponentInChildren<UILabel>().text);
+                                                                        }
+                                                                    }
                                                                 }
                                                             }
                                                         }
