@@ -269,6 +269,7 @@ public class MyFriendController : MonoBehaviour {
 
 	private void RefreshList () {
 		if (mode == 1) {
+			initForPageCount ();
 			StartCoroutine("LoadData", "tp2070");
 			myBtnSprite.spriteName = "btn_topmy02_on";
 			newBtnSprite.spriteName = "btn_topnew_off";
