@@ -17,19 +17,19 @@ namespace Player
 			{
 				GameObject root = Obj("MessageWindowController", null, typeof(MessageWindowController));
 				MessageWindowController window = root.GetComponent<MessageWindowController>();
-				GameObject notice = Receiver(root, "NoticeBtn", typeof(MessageClickEventReceiver), "NOTICE_BTN"), letter = Receiver(root, "LetterBtn", typeof(MessageClickEventReceiver), "LETTER_BTN");
+				GameObject notice = MessageButton(root, "NoticeBtn", "NOTICE_BTN"), letter = MessageButton(root, "LetterBtn", "LETTER_BTN");
 				window.noticeSprite = Child(notice, "Background", typeof(UISprite)).GetComponent<UISprite>();
 				window.noticeBG = Child(notice, "CountBG");
 				window.noticeLabel = Text(window.noticeBG, "CountLabel");
 				window.letterSprite = Child(letter, "Background", typeof(UISprite)).GetComponent<UISprite>();
 				window.letterBG = Child(letter, "CountBG");
 				window.letterLabel = Text(window.letterBG, "CountLabel");
-				window.modifyBtn = Receiver(root, "ModifyBtn", typeof(MessageClickEventReceiver), "MODIFY_BTN");
-				window.searchBtn = Receiver(root, "SearchBtn", typeof(MessageClickEventReceiver), "SEARCH_BTN");
-				window.deleteBtn = Receiver(root, "DeleteBtn", typeof(MessageClickEventReceiver), "DELETE_BTN");
-				window.allBtn = Receiver(root, "AllBtn", typeof(MessageClickEventReceiver), "ALL_BTN");
-				window.finishBtn = Receiver(root, "FinishBtn", typeof(MessageClickEventReceiver), "FINISH_BTN");
-				window.CloseBtn = Receiver(root, "CloseBtn", typeof(MessageClickEventReceiver), "CLOSE_BTN");
+				window.modifyBtn = MessageButton(root, "ModifyBtn", "MODIFY_BTN");
+				window.searchBtn = MessageButton(root, "SearchBtn", "SEARCH_BTN");
+				window.deleteBtn = MessageButton(root, "DeleteBtn", "DELETE_BTN");
+				window.allBtn = MessageButton(root, "AllBtn", "ALL_BTN");
+				window.finishBtn = MessageButton(root, "FinishBtn", "FINISH_BTN");
+				window.CloseBtn = MessageButton(root, "CloseBtn", "CLOSE_BTN");
 				window.NODATA = Child(root, "NODATA");
 				window.NODATA.SetActive(false);
 				GameObject scroll = Child(root, "ScrollPanel", typeof(UIPanel), typeof(UIDraggablePanel));
@@ -68,7 +68,7 @@ namespace Player
 				read.areaLabel = Text(root, "AreaLabel");
 				read.dateLabel = Text(root, "DateLabel");
 				read.contentLabel = Text(root, "ContentLabel");
-				foreach (string name in new[] { "NoticeReadList", "NoticeReadClose" }) Receiver(root, name, typeof(MessageClickEventReceiver), name);
+				foreach (string name in new[] { "NoticeReadList", "NoticeReadClose" }) MessageButton(root, name, name);
 			};
 			Engine.Prefabs["Prefabs/_LetterReadWindow"] = root =>
 			{
@@ -78,7 +78,7 @@ namespace Player
 				read.areaLabel = Text(root, "AreaLabel");
 				read.todayMsg = Text(root, "TodayLabel");
 				read.messageLabel = Text(root, "MessageLabel");
-				foreach (string name in new[] { "Reply", "Reject", "LetterReadList", "LetterReadClose" }) Receiver(root, name, typeof(MessageClickEventReceiver), name);
+				foreach (string name in new[] { "Reply", "Reject", "LetterReadList", "LetterReadClose" }) MessageButton(root, name, name);
 			};
 			// The letter to write: the input's label is the message, showing "no comment" until typed in.
 			Engine.Prefabs["Prefabs/_LetterWriteWindow"] = root =>
@@ -90,8 +90,13 @@ namespace Player
 				write.todayMsg = Text(root, "TodayLabel");
 				write.messageLabel = Text(Child(root, "MessageInput", typeof(UIInput), typeof(BoxCollider)), "Label");
 				Add(write.messageLabel.gameObject, typeof(UILocalize)).GetComponent<UILocalize>().key = "COM_NO_COMMENT";
-				foreach (string name in new[] { "LetterWriteOk", "LetterWriteCancel", "LetterWriteClose" }) Receiver(root, name, typeof(MessageClickEventReceiver), name);
+				foreach (string name in new[] { "LetterWriteOk", "LetterWriteCancel", "LetterWriteClose" }) MessageButton(root, name, name);
 			};
+		}
+
+		static GameObject MessageButton(GameObject parent, string name, string targetName)
+		{
+			return Receiver(parent, name, typeof(MessageClickEventReceiver), targetName);
 		}
 
 		/// <summary>A button whose receiver script dispatches the click by its targetName.</summary>
