@@ -44,7 +44,7 @@ namespace Player
 			{
 				row.tag = "_NoticeItem";
 				Add(row, typeof(BoxCollider), typeof(MessageClickEventReceiver)).GetComponent<MessageClickEventReceiver>().targetName = "NOTICE_GRID";
-				Child(row, "New", typeof(UISprite)).GetComponent<UISprite>().spriteName = "icon_new";
+				NewMark(row);
 				TextLabels(row, "Title", "article_title", "Date", "notice_start_dtime");
 			};
 			// A letter row: in edit mode "Main" slides aside (its tween) for the checkbox.
@@ -52,7 +52,7 @@ namespace Player
 			{
 				row.tag = "_MessageItem";
 				Add(row, typeof(BoxCollider), typeof(MessageClickEventReceiver)).GetComponent<MessageClickEventReceiver>().targetName = "LETTER_GRID";
-				Child(row, "New", typeof(UISprite)).GetComponent<UISprite>().spriteName = "icon_new";
+				NewMark(row);
 				GameObject main = Child(row, "Main", typeof(TweenTransform));
 				main.GetComponent<TweenTransform>().enabled = false;
 				TextLabels(main, "Name", "member_name", "Title", "message_text", "Date", "reg_date");
@@ -105,6 +105,15 @@ namespace Player
 			GameObject b = Child(parent, name, typeof(BoxCollider), receiver);
 			receiver.GetField("targetName").SetValue(b.GetComponent(receiver), targetName);
 			return b;
+		}
+
+		/// <summary>A row's "New" mark, shown while the row is unread (read_yn N).</summary>
+		static void NewMark(GameObject row)
+		{
+			GameObject mark = Child(row, "New", typeof(UISprite), typeof(SettingActive));
+			mark.GetComponent<UISprite>().spriteName = "icon_new";
+			mark.GetComponent<SettingActive>().key_name = "read_yn";
+			mark.GetComponent<SettingActive>().active_value = "N";
 		}
 
 		static UILabel Text(GameObject parent, string name) { return Child(parent, name, typeof(UILabel)).GetComponent<UILabel>(); }

@@ -70,8 +70,8 @@ namespace Player
 
 		/// <summary>
 		/// A ranking row (the member's own, first, on its own background): the rank as digits (LoadNumber),
-		/// or for the first three a medal (LoadNumberTop3), and the name and email labels the grid lines up
-		/// by their tags.
+		/// or for the first three a medal (LoadNumberTop3), the name and email labels the grid lines up by
+		/// their tags, the academy and the score.
 		/// </summary>
 		static void RankingRow(GameObject row, bool mine)
 		{
@@ -81,10 +81,11 @@ namespace Player
 			number.key_name = "rank";
 			number.sprite_name = "ranking_num_";
 			number.pref = (GameObject)Resources.Load("Prefabs/RankingNumber");
-			SettingNumberTop3 medal = Child(row, "RankMedal", typeof(UISprite), typeof(SettingNumberTop3)).GetComponent<SettingNumberTop3>();
+			SettingSpriteName medal = Child(row, "RankMedal", typeof(UISprite), typeof(SettingSpriteName)).GetComponent<SettingSpriteName>();
 			medal.key_name = "rank";
 			medal.sprite_name = "result_icon_medal_0";
 			TextLabels(row, "NameLabel", "member_name", "EmailLabel", "member_email", "AreaLabel", "company_name");
+			Child(row, "ScoreLabel", typeof(UILabel), typeof(SettingNumberWithComma)).GetComponent<SettingNumberWithComma>().key_name = "score";
 			Find(row, "NameLabel").tag = "name_label";
 			Find(row, "EmailLabel").tag = "email_label";
 		}

@@ -77,12 +77,14 @@ namespace Game.Tests
 			OpenLetters();
 			Assert.Equal(new[] { "Junho Lee", "Sora Park" }, new[] { "0", "1" }.Select(r => Label("Grid/" + r + "/Main/Name")));
 			Assert.Equal("1", Label("LetterBtn/CountBG/CountLabel"));
+			Assert.Equal(new[] { true, false }, new[] { "0", "1" }.Select(r => Find("Grid/" + r + "/New") != null));
 			Click("Grid/0");
 			RunUntil(() => Jobs().Contains("tp2032"), "the read mark");
 			Assert.Equal("501", Sent("tp2032")["message_seq"]);
 			Assert.Equal("Shall we battle after class?", Label("LetterReadWindow/MessageLabel"));
 			Assert.Equal("student2", Label("LetterReadWindow/EmailLabel"));
 			Assert.Equal("Let's battle!", Label("LetterReadWindow/TodayLabel"));
+			Assert.Null(Find("Grid/0/New"));
 			Click("LetterReadClose");
 
 			Click("NoticeBtn");
