@@ -7,7 +7,7 @@ namespace Player
 		/// <summary>
 		/// The developer's scenes: Inspection, whose menu loads the game's scenes and the debug scenes, with
 		/// the Return overlay that leads back to it from any other; the debug scene (indicators, progress bar,
-		/// profile window with the sound manager its buttons play on, FPS, share links, the terms-file test); the movie sample; one scene a tester.
+		/// profile window (in Scenes.MyFriendList.cs) with the sound manager its buttons play on, FPS, share links, the terms-file test); the movie sample; one scene a tester.
 		/// </summary>
 		static partial void Inspection()
 		{
@@ -49,13 +49,6 @@ namespace Player
 				Add(root, typeof(LoadingProgressbarController)).GetComponent<LoadingProgressbarController>().progressbar = bar;
 				bar.GetComponent<UISlider>().eventReceiver = Child(bar, "Percent", typeof(UILabel), typeof(SliderChangeListener));
 				Child(root, "txt_book_name", typeof(UILabel));
-			};
-			Engine.Prefabs["Prefabs/ProfileWindowController"] = root =>
-			{
-				ProfileWindowController profile = Add(root, typeof(ProfileWindowController)).GetComponent<ProfileWindowController>();
-				profile.profileWindow = Child(root, "ProfileWindow");
-				foreach (string name in new[] { "ProfileWindow_Cancle_Button", "ProfileWindow_VS_Button", "ProfileWindow_Message_Button" })
-					Child(profile.profileWindow, name, typeof(BoxCollider), typeof(ProfileClickEventReceiver)).GetComponent<ProfileClickEventReceiver>().targetName = name;
 			};
 		}
 	}

@@ -67,17 +67,22 @@ namespace Player
 				text.key_name02 = "member_email";
 			};
 			Engine.Prefabs["Prefabs/FriendPaging"] = root => Paging(root, "friend");
+			// The profile window (tag profile_window_controller), of a friend row and of the debug scene's
+			// ProfilePopupManager: ClickEventReceiver's buttons act on the window, ProfileClickEventReceiver's
+			// close it (the cancel, VS and message buttons carry both).
 			Engine.Prefabs["Prefabs/ProfileWindowController"] = root =>
 			{
 				root.tag = "profile_window_controller";
 				ProfileWindowController profile = Add(root, typeof(ProfileWindowController)).GetComponent<ProfileWindowController>();
 				profile.profileWindow = Child(root, "ProfileWindow");
-				profile.nameLabel = Text(profile.profileWindow, "NameLabel");
-				profile.emailLabel = Text(profile.profileWindow, "EmailLabel");
-				profile.academyLabel = Text(profile.profileWindow, "AcademyLabel");
-				profile.userMessageLabel = Text(profile.profileWindow, "MessageLabel");
-				foreach (string name in new[] { "Message", "Add", "VS", "Close" })
-					Button(profile.profileWindow, "Profile" + name, "ProfileWindow_" + name + "_Button");
+				profile.nameLabel = Text(profile.profileWindow, "nameLabel");
+				profile.emailLabel = Text(profile.profileWindow, "emailLabel");
+				profile.academyLabel = Text(profile.profileWindow, "academyLabel");
+				profile.userMessageLabel = Text(profile.profileWindow, "userMessageLabel");
+				foreach (string[] b in new[] { new[] { "Cancle", "Close" }, new[] { "VS", "VS" }, new[] { "Message", "Message" } })
+					Add(Button(profile.profileWindow, "ProfileWindow_" + b[0] + "_Button", "ProfileWindow_" + b[1] + "_Button"), typeof(ProfileClickEventReceiver))
+						.GetComponent<ProfileClickEventReceiver>().targetName = "ProfileWindow_" + b[0] + "_Button";
+				Button(profile.profileWindow, "ProfileWindow_Add_Button", "ProfileWindow_Add_Button");
 			};
 			Engine.Prefabs["Prefabs/FriendSendMessageWindowController"] = root =>
 			{

@@ -94,17 +94,16 @@ namespace Game.Tests
 			Click("fItem#2");
 			RunUntil(() => Find("ProfileWindow") != null, "the profile");
 			Engine.Step();
-			Assert.Equal("Hana Jung", Label("ProfileWindow/NameLabel"));
-			Assert.Equal("hana@example.com", Label("ProfileWindow/EmailLabel"));
-			Click("ProfileAdd");
+			Assert.Equal("Hana Jung", Label("ProfileWindow/nameLabel"));
+			Assert.Equal("hana@example.com", Label("ProfileWindow/emailLabel"));
+			Click("ProfileWindow_Add_Button");
 			RunUntil(() => Jobs().Contains("tp2073"), "the request");
 			Assert.Equal("1006", Sent("tp2073")["target_member_no"]);
-			Click("ProfileMessage");
-			Engine.Step();
-			Assert.Equal("Hana Jung", Label("FriendSendMessageWindowController/NameLabel"));
-			Click("ProfileClose");
+			Click("OK");
+			Click("ProfileWindow_Message_Button");
 			Engine.Step();
 			Assert.Null(Find("ProfileWindow"));
+			Assert.Equal("Hana Jung", Label("FriendSendMessageWindowController/NameLabel"));
 		}
 
 		[Fact]
