@@ -18,6 +18,9 @@ namespace GameServer
 			dataDir = dataDir ?? Path.Combine(AppContext.BaseDirectory, "data");
 			var s = new Servers { Job = new JobServer(dataDir, stateDir), Session = new SessionServer(dataDir) };
 			s.Session.ResolveSecureToken = s.Job.MemberNoBySecureToken;
+			s.Session.Invitable = s.Job.Invitable;
+			s.Session.RoomMade = s.Job.RoomMade;
+			s.Job.Online = s.Session.IsOnline;
 			s.Session.Start(sessionPort);
 			s.Job.SessionEndpoint = s.Session.Endpoint;
 			s.Job.Start(jobPort);

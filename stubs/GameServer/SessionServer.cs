@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -28,6 +29,7 @@ namespace GameServer
 		readonly Dictionary<string, Member> _members = new Dictionary<string, Member>();
 		readonly Dictionary<int, Offer> _offers = new Dictionary<int, Offer>();
 		readonly HashSet<Peer> _peers = new HashSet<Peer>();
+		readonly ConcurrentDictionary<string, bool> _online = new ConcurrentDictionary<string, bool>();
 		int _lastOffer, _lastRoom = 100000;
 		HttpListener _listener;
 
@@ -39,6 +41,15 @@ namespace GameServer
 
 		/// <summary>Secure token to member_no; null refuses the channel.</summary>
 		public Func<string, string> ResolveSecureToken { get; set; }
+
+		/// <summary>Whether a member takes invitations; an offer to one who does not times out.</summary>
+		public Func<string, bool> Invitable { get; set; }
+
+		/// <summary>Told of each room made: its id, play type and members.</summary>
+		public Action<string, string, string[]> RoomMade { get; set; }
+
+		/// <summary>Whether the member holds a channel (read without the server's lock).</summary>
+		public bool IsOnline(string memberNo) { return _online.ContainsKey(memberNo); }
 
 		public string Endpoint { get; private set; }
 
@@ -258,6 +269,7 @@ namespace GameServer
 				CancelOffers(member);
 			}
 			member.Channel = peer;
+			_online[no] = true;
 			Reply(peer, id, no);
 		}
 
@@ -273,7 +285,7 @@ namespace GameServer
 					Member to;
 					_members.TryGetValue((string)m["to"] ?? "", out to);
 					if (Busy(member) || to == member || (to != null && Busy(to))) Result(member, "Rejected");
-					else if (to == null || to.Channel == null) Result(member, "TimeOut");
+					else if (to == null || to.Channel == null || (Invitable != null && !Invitable(to.No))) Result(member, "TimeOut");
 					else
 					{
 						var offer = new Offer { Id = ++_lastOffer, From = member, To = to, PlayType = playType };
@@ -325,6 +337,7 @@ namespace GameServer
 			}
 			if (member.Channel != peer) return;
 			member.Channel = null;
+			_online.TryRemove(member.No, out _);
 			CancelOffers(member);
 			if (member.Room != null && member.RoomPeer == null) Leave(member);
 		}
@@ -353,6 +366,7 @@ namespace GameServer
 				member.RoomPeer = null;
 				member.State = "JOINED";
 			}
+			if (RoomMade != null && room.Members.Count == 2) RoomMade(room.Id, room.PlayType, room.Members.Select(x => x.No).ToArray());
 			var joined = new JsonObject { ["t"] = "joined", ["room"] = room.Id, ["pt"] = room.PlayType, ["list"] = States(room) };
 			foreach (var member in members) if (member.Channel != null) member.Channel.Put(joined);
 		}
