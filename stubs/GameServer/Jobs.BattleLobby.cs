@@ -60,7 +60,9 @@ namespace GameServer {
             Func<Hashtable, Hashtable> profile = m => {
                 Hashtable row = ranking().FirstOrDefault(r => S(r, "member_no") == S(m, "member_no"))
                     ?? new Hashtable { { "rank", (records.Count + 1).ToString() }, { "win_count", 0L }, { "win_percent", "0" } };
-                Hashtable p = Merge(Pick(m, "member_no", "member_name", "member_email", "member_level"), Pick(row, "rank", "win_count", "win_percent", "member_image", "prev_week_medal"));
+                Hashtable p = Merge(Pick(m, "member_no", "member_name", "member_email", "member_level"), Pick(row, "rank", "win_count", "win_percent"));
+                p["member_image"] = S(row, "member_image");
+                p["prev_week_medal"] = row["prev_week_medal"] ?? 0L;
                 p["company_name"] = S(Company(S(m, "company_code")) ?? new Hashtable(), "company_name");
                 p["flag_image"] = string.Format(S(data, "flag_image"), S(m, "country_code"));
                 return p;
