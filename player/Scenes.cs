@@ -88,6 +88,7 @@ namespace Player
 			Inspection();
 			StudyManager();
 			ChapterList();
+			VocaBattle();
 
 			Engine.Prefabs["Prefabs/UserNationChoice"] = root =>
 			{
@@ -159,6 +160,7 @@ namespace Player
 		static partial void Inspection();
 		static partial void StudyManager();
 		static partial void ChapterList();
+		static partial void VocaBattle();
 
 		/// <summary>The Login scene's controller, with the login form under "UI Root (2D)" and the buttons bound to it.</summary>
 		static void LoginRoot(GameObject login)

@@ -1,5 +1,6 @@
 using System.Linq;
 using com.timecontents.tp.client;
+using Player;
 using UnityEngine;
 using Xunit;
 
@@ -71,6 +72,54 @@ namespace Game.Tests
 			Assert.Equal("Junho Lee", Label("RivalInfo/4.NameSheet/3.Name"));
 			Assert.Equal("15(75%)", Label("RivalInfo/Ranking/BattleRankingTxt"));
 			Await(() => Application.loadedLevelName == "VocaBattle", "the battle");
+		}
+	
+		/// <summary>The rival invites, the game accepts, and both reach the battle scene.</summary>
+		void StartBattle(PlayType playType, string scene)
+		{
+			OpenLobbyWithRival();
+			rival.Channel.Offer(playType, "1001");
+			Await(() => Find("ACCEPT_BTN") != null, "the invitation bar");
+			Click("ACCEPT_BTN");
+			Await(() => Application.loadedLevelName == scene, scene);
+		}
+
+		/// <summary>Enters a cube and, once it has zoomed in, spells its word on the letter buttons.</summary>
+		void Spell(string cube, string word)
+		{
+			Click(cube);
+			Engine.Run(1f);
+			foreach (char c in word)
+				Click(Label("Button_Left/Label") == c.ToString() ? "Button_Left" : "Button_Right");
+			Engine.Run(1f);
+		}
+
+		[Fact]
+		public void VocaBattleWordsMoveTheBalanceBarAndABingoEndsTheBattleForBoth()
+		{
+			StartBattle(PlayType.VocaLongTerm, "VocaBattle");
+			Await(() => Find("BattleBalanceBarPrefs") != null, "Ready-Go");
+			UISlider bar = Find("BalanceBar").GetComponent<UISlider>();
+			Spell("0", "apple");
+			Await(() => rival.Values.TryGetValue("BalanceBarValue", out double v) && v == -1, "the rival to see the balance");
+			Await(() => bar.sliderValue > 0.5f, "the bar to move");
+			Assert.Equal(0.525f, bar.sliderValue, 3);
+			Assert.True(rival.Has("rpc SetCubeInfo"));
+			rival.Room.AddServerValue("BalanceBarValue", 1);
+			Await(() => bar.sliderValue == 0.5f, "the rival's answer on the bar");
+			Spell("1", "book");
+			Spell("2", "water");
+			Await(() => rival.Values.ContainsKey("request_finish"), "the bingo");
+			rival.Job("tp4120", new System.Collections.Hashtable { { "room_id", rival.Room.RoomId }, { "round_no", "1" }, { "score", "0" }, { "bingo_yn", "N" } });
+			Await(() => Find("MyInfoResult/MemberName") != null && Label("MyInfoResult/MemberName") != "", "the result");
+			System.Collections.Hashtable sent = GamePlayer.Servers.Job.Received.Last(r => r.Key == "tp4120" && (string)r.Value["secure_token"] == PlayerPrefs.GetString("SECURE_TOKEN")).Value;
+			Assert.Equal(new object[] { "3", "Y" }, new[] { sent["score"], sent["bingo_yn"] });
+			Assert.True(rival.Has("room closed"));
+			Assert.Equal("BattleLobby", Application.loadedLevelName);
+			Assert.Equal("Junho Lee", Label("RivalInfoResult/MemberName"));
+			Assert.True(Find("MyInfoResult/WinParticle") != null && Find("MyInfoResult/Bingo") != null);
+			Assert.Null(Find("RivalInfoResult/WinParticle"));
+			Assert.Equal("30", Label("BattlePoint"));
 		}
 	}
 }
