@@ -89,6 +89,7 @@ namespace Player
 			StudyManager();
 			ChapterList();
 			VocaBattle();
+			SentenceMakingBattle();
 
 			Engine.Prefabs["Prefabs/UserNationChoice"] = root =>
 			{
@@ -161,6 +162,7 @@ namespace Player
 		static partial void StudyManager();
 		static partial void ChapterList();
 		static partial void VocaBattle();
+		static partial void SentenceMakingBattle();
 
 		/// <summary>The Login scene's controller, with the login form under "UI Root (2D)" and the buttons bound to it.</summary>
 		static void LoginRoot(GameObject login)

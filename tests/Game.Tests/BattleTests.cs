@@ -41,6 +41,13 @@ namespace Game.Tests
 			Assert.True(condition(), "timed out waiting for " + what + " " + string.Join(";", log));
 		}
 
+		/// <summary>The fields of the game's last request of that job.</summary>
+		static System.Collections.Hashtable Sent(string code)
+		{
+			lock (GamePlayer.Servers.Job.Received)
+				return GamePlayer.Servers.Job.Received.Last(r => r.Key == code && (string)r.Value["secure_token"] == PlayerPrefs.GetString("SECURE_TOKEN")).Value;
+		}
+
 		static bool Dimmed(string button) { return Find(button + "/Background").GetComponent<UISprite>().color.r < 1f; }
 
 		[Fact]
@@ -112,7 +119,7 @@ namespace Game.Tests
 			Await(() => rival.Values.ContainsKey("request_finish"), "the bingo");
 			rival.Job("tp4120", new System.Collections.Hashtable { { "room_id", rival.Room.RoomId }, { "round_no", "1" }, { "score", "0" }, { "bingo_yn", "N" } });
 			Await(() => Find("MyInfoResult/MemberName") != null && Label("MyInfoResult/MemberName") != "", "the result");
-			System.Collections.Hashtable sent = GamePlayer.Servers.Job.Received.Last(r => r.Key == "tp4120" && (string)r.Value["secure_token"] == PlayerPrefs.GetString("SECURE_TOKEN")).Value;
+			System.Collections.Hashtable sent = Sent("tp4120");
 			Assert.Equal(new object[] { "3", "Y" }, new[] { sent["score"], sent["bingo_yn"] });
 			Assert.True(rival.Has("room closed"));
 			Assert.Equal("BattleLobby", Application.loadedLevelName);
@@ -120,6 +127,56 @@ namespace Game.Tests
 			Assert.True(Find("MyInfoResult/WinParticle") != null && Find("MyInfoResult/Bingo") != null);
 			Assert.Null(Find("RivalInfoResult/WinParticle"));
 			Assert.Equal("30", Label("BattlePoint"));
+		}
+	
+		/// <summary>Taps the die whose top face shows the word, as the player's tap command does.</summary>
+		static void TapDie(string word)
+		{
+			GameObject die = GameObject.FindGameObjectsWithTag("dice").First(d => d.GetComponent<Dice>().diceRenderLayer.activeSelf && d.GetComponent<Dice>().DiceTopFaceLabel() == word);
+			foreach (TapRecognizer r in Find("DiceController").GetComponents<TapRecognizer>()) r.Raise(die, Vector2.zero);
+			Engine.Run(0.5f);
+		}
+
+		/// <summary>Once the dice are cast, taps the words in order.</summary>
+		void MakeSentence(params string[] words)
+		{
+			Await(() => GameObject.FindGameObjectsWithTag("dice").Length > words.Length, "the dice");
+			Engine.Run(2f);
+			foreach (string word in words) TapDie(word);
+		}
+
+		[Fact]
+		public void SentenceBattleRoundsStartTogetherThreeSentencesWinItAndTheResultOffersARematch()
+		{
+			StartBattle(PlayType.SentenceLongTerm, "SentenceMakingBattle");
+			Engine.Run(1f);
+			Assert.Equal("", Label("SentenceQ"));
+			rival.Room.AddServerValue("SentenceBattleStartSync", 1);
+			Await(() => Label("SentenceQ") != "", "the first sentence");
+			Assert.Equal("나는 매일 아침 학교에 간다", Label("SentenceQ"));
+			MakeSentence("go", "to", "school", "every", "morning");
+			Assert.True(rival.Has("rpc OnRemoveCorrectDice go"));
+			Await(() => rival.Has("rpc OnSentenceClearAndRemoveAllDice"), "the rival told of the sentence");
+			Assert.Equal("ico_victory_on", Find("MyRound/1").GetComponent<UISprite>().spriteName);
+			Await(() => Label("SentenceQ") == "그녀는 밤에 책을 읽는다", "the next sentence");
+			Engine.Run(2f);
+			rival.Room.RPC("OnSentenceClearAndRemoveAllDice");
+			Await(() => Label("SentenceQ") == "우리는 방과 후에 축구를 한다", "the sentence after the rival's");
+			Assert.Equal("ico_victory_on", Find("OtherRound/1").GetComponent<UISprite>().spriteName);
+			MakeSentence("play", "soccer", "after", "school");
+			MakeSentence("father", "drinks", "coffee", "every", "day");
+			Await(() => rival.Has("rpc AllSentenceFinished"), "the end of the round");
+			rival.Job("tp4120", new System.Collections.Hashtable { { "room_id", rival.Room.RoomId }, { "round_no", "1" }, { "score", "1" } });
+			rival.Room.AddServerValue("OneRoundFinishValue", 1);
+			Await(() => Find("MyInfoResult/MemberName") != null && Label("MyInfoResult/MemberName") != "", "the result");
+			Assert.Equal("3", Sent("tp4120")["score"]);
+			Assert.NotNull(Find("MyInfoResult/WinParticle"));
+			RunUntil(() => Find("00") != null, "the lobby");
+			rival.Offer = null;
+			Click("REMATCH_BTN");
+			Await(() => rival.Offer != null, "the rematch offer");
+			Assert.Equal("1001", rival.Offer.SenderId);
+			Assert.Null(Find("BattleResult(Clone)"));
 		}
 	}
 }
