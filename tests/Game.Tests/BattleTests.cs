@@ -13,13 +13,10 @@ namespace Game.Tests
 	public class BattleTests : GameTest
 	{
 		Rival rival;
-		static System.Collections.Generic.List<string> log = new System.Collections.Generic.List<string>();
-		public BattleTests() { Engine.Log = (t, x) => { lock (log) log.Add(x); }; }
 
 		public override void Dispose()
 		{
 			if (rival != null) rival.Dispose();
-			System.IO.File.WriteAllLines("/tmp/battle-log.txt", log);
 			base.Dispose();
 		}
 
@@ -38,7 +35,7 @@ namespace Game.Tests
 				Engine.Step();
 				System.Threading.Thread.Sleep(3);
 			}
-			Assert.True(condition(), "timed out waiting for " + what + " " + string.Join(";", log));
+			Assert.True(condition(), "timed out waiting for " + what);
 		}
 
 		/// <summary>The fields of the game's last request of that job.</summary>
@@ -66,9 +63,10 @@ namespace Game.Tests
 		}
 	
 		[Fact]
-		public void AcceptingAnInvitationOpensTheWaitingPopupWithBothMembers()
+		public void AcceptingAnInvitationOpensTheWaitingPopupWithBothMembersAndTheBattleStartsWhenBothCountedDown()
 		{
 			OpenLobbyWithRival();
+			rival.HoldRoundReady = true;
 			rival.Channel.Offer(PlayType.VocaLongTerm, "1001");
 			Await(() => Find("ACCEPT_BTN") != null, "the invitation bar");
 			Assert.Contains("tp4110", Jobs());
@@ -78,7 +76,24 @@ namespace Game.Tests
 			Assert.Equal("Minji Kim", Label("MyInfo/4.NameSheet/3.Name"));
 			Assert.Equal("Junho Lee", Label("RivalInfo/4.NameSheet/3.Name"));
 			Assert.Equal("15(75%)", Label("RivalInfo/Ranking/BattleRankingTxt"));
+			Await(() => rival.Values.ContainsKey("RoundReadyCount") && rival.Values["RoundReadyCount"] == 1, "the game's count");
+			Engine.Run(3f);
+			Assert.Equal("BattleLobby", Application.loadedLevelName);
+			rival.Room.AddServerValue("RoundReadyCount", 1);
 			Await(() => Application.loadedLevelName == "VocaBattle", "the battle");
+		}
+
+		[Fact]
+		public void TwoMembersAskingForAQuickMatchAreMatched()
+		{
+			OpenLobbyWithRival();
+			Click("QUICK_MATCH_BTN");
+			Await(() => Find("RivalWaiting") != null, "the waiting popup");
+			Assert.Null(Find("RivalInfo"));
+			rival.Channel.OfferQuickMatch(PlayType.VocaLongTerm);
+			Await(() => Find("RivalInfo/4.NameSheet/3.Name") != null && Label("RivalInfo/4.NameSheet/3.Name") == "Junho Lee", "the rival's panel");
+			Await(() => Application.loadedLevelName == "VocaBattle", "the battle");
+			Assert.True(rival.Has("result Accept"));
 		}
 	
 		/// <summary>The rival invites, the game accepts, and both reach the battle scene.</summary>
@@ -177,6 +192,112 @@ namespace Game.Tests
 			Await(() => rival.Offer != null, "the rematch offer");
 			Assert.Equal("1001", rival.Offer.SenderId);
 			Assert.Null(Find("BattleResult(Clone)"));
+		}
+	
+		[Fact]
+		public void AMemberWhoDropsMidBattleLosesAndTheOtherGetsTheGamesOwnEnding()
+		{
+			StartBattle(PlayType.VocaLongTerm, "VocaBattle");
+			rival.Dispose();
+			Await(() => Find("AlertMsgLabel") != null, "the alert");
+			Assert.Equal("BAT_POPUP_DEF_EXIT_ROOM", Find("AlertMsgLabel").GetComponent<UILocalize>().key);
+			Assert.Equal("0", Sent("tp4120")["score"]);
+			Await(() => Find("MyInfoResult/MemberName") != null && Label("MyInfoResult/MemberName") != "", "the result");
+			Assert.NotNull(Find("MyInfoResult/WinParticle"));
+			Assert.Null(Find("RivalInfoResult/WinParticle"));
+		}
+
+		[Fact]
+		public void ASecondLoginOfTheSameMemberLogsTheFirstOut()
+		{
+			OpenLobbyWithRival();
+			using (new Rival("student1@example.com", "pass1234"))
+			{
+				Await(() => Find("AlertMsgLabel") != null, "the alert");
+				Assert.Equal("BAT_POPUP_DEF_DUPL_LOGOUT", Find("AlertMsgLabel").GetComponent<UILocalize>().key);
+				Click("OK");
+				Await(() => Application.loadedLevelName == "Login", "the login");
+				Assert.False(BattleSocketManager.IsChannelOpened);
+			}
+		}
+
+		static void Alert(string key)
+		{
+			Await(() => Find("AlertMsgLabel") != null, key);
+			Assert.Equal(key, Find("AlertMsgLabel").GetComponent<UILocalize>().key);
+			Click("OK");
+			Engine.Run(1f);
+		}
+
+		[Fact]
+		public void AnOfferToAMemberOfflineNotTakingInvitationsOrBusyIsRefused()
+		{
+			OpenLobbyWithRival();
+			Click("02/VS_BTN");
+			Alert("BAT_POPUP_DEF_TRY_LATER");
+			rival.Job("tp1053", new System.Collections.Hashtable { { "battle_invite_yn", "N" } });
+			Await(() => Dimmed("00/VS_BTN"), "Junho Lee shown offline");
+			Click("00/VS_BTN");
+			Alert("BAT_POPUP_DEF_TRY_LATER");
+			Assert.False(rival.Has("offer 1001 VO"));
+			rival.Job("tp1053", new System.Collections.Hashtable { { "battle_invite_yn", "Y" } });
+			rival.Channel.OfferQuickMatch(PlayType.VocaLongTerm);
+			Await(() => rival.Room != null, "the rival waiting for a match");
+			Click("00/VS_BTN");
+			Alert("BAT_POPUP_DEF_RIVAL_BUSY");
+		}
+
+		[Fact]
+		public void AnUnansweredInvitationBarRejectsAfterTenSecondsAndACanceledOneGoes()
+		{
+			OpenLobbyWithRival();
+			rival.Channel.Offer(PlayType.SentenceLongTerm, "1001");
+			Await(() => Find("ACCEPT_BTN") != null, "the invitation bar");
+			Engine.Step();
+			Assert.Equal("library_view_studyicon_Sentencemaking", Find("BattleService").GetComponent<UISprite>().spriteName);
+			Engine.Run(9f);
+			Assert.False(rival.Has("result Reject"));
+			Await(() => rival.Has("result Reject"), "the rejection");
+			Await(() => Find("ACCEPT_BTN") == null, "the bar to go");
+			rival.Channel.Offer(PlayType.VocaLongTerm, "1001");
+			Await(() => Find("ACCEPT_BTN") != null, "the second bar");
+			rival.Dispose();
+			Await(() => Find("ACCEPT_BTN") == null, "the canceled bar to go");
+		}
+
+		[Fact]
+		public void TheBalanceBarEndsTheBattleAtItsEndAndTheHigherScoreWins()
+		{
+			StartBattle(PlayType.VocaLongTerm, "VocaBattle");
+			Await(() => Find("BattleBalanceBarPrefs") != null, "Ready-Go");
+			UISlider bar = Find("BalanceBar").GetComponent<UISlider>();
+			rival.Room.AddServerValue("BalanceBarValue", 19);
+			Await(() => bar.sliderValue < 0.1f, "the bar near its end");
+			Assert.Equal(0.025f, bar.sliderValue, 3);
+			Assert.False(GamePlayer.Servers.Job.Received.Any(r => r.Key == "tp4120"));
+			rival.Room.AddServerValue("BalanceBarValue", 1);
+			Await(() => GamePlayer.Servers.Job.Received.Any(r => r.Key == "tp4120"), "the game's score");
+			Assert.Equal(new object[] { "0", "N" }, new[] { Sent("tp4120")["score"], Sent("tp4120")["bingo_yn"] });
+			rival.Job("tp4120", new System.Collections.Hashtable { { "room_id", rival.Room.RoomId }, { "round_no", "1" }, { "score", "2" }, { "bingo_yn", "N" } });
+			Await(() => Find("MyInfoResult/MemberName") != null && Label("MyInfoResult/MemberName") != "", "the result");
+			Assert.Null(Find("MyInfoResult/WinParticle"));
+			Assert.NotNull(Find("RivalInfoResult/WinParticle"));
+			Assert.Equal("10", Label("BattlePoint"));
+		}
+
+		[Fact]
+		public void ADiagonalIsABingoAndTwoCubesAreNot()
+		{
+			StartBattle(PlayType.VocaLongTerm, "VocaBattle");
+			Await(() => Find("BattleBalanceBarPrefs") != null, "Ready-Go");
+			Spell("0", "apple");
+			Spell("4", "friend");
+			Engine.Run(2f);
+			Assert.False(rival.Values.ContainsKey("request_finish"));
+			Spell("8", "window");
+			Await(() => rival.Values.ContainsKey("request_finish"), "the bingo");
+			Await(() => GamePlayer.Servers.Job.Received.Any(r => r.Key == "tp4120"), "the game's score");
+			Assert.Equal(new object[] { "3", "Y" }, new[] { Sent("tp4120")["score"], Sent("tp4120")["bingo_yn"] });
 		}
 	}
 }

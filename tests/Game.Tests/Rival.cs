@@ -24,6 +24,8 @@ namespace Game.Tests
 		public readonly ConcurrentDictionary<string, double> Values = new ConcurrentDictionary<string, double>();
 		/// <summary>The floors of each cube when this member is the room's host.</summary>
 		public int[] Board = { 1, 1, 1, 1, 1, 1, 1, 1, 1 };
+		/// <summary>Set: this member does not count down in the waiting room until the test adds RoundReadyCount.</summary>
+		public bool HoldRoundReady;
 		public volatile OfferEventArgs Offer;
 		public volatile TpRoom Room;
 		readonly string token;
@@ -76,7 +78,7 @@ namespace Game.Tests
 					room.GetSentList();
 					room.SessionState = SessionStateType.READY_COMPLETE;
 				}
-				else if (me == SessionStateType.READY_COMPLETE && other == SessionStateType.READY_COMPLETE) room.AddServerValue("RoundReadyCount", 1);
+				else if (me == SessionStateType.READY_COMPLETE && other == SessionStateType.READY_COMPLETE && !HoldRoundReady) room.AddServerValue("RoundReadyCount", 1);
 			};
 			room.OnServerValueChanged += (s, e) =>
 			{
