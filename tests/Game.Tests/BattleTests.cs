@@ -45,6 +45,13 @@ namespace Game.Tests
 				return GamePlayer.Servers.Job.Received.Last(r => r.Key == code && (string)r.Value["secure_token"] == PlayerPrefs.GetString("SECURE_TOKEN")).Value;
 		}
 
+		static bool Sends(string code)
+		{
+			lock (GamePlayer.Servers.Job.Received) return GamePlayer.Servers.Job.Received.Any(r => r.Key == code);
+		}
+
+		static void AwaitResult() { Await(() => Find("MyInfoResult/MemberName") != null && Label("MyInfoResult/MemberName") != "", "the result"); }
+
 		static bool Dimmed(string button) { return Find(button + "/Background").GetComponent<UISprite>().color.r < 1f; }
 
 		[Fact]
@@ -61,7 +68,7 @@ namespace Game.Tests
 			Await(() => Find("AlertMsgLabel") != null, "the alert");
 			Assert.Equal("BAT_POPUP_DEF_REJECT", Find("AlertMsgLabel").GetComponent<UILocalize>().key);
 		}
-	
+
 		[Fact]
 		public void AcceptingAnInvitationOpensTheWaitingPopupWithBothMembersAndTheBattleStartsWhenBothCountedDown()
 		{
@@ -95,7 +102,7 @@ namespace Game.Tests
 			Await(() => Application.loadedLevelName == "VocaBattle", "the battle");
 			Assert.True(rival.Has("result Accept"));
 		}
-	
+
 		/// <summary>The rival invites, the game accepts, and both reach the battle scene.</summary>
 		void StartBattle(PlayType playType, string scene)
 		{
@@ -132,8 +139,8 @@ namespace Game.Tests
 			Spell("1", "book");
 			Spell("2", "water");
 			Await(() => rival.Values.ContainsKey("request_finish"), "the bingo");
-			rival.Job("tp4120", new System.Collections.Hashtable { { "room_id", rival.Room.RoomId }, { "round_no", "1" }, { "score", "0" }, { "bingo_yn", "N" } });
-			Await(() => Find("MyInfoResult/MemberName") != null && Label("MyInfoResult/MemberName") != "", "the result");
+			rival.Score("0");
+			AwaitResult();
 			System.Collections.Hashtable sent = Sent("tp4120");
 			Assert.Equal(new object[] { "3", "Y" }, new[] { sent["score"], sent["bingo_yn"] });
 			Assert.True(rival.Has("room closed"));
@@ -143,7 +150,7 @@ namespace Game.Tests
 			Assert.Null(Find("RivalInfoResult/WinParticle"));
 			Assert.Equal("30", Label("BattlePoint"));
 		}
-	
+
 		/// <summary>Taps the die whose top face shows the word, as the player's tap command does.</summary>
 		static void TapDie(string word)
 		{
@@ -181,9 +188,9 @@ namespace Game.Tests
 			MakeSentence("play", "soccer", "after", "school");
 			MakeSentence("father", "drinks", "coffee", "every", "day");
 			Await(() => rival.Has("rpc AllSentenceFinished"), "the end of the round");
-			rival.Job("tp4120", new System.Collections.Hashtable { { "room_id", rival.Room.RoomId }, { "round_no", "1" }, { "score", "1" } });
+			rival.Score("1");
 			rival.Room.AddServerValue("OneRoundFinishValue", 1);
-			Await(() => Find("MyInfoResult/MemberName") != null && Label("MyInfoResult/MemberName") != "", "the result");
+			AwaitResult();
 			Assert.Equal("3", Sent("tp4120")["score"]);
 			Assert.NotNull(Find("MyInfoResult/WinParticle"));
 			RunUntil(() => Find("00") != null, "the lobby");
@@ -193,7 +200,7 @@ namespace Game.Tests
 			Assert.Equal("1001", rival.Offer.SenderId);
 			Assert.Null(Find("BattleResult(Clone)"));
 		}
-	
+
 		[Fact]
 		public void AMemberWhoDropsMidBattleLosesAndTheOtherGetsTheGamesOwnEnding()
 		{
@@ -202,9 +209,11 @@ namespace Game.Tests
 			Await(() => Find("AlertMsgLabel") != null, "the alert");
 			Assert.Equal("BAT_POPUP_DEF_EXIT_ROOM", Find("AlertMsgLabel").GetComponent<UILocalize>().key);
 			Assert.Equal("0", Sent("tp4120")["score"]);
-			Await(() => Find("MyInfoResult/MemberName") != null && Label("MyInfoResult/MemberName") != "", "the result");
+			AwaitResult();
 			Assert.NotNull(Find("MyInfoResult/WinParticle"));
 			Assert.Null(Find("RivalInfoResult/WinParticle"));
+			RunUntil(() => Find("00") != null, "the lobby");
+			Await(() => Dimmed("00/VS_BTN"), "Junho Lee shown offline");
 		}
 
 		[Fact]
@@ -274,12 +283,12 @@ namespace Game.Tests
 			rival.Room.AddServerValue("BalanceBarValue", 19);
 			Await(() => bar.sliderValue < 0.1f, "the bar near its end");
 			Assert.Equal(0.025f, bar.sliderValue, 3);
-			Assert.False(GamePlayer.Servers.Job.Received.Any(r => r.Key == "tp4120"));
+			Assert.False(Sends("tp4120"));
 			rival.Room.AddServerValue("BalanceBarValue", 1);
-			Await(() => GamePlayer.Servers.Job.Received.Any(r => r.Key == "tp4120"), "the game's score");
+			Await(() => Sends("tp4120"), "the game's score");
 			Assert.Equal(new object[] { "0", "N" }, new[] { Sent("tp4120")["score"], Sent("tp4120")["bingo_yn"] });
-			rival.Job("tp4120", new System.Collections.Hashtable { { "room_id", rival.Room.RoomId }, { "round_no", "1" }, { "score", "2" }, { "bingo_yn", "N" } });
-			Await(() => Find("MyInfoResult/MemberName") != null && Label("MyInfoResult/MemberName") != "", "the result");
+			rival.Score("2");
+			AwaitResult();
 			Assert.Null(Find("MyInfoResult/WinParticle"));
 			Assert.NotNull(Find("RivalInfoResult/WinParticle"));
 			Assert.Equal("10", Label("BattlePoint"));
@@ -296,7 +305,7 @@ namespace Game.Tests
 			Assert.False(rival.Values.ContainsKey("request_finish"));
 			Spell("8", "window");
 			Await(() => rival.Values.ContainsKey("request_finish"), "the bingo");
-			Await(() => GamePlayer.Servers.Job.Received.Any(r => r.Key == "tp4120"), "the game's score");
+			Await(() => Sends("tp4120"), "the game's score");
 			Assert.Equal(new object[] { "3", "Y" }, new[] { Sent("tp4120")["score"], Sent("tp4120")["bingo_yn"] });
 		}
 	}

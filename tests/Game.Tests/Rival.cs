@@ -59,6 +59,12 @@ namespace Game.Tests
 			}
 		}
 
+		/// <summary>This member's score in the room (tp4120), as its battle scene sends it at the end.</summary>
+		public void Score(string score)
+		{
+			Job("tp4120", new Hashtable { { "room_id", Room.RoomId }, { "round_no", "1" }, { "score", score } });
+		}
+
 		void See(string what) { Seen.Enqueue(what); }
 
 		void Joined(TpRoom room)
