@@ -74,7 +74,7 @@ namespace Player
 			return g.transform.parent == null ? g.name : Path(g.transform.parent.gameObject) + "/" + g.name;
 		}
 
-		/// <summary>What the screen shows: the active objects with their visible labels and sprites, inputs, checkboxes and GUI texts.</summary>
+		/// <summary>What the screen shows: the active objects with their visible labels and sprites, inputs, checkboxes, sliders and GUI texts.</summary>
 		public static string Show()
 		{
 			var sb = new StringBuilder();
@@ -90,6 +90,7 @@ namespace Player
 					else if (c is UIInput) parts.Add("input \"" + ((UIInput)c).text + "\"");
 					else if (c is UICheckbox) parts.Add(((UICheckbox)c).isChecked ? "[x]" : "[ ]");
 					else if (c is GUIText && ((GUIText)c).enabled) parts.Add("text \"" + ((GUIText)c).text + "\"");
+					else if (c is UISlider) parts.Add("slider " + ((UISlider)c).sliderValue.ToString("0.###", System.Globalization.CultureInfo.InvariantCulture));
 				}
 				if (parts.Count == 0 && Engine.IsPlaceholder(g)) continue;
 				int depth = 0;

@@ -63,7 +63,7 @@ namespace Player
 					Dice d = die.GetComponent<Dice>();
 					d.diceRenderLayer = Child(die, "RenderLayer", typeof(Renderer));
 					// The faces: the one on top is the word a tap picks.
-					foreach (string[] face in new[] { new[] { "Top", "0.25" }, new[] { "Front", "0" }, new[] { "Back", "0" }, new[] { "Bottom", "-0.25" } })
+					foreach (string[] face in new[] { new[] { "Top", "0.25" }, new[] { "Bottom", "-0.25" } })
 						Child(d.diceRenderLayer, face[0], typeof(UILabel)).transform.localPosition = new Vector3(0, float.Parse(face[1], System.Globalization.CultureInfo.InvariantCulture), 0);
 					d.particle = Child(die, "Particle");
 					d.OtherParticle = Child(die, "OtherParticle");
