@@ -9,7 +9,8 @@ namespace Player
 		/// (tag MainCamera), the nine cubes "0_CubeParent".."8_CubeParent" (each with its duel gauge), the
 		/// balance bar "BattleBalanceBarPrefs" (shown after Ready-Go) and the combo counter. A cube's floors are
 		/// the prefab VocaBattleCube1: the top floor is named by its cube's index; entering it shows the letter
-		/// buttons Button_Left and Button_Right, the typed word in Input, and ButtonExitCube.
+		/// buttons Button_Left and Button_Right, the typed word in Input, and ButtonExitCube. After Ready-Go the
+		/// item tray comes up with a MakeItemButton for each battle item held.
 		/// </summary>
 		static partial void VocaBattle()
 		{
@@ -61,6 +62,22 @@ namespace Player
 				Child(enter.Common, "ButtonExitCube", typeof(BoxCollider), typeof(VocaBattleClickEventReceiver)).GetComponent<VocaBattleClickEventReceiver>().buttonKey = "CUBE_OUT";
 				Child(Child(floor, "Panel_Label"), "_CorrectLabel", typeof(UILabel));
 				Child(floor, "Cube_bg", typeof(UITexture));
+			};
+			// The item tray that the battle (and study) scenes put up: a button per item held (tp1111), used on a click (tp1113).
+			Engine.Prefabs["Prefabs/GameItemCarrier"] = carrier =>
+			{
+				carrier.tag = "GameItemCarrier";
+				Gameitem_Setting tray = Add(carrier, typeof(Gameitem_Setting)).GetComponent<Gameitem_Setting>();
+				tray.itemCarrier = carrier;
+				tray.itemBG = Child(carrier, "ItemBG");
+			};
+			Engine.Prefabs["Prefabs/MakeItemButton"] = item =>
+			{
+				GameObject button = Child(item, "MakeItemButton", typeof(BoxCollider), typeof(itemButtonEvent));
+				foreach (string name in new[] { "ItemCount", "ItemSeq", "ItemEffect" }) Child(button, name, typeof(UILabel));
+				Find(button, "ItemSeq").GetComponent<UILabel>().enabled = Find(button, "ItemEffect").GetComponent<UILabel>().enabled = false;
+				Child(button, "ItemImage", typeof(UISprite));
+				Child(button, "NumBG");
 			};
 			// The marker on a cube the other member plays in.
 			Engine.Prefabs["Prefabs/VocaBattleUserPlaying"] = marker =>

@@ -308,5 +308,20 @@ namespace Game.Tests
 			Await(() => Sends("tp4120"), "the game's score");
 			Assert.Equal(new object[] { "3", "Y" }, new[] { Sent("tp4120")["score"], Sent("tp4120")["bingo_yn"] });
 		}
+	
+		[Fact]
+		public void ABattleItemFromTheTrayReachesTheRivalAndTheRivalsReachesTheGame()
+		{
+			StartBattle(PlayType.VocaLongTerm, "VocaBattle");
+			Await(() => Find("MakeItemButton") != null, "the item tray");
+			GameObject ink = Engine.LiveObjects().First(g => g.name == "MakeItemButton" && g.transform.Find("ItemEffect").GetComponent<UILabel>().text == "ITM004");
+			Assert.Equal("3", ink.transform.Find("ItemCount").GetComponent<UILabel>().text);
+			ink.SendMessage("OnClick");
+			Await(() => rival.Has("rpc UseItem ITEM_BLACK_INK"), "the ink at the rival");
+			Assert.Equal("2", ink.transform.Find("ItemCount").GetComponent<UILabel>().text);
+			Assert.Null(Find("_Item_Black_Ink(Clone)"));
+			rival.Room.RPC("UseItem", "ITEM_BLACK_INK");
+			Await(() => Find("_Item_Black_Ink(Clone)") != null, "the rival's ink");
+		}
 	}
 }
