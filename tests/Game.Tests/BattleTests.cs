@@ -198,6 +198,7 @@ namespace Game.Tests
 			Click("REMATCH_BTN");
 			Await(() => rival.Offer != null, "the rematch offer");
 			Assert.Equal("1001", rival.Offer.SenderId);
+			Engine.Step();
 			Assert.Null(Find("BattleResult(Clone)"));
 		}
 

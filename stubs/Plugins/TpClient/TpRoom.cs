@@ -55,11 +55,16 @@ namespace com.timecontents.tp.client
 
 		public void setRPCTarget(object target) { _target = target; }
 
-		/// <summary>Runs the [RPCMethod] method of that name on the other member's target; numbers come back as double.</summary>
+		/// <summary>
+		/// Runs the [RPCMethod] method of that name on the other member's target; numbers come back as double.
+		/// A call that cannot be made or answered (the room closed, the other member gone, the method missing or
+		/// throwing) gives null: the game makes calls from thread-pool threads, where Unity only logs a throw.
+		/// </summary>
 		public object RPC(string method, params object[] args)
 		{
 			var a = new JsonArray((args ?? new object[0]).Select(ToJson).ToArray());
-			return ToValue(Call(new JsonObject { ["t"] = "rpc", ["m"] = method, ["a"] = a }));
+			try { return ToValue(Call(new JsonObject { ["t"] = "rpc", ["m"] = method, ["a"] = a })); }
+			catch (Exception) { return null; }
 		}
 
 		public void SetServerValue(string name, object value)
