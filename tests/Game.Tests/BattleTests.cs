@@ -70,9 +70,13 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AcceptingAnInvitationOpensTheWaitingPopupWithBothMembersAndTheBattleStartsWhenBothCountedDown()
+		public void AnInvitationAcceptedOnMainOpensTheWaitingPopupWithBothMembersAndTheBattleStartsWhenBothCountedDown()
 		{
-			OpenLobbyWithRival();
+			StartAtLogin();
+			LogIn("student1@example.com", "pass1234");
+			RunUntilScene("Main");
+			RunUntil(() => BattleSocketManager.IsChannelOpened, "the battle channel");
+			rival = new Rival("student2@example.com", "pass1234");
 			rival.HoldRoundReady = true;
 			rival.Channel.Offer(PlayType.VocaLongTerm, "1001");
 			Await(() => Find("ACCEPT_BTN") != null, "the invitation bar");
@@ -85,7 +89,7 @@ namespace Game.Tests
 			Assert.Equal("15(75%)", Label("RivalInfo/Ranking/BattleRankingTxt"));
 			Await(() => rival.Values.ContainsKey("RoundReadyCount") && rival.Values["RoundReadyCount"] == 1, "the game's count");
 			Engine.Run(3f);
-			Assert.Equal("BattleLobby", Application.loadedLevelName);
+			Assert.Equal("Main", Application.loadedLevelName);
 			rival.Room.AddServerValue("RoundReadyCount", 1);
 			Await(() => Application.loadedLevelName == "VocaBattle", "the battle");
 		}
