@@ -4,6 +4,7 @@
 //   tp1112 buys item_seq (refused when the points do not reach its item_point)
 //   tp1111 the member's items for the study tray: item_type (1 study, 2 battle) and chap_serv_type pick them;
 //          list [{item_seq, item_effect, item_count}]
+//   tp1113 uses one of the member's item_seq (refused when none is left)
 // Codes picked here (the game's files do not name them):
 //   tp1080 the card shop: correct_word (the word of the member's level; "" at the top level), card_point (a
 //          card's price), list [{card_char, card_count}] of the cards held
@@ -79,6 +80,12 @@ namespace GameServer {
                 if (item == null) return Fail("1112", "This item is not on sale.");
                 if (!Pay(m, N(item, "item_point"))) return Fail("1082", "You do not have enough points.");
                 Held(m, "items")[S(item, "item_seq")] = N(Held(m, "items"), S(item, "item_seq")) + 1;
+                return Ok(new Hashtable());
+            });
+            jobs["tp1113"] = ForMember((m, q) => {
+                Hashtable mine = Held(m, "items");
+                if (N(mine, S(q, "item_seq")) <= 0) return Fail("1113", "You have none of this item left.");
+                mine[S(q, "item_seq")] = N(mine, S(q, "item_seq")) - 1;
                 return Ok(new Hashtable());
             });
             jobs["tp1111"] = ForMember((m, q) => {
