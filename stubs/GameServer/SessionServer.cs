@@ -1,3 +1,4 @@
+// Stand-in for the game's battle session server: channels and presence, offers and quick match, rooms with their states, server values and RPC relay, the battle words.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -18,7 +19,8 @@ namespace GameServer
 	/// carry "id" and get {"t":"ret","id","v"|"err"}). A socket's first request says what it is: "init"
 	/// with the secure token makes it the member's channel, "room" with the token and a room id makes it
 	/// the member's socket in that room. The server speaks only after a socket's first request. All
-	/// state lives under one lock; each socket sends in order on a queue of its own.
+	/// state lives under one lock (who holds a channel is also kept apart, for the job server to read);
+	/// each socket sends in order on a queue of its own.
 	/// </summary>
 	public class SessionServer : IDisposable
 	{
