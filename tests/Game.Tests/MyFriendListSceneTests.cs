@@ -99,6 +99,7 @@ namespace Game.Tests
 			Click("ProfileWindow_Add_Button");
 			RunUntil(() => Jobs().Contains("tp2073"), "the request");
 			Assert.Equal("1006", Sent("tp2073")["target_member_no"]);
+			RunUntil(() => Find("OK") != null, "the answer");
 			Click("OK");
 			Click("ProfileWindow_Message_Button");
 			Engine.Step();
