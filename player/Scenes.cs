@@ -78,6 +78,8 @@ namespace Player
 			PopupRegist();
 			Library();
 			Mission();
+			MissionList();
+			MissionChapterList();
 			Ranking();
 			Message();
 			MyFriendList();
@@ -151,6 +153,8 @@ namespace Player
 
 		static partial void Library();
 		static partial void Mission();
+		static partial void MissionList();
+		static partial void MissionChapterList();
 		static partial void Ranking();
 		static partial void Message();
 		static partial void MyFriendList();

@@ -3,8 +3,9 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// The mission-clear reward popup (Prefabs/MissionClear): shows the cleared missions one after another,
-/// marks each all-clear medal as shown, and raises MissionRewardEnd when the last one is closed.
+/// The mission-clear reward popup (Prefabs/MissionClear): shows the cleared missions one after another
+/// (a day's all-clear with its medal), marks each all-clear medal as shown, and raises
+/// MissionRewardEnd when the last one is closed.
 /// </summary>
 public class MissionReward : MonoBehaviour
 {
@@ -12,6 +13,7 @@ public class MissionReward : MonoBehaviour
 
 	public UILabel missionName;
 	public UILabel rewardPoint;
+	public UISprite medal;
 
 	IList missions = new ArrayList();
 	int index;
@@ -41,6 +43,8 @@ public class MissionReward : MonoBehaviour
 		IDictionary mission = missions[index] as IDictionary;
 		missionName.text = mission.get("mission_name", string.Empty);
 		rewardPoint.text = mission.get("reward_point", mission.get("reward_stnd", string.Empty));
+		medal.gameObject.SetActive(mission.Contains("attend_medal"));
+		medal.spriteName = "dailymedal_small0" + mission.get("attend_medal", "1");
 		string shownKey = mission.get("misssionClearKey", string.Empty);
 		if (shownKey != string.Empty)
 			PlayerPrefs.SetString(shownKey, "Y");
