@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using Player;
 using UnityEngine;
 using Xunit;
 
@@ -26,9 +27,11 @@ namespace Game.Tests
 			RunUntil(() => DayButton(0).DayLabel.text != "", "the week's days");
 		}
 
+		static MissionMultiscreen Screen() { return Find("MissionMultiscreen").GetComponent<MissionMultiscreen>(); }
+
 		static MissionWeekDayButtonSetting DayButton(int i)
 		{
-			return Find("MissionMultiscreen").GetComponent<MissionMultiscreen>().MissionMain.GetComponent<MissionMainDaySetting>().DayButtons[i].GetComponent<MissionWeekDayButtonSetting>();
+			return Screen().MissionMain.GetComponent<MissionMainDaySetting>().DayButtons[i].GetComponent<MissionWeekDayButtonSetting>();
 		}
 
 		static MissionWeekDayButtonSetting DayButton(DateTime date)
@@ -39,12 +42,12 @@ namespace Game.Tests
 
 		static Hashtable LastSent(string job)
 		{
-			lock (Player.GamePlayer.Servers.Job.Received) return Player.GamePlayer.Servers.Job.Received.Last(r => r.Key == job).Value;
+			lock (GamePlayer.Servers.Job.Received) return GamePlayer.Servers.Job.Received.Last(r => r.Key == job).Value;
 		}
 
 		static string Text(GameObject parent, string child) { return parent.transform.Find(child).GetComponent<UILabel>().text; }
 
-		/// <summary>Shows the week of a day not after today: it is the one shown or the one before (on a Sunday the screen opens on the next week).</summary>
+		/// <summary>Shows the week of a day not after today: the one shown, or the one before (on a Sunday the screen opens on the next week).</summary>
 		void ShowWeekOf(DateTime date)
 		{
 			if (DayButton(date) != null)
@@ -53,8 +56,11 @@ namespace Game.Tests
 			RunUntil(() => DayButton(date) != null, "the week before");
 		}
 
+		/// <summary>Opens a day's missions from the day tab (after last week's result the ranking tab shows).</summary>
 		void OpenDay(DateTime date)
 		{
+			if (!Screen().MissionMain.activeSelf)
+				Click("MissionButton");
 			ShowWeekOf(date);
 			Click(DayButton(date).name);
 			RunUntilScene("MissionList");
@@ -73,7 +79,7 @@ namespace Game.Tests
 			Assert.Equal("img_weekly_todaybg", today.BG.spriteName);
 			GameObject rank = Find("MissionMain").GetComponent<MissionMainDaySetting>().RankNumber;
 			Assert.Equal(new[] { "2" }, rank.GetComponentsInChildren<UISprite>().Select(s => s.spriteName).ToArray());
-			Assert.False(Find("MissionMultiscreen").GetComponent<MissionMultiscreen>().MissionWeeklyRankingResultPopup.activeSelf);
+			Assert.False(Screen().MissionWeeklyRankingResultPopup.activeSelf);
 
 			Click("MissionRankingButton");
 			Assert.Equal(new[] { "Minji Kim", "Junho Lee", "Minji Kim", "Sora Park" },
@@ -96,7 +102,9 @@ namespace Game.Tests
 			Assert.Equal(monday.ToString("yyyyMMdd"), LastSent("tp1200")["start_date"]);
 			Assert.Equal("img_weeklymedal", medal.spriteName);
 
-			foreach (var step in new[] { Tuple.Create("DayLeft", -7, "weeklymedal_small03"), Tuple.Create("DayRight", 0, "img_weeklymedal"), Tuple.Create("DayRight", 7, "img_weeklymedal") })
+			// Last week shows the member's week_medal; this week and the next the plain medal.
+			foreach (var step in new[] { Tuple.Create("DayLeft", -7, "weeklymedal_small03"), Tuple.Create("DayRight", 0, "img_weeklymedal"),
+				Tuple.Create("DayRight", 7, "img_weeklymedal") })
 			{
 				int asked = Jobs().Count(j => j == "tp1200");
 				Click(step.Item1);
@@ -111,7 +119,7 @@ namespace Game.Tests
 		public void LastWeeksResultShowsOverTheRankingOnceAWeek()
 		{
 			OpenMission("student2@example.com");
-			GameObject popup = Find("MissionMultiscreen").GetComponent<MissionMultiscreen>().MissionWeeklyRankingResultPopup;
+			GameObject popup = Screen().MissionWeeklyRankingResultPopup;
 			Assert.True(popup.activeSelf);
 			Assert.Equal("1", popup.GetComponent<MissionWeeklyRankingResultPopup>().rankLabel.text);
 			Assert.Equal("5", popup.GetComponent<MissionWeeklyRankingResultPopup>().medalLabel.text);
@@ -125,7 +133,7 @@ namespace Game.Tests
 			RunUntilScene("Mission");
 			RunUntil(() => Jobs().Count(j => j == "tp1200") == 2 && DayButton(0).DayLabel.text != "", "the week again");
 			// On a Sunday the week's Monday is tomorrow, so today's mark does not hold the popup back.
-			Assert.Equal(DateTime.Today.DayOfWeek == DayOfWeek.Sunday, Find("MissionMultiscreen").GetComponent<MissionMultiscreen>().MissionWeeklyRankingResultPopup.activeSelf);
+			Assert.Equal(DateTime.Today.DayOfWeek == DayOfWeek.Sunday, Screen().MissionWeeklyRankingResultPopup.activeSelf);
 
 			// A new week: the mark is from before its Monday.
 			PlayerPrefs.SetString("MISSION_WEEKLY_RESULT_DATE", DateTime.Today.AddDays(-7).ToString("yyyyMMdd"));
@@ -172,7 +180,6 @@ namespace Game.Tests
 		{
 			OpenMission("student2@example.com");
 			Click("WeeklyExit");
-			Click("MissionButton");
 			OpenDay(DateTime.Today);
 			RunUntil(() => Find("MissionClear(Clone)") != null, "the all-clear popup");
 			Assert.Equal("dailymedal_small02", Find("MissionClear(Clone)").GetComponent<MissionReward>().medal.spriteName);
