@@ -162,8 +162,8 @@ namespace Game.Tests
 			Assert.False(missions[1].transform.Find("PassMark").gameObject.activeSelf);
 
 			MissionListChapterItem[] chapters = Find("Grid").GetComponentsInChildren<MissionListChapterItem>();
-			Assert.Equal(new[] { "Greetings", "At school", "Hello there" }, chapters.Select(c => c.ChapterName.text).ToArray());
-			Assert.Equal(new[] { "1/3", "0/2", "2/2" }, chapters.Select(c => c.SentenceCount.text).ToArray());
+			Assert.Equal(new[] { "Food", "Likes", "On the Street" }, chapters.Select(c => c.ChapterName.text).ToArray());
+			Assert.Equal(new[] { "1/3", "0/3", "2/2" }, chapters.Select(c => c.SentenceCount.text).ToArray());
 			Assert.Equal(new[] { false, false, true }, chapters.Select(c => c.PassMark.activeSelf).ToArray());
 			Assert.All(chapters, c => Assert.True(c.GetComponent<BoxCollider>().enabled));
 			Engine.Run(1f);
@@ -202,7 +202,7 @@ namespace Game.Tests
 			OpenMission("student1@example.com");
 			OpenDay(DateTime.Today.AddDays(-1));
 			MissionListChapterItem chapter = Find("chapterItem0").GetComponent<MissionListChapterItem>();
-			Assert.Equal("2/2", chapter.SentenceCount.text);
+			Assert.Equal("3/3", chapter.SentenceCount.text);
 			Assert.True(chapter.Lock.activeSelf);
 			Assert.False(chapter.GetComponent<BoxCollider>().enabled);
 			Engine.Run(1f);
@@ -218,15 +218,15 @@ namespace Game.Tests
 			OpenDay(DateTime.Today);
 			Click("chapterItem0");
 			RunUntilScene("MissionChapterList");
-			RunUntil(() => Find("C000271792") != null, "the chapter's sentences");
+			RunUntil(() => Find("S27178803") != null, "the chapter's sentences");
 			Hashtable sent = LastSent("tp4014");
 			Assert.Equal(new object[] { Today + "01", "P000001320", "C000271788", "VO" },
 				new[] { "mission_seq", "goods_code", "chapter_code", "chap_serv_type" }.Select(k => sent[k]).ToArray());
-			Assert.Equal("Greetings", Label("txt_Study_Title"));
+			Assert.Equal("Food", Label("txt_Study_Title"));
 			Assert.Equal("1/3", Label("txt_chapterpass"));
-			Assert.Equal(new[] { true, false, false }, new[] { "C000271790", "C000271791", "C000271792" }
+			Assert.Equal(new[] { true, false, false }, new[] { "S27178801", "S27178802", "S27178803" }
 				.Select(s => Find(s).transform.Find("chaptermain/chapter_mission_pass").GetComponent<UISprite>().enabled).ToArray());
-			Assert.Equal(new[] { false, false, true }, new[] { "C000271790", "C000271791", "C000271792" }
+			Assert.Equal(new[] { false, false, true }, new[] { "S27178801", "S27178802", "S27178803" }
 				.Select(s => Find(s).transform.Find("chapter_lock").GetComponent<UISprite>().enabled).ToArray());
 
 			Click("btn_close_mission_chapter");
@@ -234,12 +234,12 @@ namespace Game.Tests
 			RunUntil(() => Find("chapterItem0") != null, "the day's missions");
 			Click("chapterItem0");
 			RunUntilScene("MissionChapterList");
-			RunUntil(() => Find("C000271791") != null, "the chapter's sentences");
+			RunUntil(() => Find("S27178802") != null, "the chapter's sentences");
 
 			Engine.Log = (type, text) => log.Add(text);
-			Click("C000271791/chaptermain");
+			Click("S27178802/chaptermain");
 			Hashtable values = ValueManager.getInstance.hashValue;
-			Assert.Equal(new object[] { Today + "01", "P000001320", "C000271788", "C000271791", "voca" },
+			Assert.Equal(new object[] { Today + "01", "P000001320", "C000271788", "S27178802", "voca" },
 				new[] { "mission_seq", "goods_code", "chapter_code", "sentence_code", "study_kind" }.Select(k => values[k]).ToArray());
 			RunUntil(() => log.Any(l => l.Contains("'StudyManager'")), "the study manager");
 		}
