@@ -50,6 +50,13 @@ namespace Player
 				foreach (string name in new[] { "rank_number", "medal_number" }) Child(o, name, typeof(CommonNumberToSprite));
 				Child(o, "NameLabel", typeof(UILabel), typeof(MessageSettingText)).GetComponent<MessageSettingText>().key_name = "member_name";
 			};
+			// The ranking's pages (over 20 rows): its buttons, which MissionButtonEvent sends to the ranking.
+			Engine.Prefabs["Prefabs/MissionPaging"] = root =>
+			{
+				Paging paging = Add(root, typeof(Paging)).GetComponent<Paging>();
+				paging.prevButton = MissionButton(root, "btn_Prev", typeof(UIButton)).GetComponent<UIButton>();
+				paging.nextButton = MissionButton(root, "btn_Next", typeof(UIButton)).GetComponent<UIButton>();
+			};
 		}
 
 		/// <summary>A button that MissionButtonEvent sends on by its target name (its own name).</summary>
