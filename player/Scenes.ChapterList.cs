@@ -71,6 +71,8 @@ namespace Player
 			{
 				Add(sub, typeof(TP406_ChapterSubDataSetting));
 				ChapterButton(sub, "TP406_SubNumber", "btn_sentence");
+				// The pass mark that MissionChapterList sets.
+				Child(Find(sub, "chaptermain"), "chapter_mission_pass", typeof(UISprite)).GetComponent<UISprite>().spriteName = "ico_mission_pass";
 				Child(sub, "chapter_lock", typeof(UISprite), typeof(BoxCollider)).GetComponent<UISprite>().spriteName = "chapter_lock";
 			};
 			// A video; tagged like the chapters, so that a change of tab clears it.

@@ -27,16 +27,15 @@ namespace Player
 					.GetComponent<CommonClickReceiver>().targetName = "btn_close_mission_chapter";
 				Obj("Perform", null, typeof(Perform));
 			};
-			// The chapter: its number, stars and pass marks, the lock, and the grid of sentence rows under it.
+			// The chapter: its button with the number, stars and pass marks, the lock, and the grid of sentence rows
+			// under it. The sentence rows are ChapterList's (Prefabs/TP406_ChapterSub).
 			Engine.Prefabs["Prefabs/TP406_SentenceMainGrid"] = item =>
 			{
 				item.tag = "TP406_SentenceMainGrid";
 				Add(item, typeof(TP406_SentenceMainGrid_New), typeof(UIPanel));
 				GameObject main = Child(item, "TP406_ChapterMain");
-				GameObject chapter = Child(main, "chaptermain", typeof(UIButtonScale), typeof(BoxCollider), typeof(CommonClickReceiver));
-				chapter.GetComponent<CommonClickReceiver>().targetName = "btn_chapter";
-				ChapterNumber(chapter, "TP406_MainNumber");
-				GameObject pass = Child(chapter, "TP406_Mission");
+				ChapterButton(main, "TP406_MainNumber", "btn_chapter", typeof(UIButtonScale));
+				GameObject pass = Child(Find(main, "chaptermain"), "TP406_Mission");
 				Child(pass, "chapterpassbg", typeof(UISprite)).GetComponent<UISprite>().enabled = false;
 				Child(pass, "txt_chapterpass", typeof(UILabel)).GetComponent<UILabel>().enabled = false;
 				Child(pass, "chapterpass", typeof(UISprite)).GetComponent<UISprite>().spriteName = "ico_chapter_fail";
@@ -47,25 +46,6 @@ namespace Player
 				grid.cellHeight = 100f;
 				Child(item, "TP300_Img_viewbooktitle_line", typeof(UISprite));
 			};
-			// A sentence row: its button (which starts it), number, stars and pass mark, and its lock.
-			Engine.Prefabs["Prefabs/TP406_ChapterSub"] = row =>
-			{
-				Add(row, typeof(TP406_ChapterSubDataSetting));
-				GameObject button = Child(row, "chaptermain", typeof(UIButton), typeof(BoxCollider), typeof(CommonClickReceiver));
-				button.GetComponent<CommonClickReceiver>().targetName = "btn_sentence";
-				ChapterNumber(button, "TP406_SubNumber");
-				Child(button, "chapter_mission_pass", typeof(UISprite)).GetComponent<UISprite>().spriteName = "ico_mission_pass";
-				Child(row, "chapter_lock", typeof(UISprite), typeof(BoxCollider));
-			};
-		}
-
-		/// <summary>The chapter code label, the two number digits and the stars of a chapter or sentence.</summary>
-		static void ChapterNumber(GameObject parent, string digits)
-		{
-			Child(parent, "txt_chapter_no", typeof(UILabel));
-			GameObject number = Child(parent, digits);
-			for (int i = 0; i < 2; i++) Child(number, "Digit" + i, typeof(UISprite)).GetComponent<UISprite>().spriteName = "img_num0";
-			Stars(Child(parent, "TP406_StarCount"), "img_star_off");
 		}
 
 		static void Stars(GameObject parent, string sprite)

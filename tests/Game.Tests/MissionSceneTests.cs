@@ -211,7 +211,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void AMissionChapterListsItsSentencesItsListButtonReturnsAndASentenceStartsTheStudyForTheMission()
+		public void AMissionChapterListsItsSentencesItsListButtonReturnsAndASentenceStartsTheMissionsStudy()
 		{
 			var log = new List<string>();
 			OpenMission("student1@example.com");
@@ -241,7 +241,8 @@ namespace Game.Tests
 			Hashtable values = ValueManager.getInstance.hashValue;
 			Assert.Equal(new object[] { Today + "01", "P000001320", "C000271788", "S27178802", "voca" },
 				new[] { "mission_seq", "goods_code", "chapter_code", "sentence_code", "study_kind" }.Select(k => values[k]).ToArray());
-			RunUntil(() => log.Any(l => l.Contains("'StudyManager'")), "the study manager");
+			RunUntilScene("StudyManager");
+			RunUntil(() => log.Any(l => l.Contains("'VocaMission'")), "the mission's study scene");
 		}
 	}
 }
