@@ -306,14 +306,34 @@ namespace Player
 			};
 		}
 
-		/// <summary>A list row: the labels the game's list fills, and its select button script.</summary>
+		/// <summary>
+		/// An academy row: the labels that show the keys of its tp1020/tp1021 entry (the select button
+		/// reads the code and the office-number choice back from them), its logo, and its select button script.
+		/// </summary>
 		static GameObject ListItem(GameObject row, Type select)
 		{
 			Add(row, typeof(BoxCollider), select);
-			foreach (string name in new[] { "LabelCompanycode", "LabelName", "LabelHomepage", "LabelBusiness_N", "LabelOfficeNum_Yn" }) Child(row, name, typeof(UILabel));
+			foreach (string[] label in new[] { new[] { "LabelCompanycode", "company_code" }, new[] { "LabelName", "company_name" },
+				new[] { "LabelHomepage", "homepage_url" }, new[] { "LabelOfficeNum_Yn", "office_num_yn" } })
+				Text(Child(row, label[0], typeof(UILabel)), label[1]);
+			Child(row, "LabelBusiness_N", typeof(UILabel));
 			Child(row, "LabelBusiness", typeof(UILabel), typeof(UILocalize));
-			Child(row, "LogoTexture", typeof(UITexture));
+			Texture(Child(row, "LogoTexture"), "logo_image");
 			return row;
+		}
+
+		/// <summary>A label that shows the key of the hashtable its row or popup is sent (MessageSettingText).</summary>
+		static GameObject Text(GameObject label, string key)
+		{
+			Add(label, typeof(MessageSettingText)).GetComponent<MessageSettingText>().key_name = key;
+			return label;
+		}
+
+		/// <summary>A UITexture that shows the picture the key names (SettingTexture).</summary>
+		static GameObject Texture(GameObject texture, string key)
+		{
+			Add(texture, typeof(UITexture), typeof(SettingTexture)).GetComponent<SettingTexture>().key_name = key;
+			return texture;
 		}
 
 		static GameObject Find(GameObject root, string name)

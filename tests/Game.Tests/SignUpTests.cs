@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Player;
@@ -45,6 +46,38 @@ namespace Game.Tests
 
 			LogIn("newbie@example.com", "secret12");
 			RunUntilScene("Main");
+		}
+
+		[Fact]
+		public void TheRowsShowTheirAcademyAndTheChosenOnesCodeReachesTheTermsAndTheSignUp()
+		{
+			StartAtLogin();
+			Click("btn_join");
+			Type("SearchInput", "sunrise");
+			Click("btnAcademySearch");
+			RunUntil(() => Rows("AcademySearchList") == 1, "the search");
+			GameObject row = Find("AcademySearchList");
+			Assert.Equal(new[] { "C0003", "Sunrise Language Institute", "sunrise.example.com" },
+				new[] { "LabelCompanycode", "LabelName", "LabelHomepage" }.Select(l => row.transform.Find(l).GetComponent<UILabel>().text));
+			RunUntil(() => row.transform.Find("LogoTexture").GetComponent<UITexture>().mainTexture != null, "the logo");
+
+			Click("AcademySearchList");
+			Click("OK");
+			RunUntil(() => Jobs().Contains("tp1030"), "the terms");
+			Engine.Run(1f);
+			Assert.Equal("C0003", Received("tp1030")["company_code"]);
+			Assert.StartsWith("Sunrise terms", Label("Label_TermAndConditions"));
+			Click("Checkbox_TermAndConditions");
+			Click("Checkbox_PrivateAndPolicy");
+			Engine.Run(1f);
+			Fill("Sunny", "sunny@example.com", "secret12");
+			RunUntil(() => Jobs().Contains("tp1041"), "the sign-up");
+			Assert.Equal("C0003", Received("tp1041")["company_code"]);
+		}
+
+		static Hashtable Received(string code)
+		{
+			lock (GamePlayer.Servers.Job.Received) return GamePlayer.Servers.Job.Received.Last(r => r.Key == code).Value;
 		}
 
 		static int Rows(string name) { return Engine.LiveObjects().Count(g => g.activeInHierarchy && g.name == name); }
