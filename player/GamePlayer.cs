@@ -14,8 +14,8 @@ namespace Player
 	/// </summary>
 	public static class GamePlayer
 	{
-		/// <summary>The game's own server hosts, as its code names them, and the content host of its tester.</summary>
-		public static readonly string[] GameHosts = { "www.learning-service.example", "www.sample-host.example", "files.example" };
+		/// <summary>The game's own server hosts, as its code names them, the host of its intro movie, and the content host of its tester.</summary>
+		public static readonly string[] GameHosts = { "www.learning-service.example", "www.sample-host.example", "upload.sample-host.example", "files.example" };
 		public static Servers Servers { get; private set; }
 
 		/// <summary>Starts the game; servers already started (by an earlier start in this process) go on running.</summary>

@@ -53,6 +53,8 @@ namespace Player
 					Child(button, "Background", typeof(UISprite)).GetComponent<UISprite>().spriteName = "main_btn_" + name.ToLower();
 				}
 				main.GetComponent<Main>().BattleBtn = Find(main, "BattleBtn");
+				main.GetComponent<Main>().TodayMessage = (GameObject)Resources.Load("Prefabs/TodayMessage");
+				main.GetComponent<Main>().LastWeekRanking = LastWeekRanking();
 				main.GetComponent<TypeManager>().MessageBtn = Find(main, "MessageBtn");
 				Obj("Perform", null, typeof(Perform));
 			};
@@ -72,10 +74,12 @@ namespace Player
 			Engine.Prefabs["Prefabs/NoticeWindowControllerNew"] = root =>
 			{
 				Add(root, typeof(NoticeWindowControllerNew));
+				Texture(Child(root, "MemberImage"), "member_image");
 				Message(Child(root, "btn_close"), root, "NoticeWindowClose");
 				root.GetComponent<NoticeWindowControllerNew>().ObjCheckbox = Message(Child(root, "btn_reject"), root, "NoticeWindowReject");
 			};
 			PopupRegist();
+			MainPopups();
 			Library();
 			Mission();
 			MissionList();
@@ -146,11 +150,13 @@ namespace Player
 				events.checkBox = Checkbox(root, "EventWindow_CheckBox", typeof(ClickEventReceiver)).GetComponent<UICheckbox>();
 				events.checkBox.GetComponent<ClickEventReceiver>().targetName = "EventWindow_CheckBox";
 				events.checkBox.eventReceiver = root;
+				events.eventTexture = Texture(Child(root, "EventTexture"), "popup_image").GetComponent<UITexture>();
 				Button(root, "EventWindow_Close_Button", "EventWindow_Close_Button");
 				Button(root, "Event_Popup", "Event_Popup");
 			};
 		}
 
+		static partial void MainPopups();
 		static partial void Library();
 		static partial void Mission();
 		static partial void MissionList();
@@ -313,20 +319,11 @@ namespace Player
 		static GameObject ListItem(GameObject row, Type select)
 		{
 			Add(row, typeof(BoxCollider), select);
-			foreach (string[] label in new[] { new[] { "LabelCompanycode", "company_code" }, new[] { "LabelName", "company_name" },
-				new[] { "LabelHomepage", "homepage_url" }, new[] { "LabelOfficeNum_Yn", "office_num_yn" } })
-				Text(Child(row, label[0], typeof(UILabel)), label[1]);
+			TextLabels(row, "LabelCompanycode", "company_code", "LabelName", "company_name", "LabelHomepage", "homepage_url", "LabelOfficeNum_Yn", "office_num_yn");
 			Child(row, "LabelBusiness_N", typeof(UILabel));
 			Child(row, "LabelBusiness", typeof(UILabel), typeof(UILocalize));
 			Texture(Child(row, "LogoTexture"), "logo_image");
 			return row;
-		}
-
-		/// <summary>A label that shows the key of the hashtable its row or popup is sent (MessageSettingText).</summary>
-		static GameObject Text(GameObject label, string key)
-		{
-			Add(label, typeof(MessageSettingText)).GetComponent<MessageSettingText>().key_name = key;
-			return label;
 		}
 
 		/// <summary>A UITexture that shows the picture the key names (SettingTexture).</summary>

@@ -14,8 +14,12 @@ public class CommonNumberToSprite : MonoBehaviour
 		return NumberToString(number, string.Empty);
 	}
 
+	/// <summary>Draws afresh: the digits drawn before go.</summary>
 	public float NumberToString(string number, string suffix)
 	{
+		foreach (Transform child in transform)
+			if (child.CompareTag("NumberToImage"))
+				NGUITools.Destroy(child.gameObject);
 		return Draw(number + suffix, new List<UISprite>());
 	}
 

@@ -14,7 +14,7 @@ using System.Threading.Tasks;
 
 namespace GameServer {
     public partial class JobServer : IDisposable {
-        const string JobPath = "/tp/interface/", ContentPath = "/content/", JsonType = "application/json; charset=utf-8";
+        const string JobPath = "/tp/interface/", ContentPath = "/content/", UploadPath = "/upload/", JsonType = "application/json; charset=utf-8";
         static readonly byte[] BlankPng = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAAC0lEQVR4nGNgAAIAAAUAAXpeqz8AAAAASUVORK5CYII=");
         static readonly byte[] SilentWav = Wav(8000);
 
@@ -122,8 +122,8 @@ namespace GameServer {
             HttpListenerResponse res = ctx.Response;
             try {
                 string path = ctx.Request.Url.AbsolutePath;
-                if (path.StartsWith(ContentPath) || path.StartsWith("/contents/")) {
-                    // Content files (banners, logos, sounds, and the content tester's files) are blank placeholders made here.
+                if (path.StartsWith(ContentPath) || path.StartsWith(UploadPath) || path.StartsWith("/contents/")) {
+                    // Content files (banners, logos, sounds, the intro movie, and the content tester's files) are blank placeholders made here.
                     string ext = Path.GetExtension(path).ToLowerInvariant();
                     bool image = ext == ".png" || ext == ".jpg" || ext == ".jpeg", sound = ext == ".wav" || ext == ".mp3";
                     Send(res, 200, image ? "image/png" : sound ? "audio/wav" : "application/octet-stream", image ? BlankPng : sound ? SilentWav : new byte[0]);

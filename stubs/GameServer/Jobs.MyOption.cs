@@ -1,15 +1,67 @@
-// Stand-in for the job server's member options: tp1053 saves the fields it is sent (game types, tutorial marks, battle invitations, the battle book and service).
+// Stand-in for the job server's codes of the member's own page and options: tp1050 (the MY tab), tp1052 (logout), tp1053 (member options), tp1060 (today's message), tp1070 (the card collection).
+using System;
 using System.Collections;
+using System.IO;
+using System.Linq;
 
 namespace GameServer {
     public partial class JobServer {
         partial void MyOptionJobs(string dataDir) {
+            ArrayList levels = (ArrayList)((Hashtable)JsonHash.Parse(File.ReadAllText(Path.Combine(dataDir, "cards.json"))))["levels"];
+            Hashtable todayMessages = (Hashtable)((Hashtable)JsonHash.Parse(File.ReadAllText(Path.Combine(dataDir, "friends.json"))))["today_message"];
+            // The level cards of the levels the member has reached.
+            ArrayList Cards(Hashtable m) => new ArrayList(levels.Cast<Hashtable>().Take(Convert.ToInt32(m["member_level"])).ToList());
+            // The list of another area's code, asked as the member.
+            ArrayList List(string code, Hashtable q, string key = "list") =>
+                jobs.TryGetValue(code, out Func<Hashtable, Hashtable> job) ? job(q)[key] as ArrayList ?? new ArrayList() : new ArrayList();
+
+            jobs["tp1050"] = q => {
+                Hashtable m = SessionMember(q);
+                if (m == null) return Fail("9001", "Please log in again.");
+                Hashtable c = Company(S(m, "company_code"));
+                Hashtable a = Ok(Pick(m, "member_email", "member_name", "member_point", "member_level", "card_count", "member_image"));
+                a["company_name"] = c["company_name"];
+                a["homepage_url"] = c["homepage_url"];
+                a["today_message"] = m.ContainsKey("today_message") ? m["today_message"] : S(todayMessages, S(m, "member_no"));
+                a["expire_days"] = Math.Max(0, Days(S(m, "expire_date") != "" ? S(m, "expire_date") : S(c, "expire_date")));
+                Hashtable level = (Hashtable)levels[Math.Min(Convert.ToInt32(m["member_level"]), levels.Count) - 1];
+                a["level_card_count"] = level["level_card_count"];
+                a["my_card_count"] = Cards(m).Count;
+                a["friend_count"] = List("tp2070", q).Count;
+                a["my_goods_count"] = List("tp3020", new Hashtable(q) { ["my_yn"] = "Y" }).Count;
+                Hashtable record = List("tp4102", q, "rank_list").Cast<Hashtable>().FirstOrDefault(r => S(r, "my_yn") == "Y") ?? new Hashtable();
+                a["win_count"] = record["win_count"] ?? 0L;
+                a["lose_count"] = record["lose_count"] ?? 0L;
+                return a;
+            };
+            // The kept-login token is dropped, so that no later start signs in with it.
+            jobs["tp1052"] = q => {
+                string token = S(q, "login_token");
+                foreach (Hashtable m in members) if (token != "" && S(m, "login_token") == token) m["login_token"] = "";
+                loginTokens.Remove(token);
+                ((Hashtable)saved["login_tokens"]).Remove(token);
+                secureTokens.Remove(S(q, "secure_token"));
+                return Ok(new Hashtable());
+            };
+            // The fields it is sent (game types, tutorial marks, battle invitations, the battle book and service) are saved.
             jobs["tp1053"] = q => {
                 Hashtable m = SessionMember(q);
                 if (m == null) return Fail("9001", "Please log in again.");
                 foreach (DictionaryEntry e in q)
                     if ((string)e.Key != "secure_token") ((Hashtable)m["member_option"])[e.Key] = e.Value == null ? "" : e.Value.ToString();
                 return Ok(new Hashtable());
+            };
+            jobs["tp1060"] = q => {
+                Hashtable m = SessionMember(q);
+                if (m == null) return Fail("9001", "Please log in again.");
+                if (S(q, "today_message").Trim() == "") return Fail("1060", "Please write a message.");
+                m["today_message"] = S(q, "today_message");
+                return Ok(new Hashtable());
+            };
+            jobs["tp1070"] = q => {
+                Hashtable m = SessionMember(q);
+                if (m == null) return Fail("9001", "Please log in again.");
+                return Ok(new Hashtable { { "list", Cards(m) } });
             };
         }
     }

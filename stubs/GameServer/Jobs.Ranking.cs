@@ -1,4 +1,4 @@
-// Stand-in for the job server's weekly ranking (tp2130), and the ranked lists it shares with the mission medals.
+// Stand-in for the job server's weekly ranking (tp2130) and last week's (tp2120, the Main popup), and the ranked lists they share with the mission medals.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,20 +10,22 @@ namespace GameServer {
         static readonly string[] RankingTypes = { "TS", "VO", "WR", "SP", "LI", "DI", "SVO", "WR2" };
 
         partial void RankingJobs(string dataDir) {
-            Hashtable data = (Hashtable)JsonHash.Parse(File.ReadAllText(Path.Combine(dataDir, "ranking.json")));
-            // list_type A = world, C = the member's campus (company), B = battle; chap_serv_type picks the score.
-            jobs["tp2130"] = q => {
-                Hashtable me = SessionMember(q);
-                if (me == null) return Fail("9001", "Please log in again.");
-                string list = S(q, "list_type"), type = S(q, "chap_serv_type");
-                if ((list != "A" && list != "B" && list != "C") || Array.IndexOf(RankingTypes, type) < 0) return Fail("2130", "The ranking was not found.");
-                var scores = (Hashtable)data[list == "B" ? "battle" : "scores"];
-                return Ok(new Hashtable { { "list", Ranked(me, "score", m => {
-                    var s = scores[S(m, "member_no")] as Hashtable;
-                    if (s == null || s[type] == null || (list == "C" && S(m, "company_code") != S(me, "company_code"))) return null;
-                    return new Hashtable { { "score", s[type] } };
-                }) } });
-            };
+            foreach (var (code, file) in new[] { ("tp2130", "ranking.json"), ("tp2120", "last_week_ranking.json") }) {
+                Hashtable data = (Hashtable)JsonHash.Parse(File.ReadAllText(Path.Combine(dataDir, file)));
+                // list_type A = world, C = the member's campus (company), B = battle; chap_serv_type picks the score.
+                jobs[code] = q => {
+                    Hashtable me = SessionMember(q);
+                    if (me == null) return Fail("9001", "Please log in again.");
+                    string list = S(q, "list_type"), type = S(q, "chap_serv_type");
+                    if ((list != "A" && list != "B" && list != "C") || Array.IndexOf(RankingTypes, type) < 0) return Fail("2130", "The ranking was not found.");
+                    var scores = (Hashtable)data[list == "B" ? "battle" : "scores"];
+                    return Ok(new Hashtable { { "list", Ranked(me, "score", m => {
+                        var s = scores[S(m, "member_no")] as Hashtable;
+                        if (s == null || s[type] == null || (list == "C" && S(m, "company_code") != S(me, "company_code"))) return null;
+                        return new Hashtable { { "score", s[type] } };
+                    }) } });
+                };
+            }
         }
 
         // The members that rowOf gives a row, high key first (equal values share a rank), each with the
