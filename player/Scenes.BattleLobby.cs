@@ -41,10 +41,14 @@ namespace Player
 				lobby.library.SetActive(false);
 				Obj("Perform", null, typeof(Perform));
 			};
-			// A ranking row: its rank, name and win rate, and the VS button that invites the member of the hidden number label.
+			// A ranking row: its rank (past 3 in digits), the member's picture, name and win rate, and the VS button that invites the member of the hidden number label.
 			Engine.Prefabs["Prefabs/Item_Battle_Friend"] = row =>
 			{
 				ItemBattleFriend item = Add(row, typeof(ItemBattleFriend)).GetComponent<ItemBattleFriend>();
+				item.rankingNum = Digits(Child(row, "rankingNum"), "rank", "ranking_num_");
+				item.ProfilePhotoImage = Child(row, "ProfilePhotoImage");
+				Texture(Child(item.ProfilePhotoImage, "member_image"), "member_image");
+				Child(item.ProfilePhotoImage, "member_noimage", typeof(UITexture));
 				item.member_no_Label = Child(row, "member_no", typeof(UILabel)).GetComponent<UILabel>();
 				item.vsBtn = LobbyButton(row, "VS_BTN", "VS_BTN", typeof(UIButton)).GetComponent<UIButton>();
 				item.vsBtn.GetComponent<BattleLobbyClickEventReceiver>().targetNo = item.member_no_Label;

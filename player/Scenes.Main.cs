@@ -23,7 +23,6 @@ namespace Player
 			};
 			Engine.Prefabs["Prefabs/LastWeekRankingItem"] = row => RankingRow(row, false);
 			Engine.Prefabs["Prefabs/MyLastWeekRankingItem"] = row => RankingRow(row, true);
-			Engine.Prefabs["Prefabs/numberToImage"] = root => Add(root, typeof(UISprite));
 		}
 
 		static GameObject LastWeekRanking()
@@ -69,6 +68,16 @@ namespace Player
 				c.GetComponent<LastWeekMenuClickEventReceiver>().targetName = "Check_" + subject;
 			}
 			return radio;
+		}
+
+		/// <summary>A number under the key drawn in digit sprites, one per character (VocaSettingNumber's LoadNumber).</summary>
+		static GameObject Digits(GameObject number, string key, string sprite)
+		{
+			VocaSettingNumber digits = Add(number, typeof(VocaSettingNumber)).GetComponent<VocaSettingNumber>();
+			digits.key_name = key;
+			digits.sprite_name = sprite;
+			digits.pref = (GameObject)Resources.Load("Prefabs/RankingNumber");
+			return number;
 		}
 	}
 }
