@@ -252,6 +252,7 @@ namespace GameServer {
             while (Member("guest" + n.ToString("D4") + "@example.com") != null) n++;
             return AddMember(new Hashtable { { "member_email", "guest" + n.ToString("D4") + "@example.com" }, { "member_pwd", "" },
                 { "member_name", "Guest" + n.ToString("D4") }, { "company_code", generalCompany }, { "login_type", "guest" },
+                { "member_option", new Hashtable { { "battle_invite_yn", "N" } } },
                 { "expire_date", DateTime.Today.AddDays(guestDays).ToString("yyyyMMdd") } });
         }
 
