@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>The game's own rules under the start: requests, their retry, JSON answers, typed lookups.</summary>
+	/// <summary>The game's own rules under the start: requests, their retry, JSON answers, typed lookups, what rows show.</summary>
 	public class RuleTests : GameTest
 	{
 		class Runner : MonoBehaviour { }
@@ -32,6 +32,25 @@ namespace Game.Tests
 		{
 			yield return routine;
 			after();
+		}
+
+		[Fact]
+		public void RowsFormatDatesEmailsAndNumbersAndTakePicturesFromAFileOrTheServer()
+		{
+			Start();
+			string file = System.IO.Path.Combine(DataDir, "photo.png");
+			System.IO.File.WriteAllBytes(file, System.Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAIAAAADCAYAAAC56t6BAAAAC0lEQVR4nGNgwAkAABsAAco8Sg0AAAAASUVORK5CYII="));
+			GameObject notice = (GameObject)Object.Instantiate(Resources.Load("Prefabs/NoticeItem"));
+			notice.BroadcastMessage("LoadText", new Hashtable { { "article_title", "Hello" }, { "notice_start_dtime", "20261201093000" } });
+			Assert.Equal("2026.12.01", notice.transform.Find("Date").GetComponent<UILabel>().text);
+			GameObject row = (GameObject)Object.Instantiate(Resources.Load("Prefabs/LastWeekRankingItem"));
+			var ht = new Hashtable { { "rank", "12" }, { "member_email", "a@example.com" }, { "score", 1234567 }, { "member_image", file } };
+			foreach (string message in new[] { "LoadNumber", "LoadNumberWithComma", "LoadText", "LoadTextureFromFileOrWWW" }) row.BroadcastMessage(message, ht);
+			Assert.Equal(("(a@example.com)", "1,234,567"), (row.transform.Find("EmailLabel").GetComponent<UILabel>().text, row.transform.Find("Score").GetComponent<UILabel>().text));
+			Assert.Equal(new[] { "ranking_num_2", "ranking_num_1" }, row.transform.Find("Rank").GetComponentsInChildren<UISprite>().Select(d => d.spriteName));
+			UITexture photo = row.transform.Find("Photo").GetComponent<UITexture>();
+			RunUntil(() => photo.mainTexture.name == "photo", "the picture");
+			Assert.Equal(3, photo.mainTexture.height);
 		}
 
 		[Fact]

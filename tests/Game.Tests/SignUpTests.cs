@@ -59,7 +59,7 @@ namespace Game.Tests
 			GameObject row = Find("AcademySearchList");
 			Assert.Equal(new[] { "C0003", "Sunrise Language Institute", "sunrise.example.com" },
 				new[] { "LabelCompanycode", "LabelName", "LabelHomepage" }.Select(l => row.transform.Find(l).GetComponent<UILabel>().text));
-			RunUntil(() => row.transform.Find("LogoTexture").GetComponent<UITexture>().mainTexture != null, "the logo");
+			RunUntil(() => row.transform.Find("LogoTexture").GetComponent<UITexture>().mainTexture.name == "logo", "the logo from the server");
 
 			Click("AcademySearchList");
 			Click("OK");
