@@ -70,7 +70,7 @@ namespace Player
 
 		/// <summary>
 		/// A ranking row (the member's own, first, on its own background): the rank as digits (LoadNumber),
-		/// or for the first three a medal (LoadNumberTop3), the name and email labels the grid lines up by
+		/// or for the first three a medal (LoadNumberTop3), the member's picture, the name and email labels the grid lines up by
 		/// their tags, the academy and the score.
 		/// </summary>
 		static void RankingRow(GameObject row, bool mine)
@@ -84,6 +84,7 @@ namespace Player
 			SettingSpriteName medal = Child(row, "RankMedal", typeof(UISprite), typeof(SettingSpriteName)).GetComponent<SettingSpriteName>();
 			medal.key_name = "rank";
 			medal.sprite_name = "result_icon_medal_0";
+			Texture(Child(row, "Photo"), "member_image");
 			TextLabels(row, "NameLabel", "member_name", "EmailLabel", "member_email", "AreaLabel", "company_name");
 			Child(row, "ScoreLabel", typeof(UILabel), typeof(SettingNumberWithComma)).GetComponent<SettingNumberWithComma>().key_name = "score";
 			Find(row, "NameLabel").tag = "name_label";

@@ -7,28 +7,43 @@ using System.Linq;
 namespace GameServer {
     public partial class JobServer {
         partial void MyOptionJobs(string dataDir) {
-            ArrayList levels = (ArrayList)((Hashtable)JsonHash.Parse(File.ReadAllText(Path.Combine(dataDir, "cards.json"))))["levels"];
+            ArrayList cards = (ArrayList)((Hashtable)JsonHash.Parse(File.ReadAllText(Path.Combine(dataDir, "cards.json"))))["cards"];
+            ArrayList words = (ArrayList)((Hashtable)JsonHash.Parse(File.ReadAllText(Path.Combine(dataDir, "shop.json"))))["words"];
             Hashtable todayMessages = (Hashtable)((Hashtable)JsonHash.Parse(File.ReadAllText(Path.Combine(dataDir, "friends.json"))))["today_message"];
-            // The level cards of the levels the member has reached.
-            ArrayList Cards(Hashtable m) => new ArrayList(levels.Cast<Hashtable>().Take(Convert.ToInt32(m["member_level"])).ToList());
-            // The list of another area's code, asked as the member.
-            ArrayList List(string code, Hashtable q, string key = "list") =>
-                jobs.TryGetValue(code, out Func<Hashtable, Hashtable> job) ? job(q)[key] as ArrayList ?? new ArrayList() : new ArrayList();
+            // The cards of the levels the member has passed, each with the word that passed it.
+            ArrayList Cards(Hashtable m) {
+                var list = new ArrayList();
+                for (int level = 1; level < Convert.ToInt32(m["member_level"]) && level <= words.Count; level++) {
+                    Hashtable card = level <= cards.Count ? new Hashtable((Hashtable)cards[level - 1]) : new Hashtable();
+                    card["card_level"] = "LEVEL " + level;
+                    card["correct_word_dp"] = words[level - 1];
+                    list.Add(card);
+                }
+                return list;
+            }
+            // Another area's answer, asked as the member (empty when that area is not there).
+            Hashtable Ask(string code, Hashtable q) => jobs.TryGetValue(code, out Func<Hashtable, Hashtable> job) ? job(q) : new Hashtable();
+            ArrayList List(string code, Hashtable q, string key = "list") => Ask(code, q)[key] as ArrayList ?? new ArrayList();
 
             jobs["tp1050"] = q => {
                 Hashtable m = SessionMember(q);
                 if (m == null) return Fail("9001", "Please log in again.");
                 Hashtable c = Company(S(m, "company_code"));
-                Hashtable a = Ok(Pick(m, "member_email", "member_name", "member_point", "member_level", "card_count", "member_image"));
+                Hashtable a = Ok(Pick(m, "member_email", "member_name", "member_point", "member_level"));
+                a["member_image"] = S(m, "member_image");
                 a["company_name"] = c["company_name"];
                 a["homepage_url"] = c["homepage_url"];
                 a["today_message"] = m.ContainsKey("today_message") ? m["today_message"] : S(todayMessages, S(m, "member_no"));
                 a["expire_days"] = Math.Max(0, Days(S(m, "expire_date") != "" ? S(m, "expire_date") : S(c, "expire_date")));
-                Hashtable level = (Hashtable)levels[Math.Min(Convert.ToInt32(m["member_level"]), levels.Count) - 1];
-                a["level_card_count"] = level["level_card_count"];
+                // The gauge: the letter cards held toward the word of the member's level.
+                Hashtable shop = Ask("tp1080", q);
+                string word = S(shop, "correct_word");
+                var held = (shop["list"] as ArrayList ?? new ArrayList()).Cast<Hashtable>().ToDictionary(h => S(h, "card_char"), h => Convert.ToInt32(h["card_count"]));
+                a["card_count"] = word.GroupBy(ch => ch.ToString()).Sum(g => Math.Min(g.Count(), held.TryGetValue(g.Key, out int n) ? n : 0));
+                a["level_card_count"] = word.Length;
                 a["my_card_count"] = Cards(m).Count;
                 a["friend_count"] = List("tp2070", q).Count;
-                a["my_goods_count"] = List("tp3020", new Hashtable(q) { ["my_yn"] = "Y" }).Count;
+                a["my_goods_count"] = ((saved["my_books"] as Hashtable)?[S(m, "member_no")] as ArrayList)?.Count ?? 0;
                 Hashtable record = List("tp4102", q, "rank_list").Cast<Hashtable>().FirstOrDefault(r => S(r, "my_yn") == "Y") ?? new Hashtable();
                 a["win_count"] = record["win_count"] ?? 0L;
                 a["lose_count"] = record["lose_count"] ?? 0L;

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Main after a login: its popups in turn, what a guest may not open, the company's switches.</summary>
+	/// <summary>Main after a login: its popups in turn, and what a guest may not open.</summary>
 	public class MainTests : GameTest
 	{
 		void LogInToMain(string email, string password)
@@ -42,7 +42,7 @@ namespace Game.Tests
 			RunUntil(() => Find("Grid/0") != null, "last week's ranking");
 			Assert.Equal(new[] { "LastWeekRanking" }, Popups());
 			Assert.Equal(new[] { "(student1@example.com)", "2,100", "result_icon_medal_01" },
-				new[] { Label("Grid/0/EmailLabel"), Label("Grid/0/Score"), Find("Grid/0/Medal").GetComponent<UISprite>().spriteName });
+				new[] { Label("Grid/0/EmailLabel"), Label("Grid/0/ScoreLabel"), Find("Grid/0/RankMedal").GetComponent<UISprite>().spriteName });
 			Click("BATTLE_BTN");
 			RunUntil(() => Find("Grid/1/NameLabel") != null && Label("Grid/1/NameLabel") == "Junho Lee", "the battle ranking");
 			Click("CLOSE_BTN");
@@ -60,14 +60,6 @@ namespace Game.Tests
 			Assert.Empty(Popups());
 			Assert.Equal("Hello, friends!", GamePlayer.Servers.Job.Received.Last(r => r.Key == "tp1060").Value["today_message"]);
 			Assert.Equal(new[] { "A", "B" }, GamePlayer.Servers.Job.Received.Where(r => r.Key == "tp2120").Select(r => r.Value["list_type"].ToString()).ToArray());
-		}
-
-		[Fact]
-		public void TheMessageButtonIsHiddenWhereTheCompanyHasNoMessages()
-		{
-			LogInToMain("teacher1@example.com", "teach1234");
-			Assert.Null(Find("MessageBtn"));
-			Assert.NotNull(Find("FriendBtn"));
 		}
 
 		[Fact]

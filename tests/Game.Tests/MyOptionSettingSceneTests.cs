@@ -48,7 +48,7 @@ namespace Game.Tests
 			Assert.Equal(new[] { "Minji Kim", "student1@example.com", "Maple English Academy", "75%" },
 				new[] { "LabelName", "LabelEmail", "CompanyName", "BattlePercent" }.Select(Label));
 			Assert.StartsWith("D-", Label("CompanyExpireDay"));
-			Assert.Equal(new[] { "1500", "3", "3", "2", "2", "12" }, new[] { "pointvalue", "levelValue", "cardValue", "mybookValue", "friendValue", "battleValue" }.Select(Digits));
+			Assert.Equal(new[] { "1500", "3", "2", "2", "2", "12" }, new[] { "pointvalue", "levelValue", "cardValue", "mybookValue", "friendValue", "battleValue" }.Select(Digits));
 			Assert.Equal(0.5f, Find("LevelGauge").GetComponent<UISprite>().fillAmount);
 
 			Click("btnTodayMessage");
@@ -69,10 +69,11 @@ namespace Game.Tests
 		{
 			OpenMyTab();
 			Click("btn_mycard");
-			RunUntil(() => Find("CGrid/2") != null, "the cards");
-			Assert.Equal("apple", Label("CardWordLabel"));
+			RunUntil(() => Find("CGrid/1") != null, "the cards");
+			Assert.Null(Find("CGrid/2"));
+			Assert.Equal("CAT", Label("CardWordLabel"));
 			Click("CGrid/1");
-			Assert.Equal("brave", Label("CardWordLabel"));
+			Assert.Equal("DOG", Label("CardWordLabel"));
 			Click("COLLECTION_CLOSE_BTN");
 			Engine.Run(0.5f);
 			Assert.Null(Find("ShopCollection"));

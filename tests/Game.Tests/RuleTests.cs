@@ -46,8 +46,8 @@ namespace Game.Tests
 			GameObject row = (GameObject)Object.Instantiate(Resources.Load("Prefabs/LastWeekRankingItem"));
 			var ht = new Hashtable { { "rank", "12" }, { "member_email", "a@example.com" }, { "score", 1234567 }, { "member_image", file } };
 			foreach (string message in new[] { "LoadNumber", "LoadNumberWithComma", "LoadText", "LoadTextureFromFileOrWWW" }) row.BroadcastMessage(message, ht);
-			Assert.Equal(("(a@example.com)", "1,234,567"), (row.transform.Find("EmailLabel").GetComponent<UILabel>().text, row.transform.Find("Score").GetComponent<UILabel>().text));
-			Assert.Equal(new[] { "ranking_num_2", "ranking_num_1" }, row.transform.Find("Rank").GetComponentsInChildren<UISprite>().Select(d => d.spriteName));
+			Assert.Equal(("(a@example.com)", "1,234,567"), (row.transform.Find("EmailLabel").GetComponent<UILabel>().text, row.transform.Find("ScoreLabel").GetComponent<UILabel>().text));
+			Assert.Equal(new[] { "ranking_num_2", "ranking_num_1" }, row.transform.Find("RankNumber").GetComponentsInChildren<UISprite>().Select(d => d.spriteName));
 			UITexture photo = row.transform.Find("Photo").GetComponent<UITexture>();
 			RunUntil(() => photo.mainTexture.name == "photo", "the picture");
 			Assert.Equal(3, photo.mainTexture.height);
