@@ -56,8 +56,13 @@ namespace GameServer {
         Hashtable MemberRow(Hashtable f) {
             Hashtable r = Pick(f, "member_no", "member_name", "member_email");
             r["company_name"] = S(Company(S(f, "company_code")) ?? new Hashtable(), "company_name");
-            r["today_message"] = S(todayMessages, S(f, "member_no"));
+            r["today_message"] = TodayMessage(f);
             return r;
+        }
+
+        // What the member last wrote with tp1060, else its message in the sample data.
+        string TodayMessage(Hashtable m) {
+            return m.ContainsKey("today_message") ? S(m, "today_message") : S(todayMessages, S(m, "member_no"));
         }
     }
 }

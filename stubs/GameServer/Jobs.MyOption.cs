@@ -9,7 +9,6 @@ namespace GameServer {
         partial void MyOptionJobs(string dataDir) {
             ArrayList cards = (ArrayList)((Hashtable)JsonHash.Parse(File.ReadAllText(Path.Combine(dataDir, "cards.json"))))["cards"];
             ArrayList words = (ArrayList)((Hashtable)JsonHash.Parse(File.ReadAllText(Path.Combine(dataDir, "shop.json"))))["words"];
-            Hashtable todayMessages = (Hashtable)((Hashtable)JsonHash.Parse(File.ReadAllText(Path.Combine(dataDir, "friends.json"))))["today_message"];
             // The cards of the levels the member has passed, each with the word that passed it.
             ArrayList Cards(Hashtable m) {
                 var list = new ArrayList();
@@ -33,7 +32,7 @@ namespace GameServer {
                 a["member_image"] = S(m, "member_image");
                 a["company_name"] = c["company_name"];
                 a["homepage_url"] = c["homepage_url"];
-                a["today_message"] = m.ContainsKey("today_message") ? m["today_message"] : S(todayMessages, S(m, "member_no"));
+                a["today_message"] = TodayMessage(m);
                 a["expire_days"] = Math.Max(0, Days(S(m, "expire_date") != "" ? S(m, "expire_date") : S(c, "expire_date")));
                 // The gauge: the letter cards held toward the word of the member's level.
                 Hashtable shop = Ask("tp1080", q);
