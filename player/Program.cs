@@ -54,7 +54,8 @@ namespace Player
 					GamePlayer.Press((KeyCode)Enum.Parse(typeof(KeyCode), rest, true));
 					break;
 				case "keys":
-					Input.Type(rest);
+					// One character a frame, as a person types.
+					foreach (char c in rest) { Input.Type(c.ToString()); Engine.Step(); }
 					break;
 				case "click":
 					if (GamePlayer.Find(rest) != null) Target(rest).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);

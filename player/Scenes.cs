@@ -96,6 +96,9 @@ namespace Player
 			ChapterList();
 			VocaBattle();
 			SentenceMakingBattle();
+			Study();
+			Vocabulary();
+			ChapterClear();
 
 			Engine.Prefabs["Prefabs/UserNationChoice"] = root =>
 			{
@@ -173,6 +176,9 @@ namespace Player
 		static partial void ChapterList();
 		static partial void VocaBattle();
 		static partial void SentenceMakingBattle();
+		static partial void Study();
+		static partial void Vocabulary();
+		static partial void ChapterClear();
 
 		/// <summary>The Login scene's controller, with the login form under "UI Root (2D)" and the buttons bound to it.</summary>
 		static void LoginRoot(GameObject login)

@@ -137,18 +137,7 @@ public class VocaTutorialSpeak : MonoBehaviour
 		yield return new WaitForSeconds(2);
 		StartCoroutine(DismissIndicator());
 
-		// The count is shared with SpeechSaveComplete, so local attempts and server rejections add
-		// up toward the same limit of two.
-		count++;
-		// 음성인식 실패한 경우 가버린다!! 미션 실패...
-		if (count == 2)
-		{
-			SendMessageWithShowBottom();
-		}
-		else
-		{
-			SendMessageWithIncorrectMsg();
-		}
+		createByteFile();
 
 		yield return null;
 	}
@@ -218,7 +207,7 @@ public class VocaTutorialSpeak : MonoBehaviour
 			{
 				// 음성인식 실패한 경우 한번만 더 도전
 				count++;
-				// Same limit as in RecPlay: a second "N" result ends the retries.
+				// A second "N" result ends the retries.
 				if (count == 2)
 				{
 					SendMessageWithShowBottom();

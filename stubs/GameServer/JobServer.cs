@@ -51,6 +51,7 @@ namespace GameServer {
             foreach (Hashtable c in (ArrayList)co["list"]) companies.Add(Merge((Hashtable)co["defaults"], c));
             LibraryJobs(dataDir); MissionJobs(dataDir); RankingJobs(dataDir); MessageJobs(dataDir);
             FriendJobs(dataDir); ShopJobs(dataDir); BattleLobbyJobs(dataDir); MyOptionJobs(dataDir);
+            StudyJobs(dataDir);
             memberDefaults = (Hashtable)me["defaults"];
             foreach (Hashtable m in (ArrayList)me["list"]) members.Add(Merge(memberDefaults, m));
             members = Kept("members", members);
@@ -80,6 +81,7 @@ namespace GameServer {
         partial void ShopJobs(string dataDir);
         partial void BattleLobbyJobs(string dataDir);
         partial void MyOptionJobs(string dataDir);
+        partial void StudyJobs(string dataDir);
 
         public void Start(int port = 0) {
             for (int tries = 0; ; tries++) {

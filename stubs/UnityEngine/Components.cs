@@ -113,7 +113,7 @@ namespace UnityEngine
 
 	public sealed class AudioListener : Behaviour { }
 
-	/// <summary>Plays nothing: isPlaying stays true for the clip's length (in game time, at its pitch) or while it loops.</summary>
+	/// <summary>Plays nothing: isPlaying stays true for the clip's length (in game time, at its pitch) or while it loops; time goes back to 0 when a clip that does not loop ends.</summary>
 	public sealed class AudioSource : Behaviour
 	{
 		public AudioClip clip;
@@ -132,7 +132,12 @@ namespace UnityEngine
 		}
 		public float time
 		{
-			get { return started < 0 || clip == null ? 0 : ((pausedAt >= 0 ? pausedAt : Time.realtimeSinceStartup) - started) * pitch % Math.Max(clip.length, 0.001f); }
+			get
+			{
+				if (started < 0 || clip == null) return 0;
+				float t = ((pausedAt >= 0 ? pausedAt : Time.realtimeSinceStartup) - started) * pitch;
+				return loop ? t % Math.Max(clip.length, 0.001f) : t < clip.length ? t : 0f;
+			}
 			set { started = Time.realtimeSinceStartup - value / Math.Max(0.01f, pitch); }
 		}
 		public void Play() { started = Time.realtimeSinceStartup; pausedAt = -1; }

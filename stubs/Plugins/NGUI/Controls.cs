@@ -144,13 +144,59 @@ public class UIScrollBar : MonoBehaviour
 	public float barSize { get { return 1f; } }
 }
 
-/// <summary>A drop-down list; its selection starts as the first item.</summary>
+/// <summary>
+/// A drop-down list; its selection starts as the first item and shows on textLabel. A click opens the items under it
+/// ("Drop-down List/&lt;item&gt;"); clicking one makes it the selection and closes the list.
+/// </summary>
 public class UIPopupList : MonoBehaviour
 {
 	public List<string> items = new List<string>();
-	public string selection;
+	public UILabel textLabel;
+	[SerializeField] string mSelectedItem;
+	GameObject mChild;
 
-	void Start() { if (string.IsNullOrEmpty(selection) && items.Count > 0) selection = items[0]; }
+	public string selection
+	{
+		get { return mSelectedItem; }
+		set
+		{
+			mSelectedItem = value;
+			if (textLabel != null) textLabel.text = value;
+		}
+	}
+
+	void Start() { if (string.IsNullOrEmpty(mSelectedItem) && items.Count > 0) selection = items[0]; }
+
+	void OnClick()
+	{
+		if (mChild != null) { Close(); return; }
+		mChild = new GameObject("Drop-down List");
+		mChild.transform.parent = transform;
+		foreach (string item in items)
+		{
+			GameObject g = new GameObject(item);
+			g.transform.parent = mChild.transform;
+			g.AddComponent<UILabel>().text = item;
+			g.AddComponent<Item>().list = this;
+		}
+	}
+
+	void Close()
+	{
+		Destroy(mChild);
+		mChild = null;
+	}
+
+	class Item : MonoBehaviour
+	{
+		[System.NonSerialized] public UIPopupList list;
+
+		void OnClick()
+		{
+			list.selection = name;
+			list.Close();
+		}
+	}
 }
 
 /// <summary>A button: in NGUI only hover and press tinting, which has nothing to show here.</summary>
