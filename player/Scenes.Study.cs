@@ -81,9 +81,10 @@ namespace Player
 				clear.PassMark = Child(root, "PassMark", typeof(UISprite));
 				clear.PassMark.GetComponent<UISprite>().spriteName = "mission_pass";
 				clear.point = Numbers(root, "RewardPoint");
-				clear.btnNext = Child(root, "btnNext");
-				clear.btnList = Child(root, "btnList");
-				clear.btnOK = Child(root, "btnOK");
+				// Each way out returns to the mission list, where the cleared mission's reward shows.
+				clear.btnNext = Clicks(root, "btnNext", typeof(CommonClickReceiver), "btn_close_mission_chapter");
+				clear.btnList = Clicks(root, "btnList", typeof(CommonClickReceiver), "btn_close_mission_chapter");
+				clear.btnOK = Clicks(root, "btnOK", typeof(CommonClickReceiver), "btn_close_mission_chapter");
 			};
 			foreach (string mark in new[] { "Combo", "ComboLabel", "ComboPlus", "Fever" })
 			{

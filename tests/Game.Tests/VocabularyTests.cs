@@ -38,5 +38,155 @@ namespace Game.Tests
 			Assert.Equal(5, Sent("tp4025").Length);
 			RunUntilScene("ChapterClear");
 		}
+
+		static string Sprite(string name) { return Find(name).GetComponent<UISprite>().spriteName; }
+
+		/// <summary>Waits for the try-again panel's buttons and clicks one.</summary>
+		static void TryAgain(string button)
+		{
+			RunUntilFound("Study_TryAgain(Clone)/" + button, 60f);
+			Click("Study_TryAgain(Clone)/" + button);
+		}
+
+		static void RunUntilFound(string name, float seconds = 30f)
+		{
+			Assert.True(Engine.RunUntil(() => Find(name) != null, seconds), "timed out waiting for " + name);
+		}
+
+		[Fact]
+		public void AWrongLetterCostsTimeUntilALifeGoesAndTheGaugeRunningOutShowsTryAgain()
+		{
+			OpenChapter("student1@example.com", "P000001320", "voca", "C000271788", "Vocabulary");
+			Spell("a", "사과");
+			float before = Study_TimeGauage_Manager.fNowTime;
+			Type("x");
+			Assert.True(Study_TimeGauage_Manager.fNowTime >= before + 4f, "a wrong letter costs 4 seconds");
+			Assert.Equal("icon_heart_on", Sprite("Life01"));
+			Type("x");
+			RunUntil(() => Sprite("Life01") == "icon_heart_off", "a life lost");
+			Assert.Equal(2, Study_TimeGauage_Manager.iLifeCount);
+			Assert.Equal("a", Label("05Study/AnswerLabel"));
+
+			// Nothing more typed: the last two lives run out.
+			RunUntilFound("Study_TryAgain(Clone)/Point", 40f);
+			Assert.Equal("-10", Label("Study_TryAgain(Clone)/Point"));
+			Hashtable failed = Sent("tp4021").Last();
+			Assert.Equal("N", failed["complete_yn"]);
+			Assert.Equal("0", failed["remain_life"].ToString());
+			Assert.Equal("icon_heart_on", Sprite("Life03"));
+			TryAgain("btn_Replay");
+			Assert.Equal(string.Empty, Label("05Study/AnswerLabel"));
+			Type("apple");
+			RunUntil(() => Find("02Study") != null && Label("02Study/Label") == "bread", "the next word", 60f);
+
+			Spell("", "빵");
+			TryAgain("btn_Next");
+			RunUntil(() => Find("02Study") != null && Label("02Study/Label") == "water", "the word after the skipped one", 60f);
+			Spell("", "물");
+			TryAgain("btn_List");
+			RunUntilScene("ChapterList");
+		}
+
+		/// <summary>Waits for a tutorial bubble and clicks its next button.</summary>
+		static void Next(string bubble, float seconds = 20f)
+		{
+			RunUntilFound(bubble + "/ParentNext/NextButton", seconds);
+			Click(bubble + "/ParentNext/NextButton");
+		}
+
+		[Fact]
+		public void TheFirstPlayOpensTheTutorialWithItsSpeakingStepAndNotAgainOncePlayed()
+		{
+			OpenChapter("student2@example.com", "P000001320", "voca", "C000271788", "Vocabulary");
+			RunUntilFound("VocaTutorial/TutorialPanel/0Tutorial");
+			Assert.Equal("BASIC Mode", Label("ModeLabel"));
+			Assert.Equal("Y", PlayerPrefs.GetString("VOCA_BASIC_TUTORIAL_PLAYED"));
+			RunUntil(() => Sent("tp1053").Any(q => "Y".Equals(q["tutorial_vo_basic_yn"])), "the tutorial flag saved");
+			for (int i = 0; i <= 4; i++) Next(i + "Tutorial");
+			Assert.Equal("Dog", Label("VocaTutorialCube/0Cube/Label"));
+			Next("5Tutorial");
+			Next("6Tutorial");
+			Assert.Equal("개", Label("_Study05/Label"));
+			Click("_Study05/AnswerBtn02");
+			Next("100Tutorial");
+			Click("_Study05/AnswerBtn01");
+			Assert.Equal("do", Label("_Study05/AnswerLabel"));
+			Click("_Study05/AnswerBtn02");
+			Next("8Tutorial");
+			// The microphone hears silence: the first recording is to be done again, the second ends the step.
+			Next("101Tutorial");
+			Next("10Tutorial", 30f);
+			Hashtable spoken = Sent("tp4025")[0];
+			Assert.Equal("P000000606", spoken["goods_code"]);
+			Assert.Equal("C000129231", spoken["chapter_code"]);
+			Assert.Equal("C000129232", spoken["chap_sent_cd"]);
+			Assert.Equal(2, Sent("tp4025").Length);
+			RunUntil(() => Find("VocaTutorial") == null && Find("02Study") != null, "the chapter after the tutorial", 30f);
+
+			// Started again, the kept login reaches Main with the member's options from the server.
+			PlayerPrefs.DeleteKey("VOCA_BASIC_TUTORIAL_PLAYED");
+			Start();
+			RunUntilScene("Main");
+			ValueManager.getInstance.hashValue["study_kind"] = "voca";
+			ValueManager.getInstance.hashValue["mission_seq"] = "0";
+			CommonFunction.SentenceSelectClick();
+			RunUntilScene("Vocabulary");
+			RunUntil(() => Find("02Study") != null, "the chapter without the tutorial", 30f);
+			Assert.Null(Find("VocaTutorial"));
+		}
+
+		/// <summary>Answers the mission drill's current check right (or leaves it), until the step result shows.</summary>
+		static void Drill(string word, string meaning)
+		{
+			Assert.True(Engine.RunUntil(() => Find("StepClear(Clone)") == null && Find("05Study/MeanLabel") != null && Label("05Study/MeanLabel") == meaning, 30f), "the drill of " + word);
+			for (int i = 0; i < 60 && Find("StepClear(Clone)") == null; i++)
+			{
+				Engine.Run(0.6f);
+				if (Find("05Study") == null || Find("StepClear(Clone)") != null) continue;
+				if (Find("KeyboardIcon") != null) Type(word);
+				else if (Label("AnswerBtn01/Label") == "O")
+				{
+					string shown = Label("05Study/AnswerLabel");
+					Click(shown == word || shown == meaning ? "AnswerBtn01" : "AnswerBtn02");
+				}
+			}
+			RunUntilFound("StepClear(Clone)");
+		}
+
+		[Fact]
+		public void AMissionDrillsEachWordToItsStepResultAndATimeoutFailsIt()
+		{
+			OpenChapter("student1@example.com", "P000001320", "voca", "C000271789", "Vocabulary");
+			ValueManager.getInstance.hashValue["mission_seq"] = "3";
+			CommonFunction.SentenceSelectClick();
+			RunUntilScene("VocaMission");
+			RunUntil(() => Sent("tp4004").Any(q => "3".Equals(q["mission_seq"])), "the mission's words");
+			RunUntil(() => Find("05Study") != null, "the first word's spelling", 30f);
+			Assert.Equal("가르치다", Label("05Study/MeanLabel"));
+			Assert.Null(Find("btnItem"));
+			Drill("teach", "가르치다");
+			Hashtable saved = Sent("tp4026").Last();
+			Assert.Equal("S27178901", saved["chap_sent_cd"]);
+			Assert.Equal("5", saved["starcount"].ToString());
+			Assert.Equal("result_mission_pass", Sprite("IconFailPass"));
+			Assert.Null(Find("btn_mission_retry"));
+
+			// The next word's time runs out: its result fails and offers a retry.
+			RunUntil(() => Find("05Study") != null && Label("05Study/MeanLabel") == "선생님", "the next word", 30f);
+			RunUntil(() => Sent("tp4026").Length == 2, "the failed word's result", 120f);
+			Assert.Equal("0", Sent("tp4026")[1]["starcount"].ToString());
+			RunUntilFound("btn_mission_retry");
+			Assert.Equal("result_mission_fail", Sprite("IconFailPass"));
+			Click("btn_mission_retry");
+			Drill("teacher", "선생님");
+			Drill("teaching", "가르침");
+			// The last word passes the chapter: the mission's result, then back to the mission list.
+			RunUntilFound("MissionChapterClear(Clone)/btnOK");
+			Assert.Null(Find("MissionChapterClear(Clone)/btnNext"));
+			Assert.Equal("Mission 3", ((IDictionary)MissionChapterClear.missionClearLst[0])["mission_name"]);
+			if (!Engine.Scenes.ContainsKey("MissionList")) Engine.Scenes["MissionList"] = () => { };
+			Click("MissionChapterClear(Clone)/btnOK");
+			RunUntilScene("MissionList");
+		}
 	}
 }
