@@ -60,6 +60,13 @@ namespace Player
 			keybd_event(vk, 0, 2, UIntPtr.Zero);
 		}
 
+		/// <summary>A click reaches an object unless its collider is switched off (as NGUI's raycast misses it).</summary>
+		public static void Click(GameObject g)
+		{
+			Collider c = g.GetComponent<Collider>();
+			if (c == null || c.enabled) g.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		}
+
 		/// <summary>An active object by path ("A/B/C") or by name; "name#3" is the third active object of that name.</summary>
 		public static GameObject Find(string nameOrPath)
 		{

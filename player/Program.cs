@@ -58,7 +58,7 @@ namespace Player
 					foreach (char c in rest) { Input.Type(c.ToString()); Engine.Step(); }
 					break;
 				case "click":
-					if (GamePlayer.Find(rest) != null) Target(rest).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+					if (GamePlayer.Find(rest) != null) GamePlayer.Click(Target(rest));
 					else { GUI.Click = rest; Engine.RunGUI(); if (GUI.Click != null) throw new ArgumentException("no active object or button " + rest); }
 					break;
 				case "tap":

@@ -41,7 +41,8 @@ namespace Player
 				clear.books = Child(root, "BookBadge", typeof(UISprite)).GetComponent<UISprite>();
 				Child(root, "TP407_StarCount");
 				clear.RankingList = RankingList(root);
-				Clicks(root, "btn_close", typeof(CommonClickReceiver), "btn_close");
+				// CommonClickReceiver reads its button's grandparent first.
+				Clicks(Child(root, "TopButtons"), "btn_close", typeof(CommonClickReceiver), "btn_close");
 				TP408_MultiScreen screen = Add(root, typeof(TP408_MultiScreen)).GetComponent<TP408_MultiScreen>();
 				screen.leftArrowBtn = Clicks(root, "left_btn", typeof(TP408_StudyButtonReceiver), "left_btn");
 				screen.rightArrowBtn = Clicks(root, "right_btn", typeof(TP408_StudyButtonReceiver), "right_btn");

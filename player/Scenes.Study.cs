@@ -82,9 +82,11 @@ namespace Player
 				clear.PassMark.GetComponent<UISprite>().spriteName = "mission_pass";
 				clear.point = Numbers(root, "RewardPoint");
 				// Each way out returns to the mission list, where the cleared mission's reward shows.
-				clear.btnNext = Clicks(root, "btnNext", typeof(CommonClickReceiver), "btn_close_mission_chapter");
-				clear.btnList = Clicks(root, "btnList", typeof(CommonClickReceiver), "btn_close_mission_chapter");
-				clear.btnOK = Clicks(root, "btnOK", typeof(CommonClickReceiver), "btn_close_mission_chapter");
+				// CommonClickReceiver reads its button's grandparent first.
+				GameObject buttons = Child(root, "Buttons");
+				clear.btnNext = Clicks(buttons, "btnNext", typeof(CommonClickReceiver), "btn_close_mission_chapter");
+				clear.btnList = Clicks(buttons, "btnList", typeof(CommonClickReceiver), "btn_close_mission_chapter");
+				clear.btnOK = Clicks(buttons, "btnOK", typeof(CommonClickReceiver), "btn_close_mission_chapter");
 			};
 			foreach (string mark in new[] { "Combo", "ComboLabel", "ComboPlus", "Fever" })
 			{

@@ -34,8 +34,9 @@ namespace Player
 				voca.synonymLabelStudy03 = Find(meaning, "Synonym").GetComponent<UILabel>();
 				GameObject quiz = Step(content, "04Study", null);
 				Marks(quiz, "_AnswerImg", "_IncorrectImg");
+				GameObject area = Child(quiz, "_ButtonArea");
 				for (int i = 1; i <= 4; i++)
-					Child(Clicks(Child(Child(quiz, "_ButtonArea"), "Group0" + i), "Button", typeof(VocaClickEventReceiver), "RE0" + i, "target"), "Label", typeof(UILabel));
+					Child(Clicks(Child(area, "Group0" + i), "Button", typeof(VocaClickEventReceiver), "RE0" + i, "target"), "Label", typeof(UILabel));
 				GameObject spell = Step(content, "05Study", null);
 				voca.Spell_Answer_Label = Child(spell, "AnswerLabel", typeof(UILabel)).GetComponent<UILabel>();
 				for (int i = 1; i <= 2; i++)
@@ -210,8 +211,9 @@ namespace Player
 			meaning.GetComponent<VocaTutorialListen>()._slider = Child(meaning, "Slider", typeof(UISlider)).GetComponent<UISlider>();
 			GameObject quiz = Step(panel, "_Study04", null);
 			Marks(quiz, "_AnswerImg", "_IncorrectImg");
+			GameObject area = Child(quiz, "_ButtonArea");
 			for (int i = 1; i <= 4; i++)
-				Child(Clicks(Child(Child(quiz, "_ButtonArea"), "Group0" + i), "Button", typeof(VocaTutorialSEQEventReceiver), "RE0" + i), "Label", typeof(UILabel));
+				Child(Clicks(Child(area, "Group0" + i), "Button", typeof(VocaTutorialSEQEventReceiver), "RE0" + i), "Label", typeof(UILabel));
 			Find(quiz, "Group02").transform.Find("Button/Label").GetComponent<UILabel>().text = "고양이";
 			Find(quiz, "Group03").transform.Find("Button/Label").GetComponent<UILabel>().text = "사자";
 			Find(quiz, "Group04").transform.Find("Button/Label").GetComponent<UILabel>().text = "곰";

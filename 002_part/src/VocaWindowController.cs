@@ -173,6 +173,7 @@ public class VocaWindowController : MonoBehaviour {
 		lifeCount = 3;
 		chapter_number = string.Empty;
 		total_chapter_count = string.Empty;
+		chap_sent_cd = string.Empty;
         goods_level = 0;
 
 		PcModeKeyboardIcon.SetActive (false);

@@ -119,13 +119,13 @@ namespace Game.Tests
 
 		protected static GameObject Find(string name) { return GamePlayer.Find(name); }
 
-		/// <summary>A click comes at the earliest a frame after what it clicks appeared.</summary>
+		/// <summary>A click comes at the earliest a frame after what it clicks appeared; an object whose collider is off does not get it.</summary>
 		protected static void Click(string name)
 		{
 			Engine.Step();
 			GameObject g = Find(name);
 			Assert.True(g != null, "no active object " + name);
-			g.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			GamePlayer.Click(g);
 		}
 
 		protected static string Label(string name) { return Find(name).GetComponent<UILabel>().text; }

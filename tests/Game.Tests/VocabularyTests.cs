@@ -181,12 +181,74 @@ namespace Game.Tests
 			Drill("teacher", "선생님");
 			Drill("teaching", "가르침");
 			// The last word passes the chapter: the mission's result, then back to the mission list.
-			RunUntilFound("MissionChapterClear(Clone)/btnOK");
-			Assert.Null(Find("MissionChapterClear(Clone)/btnNext"));
+			RunUntilFound("MissionChapterClear(Clone)/Buttons/btnOK");
+			Assert.Null(Find("MissionChapterClear(Clone)/Buttons/btnNext"));
 			Assert.Equal("Mission 3", ((IDictionary)MissionChapterClear.missionClearLst[0])["mission_name"]);
 			if (!Engine.Scenes.ContainsKey("MissionList")) Engine.Scenes["MissionList"] = () => { };
-			Click("MissionChapterClear(Clone)/btnOK");
+			Click("MissionChapterClear(Clone)/Buttons/btnOK");
 			RunUntilScene("MissionList");
+		}
+
+		static void Pause()
+		{
+			Click("btn_Pause");
+			RunUntilFound("PauseMenu/btn_Replay");
+		}
+
+		[Fact]
+		public void ThePauseMenusButtonsReplayChangeModeOpenTheTutorialListAndGoHome()
+		{
+			OpenChapter("student1@example.com", "P000001320", "voca", "C000271788", "Vocabulary");
+			RunUntil(() => Find("02Study") != null, "the first word", 30f);
+			Pause();
+			Assert.Equal(0f, Time.timeScale);
+			Assert.Equal("Vocabulary", Label("LabelGameName"));
+			Assert.Equal("1 / 2", Label("LabelChapterNumber"));
+			Assert.Equal("Everyday English 1", Label("LabelChapterName"));
+			Assert.Equal("toggle_btn_basic", Sprite("btn_Mode"));
+			Click("btn_Exit");
+			RunUntil(() => Find("PauseMenu") == null, "the menu closed");
+			Assert.Equal(1f, Time.timeScale);
+
+			// Replay loads the chapter again without its Ready-Go.
+			Pause();
+			Click("btn_Replay");
+			RunUntil(() => Sent("tp4004").Length == 2, "the chapter again", 10f);
+			RunUntil(() => Find("02Study") != null, "the first word again", 30f);
+			Assert.Null(Find("ReadyGo(Clone)"));
+
+			// Mode: asked first, then saved, and the chapter plays in the other mode (the meaning quiz first).
+			Pause();
+			Click("btn_Mode");
+			RunUntilFound("SelectWindow/OK");
+			Click("SelectWindow/OK");
+			RunUntil(() => Sent("tp1053").Any(q => "EXPERT".Equals(q["vo_game_type"])), "the mode saved");
+			Assert.Equal("EXPERT", PlayerPrefs.GetString("VOCA_MODE"));
+			RunUntil(() => Find("04Study") != null, "the meaning quiz", 30f);
+			Assert.Equal("apple", Label("04Study/Label"));
+			Assert.Contains("사과", new[] { 1, 2, 3, 4 }.Select(i => Label("04Study/_ButtonArea/Group0" + i + "/Button/Label")));
+
+			// Question: the tutorial on its own; skipping it returns to the chapter.
+			Pause();
+			Click("BtnQuestion");
+			RunUntilFound("SelectWindow/OK");
+			Click("SelectWindow/OK");
+			RunUntilScene("VocabularyTutorial");
+			RunUntilFound("Ex1Tutorial");
+			Click("SkipButton");
+			RunUntilScene("Vocabulary");
+
+			RunUntil(() => Find("04Study") != null, "the chapter", 30f);
+			Pause();
+			Click("btn_List");
+			RunUntilScene("ChapterList");
+			RunUntilFound("C000271788/TP406_ChapterMain/chaptermain");
+			Click("C000271788/TP406_ChapterMain/chaptermain");
+			RunUntilScene("Vocabulary");
+			RunUntil(() => Find("04Study") != null, "the chapter", 30f);
+			Pause();
+			Click("btn_Home");
+			RunUntilScene("Main");
 		}
 	}
 }
