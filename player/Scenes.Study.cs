@@ -7,8 +7,8 @@ namespace Player
 	{
 		/// <summary>
 		/// The parts every study scene shares. StudyPanels puts the scene's own ones in it; the rest are prefabs: the
-		/// Ready-Go intro, the try-again panel (List, Replay, Next), the item tray and its item buttons, the step result
-		/// (StepClear: OK, List, Mission, Retry), the mission chapter result, the combo and fever marks, the lost-life mark.
+		/// Ready-Go intro, the try-again panel (List, Replay, Next), the step result (StepClear: OK, List, Mission, Retry),
+		/// the mission chapter result, the combo and fever marks, the lost-life mark. The item tray is the battles' one.
 		/// </summary>
 		static partial void Study()
 		{
@@ -30,24 +30,6 @@ namespace Player
 				tryAgain.BtnList = Clicks(root, "btn_List", typeof(Study_TryAgain_EventReceiver), "btn_List");
 				tryAgain.BtnReplay = Clicks(root, "btn_Replay", typeof(Study_TryAgain_EventReceiver), "btn_Replay");
 				tryAgain.BtnNext = Clicks(root, "btn_Next", typeof(Study_TryAgain_EventReceiver), "btn_Next");
-			};
-			// The tray slides up from the bottom with the member's items; a click on its background folds it.
-			Engine.Prefabs["Prefabs/GameItemCarrier"] = root =>
-			{
-				root.tag = "GameItemCarrier";
-				Gameitem_Setting tray = Add(root, typeof(Gameitem_Setting)).GetComponent<Gameitem_Setting>();
-				tray.itemCarrier = root;
-				tray.itemBG = Child(root, "ItemBG", typeof(UISprite), typeof(BoxCollider), typeof(Gameitem_Collider));
-				tray.itemBG.GetComponent<UISprite>().spriteName = "item_tray_bg";
-				tray.ParticleCamera = Child(root, "ParticleCamera", typeof(Camera));
-			};
-			Engine.Prefabs["Prefabs/MakeItemButton"] = root =>
-			{
-				GameObject button = Child(root, "MakeItemButton", typeof(BoxCollider), typeof(itemButtonEvent));
-				Child(button, "NumBG", typeof(UISprite)).GetComponent<UISprite>().spriteName = "item_num_bg";
-				Child(button, "ItemImage", typeof(UISprite));
-				Child(button, "ItemCount", typeof(UILabel));
-				foreach (string data in new[] { "ItemSeq", "ItemEffect" }) Child(button, data, typeof(UILabel)).GetComponent<UILabel>().enabled = false;
 			};
 			Engine.Prefabs["Prefabs/StepClear"] = root =>
 			{

@@ -1,8 +1,7 @@
 // Stand-in for the job server's study codes, from data/study.json, the books of data/library.json and what the runs wrote.
 // Kept: "study_results" (shared with the library: member_no -> {chapter code: {complete_yn, starcount}}), "study_scores"
 // (chapter code -> {member_no: high score}), "last_results" (member_no -> the last chapter result), "mission_results" (a
-// mission's word results where the mission plan has none), "content_reports", "shop_held" (member_no -> {items: {item_seq:
-// count}}), the members' member_point.
+// mission's word results where the mission plan has none), "content_reports", the members' member_point.
 // tp4004  a word chapter (goods_code, chapter_code [, mission_seq]): chapter_info {chapter_number, chapter_name,
 //         total_chapter_count}, goods_info {goods_level: the letter grade of the book's level}, list [the words' fields,
 //         pass_yn in a mission]
@@ -24,9 +23,6 @@
 // tp4080  the book's result for a kind (goods_code, chap_serv_type): list (ranking by the sum of the kind's high scores),
 //         complete_yn (every chapter of the kind done), sample_yn, recommend_yn, goods_name, starcount (the average), and the
 //         k_proc, k_yn, k_chapter_code of tp4070
-// tp1111  the member's items for the study or battle tray: item_type (1 study, 2 battle), chap_serv_type; list [{item_seq,
-//         item_effect, item_count}]
-// tp1113  uses one item_seq (refused when none is left)
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -47,7 +43,6 @@ namespace GameServer {
             var last = Kept("last_results", new Hashtable());
             var missionResults = Kept("mission_results", new Hashtable());
             var reports = Kept("content_reports", new ArrayList());
-            var held = Kept("shop_held", Merge((Hashtable)data["held"], new Hashtable()));
             long N(Hashtable h, string key) => h == null || h[key] == null ? 0 : Convert.ToInt64(Convert.ToDouble(h[key].ToString()));
             Hashtable Of(Hashtable h, string key) => h[key] as Hashtable ?? (Hashtable)(h[key] = new Hashtable());
 
@@ -228,24 +223,6 @@ namespace GameServer {
                     return played.Count == 0 ? (long?)null : played.Sum(c => N(Of(scores, S(c, "chapter_code")), x));
                 });
                 return Progress(m, b, a);
-            };
-            jobs["tp1111"] = q => {
-                Hashtable m = SessionMember(q);
-                if (m == null) return Fail("9001", "Please log in again.");
-                ServiceKinds.TryGetValue(S(q, "chap_serv_type"), out string kind);
-                var list = new ArrayList();
-                foreach (Hashtable i in (ArrayList)data["items"])
-                    if (S(i, "item_type").Split(',').Contains(S(q, "item_type")) && kind != null && S(i, kind + "_yn") == "Y")
-                        list.Add(new Hashtable { { "item_seq", i["item_seq"] }, { "item_effect", i["item_effect"] }, { "item_count", N(Of(Of(held, S(m, "member_no")), "items"), S(i, "item_seq")) } });
-                return Ok(new Hashtable { { "list", list } });
-            };
-            jobs["tp1113"] = q => {
-                Hashtable m = SessionMember(q);
-                if (m == null) return Fail("9001", "Please log in again.");
-                Hashtable items = Of(Of(held, S(m, "member_no")), "items");
-                if (N(items, S(q, "item_seq")) <= 0) return Fail("1113", "You have none of this item left.");
-                items[S(q, "item_seq")] = N(items, S(q, "item_seq")) - 1;
-                return Ok(new Hashtable());
             };
         }
     }
