@@ -250,5 +250,87 @@ namespace Game.Tests
 			Click("btn_Home");
 			RunUntilScene("Main");
 		}
+
+		static void CloseAlert()
+		{
+			Click("AlertWindow/OK");
+			Assert.True(Engine.RunUntil(() => Find("AlertWindowController(Clone)") == null, 5f), "the alert closed");
+		}
+
+		[Fact]
+		public void TheErrorReportAsksForACategoryAndATextThenSendsThemAndCloses()
+		{
+			OpenChapter("student1@example.com", "P000001320", "voca", "C000271788", "Vocabulary");
+			RunUntil(() => Find("02Study") != null, "the first word", 30f);
+			Pause();
+			Click("btn_Report");
+			RunUntilFound("ErrorReport/TextInput");
+			Click("btn_ErrReportOK");
+			RunUntilFound("AlertMsgLabel");
+			Assert.Equal("Please choose what is wrong.", Label("AlertMsgLabel"));
+			CloseAlert();
+			Click("ErrPopUpList");
+			Click("4. Wrong picture");
+			Assert.Equal("4. Wrong picture", Label("ErrPopUpList/Label"));
+			Click("btn_ErrReportOK");
+			RunUntilFound("AlertMsgLabel");
+			Assert.Equal("Please describe the problem.", Label("AlertMsgLabel"));
+			CloseAlert();
+			Assert.Empty(Sent("tp4030"));
+
+			Find("ErrorReport/TextInput").GetComponent<UIInput>().text = "The picture shows a pear.";
+			Click("btn_ErrReportOK");
+			RunUntil(() => Find("ErrorReport") == null && Find("PauseMenu") == null, "the report and the menu closed");
+			Hashtable report = Assert.Single(Sent("tp4030"));
+			Assert.Equal("P000001320", report["goods_code"]);
+			Assert.Equal("C000271788", report["chapter_code"]);
+			Assert.Equal("VO", report["chap_serv_type"]);
+			Assert.Equal("G", report["division"]);
+			Assert.Equal("The picture shows a pear.", report["report_content"]);
+			Assert.Equal(1f, Time.timeScale);
+		}
+
+		[Fact]
+		public void AMissingWordSoundSendsTheReportItselfAndReturnsToTheLibrary()
+		{
+			OpenChapter("student1@example.com", "P000001320", "voca", "C000271789", "Vocabulary");
+			System.IO.File.Delete(Consts.contentsRootPath + "P000001320/S27178902.mp3");
+			RunUntil(() => Find("AlertMsgLabel") != null && Label("AlertMsgLabel") == "The sound file could not be played.", "the sound error", 30f);
+			Click("AlertWindow/OK");
+			RunUntilScene("Library");
+			Hashtable report = Assert.Single(Sent("tp4030"));
+			Assert.Equal("S", report["division"]);
+			Assert.Equal("MP3 Not found.", report["report_content"]);
+			Assert.Equal("C000271789", report["chapter_code"]);
+		}
+
+		[Fact]
+		public void AnItemFromTheTrayTakesEffectAndIsCountedDownUntilNoneIsLeft()
+		{
+			OpenChapter("student1@example.com", "P000001320", "voca", "C000271788", "Vocabulary");
+			RunUntilFound("MakeItemButton(Clone)/MakeItemButton/ItemCount");
+			Assert.Equal("ITM001", Find("ItemEffect").GetComponent<UILabel>().text);
+			Assert.Equal("2", Label("ItemCount"));
+			Assert.Equal("ico_sharp_heart_off", Sprite("ItemImage"));
+			Assert.Equal("VO", Sent("tp1111").Last()["chap_serv_type"]);
+			Spell("", "사과");
+
+			Click("btnItem");
+			Assert.Equal("btn_item_on", Sprite("btnItem/Background"));
+			Click("MakeItemButton(Clone)/MakeItemButton");
+			RunUntil(() => Label("ItemCount") == "1", "the count lowered");
+			Assert.Equal(4, Study_TimeGauage_Manager.iLifeCount);
+			Assert.Equal("icon_educombo_num1", Sprite("OverLife/Sprite_Num"));
+			Assert.Equal("1", Sent("tp1113").Last()["item_seq"]);
+
+			// Two clicks before the answer: the last item is used, and the second finds none left.
+			GameObject button = Find("MakeItemButton(Clone)/MakeItemButton");
+			GamePlayer.Click(button);
+			GamePlayer.Click(button);
+			RunUntil(() => Find("AlertMsgLabel") != null, "the server's refusal");
+			Assert.Equal("A system error occurred. Please try again later.", Label("AlertMsgLabel"));
+			Assert.Null(Find("ItemCount"));
+			Assert.Equal(5, Study_TimeGauage_Manager.iLifeCount);
+		}
 	}
 }
