@@ -21,6 +21,9 @@ namespace Game.Tests
 		{
 			Microphone(speaking: true);
 			OpenChapter("student1@example.com", "P000001320", "voca", "C000271788", "Vocabulary");
+			RunUntil(() => Find("ReadyGo(Clone)/ChapterNameLabel") != null, "Ready-Go");
+			Assert.Equal("Food", Label("ReadyGo(Clone)/ChapterNameLabel"));
+			Assert.Equal("1", Label("ReadyGo(Clone)/ChapterLabel"));
 			RunUntil(() => Find("02Study") != null, "the first word's example", 30f);
 			Assert.Equal("I eat an apple.", Label("02Study/EngDescription"));
 			string[][] words = { new[] { "apple", "사과" }, new[] { "bread", "빵" }, new[] { "water", "물" }, new[] { "milk", "우유" }, new[] { "egg", "달걀" } };
