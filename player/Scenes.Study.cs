@@ -73,7 +73,8 @@ namespace Player
 			foreach (string mark in new[] { "Combo", "ComboLabel", "ComboPlus", "Fever" })
 			{
 				string sprite = mark == "Combo" ? "icon_educombo" : mark == "ComboPlus" ? "icon_educombo_plus" : mark == "Fever" ? "icon_edufever" : string.Empty;
-				Engine.Prefabs["Prefabs/" + mark] = root => Add(root, typeof(UISprite), typeof(ComboStartNDestroy)).GetComponent<UISprite>().spriteName = sprite;
+				Engine.Prefabs["Prefabs/" + mark] = root =>
+					Add(root, typeof(UISprite), mark == "Fever" ? typeof(FeverStartNDestroy) : typeof(ComboStartNDestroy)).GetComponent<UISprite>().spriteName = sprite;
 			}
 			Engine.Prefabs["Prefabs/Study_Time_Gauage_Minus_Life"] = root =>
 				Add(root, typeof(UISprite), typeof(Study_TimeGauage_MinusLife)).GetComponent<UISprite>().spriteName = "icon_heart_minus";
