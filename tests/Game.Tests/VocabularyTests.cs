@@ -173,6 +173,7 @@ namespace Game.Tests
 			Assert.Equal("5", saved["starcount"].ToString());
 			Assert.Equal("result_mission_pass", Sprite("IconFailPass"));
 			Assert.Null(Find("btn_mission_retry"));
+			Click("btnOK");
 
 			// The next word's time runs out: its result fails and offers a retry.
 			RunUntil(() => Find("05Study") != null && Label("05Study/MeanLabel") == "선생님", "the next word", 30f);
