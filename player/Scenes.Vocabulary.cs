@@ -22,22 +22,22 @@ namespace Player
 				voca.statusBtn = Find(voca.gameObject, "StatusButton");
 				voca.statusSprite = Find(voca.gameObject, "StatusIcon").GetComponent<UISprite>();
 
-				GameObject root = Step(content, "01Study", typeof(VocaListenToStudy01), "Description");
+				GameObject root = Step(content, "01Study", typeof(VocaListenToStudy01), "Label", "Description");
 				voca.originLabel = Child(root, "Origin", typeof(UILabel)).GetComponent<UILabel>();
 				voca.synonymLabel = Child(root, "Synonym", typeof(UILabel)).GetComponent<UILabel>();
-				GameObject example = Step(content, "02Study", typeof(VocaListenToStudy02), "EngDescription", "HDescription");
+				GameObject example = Step(content, "02Study", typeof(VocaListenToStudy02), "Label", "EngDescription", "HDescription");
 				Child(example, "Picture", typeof(UITexture), typeof(VocaLoadTexture));
 				voca.EngDescription = Find(example, "EngDescription").GetComponent<UILabel>();
 				voca.HDescription = Find(example, "HDescription").GetComponent<UILabel>();
-				GameObject meaning = Step(content, "03Study", typeof(VocaListen), "Description", "Synonym");
+				GameObject meaning = Step(content, "03Study", typeof(VocaListen), "Label", "Description", "Synonym");
 				meaning.GetComponent<VocaListen>().slider = Child(meaning, "Slider", typeof(UISlider)).GetComponent<UISlider>();
 				voca.synonymLabelStudy03 = Find(meaning, "Synonym").GetComponent<UILabel>();
-				GameObject quiz = Step(content, "04Study", null);
+				GameObject quiz = Step(content, "04Study", null, "Label");
 				Marks(quiz, "_AnswerImg", "_IncorrectImg");
 				GameObject area = Child(quiz, "_ButtonArea");
 				for (int i = 1; i <= 4; i++)
 					Child(Clicks(Child(area, "Group0" + i), "Button", typeof(VocaClickEventReceiver), "RE0" + i, "target"), "Label", typeof(UILabel));
-				GameObject spell = Step(content, "05Study", null);
+				GameObject spell = Step(content, "05Study", null, "Label");
 				voca.Spell_Answer_Label = Child(spell, "AnswerLabel", typeof(UILabel)).GetComponent<UILabel>();
 				for (int i = 1; i <= 2; i++)
 					Marks(Child(Clicks(spell, "AnswerBtn0" + i, typeof(VocaClickEventReceiver), "Answer_BTN0" + i, "target"), "Label", typeof(UILabel)).transform.parent.gameObject, "o", "x");
@@ -60,7 +60,7 @@ namespace Player
 				voca.statusBtn = Find(voca.gameObject, "StatusButton");
 				voca.statusSprite = Find(voca.gameObject, "StatusIcon").GetComponent<UISprite>();
 				foreach (string unused in new[] { "01Study", "02Study", "04Study", "06Study" }) Step(content, unused, null);
-				GameObject meaning = Step(content, "03Study", typeof(VocaMissionListen), "Description", "Synonym");
+				GameObject meaning = Step(content, "03Study", typeof(VocaMissionListen), "Label", "Description", "Synonym");
 				meaning.GetComponent<VocaMissionListen>().slider = Child(meaning, "Slider", typeof(UISlider)).GetComponent<UISlider>();
 				voca.synonymLabelStudy03 = Find(meaning, "Synonym").GetComponent<UILabel>();
 				GameObject spell = Step(content, "05Study", typeof(VocaListenHelper));
@@ -133,12 +133,11 @@ namespace Player
 			return root;
 		}
 
-		/// <summary>A study step, hidden: its script, the word ("Label") and its other labels.</summary>
+		/// <summary>A study step, hidden: its script and its labels (the word's is "Label").</summary>
 		static GameObject Step(GameObject parent, string name, Type script, params string[] labels)
 		{
 			GameObject step = Child(parent, name);
 			if (script != null) Add(step, script);
-			Child(step, "Label", typeof(UILabel));
 			foreach (string label in labels) Child(step, label, typeof(UILabel));
 			step.SetActive(false);
 			return step;
@@ -206,8 +205,8 @@ namespace Player
 			Clicks(root, "SkipButton", typeof(VocaTutorialClickEventReceiver), "SKIP_BTN");
 			GameObject panel = Child(root, "TutorialPanel");
 
-			Step(panel, "_Study02", typeof(VocaTutorialListenToStudy02), "EngDescription");
-			GameObject meaning = Step(panel, "_Study03", typeof(VocaTutorialListen), "Description");
+			Step(panel, "_Study02", typeof(VocaTutorialListenToStudy02), "Label", "EngDescription");
+			GameObject meaning = Step(panel, "_Study03", typeof(VocaTutorialListen), "Label", "Description");
 			meaning.GetComponent<VocaTutorialListen>()._slider = Child(meaning, "Slider", typeof(UISlider)).GetComponent<UISlider>();
 			GameObject quiz = Step(panel, "_Study04", null);
 			Marks(quiz, "_AnswerImg", "_IncorrectImg");
@@ -217,7 +216,7 @@ namespace Player
 			Find(quiz, "Group02").transform.Find("Button/Label").GetComponent<UILabel>().text = "고양이";
 			Find(quiz, "Group03").transform.Find("Button/Label").GetComponent<UILabel>().text = "사자";
 			Find(quiz, "Group04").transform.Find("Button/Label").GetComponent<UILabel>().text = "곰";
-			GameObject spell = Step(panel, "_Study05", null);
+			GameObject spell = Step(panel, "_Study05", null, "Label");
 			tutorial.Spell_Answer_Label = Child(spell, "AnswerLabel", typeof(UILabel)).GetComponent<UILabel>();
 			for (int i = 1; i <= 2; i++)
 				Marks(Child(Clicks(spell, "AnswerBtn0" + i, typeof(VocaTutorialSEQEventReceiver), "Answer_BTN0" + i), "Label", typeof(UILabel)).transform.parent.gameObject, "o", "x");

@@ -71,12 +71,12 @@ namespace GameServer {
                 return a;
             }
             // The mission's word rows: from the member's mission plan when it holds the mission, else kept here.
-            (Hashtable mission, Hashtable chapter, ArrayList rows) Mission(Hashtable m, string seq, Hashtable c) {
+            (Hashtable mission, ArrayList rows) Mission(Hashtable m, string seq, Hashtable c) {
                 foreach (Hashtable day in (saved["missions"] as Hashtable ?? new Hashtable())[S(m, "member_no")] as ArrayList ?? new ArrayList())
                     foreach (Hashtable mission in (ArrayList)day["missions"])
                         if (S(mission, "mission_seq") == seq)
                             foreach (Hashtable chap in (ArrayList)mission["chap_list"])
-                                if (S(chap, "chapter_code") == S(c, "chapter_code")) return (mission, chap, (ArrayList)chap["sent_list"]);
+                                if (S(chap, "chapter_code") == S(c, "chapter_code")) return (mission, (ArrayList)chap["sent_list"]);
                 Hashtable kept = Of(Of(missionResults, S(m, "member_no")), seq);
                 var rows = kept[S(c, "chapter_code")] as ArrayList;
                 if (rows == null) {
@@ -84,7 +84,7 @@ namespace GameServer {
                     foreach (Hashtable s in (ArrayList)c["sentences"]) rows.Add(new Hashtable { { "chap_sent_cd", s["chap_sent_cd"] }, { "pass_yn", "N" }, { "sent_starcount", 0L } });
                     kept[S(c, "chapter_code")] = rows;
                 }
-                return (null, null, rows);
+                return (null, rows);
             }
 
             jobs["tp4004"] = q => {
@@ -162,7 +162,7 @@ namespace GameServer {
                 if (m == null) return Fail("9001", "Please log in again.");
                 Hashtable c = b == null ? null : StudyKinds.SelectMany(k => Chapters(b, k)).FirstOrDefault(x => S(x, "chapter_code") == S(q, "chapter_code"));
                 if (c == null) return Fail("4004", "The chapter was not found.");
-                var (mission, chap, rows) = Mission(m, S(q, "mission_seq"), c);
+                var (mission, rows) = Mission(m, S(q, "mission_seq"), c);
                 Hashtable row = rows.Cast<Hashtable>().FirstOrDefault(r => S(r, "chap_sent_cd") == S(q, "chap_sent_cd"));
                 if (row == null) return Fail("4026", "The word is not in the mission.");
                 long basic = mission != null && mission["basic_starcount"] != null ? N(mission, "basic_starcount") : N(data, "basic_starcount");
@@ -172,8 +172,8 @@ namespace GameServer {
                 row["sent_starcount"] = Math.Max(N(row, "sent_starcount"), N(q, "starcount"));
                 row["high_score"] = Math.Max(N(row, "high_score"), N(q, "score"));
                 bool chapterPass = rows.Cast<Hashtable>().All(r => S(r, "pass_yn") == "Y");
-                if (chap != null) chap["pass_yn"] = chapterPass ? "Y" : "N";
-                bool missionPass = mission == null ? chapterPass : ((ArrayList)mission["chap_list"]).Cast<Hashtable>().All(x => S(x, "pass_yn") == "Y");
+                bool missionPass = mission == null ? chapterPass : ((ArrayList)mission["chap_list"]).Cast<Hashtable>()
+                    .All(x => ((ArrayList)x["sent_list"]).Cast<Hashtable>().All(r => S(r, "pass_yn") == "Y"));
                 if (chapterPass && !chapterWas) m["member_point"] = N(m, "member_point") + N(data, "chap_reward_point") + (missionPass ? N(data, "mission_reward_point") : 0);
                 return Ok(new Hashtable { { "high_score", row["high_score"].ToString() }, { "mission_info", new Hashtable {
                     { "basic_starcount", basic.ToString() }, { "pass_yn", pass ? "Y" : "N" }, { "chap_pass_yn", chapterPass ? "Y" : "N" },

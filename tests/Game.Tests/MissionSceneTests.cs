@@ -213,7 +213,6 @@ namespace Game.Tests
 		[Fact]
 		public void AMissionChapterListsItsSentencesItsListButtonReturnsAndASentenceStartsTheMissionsStudy()
 		{
-			var log = new List<string>();
 			OpenMission("student1@example.com");
 			OpenDay(DateTime.Today);
 			Click("chapterItem0");
@@ -236,13 +235,12 @@ namespace Game.Tests
 			RunUntilScene("MissionChapterList");
 			RunUntil(() => Find("S27178802") != null, "the chapter's sentences");
 
-			Engine.Log = (type, text) => log.Add(text);
 			Click("S27178802/chaptermain");
 			Hashtable values = ValueManager.getInstance.hashValue;
 			Assert.Equal(new object[] { Today + "01", "P000001320", "C000271788", "S27178802", "voca" },
 				new[] { "mission_seq", "goods_code", "chapter_code", "sentence_code", "study_kind" }.Select(k => values[k]).ToArray());
 			RunUntilScene("StudyManager");
-			RunUntil(() => log.Any(l => l.Contains("'VocaMission'")), "the mission's study scene");
+			RunUntilScene("VocaMission");
 		}
 	}
 }

@@ -156,41 +156,65 @@ namespace Game.Tests
 			RunUntilFound("StepClear(Clone)");
 		}
 
+		/// <summary>From Main, today's missions (on a Sunday the screen opens on the next week), their first chapter and one of its words.</summary>
+		void OpenTodaysMissionWord(string word)
+		{
+			Click("MissionBtn");
+			RunUntilScene("Mission");
+			MissionMultiscreen screen = Find("MissionMultiscreen").GetComponent<MissionMultiscreen>();
+			if (!screen.MissionMain.activeSelf) Click("MissionButton");
+			GameObject[] days = screen.MissionMain.GetComponent<MissionMainDaySetting>().DayButtons;
+			var today = new Hashtable { { "mission_date", System.DateTime.Today.ToString("yyyyMMdd") } };
+			System.Func<GameObject> day = () => days.FirstOrDefault(d => d.GetComponent<MissionWeekDayButtonSetting>().isSameDate(today));
+			RunUntil(() => days[0].GetComponent<MissionWeekDayButtonSetting>().DayLabel.text != "", "the week's days");
+			if (day() == null) Click("DayLeft");
+			RunUntil(() => day() != null, "today");
+			Click(day().name);
+			RunUntilScene("MissionList");
+			RunUntilFound("chapterItem0");
+			Click("chapterItem0");
+			RunUntilScene("MissionChapterList");
+			RunUntilFound(word + "/chaptermain");
+			Click(word + "/chaptermain");
+			RunUntilScene("VocaMission");
+		}
+
 		[Fact]
 		public void AMissionDrillsEachWordToItsStepResultAndATimeoutFailsIt()
 		{
-			OpenChapter("student1@example.com", "P000001320", "voca", "C000271789", "Vocabulary");
-			ValueManager.getInstance.hashValue["mission_seq"] = "3";
-			CommonFunction.SentenceSelectClick();
-			RunUntilScene("VocaMission");
-			RunUntil(() => Sent("tp4004").Any(q => "3".Equals(q["mission_seq"])), "the mission's words");
-			RunUntil(() => Find("05Study") != null, "the first word's spelling", 30f);
-			Assert.Equal("가르치다", Label("05Study/MeanLabel"));
+			OpenChapter("student1@example.com", "P000001320", "voca", "C000271788", "Vocabulary");
+			new CommonFunction().NetworkFailMainGo();
+			RunUntilScene("Main");
+			// Today's first mission: the Food chapter, whose apple is passed already.
+			OpenTodaysMissionWord("S27178802");
+			string seq = System.DateTime.Today.ToString("yyyyMMdd") + "01";
+			RunUntil(() => Sent("tp4004").Any(q => seq.Equals(q["mission_seq"])), "the mission's words");
+			RunUntil(() => Find("05Study") != null, "the word's spelling", 30f);
+			Assert.Equal("빵", Label("05Study/MeanLabel"));
 			Assert.Null(Find("btnItem"));
-			Drill("teach", "가르치다");
+			Drill("bread", "빵");
 			Hashtable saved = Sent("tp4026").Last();
-			Assert.Equal("S27178901", saved["chap_sent_cd"]);
+			Assert.Equal("S27178802", saved["chap_sent_cd"]);
 			Assert.Equal("5", saved["starcount"].ToString());
 			Assert.Equal("result_mission_pass", Sprite("IconFailPass"));
 			Assert.Null(Find("btn_mission_retry"));
 			Click("btnOK");
 
 			// The next word's time runs out: its result fails and offers a retry.
-			RunUntil(() => Find("05Study") != null && Label("05Study/MeanLabel") == "선생님", "the next word", 30f);
+			RunUntil(() => Find("05Study") != null && Label("05Study/MeanLabel") == "물", "the next word", 30f);
 			RunUntil(() => Sent("tp4026").Length == 2, "the failed word's result", 120f);
 			Assert.Equal("0", Sent("tp4026")[1]["starcount"].ToString());
 			RunUntilFound("btn_mission_retry");
 			Assert.Equal("result_mission_fail", Sprite("IconFailPass"));
 			Click("btn_mission_retry");
-			Drill("teacher", "선생님");
-			Drill("teaching", "가르침");
-			// The last word passes the chapter: the mission's result, then back to the mission list.
-			RunUntilFound("MissionChapterClear(Clone)/Buttons/btnOK");
-			Assert.Null(Find("MissionChapterClear(Clone)/Buttons/btnNext"));
-			Assert.Equal("Mission 3", ((IDictionary)MissionChapterClear.missionClearLst[0])["mission_name"]);
-			if (!Engine.Scenes.ContainsKey("MissionList")) Engine.Scenes["MissionList"] = () => { };
-			Click("MissionChapterClear(Clone)/Buttons/btnOK");
+			Drill("water", "물");
+			// The chapter's last word passes it (not yet the mission, whose sentence chapter is left): its result, then the list.
+			RunUntilFound("MissionChapterClear(Clone)/Buttons/btnList");
+			Assert.Null(Find("MissionChapterClear(Clone)/Buttons/btnOK"));
+			Click("MissionChapterClear(Clone)/Buttons/btnList");
 			RunUntilScene("MissionList");
+			RunUntilFound("chapterItem0");
+			Assert.Equal("3/3", Find("chapterItem0").GetComponent<MissionListChapterItem>().SentenceCount.text);
 		}
 
 		static void Pause()
