@@ -9,7 +9,7 @@ namespace Player
 		/// total score and the stars, the new-record mark, the chapter's ranking (BattleRanking), previous / next / list,
 		/// and the book's study kinds (each with its progress, "education_clear" when all done) paged by two arrows; the
 		/// ranking-change popup is a prefab. ServiceClear: "UIRootEducationClear" (tag RootEducationClear) with the study
-		/// kind's title, the book's name and badge, its stars, ranking and study kinds, and the close button (to the book).
+		/// kind's title, the book's name, cover and badge, its stars, ranking and study kinds, and the close button (to the book).
 		/// </summary>
 		static partial void ChapterClear()
 		{
@@ -39,6 +39,7 @@ namespace Player
 				GameObject name = Child(root, "txt_goods_name", typeof(UILabel), typeof(MessageSettingText));
 				name.GetComponent<MessageSettingText>().key_name = "goods_name";
 				clear.books = Child(root, "BookBadge", typeof(UISprite)).GetComponent<UISprite>();
+				Texture(Child(root, "BookCover"), "goods_image");
 				Child(root, "TP407_StarCount");
 				clear.RankingList = RankingList(root);
 				// CommonClickReceiver reads its button's grandparent first.
