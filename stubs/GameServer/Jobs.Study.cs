@@ -43,7 +43,7 @@ namespace GameServer {
             var last = Kept("last_results", new Hashtable());
             var missionResults = Kept("mission_results", new Hashtable());
             var reports = Kept("content_reports", new ArrayList());
-            long N(Hashtable h, string key) => h == null || h[key] == null ? 0 : Convert.ToInt64(Convert.ToDouble(h[key].ToString()));
+            long N(Hashtable h, string key) => h == null || h[key] == null ? 0 : Convert.ToInt64(Convert.ToDouble(h[key].ToString(), System.Globalization.CultureInfo.InvariantCulture));
             Hashtable Of(Hashtable h, string key) => h[key] as Hashtable ?? (Hashtable)(h[key] = new Hashtable());
 
             Hashtable Book(Hashtable q) => books.FirstOrDefault(b => S(b, "goods_code") == S(q, "goods_code"));
@@ -143,13 +143,13 @@ namespace GameServer {
             jobs["tp4025"] = q => {
                 if (SessionMember(q) == null) return Fail("9001", "Please log in again.");
                 byte[] wav = (q["file"] as Hashtable)?["data"] as byte[];
-                int data_ = -1;
+                int pcm = -1;
                 for (int i = 12; wav != null && i + 8 <= wav.Length; i += 8 + BitConverter.ToInt32(wav, i + 4))
-                    if (System.Text.Encoding.ASCII.GetString(wav, i, 4) == "data") { data_ = i + 8; break; }
-                if (data_ < 0 || BitConverter.ToInt16(wav, 34) != 16) return Fail("4025", "The recording could not be read.");
+                    if (System.Text.Encoding.ASCII.GetString(wav, i, 4) == "data") { pcm = i + 8; break; }
+                if (pcm < 0 || BitConverter.ToInt16(wav, 34) != 16) return Fail("4025", "The recording could not be read.");
                 int channels = Math.Max(1, (int)BitConverter.ToInt16(wav, 22)), frame = Math.Max(1, BitConverter.ToInt32(wav, 24) / 50) * channels;
                 int frames = 0, loud = 0;
-                for (int start = data_; start + frame * 2 <= wav.Length; start += frame * 2, frames++) {
+                for (int start = pcm; start + frame * 2 <= wav.Length; start += frame * 2, frames++) {
                     double sum = 0;
                     for (int i = 0; i < frame; i++) { double v = BitConverter.ToInt16(wav, start + i * 2) / 32768.0; sum += v * v; }
                     if (Math.Sqrt(sum / frame) > 0.02) loud++;
