@@ -99,6 +99,8 @@ namespace Player
 			Study();
 			Vocabulary();
 			ChapterClear();
+			Speaking();
+			SpeedVoca();
 
 			Engine.Prefabs["Prefabs/UserNationChoice"] = root =>
 			{
@@ -179,6 +181,8 @@ namespace Player
 		static partial void Study();
 		static partial void Vocabulary();
 		static partial void ChapterClear();
+		static partial void Speaking();
+		static partial void SpeedVoca();
 
 		/// <summary>The Login scene's controller, with the login form under "UI Root (2D)" and the buttons bound to it.</summary>
 		static void LoginRoot(GameObject login)

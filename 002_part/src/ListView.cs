@@ -56,6 +56,7 @@ public class ListView : MonoBehaviour
         {            
             Hashtable parendData = _list[index] as Hashtable;
             IList childData = parendData.getObject("sent_list", null) as IList;
+            item.Target.name = parendData.getObject("chapter_code", string.Empty).ToString();
             item.Target.GetComponent<TP406_SentenceMainGrid_New>().Chapter_code = parendData.getObject("chapter_code", string.Empty).ToString();
             item.Target.GetComponent<TP406_SentenceMainGrid_New>().Chapter_no = parendData.getObject("chapter_no", string.Empty).ToString();
             item.Target.GetComponent<TP406_SentenceMainGrid_New>().CurrentHeight = (float)parendData.getObject("CurrentHeight", 0f);

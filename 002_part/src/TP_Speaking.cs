@@ -62,7 +62,7 @@ public class TP_Speaking : MonoBehaviour
     private string chapter_code = "";
     private string sentence_code = "";
     private AudioSource SampleSource; // 샘플 음원
- 	private StudyRunTimeCalculator _runtime;//스피킹 날짜 체크
+ 	private StudyRunTimeCalculator _runtime = new StudyRunTimeCalculator();//스피킹 날짜 체크
 	
     private bool RecordPlayCompleteFlag = false;
     private Hashtable hashResult = new Hashtable();
@@ -138,6 +138,7 @@ public class TP_Speaking : MonoBehaviour
         ListenExplain.SetActive(false);
 
         _commonFunction.GameButtonSetting(); // 게임 버튼들 (설정, 재시작, 안내, 정지등)
+        interfase_IMicrophoneHelper = GameObject.Find("MicrophoneObject").GetComponent<MicrophoneHelper>();
 
         BackgroundBottomHidden = GameObject.Find("hidden_background_bottom");
         BackgroundTopHidden = GameObject.Find("hidden_background_top");
@@ -273,7 +274,6 @@ float tmp;
     //================================================================================================================================
     private void GameStart()
     {
-    	interfase_IMicrophoneHelper = GameObject.Find("MicrophoneObject").GetComponent<MicrophoneHelper>();
 		if(!(interfase_IMicrophoneHelper.GetMicCheck())) {
 			NoMic();
 			return;

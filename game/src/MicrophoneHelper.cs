@@ -5,7 +5,8 @@ using UnityEngine;
 /// Records the learner on "MicrophoneObject" and plays the recording back through its AudioSource.
 /// Times are in seconds: Recording(n) records n seconds, Recording_Play(n) ends the recording and
 /// plays its first n seconds, and SilenceGapAudioClip gives the played part with the silence before
-/// and after the voice cut down to a short gap, for the upload.
+/// and after the voice cut down to a short gap, for the upload. The end of a recording and of a playback
+/// go to the scene's script on its root (TP_Speaking) as SpeechRecordSave and SpeechRecordPlayComplete.
 /// </summary>
 public class MicrophoneHelper : MonoBehaviour, IMicrophoneHelper
 {
@@ -40,6 +41,7 @@ public class MicrophoneHelper : MonoBehaviour, IMicrophoneHelper
 	{
 		yield return new WaitForSeconds(nTime);
 		Microphone.End(null);
+		transform.root.gameObject.SendMessage("SpeechRecordSave", SendMessageOptions.DontRequireReceiver);
 	}
 
 	public void Recording_Play(int nTime)
@@ -56,6 +58,14 @@ public class MicrophoneHelper : MonoBehaviour, IMicrophoneHelper
 		playClip = Cut(recClip, 0, Mathf.Min(nTime * recClip.frequency, recClip.samples));
 		source.clip = playClip;
 		source.Play();
+		StartCoroutine(PlayEnd());
+	}
+
+	IEnumerator PlayEnd()
+	{
+		while (source.isPlaying)
+			yield return null;
+		transform.root.gameObject.SendMessage("SpeechRecordPlayComplete", SendMessageOptions.DontRequireReceiver);
 	}
 
 	public void RecordingSound_Stop()

@@ -52,6 +52,7 @@ namespace GameServer {
             LibraryJobs(dataDir); MissionJobs(dataDir); RankingJobs(dataDir); MessageJobs(dataDir);
             FriendJobs(dataDir); ShopJobs(dataDir); BattleLobbyJobs(dataDir); MyOptionJobs(dataDir);
             StudyJobs(dataDir);
+            SpeakingJobs(dataDir);
             memberDefaults = (Hashtable)me["defaults"];
             foreach (Hashtable m in (ArrayList)me["list"]) members.Add(Merge(memberDefaults, m));
             members = Kept("members", members);
@@ -82,6 +83,7 @@ namespace GameServer {
         partial void BattleLobbyJobs(string dataDir);
         partial void MyOptionJobs(string dataDir);
         partial void StudyJobs(string dataDir);
+        partial void SpeakingJobs(string dataDir);
 
         public void Start(int port = 0) {
             for (int tries = 0; ; tries++) {

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Microphone: one device, which records silence, or the WAV file named by the setting PLAYER_MICROPHONE_WAV.
+// Stand-in for Unity's Microphone: one device, which records silence, or the WAV file named by the setting PLAYER_MICROPHONE_WAV ("none": no device).
 using System;
 using System.IO;
 using System.Text;
@@ -11,7 +11,7 @@ namespace UnityEngine
 		static float started;
 		static bool loop, recording;
 
-		public static string[] devices { get { return new[] { "Microphone" }; } }
+		public static string[] devices { get { return Environment.GetEnvironmentVariable("PLAYER_MICROPHONE_WAV") == "none" ? new string[0] : new[] { "Microphone" }; } }
 
 		/// <summary>Records into a new mono clip of lengthSec seconds; what End has not reached by then stays silent (unscaled game time).</summary>
 		public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency)

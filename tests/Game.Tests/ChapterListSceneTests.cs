@@ -150,7 +150,7 @@ namespace Game.Tests
 			ShowsChapters("C000060601:open", "C000060607:locked", "C000060608:open");
 			OpenChapters("P000000039", "Speaking Starter");
 			Tab("lc");
-			ShowsChapters("C000003848:open", "C000003849:open");
+			ShowsChapters("C000003847:open", "C000003849:open");
 		}
 
 		[Fact]

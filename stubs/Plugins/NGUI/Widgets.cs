@@ -13,8 +13,13 @@ public abstract class UIWidget : MonoBehaviour
 
 	public float alpha { get { return color.a; } set { color.a = value; } }
 
-	/// <summary>Whether the widget shows: set by its panel from alpha and clipping (UIPanel.Refresh, each LateUpdate).</summary>
-	public bool isVisible { get; internal set; } = true;
+	/// <summary>Whether the widget shows: set by its panel from alpha and clipping (UIPanel.Refresh, each LateUpdate); a disabled panel draws none.</summary>
+	public bool isVisible
+	{
+		get { UIPanel panel = NGUITools.FindInParents<UIPanel>(gameObject); return mVisible && (panel == null || panel.enabled); }
+		internal set { mVisible = value; }
+	}
+	bool mVisible = true;
 
 	/// <summary>Size before the transform's scale: 1×1 for sprites and textures, whose scale is their size in pixels.</summary>
 	public virtual Vector2 relativeSize { get { return Vector2.one; } }
