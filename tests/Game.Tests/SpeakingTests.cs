@@ -81,15 +81,16 @@ namespace Game.Tests
 			Microphone(speaking: false);
 			OpenChapter("student1@example.com", "P000001320", "speak", "C000271792", "Speaking");
 			Ready();
+			Click("btn_play");
 			Click("btn_read_show");
 			Assert.Equal("1", PlayerPrefs.GetString("read_show"));
 			Assert.Equal("0", PlayerPrefs.GetString("sentence_show"));
-			Click("btn_play");
 			RunUntil(() => Sent("tp4020").Length == 2, "the second recording", 40f);
 			Assert.Equal("icon_heart_off", Find("Life01").GetComponent<UISprite>().spriteName);
 			Assert.Equal(new[] { "S27179201", "S27179201" }, Sent("tp4020").Select(s => s["chap_sent_cd"]));
 			Assert.Equal("y", Sent("tp4020")[0]["explain_yn"]);
-			Assert.Equal("N", Sent("tp4020")[0]["hint_yn"]);
+			Assert.Equal("btn_read_show_on", Find("btn_read_show/Background").GetComponent<UISprite>().spriteName);
+			Assert.Equal("btn_sentence_show_off", Find("btn_sentence_show/Background").GetComponent<UISprite>().spriteName);
 			RunUntil(() => Find("Study_TryAgain(Clone)") != null, "try again", 40f);
 			Assert.Equal("-10", Find("Study_TryAgain(Clone)").GetComponent<Study_TryAgain_Manager>().label.text);
 		}

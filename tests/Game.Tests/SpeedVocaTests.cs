@@ -106,7 +106,7 @@ namespace Game.Tests
 			Click("btn_Pause");
 			Click("btn_Home");
 			RunUntilScene("Main");
-			RunUntil(() => Sent("tp4019").Length == 1, "the saved game");
+			RunUntil(() => Sent("tp4019").Length == 1 && Find("SpeedVocaSaveDataConnect(Clone)") == null, "the saved game");
 			Assert.Contains("\"RemainWordCount\":2", (string)Sent("tp4019")[0]["json_data"]);
 
 			GamePlayer.Stop();
@@ -124,7 +124,7 @@ namespace Game.Tests
 			RunUntil(() => Find("C000271798/TP406_ChapterMain/chaptermain") != null, "the chapter");
 			Click("C000271798/TP406_ChapterMain/chaptermain");
 			RunUntilScene("SpeedVoca");
-			RunUntil(() => Find("SelectMsgLabel") != null, "the resume prompt");
+			RunUntil(() => Find("SelectMsgLabel") != null && Sent("tp4031").Length == 1, "the resume prompt");
 			Assert.Equal("C000271798", Sent("tp4031").Single()["chapter_code"]);
 			Click("OK");
 			Assert.Equal("hungry", NextWord());
