@@ -13,11 +13,13 @@
 //         (>= 90), 2 (>= 70) or 1, add_point score / 10 (paid), high_score (the sentence's best), word_score ("word_n ..."),
 //         the sentence kept as done; the chapter is done once every sentence is, or in a conversation every sentence of one
 //         role (its score: the done sentences' best, averaged). Otherwise result_yn N, and remove_point taken from the points.
+//         With a mission_seq the passed sentence also counts in the mission as tp4026 counts a word: mission_info, high_score.
 // tp4018  a speed vocabulary chapter: list [eng_sentence, l_trans_sent_kr, chap_sent_cd, sound_nm, hyeryun_sound],
 //         chapter_info {chapter_number, chapter_name, total_chapter_count}, resume_data {json_data: what tp4019 kept, or ""}
 // tp4019  keeps json_data (the game left in the middle) for the member's chapter; tp4031 removes it
 // tp4028  a speed vocabulary result: score = gauge (0-100). complete_yn Y and score >= pass_score: result_yn Y, starcount,
-//         add_point score / 10 (paid), high_score, the chapter kept as done; otherwise result_yn N and remove_point.
+//         add_point score / 10 (paid), high_score, the chapter kept as done (in a mission each word counts as tp4026 counts it:
+//         mission_info); otherwise result_yn N and remove_point.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -58,6 +60,13 @@ namespace GameServer {
                 done["starcount"] = Math.Max(Stars(score), N(done, "starcount")).ToString();
                 last[no] = new Hashtable { { "chapter_code", chapter }, { "score", score }, { "starcount", Stars(score) }, { "add_point", addPoint },
                     { "plus_point", 0L }, { "high_score_yn", record ? "Y" : "N" } };
+            }
+            // In a mission, each word or sentence also goes through the mission's own bookkeeping (tp4026); its mission_info and high score.
+            Hashtable Step(Hashtable q, Hashtable answer, string sentence, long score) {
+                if (S(q, "mission_seq") == "" || S(q, "mission_seq") == "0") return answer;
+                Hashtable step = jobs["tp4026"](Merge(q, new Hashtable { { "chap_sent_cd", sentence }, { "score", score }, { "starcount", Stars(score) } }));
+                if (step["mission_info"] != null) { answer["mission_info"] = step["mission_info"]; answer["high_score"] = step["high_score"]; }
+                return answer;
             }
             Hashtable Failed(Hashtable m) {
                 m["member_point"] = Math.Max(0, N(m, "member_point") - N(data, "remove_point"));
@@ -110,10 +119,10 @@ namespace GameServer {
                     var passed = sentences.Where(isDone).Select(x => (Hashtable)mine[S(x, "chap_sent_cd")]).ToList();
                     Pass(m, S(c, "chapter_code"), (long)Math.Round(passed.Average(x => (double)N(x, "high_score"))), passed.Sum(x => N(x, "add_point")));
                 }
-                return Ok(new Hashtable { { "result_yn", "Y" }, { "remove_point", "0" }, { "score", score.ToString() }, { "avg_score", score.ToString() },
+                return Step(q, Ok(new Hashtable { { "result_yn", "Y" }, { "remove_point", "0" }, { "score", score.ToString() }, { "avg_score", score.ToString() },
                     { "high_score", done["high_score"].ToString() }, { "starcount", Stars(score).ToString() }, { "add_point", (score / 10).ToString() },
                     { "pronunciation", pronunciation.ToString() }, { "intonation", intonation.ToString() }, { "accent", accent.ToString() }, { "duration", duration.ToString() },
-                    { "word_score", string.Join(" ", words.Select((w, i) => w + "_" + wordScores[i])) } });
+                    { "word_score", string.Join(" ", words.Select((w, i) => w + "_" + wordScores[i])) } }), S(s, "chap_sent_cd"), score);
             };
 
             jobs["tp4018"] = q => {
@@ -151,8 +160,10 @@ namespace GameServer {
                 long high = Math.Max(score, N(Of(scores, S(c, "chapter_code")), S(m, "member_no")));
                 Pass(m, S(c, "chapter_code"), score, score / 10);
                 m["member_point"] = N(m, "member_point") + score / 10;
-                return Ok(new Hashtable { { "result_yn", "Y" }, { "remove_point", "0" }, { "score", score.ToString() }, { "high_score", high.ToString() },
+                Hashtable a = Ok(new Hashtable { { "result_yn", "Y" }, { "remove_point", "0" }, { "score", score.ToString() }, { "high_score", high.ToString() },
                     { "starcount", Stars(score).ToString() }, { "add_point", (score / 10).ToString() } });
+                foreach (Hashtable s in (ArrayList)c["sentences"]) a = Step(q, a, S(s, "chap_sent_cd"), score);
+                return a;
             };
         }
 
