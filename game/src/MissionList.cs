@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// The day's missions (scene MissionList, opened from a day of the week): asks for the missions of
 /// ValueManager's OnMissionDate and hands the answer to the grid's MissionListItemFactory, which builds
-/// the mission and chapter rows. ExitEvent returns to the week.
+/// the mission and chapter rows; first the reward of a mission just passed. ExitEvent returns to the week.
 /// </summary>
 public class MissionList : MonoBehaviour
 {
@@ -12,6 +12,9 @@ public class MissionList : MonoBehaviour
 
 	IEnumerator Start()
 	{
+		// A mission passed in its study: its reward, which the mission chapter result stored.
+		if (MissionChapterClear.missionClearLst != null)
+			new CommonFunction().PopupResultCheck("MissionClear");
 		LoadingManager.IndicatorStart(LoadingManager.Hash("Controller_Name", "Prefabs/LoadingIndicatorController"));
 		Hashtable args = new Hashtable();
 		args.Add("mission_date", ValueManager.getInstance.OnMissionDate);

@@ -18,10 +18,12 @@ public class MissionReward : MonoBehaviour
 	IList missions = new ArrayList();
 	int index;
 
-	/// <summary>The rewards the chapter clear stored for this screen.</summary>
+	/// <summary>The rewards the chapter clear stored for this screen, shown once.</summary>
 	void MissionClearReward()
 	{
-		MissionClearReward(MissionChapterClear.missionClearLst ?? new ArrayList());
+		IList stored = MissionChapterClear.missionClearLst ?? new ArrayList();
+		MissionChapterClear.missionClearLst = null;
+		MissionClearReward(stored);
 	}
 
 	void MissionClearReward(IList list)

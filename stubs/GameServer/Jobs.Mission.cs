@@ -13,6 +13,10 @@
 //            medal_info {attend_medal} once the day has its medal
 // tp4014: a mission chapter (mission_seq, chapter_code): chap_info {chapter_code, chapter_name, basic_starcount,
 //   chapter_starcount, pass_yn}, sent_list [{chap_sent_cd, chap_sent_no, sent_starcount, play_yn, pass_yn}].
+// The study codes count in the same days: tp4026 (and the codes that pass a mission's sentence through it) a sentence
+// played in its mission; a chapter passed outside a mission (tp4021) passes its sentences in the member's missions of
+// today that hold it, with the result's stars (from basic_starcount up); each mission that passes so is paid its reward
+// and listed in mission_clear_list [{mission_name, reward_point}].
 using System;
 using System.Collections;
 using System.Globalization;
@@ -95,6 +99,27 @@ namespace GameServer {
                     { "chapter_name", chapter["chapter_name"] }, { "basic_starcount", mission["basic_starcount"] }, { "pass_yn", row["pass_yn"] },
                     { "chapter_starcount", ((ArrayList)chapter["sent_list"]).Cast<Hashtable>().Select(s => Convert.ToInt32(s["sent_starcount"])).DefaultIfEmpty(0).Min() } } } });
             };
+        }
+
+        ArrayList MissionsCleared(Hashtable me, Hashtable q, long stars, long reward) {
+            var cleared = new ArrayList();
+            string today = DateTime.Today.ToString("yyyyMMdd");
+            foreach (Hashtable day in (saved["missions"] as Hashtable)?[S(me, "member_no")] as ArrayList ?? new ArrayList()) {
+                if (S(day, "mission_date") != today) continue;
+                foreach (Hashtable m in (ArrayList)day["missions"]) {
+                    Hashtable chapter = ((ArrayList)m["chap_list"]).Cast<Hashtable>().FirstOrDefault(c => S(c, "chapter_code") == S(q, "chapter_code"));
+                    if (chapter == null || S(m, "goods_code") != S(q, "goods_code") || S(MissionRow(m), "pass_yn") == "Y") continue;
+                    foreach (Hashtable s in (ArrayList)chapter["sent_list"]) {
+                        s["play_yn"] = "Y";
+                        s["sent_starcount"] = Math.Max(Convert.ToInt64(s["sent_starcount"]), stars);
+                        if (stars >= Convert.ToInt64(m["basic_starcount"])) s["pass_yn"] = "Y";
+                    }
+                    if (S(MissionRow(m), "pass_yn") != "Y") continue;
+                    me["member_point"] = Convert.ToInt64(me["member_point"] ?? 0) + reward;
+                    cleared.Add(new Hashtable { { "mission_name", m["mission_name"] }, { "reward_point", reward.ToString() } });
+                }
+            }
+            return cleared;
         }
 
         static Hashtable ChapterRow(Hashtable c) {

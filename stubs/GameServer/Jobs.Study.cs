@@ -8,7 +8,8 @@
 // tp4021  a vocabulary chapter's result. Score = 0.5 s4_score + 0.3 spelling + 0.2 s6_score, spelling = 100 s5spell_count /
 //         s5click_count (letters spelled per key or button pressed). complete_yn Y and score >= pass_score: result_yn Y,
 //         starcount 3 (>= 90), 2 (>= 70) or 1, add_point score / 10, plus_point the combos, kept as the chapter's result.
-//         Otherwise result_yn N and remove_point is taken from the member's points. mission_clear_list [] (none).
+//         Otherwise result_yn N and remove_point is taken from the member's points. mission_clear_list: the missions of today
+//         the passed chapter passes (see Jobs.Mission.cs), each paid mission_reward_point.
 // tp4025  a spoken word (multipart: file = 16-bit PCM WAV): avg_score = the share of its 20 ms frames louder than 0.02 (RMS),
 //         a half or more giving 100; result_yn Y from speaking_pass up (silence fails).
 // tp4026  a mission word's result (mission_seq, goods_code, chapter_code, chap_sent_cd, score, starcount): the word passes
@@ -138,7 +139,7 @@ namespace GameServer {
                 }
                 last[no] = result;
                 m["member_point"] = N(m, "member_point") + score / 10 + (long)F("combo");
-                return Ok(new Hashtable { { "result_yn", "Y" }, { "remove_point", "0" }, { "mission_clear_list", new ArrayList() } });
+                return Ok(new Hashtable { { "result_yn", "Y" }, { "remove_point", "0" }, { "mission_clear_list", MissionsCleared(m, q, stars, N(data, "mission_reward_point")) } });
             };
             jobs["tp4025"] = q => {
                 if (SessionMember(q) == null) return Fail("9001", "Please log in again.");

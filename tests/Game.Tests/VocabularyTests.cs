@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>Vocabulary: a word chapter from the chapter list to its result, its tutorial, its mission drill.</summary>
+	/// <summary>Vocabulary: a word chapter from the chapter list to its result, its tutorial, its mission drill and the missions it passes.</summary>
 	public class VocabularyTests : StudyTest
 	{
 		/// <summary>Waits for the spelling step of a word (its meaning shown) and spells it on the keyboard.</summary>
@@ -14,6 +14,18 @@ namespace Game.Tests
 		{
 			Assert.True(Engine.RunUntil(() => Find("05Study/Label") != null && Label("05Study/Label") == meaning && Find("KeyboardIcon") != null, 60f), "the spelling of " + word);
 			Type(word);
+		}
+
+		/// <summary>Spells and speaks each word of the Food chapter.</summary>
+		static void PlayFoodChapter()
+		{
+			string[][] words = { new[] { "apple", "사과" }, new[] { "bread", "빵" }, new[] { "water", "물" }, new[] { "milk", "우유" }, new[] { "egg", "달걀" } };
+			foreach (string[] w in words)
+			{
+				Spell(w[0], w[1]);
+				Assert.True(Engine.RunUntil(() => Find("06Study/Hidden/ResultTitle") != null, 60f), "the speaking result of " + w[0]);
+				Assert.Equal("result_title_01", Find("06Study/Hidden/ResultTitle").GetComponent<UISprite>().spriteName);
+			}
 		}
 
 		[Fact]
@@ -26,13 +38,7 @@ namespace Game.Tests
 			Assert.Equal("1", Label("ReadyGo(Clone)/ChapterLabel"));
 			RunUntil(() => Find("02Study") != null, "the first word's example", 30f);
 			Assert.Equal("I eat an apple.", Label("02Study/EngDescription"));
-			string[][] words = { new[] { "apple", "사과" }, new[] { "bread", "빵" }, new[] { "water", "물" }, new[] { "milk", "우유" }, new[] { "egg", "달걀" } };
-			foreach (string[] w in words)
-			{
-				Spell(w[0], w[1]);
-				RunUntil(() => Find("06Study/Hidden/ResultTitle") != null, "the speaking result of " + w[0], 60f);
-				Assert.Equal("result_title_01", Find("06Study/Hidden/ResultTitle").GetComponent<UISprite>().spriteName);
-			}
+			PlayFoodChapter();
 			RunUntil(() => Sent("tp4021").Length > 0, "the chapter's result", 30f);
 			Hashtable result = Sent("tp4021")[0];
 			Assert.Equal("Y", result["complete_yn"]);
@@ -156,8 +162,8 @@ namespace Game.Tests
 			RunUntilFound("StepClear(Clone)");
 		}
 
-		/// <summary>From Main, today's missions (on a Sunday the screen opens on the next week), their first chapter and one of its words.</summary>
-		void OpenTodaysMissionWord(string word)
+		/// <summary>From Main, the week with today's button (on a Sunday the screen opens on the next week).</summary>
+		MissionWeekDayButtonSetting TodayInTheWeek()
 		{
 			Click("MissionBtn");
 			RunUntilScene("Mission");
@@ -169,7 +175,13 @@ namespace Game.Tests
 			RunUntil(() => days[0].GetComponent<MissionWeekDayButtonSetting>().DayLabel.text != "", "the week's days");
 			if (day() == null) Click("DayLeft");
 			RunUntil(() => day() != null, "today");
-			Click(day().name);
+			return day().GetComponent<MissionWeekDayButtonSetting>();
+		}
+
+		/// <summary>From Main, today's missions, their first chapter and one of its words.</summary>
+		void OpenTodaysMissionWord(string word)
+		{
+			Click(TodayInTheWeek().name);
 			RunUntilScene("MissionList");
 			RunUntilFound("chapterItem0");
 			Click("chapterItem0");
@@ -215,6 +227,69 @@ namespace Game.Tests
 			RunUntilScene("MissionList");
 			RunUntilFound("chapterItem0");
 			Assert.Equal("3/3", Find("chapterItem0").GetComponent<MissionListChapterItem>().SentenceCount.text);
+		}
+
+		[Fact]
+		public void AMissionsLastWordPassesItItsRewardShowsOnTheListAndItStaysPassedAfterARestart()
+		{
+			OpenChapter("seojun@example.com", "P000001320", "voca", "C000271788", "Vocabulary");
+			new CommonFunction().NetworkFailMainGo();
+			RunUntilScene("Main");
+			// Seojun's one mission today: the Food chapter, whose water is left.
+			OpenTodaysMissionWord("S27178803");
+			Drill("water", "물");
+			RunUntilFound("MissionChapterClear(Clone)/Buttons/btnOK");
+			Assert.Null(Find("MissionChapterClear(Clone)/Buttons/btnList"));
+			Click("MissionChapterClear(Clone)/Buttons/btnOK");
+			RunUntilScene("MissionList");
+			RunUntilFound("chapterItem0");
+			// The mission's reward, then the day's all-clear medal (the fewest stars of its words).
+			MissionReward reward = Find("MissionClear(Clone)#1").GetComponent<MissionReward>();
+			Assert.Equal("Food words", reward.missionName.text);
+			Assert.Equal("30", reward.rewardPoint.text);
+			Assert.False(reward.medal.gameObject.activeSelf);
+			Assert.Equal("dailymedal_small02", Find("MissionClear(Clone)#2").GetComponent<MissionReward>().medal.spriteName);
+			Click("btn_ok");
+			Click("btn_ok");
+			Engine.Step();
+			Assert.Null(Find("MissionClear(Clone)"));
+			Assert.True(Find("Grid").GetComponentInChildren<MissionListMissionItem>().transform.Find("MissionClear").gameObject.activeSelf);
+			Assert.Equal("3/3", Find("chapterItem0").GetComponent<MissionListChapterItem>().SentenceCount.text);
+			// The reward shows once.
+			Click("chapterItem0");
+			RunUntilScene("MissionChapterList");
+			RunUntilFound("btn_close_mission_chapter");
+			Click("btn_close_mission_chapter");
+			RunUntilScene("MissionList");
+			RunUntilFound("chapterItem0");
+			Engine.Run(1f);
+			Assert.Null(Find("MissionClear(Clone)"));
+
+			// Started again, the kept login reaches Main.
+			GamePlayer.Stop();
+			Start();
+			RunUntilScene("Main");
+			MissionWeekDayButtonSetting today = TodayInTheWeek();
+			Assert.True(today.End.activeSelf);
+			Assert.Equal("1", today.End.transform.Find("CompleteLabel").GetComponent<UILabel>().text);
+			Click(today.name);
+			RunUntilScene("MissionList");
+			RunUntilFound("chapterItem0");
+			Assert.True(Find("Grid").GetComponentInChildren<MissionListMissionItem>().transform.Find("MissionClear").gameObject.activeSelf);
+			Engine.Run(1f);
+			Assert.Null(Find("MissionClear(Clone)"));
+		}
+
+		[Fact]
+		public void AMissionsChapterPassedOutsideTheMissionPassesItWithItsRewardBeforeTheChapterResult()
+		{
+			Microphone(speaking: true);
+			OpenChapter("seojun@example.com", "P000001320", "voca", "C000271788", "Vocabulary");
+			PlayFoodChapter();
+			RunUntilFound("MissionClear(Clone)", 60f);
+			Assert.Equal("Food words", Find("MissionClear(Clone)").GetComponent<MissionReward>().missionName.text);
+			Click("btn_ok");
+			RunUntilScene("ChapterClear");
 		}
 
 		static void Pause()
