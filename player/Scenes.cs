@@ -101,6 +101,8 @@ namespace Player
 			ChapterClear();
 			Speaking();
 			SpeedVoca();
+			Listening();
+			Dictation();
 
 			Engine.Prefabs["Prefabs/UserNationChoice"] = root =>
 			{
@@ -183,6 +185,8 @@ namespace Player
 		static partial void ChapterClear();
 		static partial void Speaking();
 		static partial void SpeedVoca();
+		static partial void Listening();
+		static partial void Dictation();
 
 		/// <summary>The Login scene's controller, with the login form under "UI Root (2D)" and the buttons bound to it.</summary>
 		static void LoginRoot(GameObject login)

@@ -1,0 +1,110 @@
+using System.Collections;
+using System.Linq;
+using Player;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>Listening: a chapter's sentences heard and their blanks filled, the wrong answers and timeouts, its tutorial.</summary>
+	public class ListeningTests : StudyTest
+	{
+		/// <summary>The sentence's words in order.</summary>
+		protected static ListeningBlankLabelManager[] Words()
+		{
+			if (Find("LISTENING_BLANK_PARENT") == null) return new ListeningBlankLabelManager[0];
+			Transform parent = Find("LISTENING_BLANK_PARENT").transform;
+			return Enumerable.Range(0, parent.childCount).Select(i => parent.GetChild(i).GetComponent<ListeningBlankLabelManager>()).Where(w => w != null).ToArray();
+		}
+
+		/// <summary>The blank asked now: the first one still to fill.</summary>
+		protected static ListeningBlankLabelManager Asked()
+		{
+			return Words().FirstOrDefault(w => w.BlankType == ListeningBlankType.SIMILAR || w.BlankType == ListeningBlankType.LINKING);
+		}
+
+		protected static string[] Choices()
+		{
+			return Engine.LiveObjects().Where(g => g.activeInHierarchy && g.name == "ListeningChoiceButton(Clone)").Select(g => g.transform.Find("Label").GetComponent<UILabel>().text).ToArray();
+		}
+
+		/// <summary>Waits until the blank asked takes an answer: its choices, or its keyboard icon for typing.</summary>
+		protected static ListeningBlankLabelManager WaitForBlank(float seconds = 40f)
+		{
+			Assert.True(Engine.RunUntil(() => Find("LISTENING_BLANK_PARENT") != null && Asked() != null &&
+				(Asked().BlankType == ListeningBlankType.SIMILAR ? Choices().Length > 0 : Asked().Keyboard.activeSelf), seconds), "timed out waiting for a blank: " +
+				string.Join(" ", Words().Select(w => w.BlankType + ":" + w.CorrectWord + ":" + w.Keyboard.activeSelf)) + " choices " + string.Join(",", Choices()) + " " + Application.loadedLevelName + " " + string.Join(",", Sent("tp4027").Select(q => q["chap_sent_cd"] + "/" + q["star_count"])));
+			return Asked();
+		}
+
+		/// <summary>Answers the blank asked: clicks the choice of that text, or types it and presses Enter.</summary>
+		protected static void Answer(ListeningBlankLabelManager blank, string text)
+		{
+			if (blank.BlankType == ListeningBlankType.SIMILAR)
+				Click(Engine.LiveObjects().First(g => g.activeInHierarchy && g.name == "ListeningChoiceButton(Clone)" && g.transform.Find("Label").GetComponent<UILabel>().text == text));
+			else
+			{
+				Type(text);
+				Input.Press(KeyCode.Return);
+				Engine.Step();
+			}
+		}
+
+		protected static void Click(GameObject g)
+		{
+			Engine.Step();
+			g.SendMessage("OnClick");
+		}
+
+		/// <summary>Fills every blank of the sentence right, until its step result shows.</summary>
+		protected static void AnswerAll()
+		{
+			do
+			{
+				ListeningBlankLabelManager blank = WaitForBlank();
+				Answer(blank, blank.CorrectWord);
+			} while (Asked() != null);
+			Assert.True(Engine.RunUntil(() => Find("StepClear(Clone)") != null, 20f), "timed out waiting for the sentence's result");
+		}
+
+		protected static string Sprite(string name) { return Find(name).GetComponent<UISprite>().spriteName; }
+
+		protected static string[] Stars() { return Enumerable.Range(1, 5).Select(i => Sprite("STAR" + i).Replace("ico_star_", "")).ToArray(); }
+
+		[Fact]
+		public void AListeningChapterPlaysEachSentenceFillsItsBlanksAndSendsItsResults()
+		{
+			OpenChapter("student1@example.com", "P000001320", "lc", "C000271794", "Listening");
+			// The sentence is heard first, three times faster to slower, and twice over, before its blanks are asked.
+			var speeds = new System.Collections.Generic.List<string>();
+			RunUntil(() =>
+			{
+				if (Find("SpeedIcon") != null && (speeds.Count == 0 || speeds.Last() != Sprite("SpeedIcon"))) speeds.Add(Sprite("SpeedIcon"));
+				return Choices().Length > 0;
+			}, "the first blank's choices", 40f);
+			Assert.Equal(new[] { "li_2_0", "li_1_5", "li_1_2", "li_2_0", "li_1_5", "li_1_2", "li_1_0" }, speeds.Skip(speeds.IndexOf("li_2_0")).ToArray());
+			Assert.Equal(new[] { "The", "cat", "is on", "the", "table." }, Words().Select(w => w.CorrectWord).ToArray());
+			Assert.Equal("cat", Asked().CorrectWord);
+			Assert.Equal(new[] { "cap", "cat", "cut" }, Choices().OrderBy(c => c).ToArray());
+			Assert.Equal("1", Asked().LabelNumber.GetComponent<UILabel>().text);
+			AnswerAll();
+			Hashtable sent = Sent("tp4027")[0];
+			Assert.Equal("S27179401", sent["chap_sent_cd"]);
+			Assert.Equal("5", sent["star_count"]);
+			Assert.Equal("C000271794", sent["chapter_code"]);
+			Assert.All(Words(), w => Assert.Equal(ListeningBlankType.LABEL, w.BlankType));
+			Assert.Equal("is on", Words()[2].Label.GetComponent<UILabel>().text);
+			Assert.NotNull(Find("CalbezoExplain"));
+			Click("StepClear(Clone)/Buttons/btnOK");
+
+			AnswerAll();
+			Click("StepClear(Clone)/Buttons/btnOK");
+			AnswerAll();
+			Assert.Equal(new[] { "S27179401", "S27179402", "S27179403" }, Sent("tp4027").Select(q => q["chap_sent_cd"]).ToArray());
+			Click("StepClear(Clone)/Buttons/btnOK");
+			RunUntilScene("ChapterClear");
+			RunUntil(() => Sent("tp4070").Length > 0, "the chapter's result");
+			Assert.Equal("LI", Sent("tp4070")[0]["chap_serv_type"]);
+		}
+	}
+}
