@@ -106,5 +106,89 @@ namespace Game.Tests
 			RunUntil(() => Sent("tp4070").Length > 0, "the chapter's result");
 			Assert.Equal("LI", Sent("tp4070")[0]["chap_serv_type"]);
 		}
+
+		[Fact]
+		public void AWrongAnswerCostsTimeAndEachTimeoutAStarUntilTheSentenceIsToBeTriedAgain()
+		{
+			OpenChapter("student1@example.com", "P000001320", "lc", "C000271794", "Listening");
+			ListeningBlankLabelManager cat = WaitForBlank();
+			float before = Study_TimeGauage_Manager.fNowTime;
+			Answer(cat, "cut");
+			Assert.True(Study_TimeGauage_Manager.fNowTime >= before + 0.5f, "a wrong choice costs half a second");
+			Assert.Equal("ico_sx", cat.OX.GetComponent<UISprite>().spriteName);
+			Assert.Equal(ListeningBlankType.SIMILAR, Asked().BlankType);
+			Answer(cat, "cat");
+			ListeningBlankLabelManager linking = WaitForBlank();
+			Assert.Equal("is on", linking.CorrectWord);
+			Type("is in");
+			Assert.Equal("is in", linking.Label.GetComponent<UILabel>().text);
+			Type("x");
+			Assert.Equal("is in", linking.Label.GetComponent<UILabel>().text);
+			Input.Press(KeyCode.Return);
+			Engine.Step();
+			Assert.Equal("ico_sx", linking.OX.GetComponent<UISprite>().spriteName);
+			Assert.Same(linking, Asked());
+
+			// The gauge's three lives run out: a star goes and the next step shows a word of the dotted ones.
+			int shown = Words().Count(w => w.BlankType == ListeningBlankType.LABEL);
+			RunUntil(() => Stars()[0] == "off", "a star lost", 10f);
+			Assert.Equal(new[] { "off", "on", "on", "on", "on" }, Stars());
+			Assert.Equal(shown + 1, Words().Count(w => w.BlankType == ListeningBlankType.LABEL));
+			RunUntil(() => Sent("tp4027").Length > 0, "the sentence's result once no star is left", 30f);
+			Assert.Equal("0", Sent("tp4027")[0]["star_count"]);
+			RunUntil(() => Find("Study_TryAgain(Clone)/btn_Replay") != null, "the try-again panel");
+			Assert.Equal("-10", Label("Study_TryAgain(Clone)/Point"));
+
+			// Tried again, the sentence is asked at once, without its listening steps.
+			Click("Study_TryAgain(Clone)/btn_Replay");
+			Assert.Null(Find("Mp3PlayIcon"));
+			RunUntil(() => Find("ThreeTwoOneCount") != null, "the count");
+			Assert.Equal(new[] { "on", "on", "on", "on", "on" }, Stars());
+			AnswerAll();
+			Assert.Equal("5", Sent("tp4027")[1]["star_count"]);
+			Assert.Equal("S27179401", Sent("tp4027")[1]["chap_sent_cd"]);
+		}
+
+		/// <summary>Waits for a tutorial step and clicks its next button.</summary>
+		static void Next(string step, float seconds = 20f)
+		{
+			Assert.True(Engine.RunUntil(() => Find(step + "/Ment/Next/Btn_Next") != null, seconds), "timed out waiting for " + step);
+			Click(step + "/Ment/Next/Btn_Next");
+		}
+
+		[Fact]
+		public void TheFirstPlayOpensTheTutorialWhichRunsToTheEndAndGoesOnToTheStudy()
+		{
+			OpenChapter("student2@example.com", "P000001320", "lc", "C000271794", "ListeningTutorial");
+			RunUntil(() => Sent("tp1053").Any(q => "Y".Equals(q["tutorial_li_basic_yn"]) && "Y".Equals(q["tutorial_li_expert_yn"])), "the tutorial's flag");
+			Assert.Null(Find("SkipButton"));
+			for (int i = 0; i <= 4; i++) Next("Step" + i);
+			Assert.NotNull(Find("SkipButton"));
+			// Step 4 plays the sentence at three speeds, then step 5 asks for its linking blank.
+			Assert.Null(Find("Step5"));
+			Next("Step5", 15f);
+			Assert.Equal("velocity_img05", Sprite("SpeedIcon"));
+			Next("Step6");
+			Assert.Equal("Think abou", Label("LinkingWord/Label"));
+			Next("Step7");
+			Type("x");
+			Input.Press(KeyCode.Return);
+			Engine.Step();
+			Next("StepInCorrect");
+			Input.Press(KeyCode.Backspace);
+			Engine.Step();
+			Type("t");
+			Input.Press(KeyCode.Return);
+			Next("Step8");
+			Assert.Equal("Think about", Label("LinkingWord/Label"));
+			Click("Choice_eat/Button");
+			Next("StepInCorrect");
+			Click("Choice_it/Button");
+			Assert.Null(Find("Choice_it"));
+			Assert.Equal("it", Label("SimilarWord/Label"));
+			Next("Step9");
+			RunUntilScene("Listening");
+			Assert.NotNull(WaitForBlank());
+		}
 	}
 }
