@@ -96,5 +96,101 @@ namespace Game.Tests
 			RunUntil(() => Sent("tp4070").Length > 0, "the chapter's result");
 			Assert.Equal("DI", Sent("tp4070")[0]["chap_serv_type"]);
 		}
+
+		/// <summary>Opens the pause menu, clicks one of its buttons and confirms.</summary>
+		static void Pause(string button)
+		{
+			Click("btn_Pause");
+			Assert.True(Engine.RunUntil(() => Find(button) != null, 5f), "timed out waiting for " + button);
+			Click(button);
+			Click("SelectWindowController(Clone)/SelectWindow/OK");
+		}
+
+		[Fact]
+		public void ThePauseMenuChangesTheModeAndOpensTheTutorialWhichComesBackToTheSentence()
+		{
+			OpenChapter("student1@example.com", "P000001320", "dic", "C000271796", "Dictation");
+			Choose();
+			Build("I");
+			Pause("btn_Mode");
+			RunUntil(() => Sent("tp1053").Any(q => "EXPERT".Equals(q["di_game_type"])), "the mode saved");
+			Assert.Equal("EXPERT", PlayerPrefs.GetString("DICTATION_MODE"));
+			// The sentence starts again from its first step, with the expert mode's shorter time.
+			Choose();
+			Assert.Equal(2.4f, Study_TimeGauage_Manager.fTotalTime, 3);
+			Build("I", "read", "a", "book.");
+			StepResult();
+			Assert.Equal("Y", Sent("tp4022")[0]["expert_yn"]);
+			Assert.Equal("S27179601", Sent("tp4022")[0]["chap_sent_cd"]);
+			Click("StepClear(Clone)/Buttons/btnOK");
+
+			Assert.True(Engine.RunUntil(() => PlayerPrefs.GetString("DICT_CHAPTER_SEND_CODE") == "S27179602" && Find("Dictation_Sequence1/Example03") != null, 20f), "the next sentence");
+			Pause("BtnQuestion");
+			RunUntilScene("Dictation_tutorial");
+			Assert.True(Sent("tp1053").Any(q => "Y".Equals(q["tutorial_di_basic_yn"]) && "Y".Equals(q["tutorial_di_expert_yn"])), "the tutorial's flags saved");
+			Assert.Equal("Y", PlayerPrefs.GetString("DICT_TUTO_STATE"));
+			Click("MentBtnSkip");
+			RunUntilScene("Dictation");
+			Choose();
+			Assert.Equal("S27179602", PlayerPrefs.GetString("DICT_CHAPTER_SEND_CODE"));
+			Assert.Equal(1, PlayerPrefs.GetInt("DICT_DATA_LIST_NUMBER"));
+			Assert.Equal("N", PlayerPrefs.GetString("DICT_TUTO_STATE"));
+		}
+
+		/// <summary>Waits for a speech box and clicks its next button; returns the message it showed.</summary>
+		static string Next(string box)
+		{
+			Assert.True(Engine.RunUntil(() => Find(box + "BtnNext") != null, 10f), "timed out waiting for " + box);
+			string key = Find(box + "Label").GetComponent<UILocalize>().key;
+			Click(box + "BtnNext");
+			return key;
+		}
+
+		static void Press(string button)
+		{
+			GameObject b = Engine.LiveObjects().First(g => g.activeInHierarchy && g.name.StartsWith("Dict_Make_") && g.GetComponent<UIButton>() != null && g.transform.Find("Label").GetComponent<UILabel>().text == button);
+			Engine.Step();
+			b.SendMessage("OnClick");
+		}
+
+		[Fact]
+		public void TheFirstPlayOpensTheTutorialWhichRunsToTheEndAndGoesOnToTheStudy()
+		{
+			OpenChapter("student2@example.com", "P000001320", "dic", "C000271796", "Dictation_tutorial");
+			Next("Ment");
+			RunUntil(() => Sent("tp1053").Any(q => "Y".Equals(q["tutorial_di_basic_yn"]) && "Y".Equals(q["tutorial_di_expert_yn"])), "the tutorial's flags");
+			Assert.Equal("TUTO_DIC_MSG_2", Next("MainMent"));
+			Assert.Equal("TUTO_DIC_MSG_3", Next("NonCharMent"));
+			// The sentence plays, then the first step: a wrong translation is told and the step starts again.
+			Assert.Equal("TUTO_DIC_MSG_4", Next("MainMent"));
+			Assert.Equal("TUTO_DIC_MSG_5", Next("NonCharMent"));
+			Assert.True(Engine.RunUntil(() => Find("Example03/Dict_Make_Label(Clone)") != null, 10f), "the translations");
+			Tap("Example02");
+			Assert.Equal("TUTO_DIC_MSG_6", Next("MainMent"));
+			Tap("Example01");
+			Assert.Equal("TUTO_DIC_MSG_7", Next("MainMent"));
+			// The second step: a word not in the sentence is told, then the sentence is built.
+			Assert.Equal("TUTO_DIC_MSG_8", Next("NonCharMent"));
+			Press("you");
+			Assert.Equal("TUTO_DIC_MSG_11", Next("MainMent"));
+			foreach (string word in new[] { "I", "am", "a", "student." }) Press(word);
+			Assert.Equal("I am a student.", Words("Dictation_Sequence2/Sentence"));
+			Assert.Equal("TUTO_DIC_MSG_9", Next("MainMent"));
+			Assert.Equal("TUTO_DIC_MSG_10", Next("MainMent"));
+			// The third step spells the hidden word with its letters' buttons, in order.
+			Assert.Equal("TUTO_DIC_MSG_12", Next("NonCharMent"));
+			Assert.Equal("I a student", Words("Dictation_Sequence3/Sentence"));
+			Press("m");
+			Assert.Equal("TUTO_DIC_MSG_13", Next("MainMent"));
+			Press("a");
+			Assert.Equal("a", Find("InputBox").GetComponent<UIInput>().text);
+			Press("m");
+			Assert.Equal("I am a student", Words("Dictation_Sequence3/Sentence"));
+			Assert.Equal("TUTO_DIC_MSG_14", Next("MainMent"));
+			RunUntilScene("Dictation");
+			Assert.Equal("Y", PlayerPrefs.GetString("DICTATION_BASIC_TUTORIAL_PLAYED"));
+			Choose();
+			Assert.Equal("S27179601", PlayerPrefs.GetString("DICT_CHAPTER_SEND_CODE"));
+		}
 	}
 }
