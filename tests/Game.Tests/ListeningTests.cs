@@ -57,14 +57,14 @@ namespace Game.Tests
 		}
 
 		/// <summary>Fills every blank of the sentence right, until its step result shows.</summary>
-		protected static void AnswerAll()
+		protected static void AnswerAll(bool passes = true)
 		{
 			do
 			{
 				ListeningBlankLabelManager blank = WaitForBlank();
 				Answer(blank, blank.CorrectWord);
 			} while (Asked() != null);
-			Assert.True(Engine.RunUntil(() => Find("StepClear(Clone)") != null, 20f), "timed out waiting for the sentence's result");
+			if (passes) Assert.True(Engine.RunUntil(() => Find("StepClear(Clone)") != null, 20f), "timed out waiting for the sentence's result");
 		}
 
 		protected static string Sprite(string name) { return Find(name).GetComponent<UISprite>().spriteName; }
@@ -147,6 +147,72 @@ namespace Game.Tests
 			AnswerAll();
 			Assert.Equal("5", Sent("tp4027")[1]["star_count"]);
 			Assert.Equal("S27179401", Sent("tp4027")[1]["chap_sent_cd"]);
+		}
+
+		/// <summary>Lays a sentence out as the game does for each sentence it plays; returns each word with its kind.</summary>
+		static string[] Blanks(string sentence)
+		{
+			ArrayList words = Find("Listening").GetComponent<ListeningWordMakeManager>().OnSearchLinkingAndSimilarAndEtcWord(new Hashtable { { "eng_sentence", sentence } });
+			return words.Cast<GameObject>().Select(g => g.GetComponent<ListeningBlankLabelManager>())
+				.Select(w => w.CorrectWord + ":" + w.BlankType + (w.LabelNumber.activeSelf ? ":" + w.LabelNumber.GetComponent<UILabel>().text : "")).ToArray();
+		}
+
+		[Fact]
+		public void SimilarWordsAndLinkedPairsBecomeBlanksByTheSentencesLengthAndOthersFillTheCount()
+		{
+			OpenChapter("student1@example.com", "P000001320", "lc", "C000271794", "Listening");
+			WaitForBlank();
+			// Six words: a similar word, a word ending in a consonant before one that starts with a vowel (joined), and a shown neighbour.
+			string[] six = Blanks("The cat is on the table.");
+			Assert.Equal(new[] { "cat:SIMILAR:1", "is on:LINKING:2" }, six.Where(w => w.Contains("SIMILAR") || w.Contains("LINKING")).ToArray());
+			Assert.Equal(1, six.Count(w => w.EndsWith(":LABEL")));
+			// Eleven words: two similar words (the first found, whatever their case) and one pair.
+			string[] eleven = Blanks("My brother and I See a big dog at the park");
+			Assert.Equal(new[] { "brother and:LINKING:1", "See:SIMILAR:2", "big:SIMILAR:3" }, eleven.Where(w => w.Contains("SIMILAR") || w.Contains("LINKING")).ToArray());
+			Assert.Equal(2, eleven.Count(w => w.EndsWith(":LABEL")));
+			// With no pair, another word is made a blank: never a capitalised one, one with a digit or a short one.
+			for (int i = 0; i < 10; i++)
+			{
+				string[] filled = Blanks("Tom has 3 big dogs now").Select(w => w.Substring(0, w.LastIndexOf(':') > w.IndexOf(':') ? w.LastIndexOf(':') : w.Length)).ToArray();
+				Assert.Equal(new[] { "big:SIMILAR" }, filled.Where(w => w.EndsWith("SIMILAR")).ToArray());
+				Assert.Contains(filled.Single(w => w.EndsWith("LINKING")), new[] { "has:LINKING", "dogs:LINKING", "now:LINKING" });
+			}
+		}
+
+		[Fact]
+		public void TheStarsLeftAreSentAndFromThreeTheSentencePasses()
+		{
+			OpenChapter("student1@example.com", "P000001320", "lc", "C000271794", "Listening");
+			WaitForBlank();
+			RunUntil(() => Stars()[1] == "off", "two stars lost", 20f);
+			AnswerAll();
+			Assert.Equal("3", Sent("tp4027")[0]["star_count"]);
+			Click("StepClear(Clone)/Buttons/btnOK");
+			WaitForBlank();
+			RunUntil(() => Stars()[2] == "off", "three stars lost", 20f);
+			AnswerAll(false);
+			RunUntil(() => Sent("tp4027").Length == 2, "the second sentence's result");
+			Assert.Equal("2", Sent("tp4027")[1]["star_count"]);
+			RunUntil(() => Find("Study_TryAgain(Clone)/btn_Next") != null, "the try-again panel");
+			Assert.Equal("-10", Label("Study_TryAgain(Clone)/Point"));
+			Click("Study_TryAgain(Clone)/btn_Next");
+			WaitForBlank();
+			AnswerAll();
+			Assert.Equal("S27179403", Sent("tp4027")[2]["chap_sent_cd"]);
+		}
+
+		[Fact]
+		public void TheCompanyCanLeaveOutTheListeningStepsAndTheSkippedTutorialCountsAsPlayed()
+		{
+			OpenChapter("teacher1@example.com", "P000001320", "lc", "C000271794", "ListeningTutorial", "teach1234");
+			Click("Step0/Ment/Skip/Btn_Skip");
+			RunUntilScene("Listening");
+			Assert.Equal("Y", PlayerPrefs.GetString("LISTENING_BASIC_TUTORIAL_PLAYED"));
+			RunUntil(() => Find("ThreeTwoOneCount") != null, "the count");
+			Assert.Null(Find("Mp3PlayIcon"));
+			Assert.Equal(string.Empty, Sprite("SpeedIcon"));
+			WaitForBlank(5f);
+			Assert.Equal("li_1_0", Sprite("SpeedIcon"));
 		}
 
 		/// <summary>Waits for a tutorial step and clicks its next button.</summary>

@@ -12,10 +12,10 @@ namespace Game.Tests
 	public abstract class StudyTest : GameTest
 	{
 		/// <summary>Logs in, downloads the book from its detail in the library and starts a chapter from its tab of the chapter list.</summary>
-		protected void OpenChapter(string email, string goodsCode, string kind, string chapterCode, string scene)
+		protected void OpenChapter(string email, string goodsCode, string kind, string chapterCode, string scene, string password = "pass1234")
 		{
 			StartAtLogin();
-			LogIn(email, "pass1234");
+			LogIn(email, password);
 			RunUntilScene("Main");
 			Click("LibraryBtn");
 			RunUntilScene("Library");
