@@ -97,6 +97,78 @@ namespace Game.Tests
 			Assert.Equal("DI", Sent("tp4070")[0]["chap_serv_type"]);
 		}
 
+		[Fact]
+		public void TheFirstStepsLivesOrderTheStepsAndTheTimeRunningOutIsToBeTriedAgain()
+		{
+			OpenChapter("student1@example.com", "P000001320", "dic", "C000271796", "Dictation");
+			Assert.True(Engine.RunUntil(() => Find("Dictation_Sequence1/Example03/Dict_Make_Label(Clone)") != null, 30f), "the translations");
+			int right = PlayerPrefs.GetInt("DICT_CORRECT_NUMBER"), wrong = right % 3 + 1;
+			// A double tap chooses nothing; a wrong tap counts, costs time and shows every translation.
+			Tap("Example0" + right);
+			Tap("Example0" + right);
+			Tap("Example0" + right, 2);
+			Engine.Run(0.5f);
+			Assert.Equal(0, PlayerPrefs.GetInt("DICT_SE01_SE02_CLICK_COUNT"));
+			float before = Study_TimeGauage_Manager.fNowTime;
+			Tap("Example0" + wrong);
+			Engine.Run(0.4f);
+			Assert.Equal(1, PlayerPrefs.GetInt("DICT_SE01_SE02_CLICK_COUNT"));
+			Assert.True(Study_TimeGauage_Manager.fNowTime >= before + 0.6f, "a wrong tap costs 0.6 seconds");
+			Assert.Equal("btn_redh106_bg", Find("Example0" + wrong + "/BG").GetComponent<UISprite>().spriteName);
+			Assert.All(Find("Dictation_Sequence1").GetComponentsInChildren<UILabel>(true).Where(l => l.name == "Dict_Make_Label(Clone)"), l => Assert.True(l.gameObject.activeSelf));
+
+			// Down to the last life in the first step, the sentence goes straight to typing every word.
+			Assert.True(Engine.RunUntil(() => Find("Dictation_Sequence3") != null, 20f), "the third step");
+			Assert.Equal(1, Study_TimeGauage_Manager.iLifeCount);
+			Assert.Null(Find("Dictation_Sequence2"));
+			Assert.Equal(string.Empty, Words("Dictation_Sequence3/Sentence"));
+			Assert.Equal(11, PlayerPrefs.GetInt("DICT_SE03_SPELL_COUNT"));
+			Type("Iread");
+			Assert.Equal("I read", Words("Dictation_Sequence3/Sentence"));
+			// Its time runs out: the result says so, and the sentence is to be tried again.
+			RunUntil(() => Sent("tp4022").Length == 1, "the result of the time run out", 20f);
+			Assert.Equal("0", Sent("tp4022")[0]["remain_time"]);
+			Assert.Equal("0", Sent("tp4022")[0]["remain_life"]);
+			RunUntil(() => Find("Study_TryAgain(Clone)/btn_Replay") != null, "the try-again panel");
+			Assert.Equal("-10", Label("Study_TryAgain(Clone)/Point"));
+			Assert.Equal("N", PlayerPrefs.GetString("DICT_TIMEOVER_TRYAGAIN"));
+			Click("Study_TryAgain(Clone)/btn_Replay");
+			Choose();
+			Assert.Equal("S27179601", PlayerPrefs.GetString("DICT_CHAPTER_SEND_CODE"));
+			Assert.Equal(3, Study_TimeGauage_Manager.iLifeCount);
+		}
+
+		[Fact]
+		public void ASentenceChosenInTheListStartsThereAndASlowClearIsToBeTriedAgain()
+		{
+			OpenChapter("student1@example.com", "P000001320", "dic", "C000271796", "Dictation");
+			Assert.True(Engine.RunUntil(() => Find("Dictation_Sequence1/Example03/Dict_Make_Label(Clone)") != null, 30f), "the first step");
+			Click("btn_Pause");
+			RunUntil(() => Find("btn_List") != null, "the pause menu");
+			Click("btn_List");
+			RunUntilScene("ChapterList");
+			RunUntil(() => Find("TP406_ChapterSub_3/chaptermain") != null, "the chapter's sentences");
+			Click("TP406_ChapterSub_3/chaptermain");
+			RunUntilScene("Dictation");
+			RunUntil(() => Find("ReadyGo(Clone)") != null, "the chapter's start");
+			Assert.Equal(2, PlayerPrefs.GetInt("DICT_DATA_LIST_NUMBER"));
+			Assert.Equal(2, PlayerPrefs.GetInt("DICT_DATA_LIST_TOTAL_COUNT"));
+			Assert.True(Engine.RunUntil(() => Find("Dictation_Sequence1/Example03/Dict_Make_Label(Clone)") != null, 30f), "the translations");
+			// Both steps answered just before their time runs out.
+			RunUntil(() => Study_TimeGauage_Manager.fNowTime > Study_TimeGauage_Manager.fTotalTime - 0.4f, "the first step's time nearly gone");
+			Choose();
+			Assert.True(Engine.RunUntil(() => Buttons().Length > 0, 30f), "the word buttons");
+			RunUntil(() => Study_TimeGauage_Manager.fNowTime > Study_TimeGauage_Manager.fTotalTime - 0.4f, "the second step's time nearly gone");
+			Build("We", "eat", "lunch", "at", "noon.");
+			RunUntil(() => Find("Study_TryAgain(Clone)/btn_Next") != null, "the try-again panel");
+			Assert.NotEqual("0", Sent("tp4022")[0]["remain_time"]);
+			Assert.Equal("S27179603", Sent("tp4022")[0]["chap_sent_cd"]);
+			Assert.Equal("-10", Label("Study_TryAgain(Clone)/Point"));
+			// The last sentence left: next is the chapter's result.
+			Click("Study_TryAgain(Clone)/btn_Next");
+			RunUntilScene("ChapterClear");
+		}
+
 		/// <summary>Opens the pause menu, clicks one of its buttons and confirms.</summary>
 		static void Pause(string button)
 		{
