@@ -1,5 +1,5 @@
-// Stand-in for the job server's speaking and speed vocabulary codes, from data/study.json (speaking_pass, pass_score,
-// remove_point), the books of data/library.json and what the runs wrote.
+// Stand-in for the job server's speaking, speed vocabulary, listening and dictation codes, from data/study.json (speaking_pass,
+// pass_score, remove_point, grades), the books of data/library.json and what the runs wrote.
 // Kept: "study_results" (member_no -> {chap_sent_cd or chapter code: {complete_yn, starcount[, high_score, add_point]}}),
 // "study_scores" and "last_results" (as in Jobs.Study.cs), "svoca_saves" (member_no -> {goods_code/chapter_code: json_data}),
 // the members' member_point.
@@ -20,6 +20,14 @@
 // tp4028  a speed vocabulary result: score = gauge (0-100). complete_yn Y and score >= pass_score: result_yn Y, starcount,
 //         add_point score / 10 (paid), high_score, the chapter kept as done (in a mission each word counts as tp4026 counts it:
 //         mission_info); otherwise result_yn N and remove_point.
+// tp4016 / tp4007  a listening / dictation chapter: list [chap_sent_cd, eng_sentence, l_trans_sent_kr, sound_nm, complete_yn,
+//         pass_yn], chapter_info {chapter_number, chapter_name}, goods_info {goods_level: the letter grade of the book's level}
+// tp4027  a listening sentence (chap_sent_cd, star_count: the stars left, 0-5): score 20 a star
+// tp4022  a dictation sentence (chap_sent_cd, remain_time and tot_time in ms, s3click_count, s3spell_count, combo): score =
+//         100 remain_time / tot_time, times s3spell_count / s3click_count when the typing step was played; plus_point the combo
+//         Both, from pass_score up: result_yn Y, starcount, add_point score / 10 (paid, with plus_point), high_score, the
+//         sentence kept as done as tp4020 keeps it (and in a mission counted as tp4026 counts a word); otherwise result_yn N and
+//         remove_point.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -123,6 +131,49 @@ namespace GameServer {
                     { "high_score", done["high_score"].ToString() }, { "starcount", Stars(score).ToString() }, { "add_point", (score / 10).ToString() },
                     { "pronunciation", pronunciation.ToString() }, { "intonation", intonation.ToString() }, { "accent", accent.ToString() }, { "duration", duration.ToString() },
                     { "word_score", string.Join(" ", words.Select((w, i) => w + "_" + wordScores[i])) } }), S(s, "chap_sent_cd"), score);
+            };
+
+            Func<Hashtable, Hashtable> Sentences(string kind) => q => {
+                Hashtable m = SessionMember(q);
+                if (m == null) return Fail("9001", "Please log in again.");
+                var (c, no, _) = Chapter(q, kind);
+                if (c == null) return Fail("4004", "The chapter was not found.");
+                var list = new ArrayList();
+                foreach (Hashtable s in (ArrayList)c["sentences"]) {
+                    Hashtable row = Pick(s, "chap_sent_cd", "eng_sentence", "l_trans_sent_kr", "sound_nm");
+                    row["complete_yn"] = row["pass_yn"] = S(Of(results, S(m, "member_no"))[S(s, "chap_sent_cd")] as Hashtable ?? new Hashtable(), "complete_yn") == "Y" ? "Y" : "N";
+                    list.Add(row);
+                }
+                string grade = S((Hashtable)data["grades"], S(books.First(b => S(b, "goods_code") == S(q, "goods_code")), "goods_level"));
+                return Ok(new Hashtable { { "list", list }, { "goods_info", new Hashtable { { "goods_level", grade == "" ? "C" : grade } } },
+                    { "chapter_info", new Hashtable { { "chapter_number", no.ToString() }, { "chapter_name", c["chapter_name"] } } } });
+            };
+            Hashtable Heard(Hashtable q, string kind, long score, long plus) {
+                Hashtable m = SessionMember(q);
+                if (m == null) return Fail("9001", "Please log in again.");
+                Hashtable c = Chapter(q, kind).chapter;
+                var sentences = c == null ? new List<Hashtable>() : ((ArrayList)c["sentences"]).Cast<Hashtable>().ToList();
+                if (!sentences.Any(x => S(x, "chap_sent_cd") == S(q, "chap_sent_cd"))) return Fail("4004", "The sentence was not found.");
+                if (score < N(data, "pass_score")) return Failed(m);
+                Hashtable mine = Of(results, S(m, "member_no")), done = Of(mine, S(q, "chap_sent_cd"));
+                done["complete_yn"] = "Y";
+                done["starcount"] = Math.Max(Stars(score), N(done, "starcount")).ToString();
+                done["high_score"] = Math.Max(score, N(done, "high_score"));
+                done["add_point"] = score / 10 + plus;
+                m["member_point"] = N(m, "member_point") + score / 10 + plus;
+                var kept = sentences.Select(x => mine[S(x, "chap_sent_cd")] as Hashtable).ToList();
+                if (kept.All(x => S(x ?? new Hashtable(), "complete_yn") == "Y"))
+                    Pass(m, S(c, "chapter_code"), (long)Math.Round(kept.Average(x => (double)N(x, "high_score"))), kept.Sum(x => N(x, "add_point")));
+                return Step(q, Ok(new Hashtable { { "result_yn", "Y" }, { "remove_point", "0" }, { "score", score.ToString() }, { "high_score", done["high_score"].ToString() },
+                    { "starcount", Stars(score).ToString() }, { "add_point", (score / 10).ToString() }, { "plus_point", plus.ToString() } }), S(q, "chap_sent_cd"), score);
+            }
+            jobs["tp4016"] = Sentences("lc");
+            jobs["tp4007"] = Sentences("dic");
+            jobs["tp4027"] = q => Heard(q, "lc", Math.Min(5, N(q, "star_count")) * 20, 0);
+            jobs["tp4022"] = q => {
+                double F(string key) => double.TryParse(S(q, key), NumberStyles.Float, CultureInfo.InvariantCulture, out double v) ? v : 0;
+                double time = F("tot_time") > 0 ? Math.Clamp(F("remain_time") / F("tot_time"), 0, 1) : 0, typing = F("s3click_count") > 0 ? Math.Min(1, F("s3spell_count") / F("s3click_count")) : 1;
+                return Heard(q, "dic", (long)Math.Round(100 * time * typing), (long)F("combo"));
             };
 
             jobs["tp4018"] = q => {

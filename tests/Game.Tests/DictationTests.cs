@@ -38,7 +38,7 @@ namespace Game.Tests
 			{
 				GameObject button = Engine.LiveObjects().First(g => g.activeInHierarchy && g.name == "Dict_Make_Button(Clone)" && g.transform.Find("Label").GetComponent<UILabel>().text == word);
 				Engine.Step();
-				button.SendMessage("OnClick");
+				GamePlayer.Click(button);
 			}
 		}
 
@@ -222,7 +222,7 @@ namespace Game.Tests
 		{
 			GameObject b = Engine.LiveObjects().First(g => g.activeInHierarchy && g.name.StartsWith("Dict_Make_") && g.GetComponent<UIButton>() != null && g.transform.Find("Label").GetComponent<UILabel>().text == button);
 			Engine.Step();
-			b.SendMessage("OnClick");
+			GamePlayer.Click(b);
 		}
 
 		[Fact]

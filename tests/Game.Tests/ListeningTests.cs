@@ -53,7 +53,7 @@ namespace Game.Tests
 		protected static void Click(GameObject g)
 		{
 			Engine.Step();
-			g.SendMessage("OnClick");
+			GamePlayer.Click(g);
 		}
 
 		/// <summary>Fills every blank of the sentence right, until its step result shows.</summary>
@@ -65,6 +65,11 @@ namespace Game.Tests
 				Answer(blank, blank.CorrectWord);
 			} while (Asked() != null);
 			if (passes) Assert.True(Engine.RunUntil(() => Find("StepClear(Clone)") != null, 20f), "timed out waiting for the sentence's result");
+		}
+
+		static string Digits(string number)
+		{
+			return string.Concat(Find(number).GetComponentsInChildren<UISprite>().Select(s => s.spriteName.Replace("num_", "")));
 		}
 
 		protected static string Sprite(string name) { return Find(name).GetComponent<UISprite>().spriteName; }
@@ -103,8 +108,11 @@ namespace Game.Tests
 			Assert.Equal(new[] { "S27179401", "S27179402", "S27179403" }, Sent("tp4027").Select(q => q["chap_sent_cd"]).ToArray());
 			Click("StepClear(Clone)/Buttons/btnOK");
 			RunUntilScene("ChapterClear");
-			RunUntil(() => Sent("tp4070").Length > 0, "the chapter's result");
+			RunUntil(() => Find("TotalScore/numberToImage(Clone)") != null, "the chapter's result");
 			Assert.Equal("LI", Sent("tp4070")[0]["chap_serv_type"]);
+			// Five stars score each sentence 100, and 10 points.
+			Assert.Equal("100", Digits("TotalScore"));
+			Assert.Equal("30", Digits("MemberPointScore"));
 		}
 
 		[Fact]
