@@ -132,8 +132,8 @@ namespace Game.Tests
 			Assert.Equal("is in", linking.Label.GetComponent<UILabel>().text);
 			Type("x");
 			Assert.Equal("is in", linking.Label.GetComponent<UILabel>().text);
-			Input.Press(KeyCode.Return);
-			Engine.Step();
+			// The blank is full: the enter icon shows, and a click on it answers as Enter does.
+			Click("PcModeEnterIcon");
 			Assert.Equal("ico_sx", linking.OX.GetComponent<UISprite>().spriteName);
 			Assert.Same(linking, Asked());
 
