@@ -36,11 +36,8 @@ namespace Player
 				listening.ThreeTwoOneCount.SetActive(false);
 				listening.ChoiceButtonParent = Child(root, "ChoiceButtons");
 				GameObject explain = Child(root, "Explain");
-				listening.CalbezoExplain = Child(explain, "CalbezoExplain", typeof(Calbezo_Explain));
+				listening.CalbezoExplain = Words(Child(explain, "CalbezoExplain"));
 				listening.Calbezo_MaxWidth = Child(explain, "Calbezo_MaxWidth");
-				Calbezo_Explain calbezo = listening.CalbezoExplain.GetComponent<Calbezo_Explain>();
-				calbezo.ItemParent = Child(listening.CalbezoExplain, "Words").transform;
-				calbezo.ItemParentScale = listening.Calbezo_MaxWidth.transform;
 				listening.CustomKeyboard = Child(root, "CustomKeyboard", typeof(CustomKeyboardManager));
 				GameObject enter = Child(root, "PcModeEnterIcon", typeof(BoxCollider), typeof(ListeningPcModeIconManager), typeof(ListeningPcModeIconButtonEvent));
 				ListeningPcModeIconManager icon = enter.GetComponent<ListeningPcModeIconManager>();
@@ -64,12 +61,6 @@ namespace Player
 				button.BG = Child(root, "BG", typeof(UISprite));
 				button.BG.GetComponent<UISprite>().spriteName = "btn_choice_bg";
 				button.Label = Child(root, "Label", typeof(UILabel));
-			};
-			Engine.Prefabs["Prefabs/CalbezoWord"] = root =>
-			{
-				Calbezo_Explain_Word word = Add(root, typeof(Calbezo_Explain_Word)).GetComponent<Calbezo_Explain_Word>();
-				word.label1 = Child(root, "Label_1", typeof(UILabel)).GetComponent<UILabel>();
-				word.label2 = Child(root, "Label_2", typeof(UILabel)).GetComponent<UILabel>();
 			};
 
 			Engine.Scenes["ListeningTutorial"] = () =>
