@@ -46,7 +46,6 @@ namespace Player
 				second.Mp3Play = sound;
 				second.TimeGauage = gauge;
 				second.StepScoreEvent = clear.gameObject;
-				first.sequence_02 = two;
 
 				GameObject three = Child(root, "Dictation_Sequence3", typeof(Dict_Sequence03_Setting));
 				Dict_Sequence03_Setting third = three.GetComponent<Dict_Sequence03_Setting>();

@@ -75,6 +75,10 @@ namespace Game.Tests
 			Assert.True(Engine.RunUntil(() => Find("Dictation_Sequence3") != null, 20f), "timed out waiting for the third step");
 			Assert.Equal("The", Words("Dictation_Sequence3/Sentence"));
 			Assert.Equal(10, PlayerPrefs.GetInt("DICT_SE03_SPELL_COUNT"));
+			// The sentence can be heard again: its button is off while it plays.
+			Click("Mp3PlayButton");
+			RunUntil(() => !Find("Mp3PlayButton").GetComponent<Collider>().enabled, "the sentence playing");
+			RunUntil(() => Find("Mp3PlayButton").GetComponent<Collider>().enabled, "the sentence played", 5f);
 			Type("sky");
 			Assert.Equal("The sky", Words("Dictation_Sequence3/Sentence"));
 			Type("iz");
