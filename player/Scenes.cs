@@ -103,6 +103,7 @@ namespace Player
 			SpeedVoca();
 			Listening();
 			Dictation();
+			SentenceMaking();
 
 			Engine.Prefabs["Prefabs/UserNationChoice"] = root =>
 			{
@@ -187,6 +188,7 @@ namespace Player
 		static partial void SpeedVoca();
 		static partial void Listening();
 		static partial void Dictation();
+		static partial void SentenceMaking();
 
 		/// <summary>The Login scene's controller, with the login form under "UI Root (2D)" and the buttons bound to it.</summary>
 		static void LoginRoot(GameObject login)

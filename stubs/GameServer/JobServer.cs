@@ -53,6 +53,7 @@ namespace GameServer {
             FriendJobs(dataDir); ShopJobs(dataDir); BattleLobbyJobs(dataDir); MyOptionJobs(dataDir);
             StudyJobs(dataDir);
             SpeakingJobs(dataDir);
+            SentenceJobs(dataDir);
             memberDefaults = (Hashtable)me["defaults"];
             foreach (Hashtable m in (ArrayList)me["list"]) members.Add(Merge(memberDefaults, m));
             members = Kept("members", members);
@@ -84,6 +85,7 @@ namespace GameServer {
         partial void MyOptionJobs(string dataDir);
         partial void StudyJobs(string dataDir);
         partial void SpeakingJobs(string dataDir);
+        partial void SentenceJobs(string dataDir);
 
         public void Start(int port = 0) {
             for (int tries = 0; ; tries++) {
