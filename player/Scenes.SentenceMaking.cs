@@ -10,9 +10,9 @@ namespace Player
 		/// built, its hidden words in "ExSentence" and the word buttons in "ExButtons") and the study panels; its tutorial has
 		/// the same sheet with the intro, the character's and the plain speech panels. Expert: SentenceMaking on "SentenceMaking",
 		/// the question sheet (SentenceQ the translation, SentenceA the sentence as it is built), SentenceManager, which throws
-		/// the dice (prefabs dice_05 … dice_16 by word length; the top face is the word a tap picks) on the floor, and
-		/// "DiceController" with its gesture recognizers; its tutorial lays out "I love you" on three dice and steps through ten
-		/// panels with the next button "Btn_next".
+		/// the battle's dice prefabs (by word length; the top face is the word a tap picks) on the floor, and "DiceController"
+		/// with its gesture recognizers; its tutorial lays out "I love you" on three dice and steps through ten panels with the
+		/// next button "Btn_next".
 		/// </summary>
 		static partial void SentenceMaking()
 		{
@@ -102,13 +102,13 @@ namespace Player
 				next.dices = new GameObject[words.Length];
 				for (int i = 0; i < words.Length; i++)
 				{
-					GameObject die = next.dices[i] = Die(Obj("dice_05", null), 5);
+					GameObject die = next.dices[i] = Obj("dice_05", null);
+					Engine.Prefabs["Prefabs/dice_05"](die);
 					die.transform.position = new Vector3(i - 1f, 0.23f, 0f);
 					foreach (UILabel face in die.GetComponentsInChildren<UILabel>(true)) face.text = words[i];
 				}
 				Obj("Perform", null, typeof(Perform));
 			};
-			foreach (int width in new[] { 5, 7, 9, 11, 13, 16 }) Engine.Prefabs["Prefabs/dice_" + width.ToString("00")] = die => Die(die, width);
 		}
 
 		/// <summary>Sets the word sheet's objects on the basic game or its tutorial, which name them alike.</summary>
@@ -163,23 +163,6 @@ namespace Player
 			dice.GetComponent<DiceController>().camera = camera;
 			dice.GetComponent<DiceController>().wall = wall;
 			return camera;
-		}
-
-		/// <summary>A word die (tag dice) as wide as its prefab's number says, with a face on top and one below.</summary>
-		static GameObject Die(GameObject die, int width)
-		{
-			die.tag = "dice";
-			Add(die, typeof(Rigidbody), typeof(BoxCollider), typeof(Dice));
-			die.GetComponent<BoxCollider>().size = new Vector3(width * 0.1f, 0.5f, 0.5f);
-			Dice d = die.GetComponent<Dice>();
-			d.diceRenderLayer = Child(die, "RenderLayer", typeof(Renderer));
-			Child(d.diceRenderLayer, "Top", typeof(UILabel)).transform.localPosition = new Vector3(0f, 0.25f, 0f);
-			Child(d.diceRenderLayer, "Bottom", typeof(UILabel)).transform.localPosition = new Vector3(0f, -0.25f, 0f);
-			d.particle = Child(die, "Particle");
-			d.OtherParticle = Child(die, "OtherParticle");
-			d.particle.SetActive(false);
-			d.OtherParticle.SetActive(false);
-			return die;
 		}
 	}
 }
