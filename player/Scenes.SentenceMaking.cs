@@ -14,7 +14,7 @@ namespace Player
 		/// with its gesture recognizers; its tutorial lays out "I love you" on three dice and steps through ten panels with the
 		/// next button "Btn_next".
 		/// </summary>
-		static partial void SentenceMaking()
+		static partial void SentenceMakingStudy()
 		{
 			Engine.Scenes["SentenceMakingBasic"] = () =>
 			{
@@ -62,9 +62,9 @@ namespace Player
 
 			Engine.Scenes["SentenceMakingExpert"] = () =>
 			{
-				GameObject root = Obj("SentenceMaking", null, typeof(global::SentenceMaking));
-				global::SentenceMaking game = root.GetComponent<global::SentenceMaking>();
-				Camera camera = DiceTable("Camera");
+				GameObject root = Obj("SentenceMaking", null, typeof(SentenceMaking));
+				SentenceMaking game = root.GetComponent<SentenceMaking>();
+				DiceTable("Camera");
 				GameObject ui = Obj("StudyUI", null);
 				game.studyTimeGauage = StudyPanels(ui);
 				GameObject.Find("QuestionSheet").GetComponent<QuestionSheet>().orthoCamera = Find(ui, "Camera2D").GetComponent<Camera>();
@@ -98,6 +98,7 @@ namespace Player
 					next.Tutorials[i] = Child(root, panels[i].Name, panels[i]);
 					next.Tutorials[i].SetActive(i == 0);
 				}
+				// The second die lies with "love" on top, where the swipe step asks for it: the engine runs no physics to roll it there.
 				string[] words = { "I", "love", "you" };
 				next.dices = new GameObject[words.Length];
 				for (int i = 0; i < words.Length; i++)

@@ -103,7 +103,7 @@ namespace Player
 			SpeedVoca();
 			Listening();
 			Dictation();
-			SentenceMaking();
+			SentenceMakingStudy();
 
 			Engine.Prefabs["Prefabs/UserNationChoice"] = root =>
 			{
@@ -188,7 +188,7 @@ namespace Player
 		static partial void SpeedVoca();
 		static partial void Listening();
 		static partial void Dictation();
-		static partial void SentenceMaking();
+		static partial void SentenceMakingStudy();
 
 		/// <summary>The Login scene's controller, with the login form under "UI Root (2D)" and the buttons bound to it.</summary>
 		static void LoginRoot(GameObject login)

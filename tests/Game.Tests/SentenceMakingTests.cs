@@ -184,7 +184,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TheExpertTutorialOpensOnTheFirstExpertPlayAndRunsItsStepsToTheGame()
+		public void TheExpertTutorialOpensOnTheFirstExpertPlayAndFromTheQuestionButtonAndRunsItsStepsToTheGame()
 		{
 			OpenChapter("student2@example.com", "P000001320", "gram", "C000271790", "SentenceMakingBasicTutorial");
 			Click("MentBtnSkip");
@@ -213,6 +213,12 @@ namespace Game.Tests
 			Assert.Equal(" I love you", Label("SentenceA"));
 			RunUntilFound("SM_Tutorial10");
 			Click("Btn_next");
+			RunUntilScene("SentenceMakingExpert");
+
+			RunUntil(() => Die("I") != null, "the dice", 30f);
+			PauseAndConfirm("BtnQuestion");
+			RunUntilScene("SentenceMakingTutorial");
+			Click("Btn_skip");
 			RunUntilScene("SentenceMakingExpert");
 		}
 
