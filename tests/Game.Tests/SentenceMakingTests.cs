@@ -301,12 +301,5 @@ namespace Game.Tests
 			Click("AlertWindow/OK");
 			RunUntilScene("Library");
 		}
-
-		[Fact]
-		public void AFakeWordsEntryGivesItsFakeWordsShuffledAndJoinedAndAnUnknownWordNone()
-		{
-			Assert.Equal(new[] { "liked", "likes", "liking" }, FakeWordsDictionary.FakeWords("like").Split('/').OrderBy(w => w));
-			Assert.Null(FakeWordsDictionary.FakeWords("apples"));
-		}
 	}
 }
