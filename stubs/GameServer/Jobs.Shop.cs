@@ -20,9 +20,6 @@ using System.Linq;
 
 namespace GameServer {
     public partial class JobServer {
-        static readonly Dictionary<string, string> ItemKinds = new Dictionary<string, string> {
-            { "VO", "voca_yn" }, { "SVO", "svoca_yn" }, { "WR", "gram_yn" }, { "WR2", "gram_yn" }, { "LI", "lc_yn" }, { "SP", "speak_yn" }, { "DI", "dic_yn" } };
-
         partial void ShopJobs(string dataDir) {
             var data = (Hashtable)JsonHash.Parse(File.ReadAllText(Path.Combine(dataDir, "shop.json")));
             var words = (ArrayList)data["words"];
@@ -90,7 +87,7 @@ namespace GameServer {
             });
             jobs["tp1111"] = ForMember((m, q) => {
                 string kind;
-                ItemKinds.TryGetValue(S(q, "chap_serv_type"), out kind);
+                if (ServiceKinds.TryGetValue(S(q, "chap_serv_type"), out kind)) kind += "_yn";
                 var list = new ArrayList();
                 foreach (Hashtable i in items)
                     if (S(i, "item_type").Split(',').Contains(S(q, "item_type")) && kind != null && S(i, kind) == "Y")
