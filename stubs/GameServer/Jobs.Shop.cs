@@ -14,7 +14,6 @@
 //          ("1", "2" or "1,2"), voca_yn, svoca_yn, gram_yn, lc_yn, speak_yn, dic_yn, contents, item_image, item_count}]
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 
