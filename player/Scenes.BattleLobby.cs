@@ -32,10 +32,15 @@ namespace Player
 					Child(button, "Background", typeof(UISprite)).GetComponent<UISprite>().spriteName = "battle_btn_" + kind[0];
 					Child(button, "SelectedRound").SetActive(false);
 				}
-				lobby.quickMatch = Child(root, "QuickMatch");
+				lobby.quickMatch = Child(root, "QuickMatch", typeof(QuickMatch));
 				GameObject book = LobbyButton(lobby.quickMatch, "SelectedBook", "BOOK_SELECT_BEFORE");
 				Child(book, "BookCoverTexture", typeof(UITexture));
 				lobby.btnQuickMatch = LobbyButton(root, "QUICK_MATCH_BTN", "QUICK_MATCH_BTN");
+				// The panel's layout (QuickMatch) and the guide finger place themselves by the book and the services' row.
+				QuickMatch panel = lobby.quickMatch.GetComponent<QuickMatch>();
+				panel.selectBook = book;
+				panel.bookEduList = Child(lobby.quickMatch, "BookEduList");
+				panel.qmBtn = lobby.btnQuickMatch;
 				lobby.library = Child(root, "Library", typeof(BattleBookLibrary));
 				lobby.library.GetComponent<BattleBookLibrary>().bookGrid = Child(lobby.library, "BookGrid", typeof(UIGrid));
 				lobby.library.SetActive(false);
@@ -54,6 +59,8 @@ namespace Player
 				item.vsBtn.GetComponent<BattleLobbyClickEventReceiver>().targetNo = item.member_no_Label;
 				Child(item.vsBtn.gameObject, "Background", typeof(UISprite)).GetComponent<UISprite>().spriteName = "battle_btn_vs";
 			};
+			// The finger that points at the book or the services still to choose (GuideFingerMove, sent SetFingerPosition).
+			Engine.Prefabs["Prefabs/GuideFinger"] = finger => Child(Add(finger, typeof(GuideFingerMove)), "FingerSprite", typeof(UISprite));
 			// A book on the shelf: its cover and title; choosing it saves it as the battle book.
 			Engine.Prefabs["Prefabs/BattleBook"] = book =>
 			{
@@ -77,16 +84,20 @@ namespace Player
 					button.battelNoticeBar = root;
 				}
 			};
-			// The waiting popup: each member's profile panel, the rival's waiting view, and the 3-2-1 count.
+			// The waiting popup: each member's profile panel, the rival's waiting view, and the 3-2-1 count; BattlePopupPosition
+			// places the panels (with their characters and medals) to the screen's width.
 			Engine.Prefabs["Prefabs/BattleWaitingPopupPrefs"] = root =>
 			{
 				root.tag = "BattleWaitingPopup";
-				BattleWatingPopup popup = Add(root, typeof(BattleWatingPopup)).GetComponent<BattleWatingPopup>();
+				BattleWatingPopup popup = Add(root, typeof(BattleWatingPopup), typeof(BattlePopupPosition)).GetComponent<BattleWatingPopup>();
 				popup.service = Child(root, "Service", typeof(UISprite)).GetComponent<UISprite>();
-				popup.MyInfoObj = ProfilePanel(root, "MyInfo");
-				popup.RivalInfoObj = ProfilePanel(root, "RivalInfo");
+				BattlePopupPosition position = root.GetComponent<BattlePopupPosition>();
+				position.myInfo = popup.MyInfoObj = ProfilePanel(root, "MyInfo");
+				Child(popup.MyInfoObj, "LevelCharacter");
+				position.rivalInfo = popup.RivalInfoObj = ProfilePanel(root, "RivalInfo");
 				popup.RivalInfoObj.SetActive(false);
-				popup.RivalWaitingObj = Child(root, "RivalWaiting");
+				position.rivalWaiting = popup.RivalWaitingObj = Child(root, "RivalWaiting");
+				Child(popup.RivalWaitingObj, "WaitingCharacter");
 				popup.BattleReadyCount = Child(root, "BattleReadyCount");
 				foreach (string n in new[] { "3", "2", "1" })
 				{

@@ -30,6 +30,7 @@ namespace Player
 				window.allBtn = MessageButton(root, "AllBtn", "ALL_BTN");
 				window.finishBtn = MessageButton(root, "FinishBtn", "FINISH_BTN");
 				window.CloseBtn = MessageButton(root, "CloseBtn", "CLOSE_BTN");
+				Child(root, "_BG");
 				window.NODATA = Child(root, "NODATA");
 				window.NODATA.SetActive(false);
 				GameObject scroll = Child(root, "ScrollPanel", typeof(UIPanel), typeof(UIDraggablePanel));
@@ -39,24 +40,35 @@ namespace Player
 				window.letterItemPrefabs = (GameObject)Resources.Load("Prefabs/LetterItem");
 				Obj("Perform", null, typeof(Perform));
 			};
-			// A notice row: its labels show the keys of the tp2000 row that MessageSettingText names.
+			// A notice row: its labels show the keys of the tp2000 row that MessageSettingText names. Its script
+			// (NoticeListItemMultiScreen) sizes it to the window's "_BG"; so does the letter row's.
 			Engine.Prefabs["Prefabs/NoticeItem"] = row =>
 			{
 				row.tag = "_NoticeItem";
 				Add(row, typeof(BoxCollider), typeof(MessageClickEventReceiver)).GetComponent<MessageClickEventReceiver>().targetName = "NOTICE_GRID";
 				NewMark(row);
 				TextLabels(row, "Title", "article_title", "Date", "notice_start_dtime");
+				NoticeListItemMultiScreen size = Add(row, typeof(NoticeListItemMultiScreen)).GetComponent<NoticeListItemMultiScreen>();
+				size.Title = Find(row, "Title");
+				size.Date = Find(row, "Date");
+				size.NewIcon = Find(row, "New");
 			};
-			// A letter row: in edit mode "Main" slides aside (its tween) for the checkbox.
+			// A letter row: in edit mode "Main" slides aside (its tween, from TransformBase to TransformMove) for the checkbox.
 			Engine.Prefabs["Prefabs/LetterItem"] = row =>
 			{
 				row.tag = "_MessageItem";
 				Add(row, typeof(BoxCollider), typeof(MessageClickEventReceiver)).GetComponent<MessageClickEventReceiver>().targetName = "LETTER_GRID";
 				NewMark(row);
-				GameObject main = Child(row, "Main", typeof(TweenTransform));
-				main.GetComponent<TweenTransform>().enabled = false;
-				TextLabels(main, "Name", "member_name", "Title", "message_text", "Date", "reg_date");
-				Checkbox(row, "Checkbox", typeof(MessageOnActiveReceiver)).SetActive(false);
+				MessageListItemMultiScreen size = Add(row, typeof(MessageListItemMultiScreen)).GetComponent<MessageListItemMultiScreen>();
+				GameObject main = size.MainObject = Child(row, "Main", typeof(TweenTransform));
+				TweenTransform slide = main.GetComponent<TweenTransform>();
+				slide.enabled = false;
+				slide.from = (size.TransformBase = Child(row, "TransformBase")).transform;
+				slide.to = (size.TransformMove = Child(row, "TransformMove")).transform;
+				TextLabels(main, "Writer", "member_name", "Title", "message_text", "Date", "reg_date");
+				size.CheckBox = Checkbox(row, "Checkbox", typeof(MessageOnActiveReceiver));
+				size.CheckBox.SetActive(false);
+				size.NewIcon = Find(row, "New");
 			};
 			Engine.Prefabs["Prefabs/MessagePaging"] = root => Paging(root, "message");
 			Engine.Prefabs["Prefabs/_NoticeReadWindow"] = root =>

@@ -128,30 +128,43 @@ namespace Player
 				search.NODATA = Child(root, "NODATA");
 				search.NODATA.SetActive(false);
 				search._SearchScrollPanel = Child(root, "SearchScrollPanel", typeof(UIPanel), typeof(UIDraggablePanel));
-				Child(search._SearchScrollPanel, "SGrid", typeof(UIGrid), typeof(MessageUIGridInitialization));
+				Child(search._SearchScrollPanel, "SGrid", typeof(UIGrid), typeof(SearchFriendUIGridInitialization));
+				Child(root, "_SearchBG");
 				search.searchFriendItem = (GameObject)Resources.Load("Prefabs/SearchFriendItem");
 				search.messageFriendItem = (GameObject)Resources.Load("Prefabs/MessageFriendItem");
 			};
 			Engine.Prefabs["Prefabs/SearchFriendItem"] = row =>
 			{
 				row.tag = "searchFriendItem";
-				Text(Button(row, "PlusBtn", "PLUS_BTN"), "Label");
-				FriendRowName(row);
+				Add(row, typeof(BoxCollider));
+				GameObject plus = SearchRow(row).Button = Button(row, "PlusBtn", "PLUS_BTN");
+				Text(plus, "Label");
 			};
 			Engine.Prefabs["Prefabs/MessageFriendItem"] = row =>
 			{
 				row.tag = "searchFriendItem";
 				Add(row, typeof(BoxCollider), typeof(MessageClickEventReceiver)).GetComponent<MessageClickEventReceiver>().targetName = "MESSAGE_FRIEND_GRID";
-				FriendRowName(row);
+				SearchRow(row);
 			};
 			Engine.Prefabs["Prefabs/SearchPaging"] = root => Paging(root, "search_friend");
 		}
 
-		static void FriendRowName(GameObject row)
+		/// <summary>
+		/// A row of the search window, which its script (SearchMultiScreen) sizes to the window's "_SearchBG": in
+		/// "UserGroup" the member's name, the academy that the grid places after it (both found by their tags) and the
+		/// member's message.
+		/// </summary>
+		static SearchMultiScreen SearchRow(GameObject row)
 		{
-			FriendSettingText text = Child(row, "NameLabel", typeof(UILabel), typeof(FriendSettingText)).GetComponent<FriendSettingText>();
+			SearchMultiScreen size = Add(row, typeof(SearchMultiScreen)).GetComponent<SearchMultiScreen>();
+			size.UserGroup = Child(row, "UserGroup");
+			FriendSettingText text = Child(size.UserGroup, "NameLabel", typeof(UILabel), typeof(FriendSettingText)).GetComponent<FriendSettingText>();
 			text.key_name = "member_name";
 			text.key_name02 = "member_email";
+			text.gameObject.tag = "search_name_label";
+			TextLabels(size.UserGroup, "AreaLabel", "company_name", "MsgLabel", "today_message");
+			Find(row, "AreaLabel").tag = "search_area_label";
+			return size;
 		}
 	}
 }

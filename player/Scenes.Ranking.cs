@@ -22,13 +22,16 @@ namespace Player
 				Type click = typeof(WeekRankingClickEventReceiver);
 				GameObject main = Child(root, "MainWindow");
 				Child(main, "NODATA").SetActive(false);
+				Child(main, "_ScrollBG");
 				GameObject scroll = Child(main, "ScrollPanel", typeof(UIPanel), typeof(UIDraggablePanel));
 				scroll.tag = "scroll_panel";
 				ranking.scrollPanel = scroll.GetComponent<UIPanel>();
 				ranking._uigrid = Child(scroll, "Grid", typeof(UIGrid), typeof(WeekRankingUIGridInitialization)).GetComponent<UIGrid>();
 				WeekRankingUIGridInitialization rows = ranking._uigrid.GetComponent<WeekRankingUIGridInitialization>();
-				rows.itemPrefabs = rows.itemBattlePrefabs = (GameObject)Resources.Load("Prefabs/WeekRankingItem");
-				rows.myItemPrefabs = rows.myItemBattlePrefabs = (GameObject)Resources.Load("Prefabs/MyWeekRankingItem");
+				rows.itemPrefabs = (GameObject)Resources.Load("Prefabs/WeekRankingItem");
+				rows.myItemPrefabs = (GameObject)Resources.Load("Prefabs/MyWeekRankingItem");
+				rows.itemBattlePrefabs = (GameObject)Resources.Load("Prefabs/WeekRankingBattleItem");
+				rows.myItemBattlePrefabs = (GameObject)Resources.Load("Prefabs/MyWeekRankingBattleItem");
 				ranking.prefs = rows.itemPrefabs;
 				Child(main, "MainTitle", typeof(UISprite));
 				Child(Child(main, "DdayBtn", typeof(UIButton)), "Label", typeof(UILabel));
@@ -46,8 +49,10 @@ namespace Player
 				ranking.RadioRoot_battle = Menu(menuWindow, "Menu_Battle", "ALL", "VO", "WR2");
 				Obj("Perform", null, typeof(Perform));
 			};
-			Engine.Prefabs["Prefabs/WeekRankingItem"] = row => RankingRow(row, false);
-			Engine.Prefabs["Prefabs/MyWeekRankingItem"] = row => RankingRow(row, true);
+			Engine.Prefabs["Prefabs/WeekRankingItem"] = row => WeekRankingRow(row, false, false);
+			Engine.Prefabs["Prefabs/MyWeekRankingItem"] = row => WeekRankingRow(row, true, false);
+			Engine.Prefabs["Prefabs/WeekRankingBattleItem"] = row => WeekRankingRow(row, false, true);
+			Engine.Prefabs["Prefabs/MyWeekRankingBattleItem"] = row => WeekRankingRow(row, true, true);
 			Engine.Prefabs["Prefabs/RankingPaging"] = root => Paging(root, "ranking");
 			Engine.Prefabs["Prefabs/RankingNumber"] = root => Add(root, typeof(UISprite));
 		}
@@ -89,6 +94,33 @@ namespace Player
 			Child(row, "ScoreLabel", typeof(UILabel), typeof(SettingNumberWithComma)).GetComponent<SettingNumberWithComma>().key_name = "score";
 			Find(row, "NameLabel").tag = "name_label";
 			Find(row, "EmailLabel").tag = "email_label";
+		}
+
+		/// <summary>
+		/// A row of the weekly ranking, its member's labels in "MainObject", which its script sizes and places to "_ScrollBG";
+		/// a battle row also shows the share of battles won.
+		/// </summary>
+		static void WeekRankingRow(GameObject row, bool mine, bool battle)
+		{
+			RankingRow(row, mine);
+			Add(row, typeof(BoxCollider));
+			GameObject main = Child(row, "MainObject");
+			foreach (string label in new[] { "NameLabel", "EmailLabel", "AreaLabel" }) Find(row, label).transform.parent = main.transform;
+			if (battle)
+			{
+				WeekRankingMultiScreenBattle size = Add(row, typeof(WeekRankingMultiScreenBattle)).GetComponent<WeekRankingMultiScreenBattle>();
+				size.Background = Find(row, "BG");
+				size.MainObject = main;
+				size.Score = Find(row, "ScoreLabel");
+				Child(row, "WinPercent", typeof(UILabel), typeof(SettingTextForRanking)).GetComponent<SettingTextForRanking>().key_name = "win_percent";
+			}
+			else
+			{
+				WeekRankingMultiScreen size = Add(row, typeof(WeekRankingMultiScreen)).GetComponent<WeekRankingMultiScreen>();
+				size.Background = Find(row, "BG");
+				size.MainObject = main;
+				size.Score = Find(row, "ScoreLabel");
+			}
 		}
 	}
 }

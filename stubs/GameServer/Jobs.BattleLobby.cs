@@ -27,6 +27,12 @@ namespace GameServer {
             }
         }
 
+        // The share of a battle record's games won, in whole percent ("0" with none).
+        static string WinPercent(Hashtable r) {
+            int win = r == null ? 0 : Convert.ToInt32(r["win_count"]), games = r == null ? 0 : win + Convert.ToInt32(r["lose_count"]);
+            return (games == 0 ? 0 : win * 100 / games).ToString();
+        }
+
         partial void BattleLobbyJobs(string dataDir) {
             var data = (Hashtable)JsonHash.Parse(File.ReadAllText(Path.Combine(dataDir, "battle_lobby.json")));
             var records = Kept("battle_records", (ArrayList)data["records"]);
@@ -41,8 +47,7 @@ namespace GameServer {
                     Hashtable m = members.Cast<Hashtable>().FirstOrDefault(x => S(x, "member_no") == S(r, "member_no"));
                     if (m == null) continue;
                     Hashtable row = Merge(Pick(m, "member_no", "member_name"), r);
-                    int win = Convert.ToInt32(r["win_count"]), games = win + Convert.ToInt32(r["lose_count"]);
-                    row["win_percent"] = (games == 0 ? 0 : win * 100 / games).ToString();
+                    row["win_percent"] = WinPercent(r);
                     rows.Add(row);
                 }
                 rows = rows.OrderByDescending(r => Convert.ToInt32(r["win_count"])).ToList();

@@ -1,4 +1,5 @@
 // Stand-in for the job server's weekly ranking (tp2130) and last week's (tp2120, the Main popup), and the ranked lists they share with the mission medals.
+// A battle list's rows (list_type B) also carry win_percent, the member's share of battles won.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -22,7 +23,10 @@ namespace GameServer {
                     return Ok(new Hashtable { { "list", Ranked(me, "score", m => {
                         var s = scores[S(m, "member_no")] as Hashtable;
                         if (s == null || s[type] == null || (list == "C" && S(m, "company_code") != S(me, "company_code"))) return null;
-                        return new Hashtable { { "score", s[type] } };
+                        var row = new Hashtable { { "score", s[type] } };
+                        // A battle row also shows the member's share of battles won, from the battle records.
+                        if (list == "B") row["win_percent"] = WinPercent(((ArrayList)saved["battle_records"]).Cast<Hashtable>().FirstOrDefault(r => S(r, "member_no") == S(m, "member_no")));
+                        return row;
                     }) } });
                 };
             }

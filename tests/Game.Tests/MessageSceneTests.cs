@@ -62,7 +62,7 @@ namespace Game.Tests
 			RunUntil(() => Find("NoticeReadWindow") != null && Label("ContentLabel") != string.Empty, "the notice");
 			Assert.Equal("32", Sent("tp2010")["article_seq"]);
 			Assert.Equal("새 학기 교재 안내", Label("TitleLabel"));
-			Assert.Equal("2026.02.25", Label("DateLabel"));
+			Assert.Equal("2026.02.25", Label("NoticeReadWindow/DateLabel"));
 			Assert.Equal("Admin", Label("NameLabel"));
 			Assert.Equal("새 교재가 도서관에 있습니다.", Label("ContentLabel"));
 			Assert.Null(Find("Grid/1/New"));
@@ -75,7 +75,7 @@ namespace Game.Tests
 		public void ReadingALetterShowsItAndMarksItRead()
 		{
 			OpenLetters();
-			Assert.Equal(new[] { "Junho Lee", "Sora Park" }, new[] { "0", "1" }.Select(r => Label("Grid/" + r + "/Main/Name")));
+			Assert.Equal(new[] { "Junho Lee", "Sora Park" }, new[] { "0", "1" }.Select(r => Label("Grid/" + r + "/Main/Writer")));
 			Assert.Equal("1", Label("LetterBtn/CountBG/CountLabel"));
 			Assert.Equal(new[] { true, false }, new[] { "0", "1" }.Select(r => Find("Grid/" + r + "/New") != null));
 			Click("Grid/0");
@@ -111,7 +111,7 @@ namespace Game.Tests
 			Click("LetterBtn");
 			RunUntil(() => Jobs().Count(j => j == "tp2020") == 2, "the letters again");
 			Engine.Run(1f);
-			Assert.Equal("Sora Park", Label("Grid/0/Main/Name"));
+			Assert.Equal("Sora Park", Label("Grid/0/Main/Writer"));
 			Assert.Null(Find("Grid/1"));
 		}
 
@@ -148,7 +148,7 @@ namespace Game.Tests
 			Click("LetterBtn");
 			Click("SearchBtn");
 			RunUntil(() => Find("SGrid/1") != null, "the friends");
-			Assert.Equal("(teacher1) - Sora Park", Label("SGrid/1/NameLabel"));
+			Assert.Equal("(teacher1) - Sora Park", Label("SGrid/1/UserGroup/NameLabel"));
 			Click("SGrid/0");
 			Engine.Step();
 			Find("MessageInput").GetComponent<UIInput>().text = "See you at the battle.";
@@ -165,7 +165,7 @@ namespace Game.Tests
 			Assert.Equal("1", Label("LetterBtn/CountBG/CountLabel"));
 			Click("LetterBtn");
 			RunUntil(() => Find("Grid/0/Main/Title") != null, "the letters");
-			Assert.Equal("Minji Kim", Label("Grid/0/Main/Name"));
+			Assert.Equal("Minji Kim", Label("Grid/0/Main/Writer"));
 			Assert.Equal("See you at the battle.", Label("Grid/0/Main/Title"));
 		}
 
@@ -192,7 +192,7 @@ namespace Game.Tests
 			RunUntil(() => Jobs().Count(j => j == "tp2020") == 2, "the letters again");
 			Assert.Equal("502", Assert.Single(((ArrayList)Sent("tp2031")["seq_list"]).Cast<Hashtable>())["message_seq"]);
 			RunUntil(() => Find("Grid/0/Checkbox") != null, "the letter in edit mode");
-			Assert.Equal("Junho Lee", Label("Grid/0/Main/Name"));
+			Assert.Equal("Junho Lee", Label("Grid/0/Main/Writer"));
 			Assert.Null(Find("Grid/1"));
 
 			Click("AllBtn");

@@ -189,7 +189,7 @@ namespace Game.Tests
 			Click("FriendSearchBtn");
 			RunUntil(() => Find("SGrid/0") != null, "the member found");
 			Assert.Equal(new[] { "EMAIL", "jiwoo" }, new[] { "search_type", "search_word" }.Select(k => Sent("tp2075")[k].ToString()));
-			Assert.Equal("(jiwoo) - Jiwoo Kang", Label("SGrid/0/NameLabel"));
+			Assert.Equal("(jiwoo) - Jiwoo Kang", Label("SGrid/0/UserGroup/NameLabel"));
 			Click("SGrid/0/PlusBtn");
 			RunUntil(() => Count("tp2075") == 2, "the search again");
 			Assert.Equal("1008", Sent("tp2073")["target_member_no"].ToString());

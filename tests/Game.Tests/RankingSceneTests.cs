@@ -29,7 +29,7 @@ namespace Game.Tests
 			Transform t = Find("Grid/" + row).transform;
 			string medal = t.Find("RankMedal").GetComponent<UISprite>().spriteName;
 			string digits = string.Concat(t.Find("RankNumber").GetComponentsInChildren<UISprite>().Reverse().Select(s => s.spriteName.Replace("ranking_num_", "")));
-			return t.Find("NameLabel").GetComponent<UILabel>().text + " " + (medal != string.Empty ? medal : digits);
+			return t.Find("MainObject/NameLabel").GetComponent<UILabel>().text + " " + (medal != string.Empty ? medal : digits);
 		}
 
 		void Open()
@@ -104,6 +104,16 @@ namespace Game.Tests
 			Engine.Run(1f);
 			Assert.Equal(new[] { "Minji Kim result_icon_medal_03", "Junho Lee result_icon_medal_01", "Seojun Han result_icon_medal_01",
 				"Minji Kim result_icon_medal_03", "Jiwoo Kang 4", "Soyeon Bae 5" }, Rows().Select(Row));
+		}
+
+		[Fact]
+		public void ABattleRowShowsTheMembersShareOfBattlesWon()
+		{
+			Open();
+			Click("BattleBtn");
+			RunUntil(() => Find("Grid/1/WinPercent") != null, "the battle rows");
+			Assert.Equal(new[] { "Minji Kim (60%)", "Minji Kim (60%)", "Junho Lee (75%)" },
+				Rows().Select(r => Label("Grid/" + r + "/MainObject/NameLabel") + " " + Label("Grid/" + r + "/WinPercent")));
 		}
 
 		[Fact]
