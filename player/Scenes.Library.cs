@@ -34,7 +34,7 @@ namespace Player
 					Receiver(root, name, name == "btn_close" ? "btn_screen_close" : name);
 				Receiver(root, "btn_book_down", "btn_book_download");
 				Child(Receiver(root, "btn_edit", "btn_edit"), "Background", typeof(UISprite));
-				GameObject filters = Child(root, "TP300_PopupList");
+				GameObject filters = Child(root, "TP300_PopupList", typeof(TP300_PopupList));
 				foreach (string name in new[] { "goods_level", "sort" })
 					LabelAndData(Receiver(filters, name, name), name == "sort" ? "LIB_BTN_COM_SORT" : "LIB_BTN_COM_PROGRAM");
 				GameObject panel = Child(root, "BookListPanel", typeof(TP300_BookListPanel));
@@ -118,6 +118,8 @@ namespace Player
 				Child(root, "txt_book_name", typeof(UILabel));
 				bar.progressbar = Child(root, "Progressbar", typeof(UISlider), typeof(Progressbar));
 				bar.progressbar.GetComponent<UISlider>().sliderValue = 0f;
+				// The share done, drawn in digits (TP300_SliderListener).
+				bar.progressbar.GetComponent<UISlider>().eventReceiver = Child(bar.progressbar, "Percent", typeof(CommonNumberToSprite), typeof(TP300_SliderListener));
 			};
 		}
 

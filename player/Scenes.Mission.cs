@@ -6,7 +6,7 @@ namespace Player
 	{
 		/// <summary>
 		/// The weekly mission screen: the controller (tag missionMain) with its tab buttons and three tabs,
-		/// of which the day tab shows first with the seven day buttons; the ranking tab (tag MissionRanking)
+		/// of which the day tab shows first with the seven day buttons and the week's medal; the ranking tab (tag MissionRanking)
 		/// with its grid of rows and the medal tab wait hidden; the week label with the day arrows; the weekly
 		/// result popup, which the buttons find by name, with its exit; the exit button.
 		/// </summary>
@@ -30,6 +30,8 @@ namespace Player
 				for (int i = 0; i < days.Length; i++)
 					days[i] = Child(screen.MissionMain, "Day" + (i + 1), typeof(BoxCollider), typeof(MissionWeekDayButtonSetting));
 				screen.MissionMain.GetComponent<MissionMainDaySetting>().DayButtons = days;
+				GameObject medal = screen.MissionMain.GetComponent<MissionMainDaySetting>().WeeklyMedal = Child(screen.MissionMain, "WeeklyMedal", typeof(UISprite), typeof(MissionWeekDayMedalSetting));
+				medal.GetComponent<MissionWeekDayMedalSetting>().MedalImage = medal.GetComponent<UISprite>();
 
 				screen.MissionRanking = Child(root, "MissionRanking", typeof(MissionRanking));
 				screen.MissionRanking.tag = "MissionRanking";

@@ -69,7 +69,8 @@ namespace Player
 				carrier.tag = "GameItemCarrier";
 				Gameitem_Setting tray = Add(carrier, typeof(Gameitem_Setting)).GetComponent<Gameitem_Setting>();
 				tray.itemCarrier = carrier;
-				tray.itemBG = Child(carrier, "ItemBG");
+				// A click on the tray's background folds it (Gameitem_Collider).
+				tray.itemBG = Child(carrier, "ItemBG", typeof(BoxCollider), typeof(Gameitem_Collider));
 			};
 			Engine.Prefabs["Prefabs/MakeItemButton"] = item =>
 			{

@@ -420,6 +420,11 @@ namespace Game.Tests
 
 			Click("btnItem");
 			Assert.Equal("btn_item_on", Sprite("btnItem/Background"));
+			// The tray's background folds it, and the button then lifts it again.
+			Click("ItemBG");
+			Assert.Equal("btn_item_off", Sprite("btnItem/Background"));
+			Click("btnItem");
+			Assert.Equal("btn_item_on", Sprite("btnItem/Background"));
 			Click("MakeItemButton(Clone)/MakeItemButton");
 			RunUntil(() => Label("ItemCount") == "1", "the count lowered");
 			Assert.Equal(4, Study_TimeGauage_Manager.iLifeCount);
