@@ -32,6 +32,7 @@ namespace Player
 				GameObject meaning = Step(content, "03Study", typeof(VocaListen), "Label", "Description", "Synonym");
 				meaning.GetComponent<VocaListen>().slider = Child(meaning, "Slider", typeof(UISlider)).GetComponent<UISlider>();
 				voca.synonymLabelStudy03 = Find(meaning, "Synonym").GetComponent<UILabel>();
+				voca.CalbezoLabelParent_St03 = Words(Child(meaning, "CalbezoLabelParent_St03"));
 				GameObject quiz = Step(content, "04Study", null, "Label");
 				Marks(quiz, "_AnswerImg", "_IncorrectImg");
 				GameObject area = Child(quiz, "_ButtonArea");
@@ -39,6 +40,7 @@ namespace Player
 					Child(Clicks(Child(area, "Group0" + i), "Button", typeof(VocaClickEventReceiver), "RE0" + i, "target"), "Label", typeof(UILabel));
 				GameObject spell = Step(content, "05Study", null, "Label");
 				voca.Spell_Answer_Label = Child(spell, "AnswerLabel", typeof(UILabel)).GetComponent<UILabel>();
+				voca.CalbezoLabelParent_St05 = Words(Child(spell, "CalbezoLabelParent_St05"));
 				for (int i = 1; i <= 2; i++)
 					Marks(Child(Clicks(spell, "AnswerBtn0" + i, typeof(VocaClickEventReceiver), "Answer_BTN0" + i, "target"), "Label", typeof(UILabel)).transform.parent.gameObject, "o", "x");
 				Tag(spell, "spell_label_0", 2);
@@ -63,11 +65,13 @@ namespace Player
 				GameObject meaning = Step(content, "03Study", typeof(VocaMissionListen), "Label", "Description", "Synonym");
 				meaning.GetComponent<VocaMissionListen>().slider = Child(meaning, "Slider", typeof(UISlider)).GetComponent<UISlider>();
 				voca.synonymLabelStudy03 = Find(meaning, "Synonym").GetComponent<UILabel>();
+				voca.CalbezoLabelParent_St03 = Words(Child(meaning, "CalbezoLabelParent_St03"));
 				GameObject spell = Step(content, "05Study", typeof(VocaListenHelper));
 				voca.spell_mean_label = Child(spell, "MeanLabel", typeof(UILabel)).GetComponent<UILabel>();
 				voca.Spell_Bg_Label = Child(spell, "WordLabel", typeof(UILabel)).GetComponent<UILabel>();
 				voca.Spell_Bg_Label.color = new Color(1f, 1f, 1f, 0.3f);
 				voca.Spell_Answer_Label = Child(spell, "AnswerLabel", typeof(UILabel)).GetComponent<UILabel>();
+				voca.CalbezoLabelParent_St05 = Words(Child(spell, "CalbezoLabelParent_St05"));
 				voca.Answer_Panel = Child(spell, "AnswerPanel", typeof(UIPanel)).GetComponent<UIPanel>();
 				for (int i = 1; i <= 3; i++)
 				{
@@ -86,7 +90,9 @@ namespace Player
 				Child(voca.PcModeStudy5Button, "Label", typeof(UILabel)).GetComponent<UILabel>().enabled = false;
 				voca.starSlider = Child(spell, "StarBar", typeof(UISlider)).GetComponent<UISlider>();
 				voca.starSlider.sliderValue = 0f;
-				voca.CalbezoLabelParent = Child(spell, "CalbezoLabelParent");
+				// A JP member's meaning in the checks, each {kanji|reading} a label group (VocaCalbezoLabel).
+				voca.CalbezoLabelParent = Child(spell, "CalbezoLabelParent", typeof(VocaCalbezoLabel));
+				voca.CalbezoLabelParent.GetComponent<VocaCalbezoLabel>().LabelGroup = (GameObject)Resources.Load("Prefabs/CalbezoLabelGroup");
 
 				voca.TimeGauage_TryAgain = StudyPanels(Obj("StudyUI", null));
 				Obj("Perform", null, typeof(Perform));
@@ -108,6 +114,13 @@ namespace Player
 					Child(cube, "HLabel", typeof(UILabel)).SetActive(false);
 				}
 			};
+			Engine.Prefabs["Prefabs/CalbezoLabelGroup"] = group =>
+			{
+				group.tag = "CalbezoLabelGroup";
+				Add(group, typeof(UIPanel));
+				Child(group, "hiragana_label", typeof(UILabel));
+				Child(group, "hanja_label", typeof(UILabel));
+			};
 			Engine.Prefabs["Prefabs/VocaNumber"] = root =>
 			{
 				root.tag = "vocaNumber";
@@ -126,7 +139,10 @@ namespace Player
 				Child(Child(cube, "ScaleObject"), "Label", typeof(UILabel));
 				GameObject back = Child(cube, "ScaleObject02");
 				Child(back, "HLabel", typeof(UILabel)).SetActive(false);
-				Child(back, "CalbezoLabelParent_Cube_" + i).SetActive(false);
+				// A JP member's meaning: the words laid out on the cube itself, where the controller finds them.
+				GameObject meaning = Child(back, "CalbezoLabelParent_Cube_" + i, typeof(Calbezo_Explain));
+				meaning.GetComponent<Calbezo_Explain>().ItemParent = meaning.transform;
+				meaning.SetActive(false);
 				cube.SetActive(false);
 			}
 			Child(Child(root, "StatusButton"), "StatusIcon", typeof(UISprite)).GetComponent<UISprite>().spriteName = "icon_sound";

@@ -230,6 +230,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AJapaneseMembersMissionDrillShowsTheMeaningInItsLabelGroups()
+		{
+			OpenChapter("aoi@example.com", "P000001320", "voca", "C000271788", "Vocabulary");
+			new CommonFunction().NetworkFailMainGo();
+			RunUntilScene("Main");
+			OpenTodaysMissionWord("S27178803");
+			// Spelled, the word is checked against a meaning (its own or another word's) or its meaning against a word: the
+			// meaning then shows as label groups.
+			for (int i = 0; i < 60 && Find("hanja_label") == null; i++)
+			{
+				Engine.Run(0.6f);
+				if (Find("hanja_label") == null && Find("KeyboardIcon") != null) Type("water");
+			}
+			Assert.Contains(Label("CalbezoLabelParent/CalbezoLabelGroup(Clone)/hanja_label"), new[] { "사과", "빵", "물", "우유", "달걀" });
+		}
+
+		[Fact]
 		public void AMissionsLastWordPassesItItsRewardShowsOnTheListAndItStaysPassedAfterARestart()
 		{
 			OpenChapter("seojun@example.com", "P000001320", "voca", "C000271788", "Vocabulary");
