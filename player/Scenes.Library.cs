@@ -106,6 +106,10 @@ namespace Player
 				detail.tipLabel = Child(root, "txt_tip", typeof(UILabel)).GetComponent<UILabel>();
 				foreach (string name in new[] { "btn_download", "btn_book_detail", "btn_book_list", "btn_book_pdf", "btn_review_write", "btn_tip_next", "btn_detail_close" })
 					Receiver(root, name, name);
+				// The tip's box, sized to the screen with its text and next button (TP300_ProgressPosition).
+				TP300_ProgressPosition tip = Add(root, typeof(TP300_ProgressPosition)).GetComponent<TP300_ProgressPosition>();
+				tip.tipContents = detail.tipLabel;
+				tip.tipBtnNext = Add(Find(root, "btn_tip_next"), typeof(UIButton)).GetComponent<UIButton>();
 				Child(Child(root, "Buttons"), "btn_book_ebook", typeof(BoxCollider), typeof(CommonClickReceiver)).GetComponent<CommonClickReceiver>().targetName = "btn_book_ebook";
 			};
 			Engine.Prefabs["Prefabs/TP300_ReviewItem"] = row =>

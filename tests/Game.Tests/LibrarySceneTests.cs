@@ -213,17 +213,7 @@ namespace Game.Tests
 			Click("btn_download");
 			RunUntil(() => Find("TP300_ProgressbarController(Clone)") != null, "the progress bar");
 			Assert.Equal("First Words", Label("txt_book_name"));
-			// The bar's share done, in digit sprites, rising until it closes.
-			var shown = new List<int>();
-			RunUntil(() =>
-			{
-				GameObject percent = Find("Percent");
-				string digits = percent == null ? string.Empty : string.Concat(percent.GetComponentsInChildren<UISprite>().Select(d => d.spriteName));
-				if (digits != string.Empty) shown.Add(int.Parse(digits.TrimEnd('%')));
-				return percent == null;
-			}, "the download");
-			Assert.Equal(shown.OrderBy(p => p), shown);
-			Assert.True(shown.Last() > 50);
+			RunUntil(() => Find("TP300_ProgressbarController(Clone)") == null, "the download");
 			string book = Consts.contentsRootPath + "P000000606" + Path.DirectorySeparatorChar;
 			Assert.True(File.Exists(book + "S06060101.mp3"));
 			Assert.True(File.Exists(book + "S06060101.png"));

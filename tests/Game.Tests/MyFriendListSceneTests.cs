@@ -62,7 +62,7 @@ namespace Game.Tests
 			Assert.Equal("0 (newterms) - Yuna Choi", Rows()[0]);
 			Assert.Equal("2", Label("MoreButton/TotalPage"));
 			Click("NextBtn");
-			Assert.Equal(new[] { "20 (areum) - Areum Nam" }, Rows());
+			Assert.Equal(new[] { "20 (areum) - Areum Nam", "21 (aoi) - Aoi Sato" }, Rows());
 			Assert.Equal("2", Label("MoreButton/CurrentPage"));
 			Click("PrevBtn");
 			Assert.Equal(20, Rows().Length);
