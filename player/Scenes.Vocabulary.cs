@@ -25,7 +25,10 @@ namespace Player
 				GameObject root = Step(content, "01Study", typeof(VocaListenToStudy01), "Label", "Description");
 				voca.originLabel = Child(root, "Origin", typeof(UILabel)).GetComponent<UILabel>();
 				voca.synonymLabel = Child(root, "Synonym", typeof(UILabel)).GetComponent<UILabel>();
+				// A JP member's meanings are laid out word by word (Calbezo_Explain) in each step.
+				voca.CalbezoLabelParent_St01 = Words(Child(root, "CalbezoLabelParent_St01"));
 				GameObject example = Step(content, "02Study", typeof(VocaListenToStudy02), "Label", "EngDescription", "HDescription");
+				voca.CalbezoLabelParent_St02 = Words(Child(example, "CalbezoLabelParent_St02"));
 				Child(example, "Picture", typeof(UITexture), typeof(VocaLoadTexture));
 				voca.EngDescription = Find(example, "EngDescription").GetComponent<UILabel>();
 				voca.HDescription = Find(example, "HDescription").GetComponent<UILabel>();
@@ -38,6 +41,7 @@ namespace Player
 				GameObject area = Child(quiz, "_ButtonArea");
 				for (int i = 1; i <= 4; i++)
 					Child(Clicks(Child(area, "Group0" + i), "Button", typeof(VocaClickEventReceiver), "RE0" + i, "target"), "Label", typeof(UILabel));
+				for (int i = 1; i <= 4; i++) Set(voca, "CalbezoLabelParent_St04_0" + i, Words(Child(Find(area, "Group0" + i), "CalbezoLabelParent_St04_0" + i)));
 				GameObject spell = Step(content, "05Study", null, "Label");
 				voca.Spell_Answer_Label = Child(spell, "AnswerLabel", typeof(UILabel)).GetComponent<UILabel>();
 				voca.CalbezoLabelParent_St05 = Words(Child(spell, "CalbezoLabelParent_St05"));
@@ -47,6 +51,7 @@ namespace Player
 				voca.PcModeKeyboardIcon = Child(spell, "KeyboardIcon", typeof(UISprite));
 				voca.PcModeKeyboardIcon.GetComponent<UISprite>().spriteName = "icon_keyboard";
 				GameObject speak = Step(content, "06Study", typeof(VocaSpeak));
+				voca.CalbezoLabelParent_St06 = Words(Child(speak, "CalbezoLabelParent_St06"));
 				voca.S6_RESULT_LABEL_IMAGE = SpeakingStep(speak);
 				speak.GetComponent<VocaSpeak>().slider = Find(speak, "Slider").GetComponent<UISlider>();
 				speak.GetComponent<VocaSpeak>().StartNumbers = CountDown(speak);
