@@ -45,7 +45,7 @@ namespace Game.Tests
 			var opened = new List<string>();
 			Engine.OpenedUrl = opened.Add;
 			OpenMyTab();
-			Assert.Equal(new[] { "Minji Kim", "student1@example.com", "Maple English Academy", "75%" },
+			Assert.Equal(new[] { "Minji Kim", "student1@example.com", "Maple English Academy", "60%" },
 				new[] { "LabelName", "LabelEmail", "CompanyName", "BattlePercent" }.Select(Label));
 			Assert.StartsWith("D-", Label("CompanyExpireDay"));
 			Assert.Equal(new[] { "1500", "3", "2", "2", "2", "12" }, new[] { "pointvalue", "levelValue", "cardValue", "mybookValue", "friendValue", "battleValue" }.Select(Digits));
