@@ -32,7 +32,6 @@ namespace Player
 					foreach (string host in GameHosts) WWW.HostMap[host] = "127.0.0.1:" + Servers.Job.Port;
 				}
 			}
-			Engine.GameAssembly = typeof(TodoCheck).Assembly;
 			Scenes.Register();
 			Engine.Reset();
 			string first = Environment.GetEnvironmentVariable("PLAYER_START_SCENE");

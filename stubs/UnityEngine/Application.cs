@@ -8,18 +8,17 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, OSXWebPlayer, OSXDashboardPlayer, WindowsWebPlayer, WindowsEditor = 7, IPhonePlayer, Android = 11 }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum LogType { Error, Assert, Warning, Log, Exception }
+	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, OSXWebPlayer, WindowsWebPlayer = 5, WindowsEditor = 7, IPhonePlayer, Android = 11 }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork = 2 }
+	public enum LogType { Error, Warning = 2, Log, Exception }
 	public enum SystemLanguage { Arabic = 1, Chinese = 6, English = 10, Japanese = 22, Korean = 23, Thai = 36, Vietnamese = 39, Unknown = 42 }
-	public enum IMECompositionMode { Auto, On, Off }
+	public enum IMECompositionMode { Auto, Off = 2 }
 
 	public static class Application
 	{
 		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
 		public static string loadedLevelName { get; internal set; } = string.Empty;
 		public static int loadedLevel { get; internal set; } = -1;
-		public static bool isPlaying { get { return true; } }
 		/// <summary>The language of the system's user interface, by its English name.</summary>
 		public static SystemLanguage systemLanguage
 		{
@@ -42,7 +41,6 @@ namespace UnityEngine
 			}
 		}
 		public static void LoadLevel(string name) { Engine.RequestLevel(name, false); }
-		public static void LoadLevel(int index) { Engine.RequestLevel(index, false); }
 		public static AsyncOperation LoadLevelAsync(string name) { Engine.RequestLevel(name, false); return new AsyncOperation(); }
 		public static void LoadLevelAdditive(string name) { Engine.RequestLevel(name, true); }
 		public static void OpenURL(string url) { Engine.OpenedUrl(url); }
@@ -167,9 +165,7 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Engine.Log(LogType.Log, message == null ? "Null" : message.ToString()); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Engine.Log(LogType.Warning, message == null ? "Null" : message.ToString()); }
 		public static void LogError(object message) { Engine.Log(LogType.Error, message == null ? "Null" : message.ToString()); }
-		public static void LogException(Exception e) { Engine.LogException(e); }
 	}
 }

@@ -24,7 +24,6 @@ namespace UnityEngine
 		public static Action<LogType, string> Log = (t, s) => Console.WriteLine(s);
 		public static Action<string> OpenedUrl = s => Console.WriteLine("OpenURL " + s);
 		public static bool QuitRequested;
-		public static Assembly GameAssembly;
 
 		static readonly List<GameObject> objects = new List<GameObject>();
 		static readonly List<(Object obj, float at)> doomed = new List<(Object, float)>();
@@ -71,11 +70,6 @@ namespace UnityEngine
 
 		public static void LoadFirstScene(string name) { LoadNow(name, false); }
 		internal static void RequestLevel(string name, bool additive) { pendingLevel = name; pendingAdditive = additive; }
-		internal static void RequestLevel(int index, bool additive)
-		{
-			if (index >= 0 && index < SceneOrder.Count) RequestLevel(SceneOrder[index], additive);
-			else Debug.LogError("Level index " + index + " couldn't be loaded because it has not been added to the build settings.");
-		}
 
 		static void LoadNow(string name, bool additive)
 		{
@@ -351,8 +345,8 @@ namespace UnityEngine
 		{
 			invokes.Add(new Invocation { owner = m, method = method, at = Time.time + time, repeat = repeat });
 		}
-		internal static void CancelInvoke(MonoBehaviour m, string method) { invokes.RemoveAll(i => i.owner == m && (method == null || i.method == method)); }
-		internal static bool IsInvoking(MonoBehaviour m, string method) { return invokes.Any(i => i.owner == m && (method == null || i.method == method)); }
+		internal static void CancelInvoke(MonoBehaviour m, string method) { invokes.RemoveAll(i => i.owner == m && i.method == method); }
+		internal static bool IsInvoking(MonoBehaviour m, string method) { return invokes.Any(i => i.owner == m && i.method == method); }
 
 		// ---- frames ------------------------------------------------------------------------------
 
@@ -411,10 +405,5 @@ namespace UnityEngine
 		}
 
 		internal static void LogException(Exception e) { Log(LogType.Exception, e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace); }
-
-		internal static Type FindType(string name)
-		{
-			return (GameAssembly ?? Assembly.GetEntryAssembly())?.GetType(name) ?? typeof(Engine).Assembly.GetType("UnityEngine." + name);
-		}
 	}
 }

@@ -178,8 +178,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal static bool WaitingForNetwork() { return all.Any(r => r.wait is WWW && !((WWW)r.wait).isDone); }
-
 		internal static void Stop(MonoBehaviour owner, string method)
 		{
 			foreach (Routine r in all.Where(r => r.owner == owner && r.method == method).ToList()) Finish(r);
@@ -188,17 +186,9 @@ namespace UnityEngine
 		{
 			foreach (Routine r in all.Where(r => r.owner == owner && r.stack.Contains(e)).ToList()) Finish(r);
 		}
-		internal static void Stop(MonoBehaviour owner, Coroutine c)
-		{
-			foreach (Routine r in all.Where(r => r.owner == owner && r.handle == c).ToList()) Finish(r);
-		}
 		internal static void StopAll(MonoBehaviour owner)
 		{
 			foreach (Routine r in all.Where(r => r.owner == owner).ToList()) Finish(r);
-		}
-		internal static void StopAll(GameObject g)
-		{
-			foreach (Routine r in all.Where(r => ReferenceEquals(r.owner.go, g)).ToList()) Finish(r);
 		}
 	}
 }
