@@ -9,7 +9,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, KeypadEnter = 271, CapsLock = 301, Mouse0 = 323 }
+	public enum KeyCode { Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32, KeypadEnter = 271, CapsLock = 301 }
 
 	public enum TextureFormat { RGBA32 = 4 }
 
@@ -69,7 +69,6 @@ namespace UnityEngine
 	{
 		internal byte[] data;
 		public string text { get { return Encoding.UTF8.GetString(data).TrimStart('\uFEFF'); } }
-		public byte[] bytes { get { return data; } }
 	}
 
 	public sealed class Font : Object { }
@@ -109,11 +108,8 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>A blank clip: no keys, and a length of a second, as a blank audio clip has.</summary>
-	public sealed class AnimationClip : Object
-	{
-		public float length { get { return 1f; } }
-	}
+	/// <summary>A blank clip: no keys.</summary>
+	public sealed class AnimationClip : Object { }
 
 	/// <summary>A blank movie has no frames: it is ready at once and its playing ends as soon as it begins.</summary>
 	public sealed class MovieTexture : Texture

@@ -62,18 +62,14 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		public Material material = new Material();
 	}
 
-	/// <summary>Plays its clips for their length in game time: isPlaying holds until then.</summary>
+	/// <summary>Keeps its clips by name; playing one shows nothing.</summary>
 	public class Animation : Behaviour
 	{
 		readonly Dictionary<string, AnimationClip> clips = new Dictionary<string, AnimationClip>();
-		AnimationClip playing;
-		float started;
 
-		public bool isPlaying { get { return playing != null && Time.time - started < playing.length; } }
 		public void AddClip(AnimationClip clip, string newName)
 		{
 			if (clip == null) { Debug.LogError("Argument clip is null"); return; }
@@ -81,25 +77,23 @@ namespace UnityEngine
 		}
 		public bool Play(string animation)
 		{
-			if (!clips.TryGetValue(animation, out playing))
+			if (!clips.ContainsKey(animation))
 			{
 				Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!");
 				return false;
 			}
-			started = Time.time;
 			return true;
 		}
 	}
 
-	public enum ForceMode { Force, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+	public enum ForceMode { VelocityChange = 2 }
 
-	/// <summary>Keeps the forces it is given as velocities; the engine does not simulate physics.</summary>
+	/// <summary>The engine does not simulate physics: forces move nothing.</summary>
 	public class Rigidbody : Component
 	{
 		public float mass = 1f;
-		internal Vector3 velocity, angularVelocity;
-		public void AddForce(Vector3 force, ForceMode mode) { velocity += mode == ForceMode.VelocityChange || mode == ForceMode.Acceleration ? force : force / mass; }
-		public void AddTorque(Vector3 torque, ForceMode mode) { angularVelocity += mode == ForceMode.VelocityChange || mode == ForceMode.Acceleration ? torque : torque / mass; }
+		public void AddForce(Vector3 force, ForceMode mode) { }
+		public void AddTorque(Vector3 torque, ForceMode mode) { }
 	}
 
 	/// <summary>Layers by name: the host names them, as a project's tag manager would.</summary>
@@ -109,7 +103,7 @@ namespace UnityEngine
 		public static int NameToLayer(string name) { return Names.IndexOf(name); }
 	}
 
-	public enum AudioRolloffMode { Logarithmic, Linear, Custom }
+	public enum AudioRolloffMode { Logarithmic }
 
 	public sealed class AudioListener : Behaviour { }
 
