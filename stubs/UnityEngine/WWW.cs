@@ -14,9 +14,7 @@ namespace UnityEngine
 	{
 		internal readonly List<(string name, string value, byte[] data, string file, string type)> fields = new List<(string, string, byte[], string, string)>();
 		public void AddField(string fieldName, string value) { fields.Add((fieldName, value ?? string.Empty, null, null, null)); }
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType) { fields.Add((fieldName, null, contents, fileName, mimeType)); }
-		public void AddBinaryData(string fieldName, byte[] contents) { AddBinaryData(fieldName, contents, "file.dat", "application/octet-stream"); }
 	}
 
 	public sealed class WWW : IDisposable
@@ -48,11 +46,9 @@ namespace UnityEngine
 		public MovieTexture movie { get { return new MovieTexture { name = Path.GetFileNameWithoutExtension(url) }; } }
 		public void Dispose() { }
 
-		public WWW(string url) : this(url, (byte[])null, (IDictionary)null) { }
+		public WWW(string url) : this(url, (HttpContent)null, null) { }
 		public WWW(string url, WWWForm form) : this(url, Multipart(form), null) { }
 		public WWW(string url, byte[] postData, Hashtable headers) : this(url, postData == null ? null : new ByteArrayContent(postData), (IDictionary)headers) { }
-		public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(url, postData == null ? null : new ByteArrayContent(postData), (IDictionary)headers) { }
-		WWW(string url, byte[] postData, IDictionary headers) : this(url, postData == null ? null : new ByteArrayContent(postData), headers) { }
 
 		WWW(string url, HttpContent body, IDictionary headers)
 		{
