@@ -4,7 +4,7 @@ using UnityEngine;
 
 public static class UIDrawCall
 {
-	public enum Clipping { None, HardClip, AlphaClip, SoftClip }
+	public enum Clipping { None, AlphaClip = 2 }
 }
 
 /// <summary>A panel: its widgets show when it and they have some alpha and, when it clips, when they reach into clipRange (centre x, y and size z, w, in its own space).</summary>
@@ -90,7 +90,7 @@ public class UIGrid : MonoBehaviour
 /// </summary>
 public class UIDraggablePanel : MonoBehaviour
 {
-	public enum DragEffect { None, Momentum, MomentumAndSpring }
+	public enum DragEffect { MomentumAndSpring = 2 }
 
 	public DragEffect dragEffect = DragEffect.MomentumAndSpring;
 	/// <summary>Drag amount per axis; 0 locks an axis.</summary>
@@ -144,13 +144,8 @@ public class UIDraggablePanel : MonoBehaviour
 	{
 		Vector3 constraint = mPanel.CalculateConstrainOffset(bounds.min, bounds.max);
 		if (constraint.magnitude <= 0.001f) return false;
-		if (!instant && dragEffect == DragEffect.MomentumAndSpring) SpringPanel.Begin(mPanel.gameObject, mTrans.localPosition + constraint, 13f, null);
-		else
-		{
-			MoveRelative(constraint);
-			mMomentum = Vector3.zero;
-			mScroll = 0f;
-		}
+		if (!instant) SpringPanel.Begin(mPanel.gameObject, mTrans.localPosition + constraint, 13f, null);
+		else MoveRelative(constraint);
 		return true;
 	}
 

@@ -5,7 +5,7 @@ using UnityEngine;
 
 public abstract class UIWidget : MonoBehaviour
 {
-	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
+	public enum Pivot { Left = 3, Center, BottomLeft = 6, BottomRight = 8 }
 
 	public Color color = Color.white;
 	public int depth;
@@ -44,7 +44,7 @@ public abstract class UIWidget : MonoBehaviour
 
 public class UILabel : UIWidget
 {
-	public enum Effect { None, Shadow, Outline }
+	public enum Effect { Outline = 2 }
 
 	public UIFont font;
 	[SerializeField] string mText = "";
@@ -120,7 +120,7 @@ public class UIAtlas : MonoBehaviour
 /// </summary>
 public class UIFont : MonoBehaviour
 {
-	public enum SymbolStyle { None, Uncolored, Colored }
+	public enum SymbolStyle { None }
 
 	static readonly Regex Code = new Regex(@"\G\[([0-9a-fA-F]{6}|-)\]");
 

@@ -13,7 +13,7 @@ using Random = UnityEngine.Random;
 public class iTween : MonoBehaviour
 {
 	public enum EaseType { easeInExpo, easeOutExpo, easeInOutCubic, easeInOutBack, linear }
-	public enum LoopType { none, loop, pingPong }
+	public enum LoopType { none, pingPong = 2 }
 
 	static readonly List<iTween> tweens = new List<iTween>();
 
@@ -231,7 +231,7 @@ public class iTween : MonoBehaviour
 		return amplitude * Mathf.Pow(2f, -10f * value) * Mathf.Sin(value * (2f * Mathf.PI) / period);
 	}
 
-	/// <summary>The last step lands exactly on the end (the start, going back); a loop starts again, a ping-pong turns round.</summary>
+	/// <summary>The last step lands exactly on the end (the start, going back); a ping-pong turns round.</summary>
 	void Complete()
 	{
 		Apply(reverse ? 0f : 1f);
@@ -240,7 +240,7 @@ public class iTween : MonoBehaviour
 		else
 		{
 			runningTime = 0f;
-			if (loopType == LoopType.pingPong) reverse = !reverse;
+			reverse = !reverse;
 		}
 		CallBack("oncomplete");
 	}
