@@ -66,12 +66,10 @@ public class TapRecognizer : GestureRecognizer
 
 	protected override string MessageName { get { return RequiredTaps > 1 ? "OnDoubleTap" : "OnTap"; } }
 
-	/// <summary>A tap (or RequiredTaps taps) on selection at position; elapsedTime is how long the finger was down.</summary>
-	public void Raise(GameObject selection, Vector2 position, float elapsedTime = 0f)
+	/// <summary>A tap (or RequiredTaps taps) on selection at position.</summary>
+	public void Raise(GameObject selection, Vector2 position)
 	{
-		TapGesture g = Make<TapGesture>(selection, position);
-		g.ElapsedTime = elapsedTime;
-		Send(g);
+		Send(Make<TapGesture>(selection, position));
 	}
 }
 
