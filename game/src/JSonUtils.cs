@@ -1,10 +1,10 @@
 using System;
 using System.Collections;
-using System.Text.Json;
+using Pathfinding.Serialization.JsonFx;
 
 /// <summary>
 /// JSON text to the tree the game walks: objects become Hashtable, arrays ArrayList, strings string,
-/// numbers int, long or double, true/false bool and null null.
+/// numbers int, long or double, true/false bool and null null (JsonFx's reading of a Hashtable).
 /// </summary>
 public static class JSonUtils
 {
@@ -16,43 +16,11 @@ public static class JSonUtils
 		if (string.IsNullOrEmpty(json)) return null;
 		try
 		{
-			using (JsonDocument doc = JsonDocument.Parse(json.TrimStart('\uFEFF')))
-			{
-				return ToObject(doc.RootElement) as Hashtable;
-			}
+			return JsonReader.Deserialize<Hashtable>(json.TrimStart('\uFEFF'));
 		}
 		catch (Exception)
 		{
 			return null;
-		}
-	}
-
-	static object ToObject(JsonElement e)
-	{
-		switch (e.ValueKind)
-		{
-			case JsonValueKind.Object:
-				Hashtable h = new Hashtable();
-				foreach (JsonProperty p in e.EnumerateObject()) h[p.Name] = ToObject(p.Value);
-				return h;
-			case JsonValueKind.Array:
-				ArrayList a = new ArrayList();
-				foreach (JsonElement v in e.EnumerateArray()) a.Add(ToObject(v));
-				return a;
-			case JsonValueKind.String:
-				return e.GetString();
-			case JsonValueKind.Number:
-				int i;
-				long l;
-				if (e.TryGetInt32(out i)) return i;
-				if (e.TryGetInt64(out l)) return l;
-				return e.GetDouble();
-			case JsonValueKind.True:
-				return true;
-			case JsonValueKind.False:
-				return false;
-			default:
-				return null;
 		}
 	}
 }
