@@ -8,6 +8,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Net.WebSockets;
 using System.Text;
+using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Threading;
 using System.Threading.Tasks;
@@ -38,7 +39,7 @@ namespace GameServer
 		public SessionServer(string dataDir)
 		{
 			var path = Path.Combine(dataDir, WordsFile);
-			_words = File.Exists(path) ? JsonNode.Parse(File.ReadAllText(path)).AsObject() : new JsonObject();
+			_words = File.Exists(path) ? JsonNode.Parse(File.ReadAllText(path), documentOptions: new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip }).AsObject() : new JsonObject();
 		}
 
 		/// <summary>Secure token to member_no; null refuses the channel.</summary>
