@@ -145,6 +145,18 @@ namespace Player
 		/// </summary>
 		static Camera DiceTable(string cameraName)
 		{
+			Wall wall;
+			Camera camera = DiceFloor(cameraName, out wall);
+			SentenceManager manager = Obj("SentenceManager", null, typeof(SentenceManager)).GetComponent<SentenceManager>();
+			manager.camera = camera;
+			manager.wall = wall.gameObject;
+			DiceControl(camera, wall);
+			return camera;
+		}
+
+		/// <summary>The question sheet (SentenceA, SentenceQ), the game area, the camera over the table, the walls and the floor.</summary>
+		static Camera DiceFloor(string cameraName, out Wall wall)
+		{
 			GameObject sheet = Obj("QuestionSheet", null, typeof(QuestionSheet));
 			QuestionSheet question = sheet.GetComponent<QuestionSheet>();
 			question.label_A = Child(sheet, "SentenceA", typeof(UILabel)).GetComponent<UILabel>();
@@ -153,17 +165,19 @@ namespace Player
 			question.label_Q.tag = "SentenceQ";
 			Obj("GameManager", null, typeof(GameManager));
 			Camera camera = Obj(cameraName, null, typeof(Camera)).GetComponent<Camera>();
-			Wall wall = Obj("Wall", null, typeof(Wall)).GetComponent<Wall>();
+			wall = Obj("Wall", null, typeof(Wall)).GetComponent<Wall>();
 			wall.wallWidth = 20f;
 			Obj("Floor", "FloorCollider", typeof(MeshCollider));
-			SentenceManager manager = Obj("SentenceManager", null, typeof(SentenceManager)).GetComponent<SentenceManager>();
-			manager.camera = camera;
-			manager.wall = wall.gameObject;
+			return camera;
+		}
+
+		/// <summary>"DiceController" with its gesture recognizers; TapGestureExTester turns its taps into OnSingleTap.</summary>
+		static void DiceControl(Camera camera, Wall wall)
+		{
 			GameObject dice = Obj("DiceController", null, typeof(DiceController), typeof(TapGestureExTester), typeof(TapRecognizer), typeof(LongPressRecognizer),
 				typeof(SwipeRecognizer), typeof(PinchRecognizer), typeof(DragRecognizer));
 			dice.GetComponent<DiceController>().camera = camera;
 			dice.GetComponent<DiceController>().wall = wall;
-			return camera;
 		}
 	}
 }

@@ -15,17 +15,8 @@ namespace Player
 		{
 			Engine.Scenes["SentenceMakingBattle"] = () =>
 			{
-				GameObject sheet = Obj("QuestionSheet", null, typeof(QuestionSheet));
-				QuestionSheet question = sheet.GetComponent<QuestionSheet>();
-				question.label_A = Child(sheet, "SentenceA", typeof(UILabel)).GetComponent<UILabel>();
-				question.label_A.tag = "SentenceA";
-				question.label_Q = Child(Child(sheet, "Question"), "SentenceQ", typeof(UILabel)).GetComponent<UILabel>();
-				question.label_Q.tag = "SentenceQ";
-				Obj("GameManager", null, typeof(GameManager));
-				GameObject camera = Obj("Camera", null, typeof(Camera));
-				Wall wall = Obj("Wall", null, typeof(Wall)).GetComponent<Wall>();
-				wall.wallWidth = 20f;
-				Obj("Floor", "FloorCollider", typeof(MeshCollider));
+				Wall wall;
+				Camera camera = DiceFloor("Camera", out wall);
 
 				GameObject root = Obj("SentenceMaking", null, typeof(SentenceMakingBattle));
 				SentenceMakingBattle battle = root.GetComponent<SentenceMakingBattle>();
@@ -43,15 +34,12 @@ namespace Player
 
 				battle.sentenceManager = Obj("SentenceManager", null, typeof(NewSentenceBattleManager));
 				NewSentenceBattleManager manager = battle.sentenceManager.GetComponent<NewSentenceBattleManager>();
-				manager.camera = camera.GetComponent<Camera>();
+				manager.camera = camera;
 				manager.wall = wall.gameObject;
 				manager.InCorrectTimer = Child(battle.sentenceManager, "InCorrectTimer", typeof(NewSentenceBattleIncorrectTimerManager));
 				manager.InCorrectTimer.SetActive(false);
 
-				GameObject dice = Obj("DiceController", null, typeof(DiceController), typeof(TapGestureExTester), typeof(TapRecognizer), typeof(LongPressRecognizer),
-					typeof(SwipeRecognizer), typeof(PinchRecognizer), typeof(DragRecognizer));
-				dice.GetComponent<DiceController>().camera = camera.GetComponent<Camera>();
-				dice.GetComponent<DiceController>().wall = wall;
+				DiceControl(camera, wall);
 				Obj("Perform", null, typeof(Perform));
 			};
 			foreach (int width in new[] { 5, 7, 9, 11, 13, 16 })
