@@ -42,10 +42,9 @@ namespace GameServer {
                 stateFile = Path.Combine(stateDir, "server-state.json");
                 if (File.Exists(stateFile)) saved = (Hashtable)JsonHash.Parse(File.ReadAllText(stateFile));
             }
-            Func<string, Hashtable> load = name => (Hashtable)JsonHash.Parse(File.ReadAllText(Path.Combine(dataDir, name + ".json")));
-            version = load("version");
-            notices = load("notices");
-            Hashtable co = load("companies"), me = load("members");
+            version = Data(dataDir, "version");
+            notices = Data(dataDir, "notices");
+            Hashtable co = Data(dataDir, "companies"), me = Data(dataDir, "members");
             generalCompany = S(co, "general_company");
             guestDays = Convert.ToInt32(co["guest_days"]);
             foreach (Hashtable c in (ArrayList)co["list"]) companies.Add(Merge((Hashtable)co["defaults"], c));
@@ -60,6 +59,11 @@ namespace GameServer {
             var tokens = Kept("login_tokens", new Hashtable());
             foreach (Hashtable m in members) if (S(m, "login_token") != "") tokens[S(m, "login_token")] = m["member_no"];
             foreach (DictionaryEntry t in tokens) loginTokens[(string)t.Key] = members.Cast<Hashtable>().First(m => S(m, "member_no") == t.Value.ToString());
+        }
+
+        // A sample data file, data/<name>.json.
+        static Hashtable Data(string dataDir, string name) {
+            return (Hashtable)JsonHash.Parse(File.ReadAllText(Path.Combine(dataDir, name + ".json")));
         }
 
         // The kept value under key, or first as it is, kept from now on; it is written after each request.

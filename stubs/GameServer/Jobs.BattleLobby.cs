@@ -3,7 +3,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 
 namespace GameServer {
@@ -34,7 +33,7 @@ namespace GameServer {
         }
 
         partial void BattleLobbyJobs(string dataDir) {
-            var data = (Hashtable)JsonHash.Parse(File.ReadAllText(Path.Combine(dataDir, "battle_lobby.json")));
+            var data = Data(dataDir, "battle_lobby");
             var records = Kept("battle_records", (ArrayList)data["records"]);
             var battles = Kept("battles", new Hashtable());
             // ON: holds a channel and takes invitations.

@@ -3,14 +3,13 @@
 // is kept ("friends"); each list's tab_info counts the new friends.
 using System;
 using System.Collections;
-using System.IO;
 
 namespace GameServer {
     public partial class JobServer {
         Hashtable todayMessages;
 
         partial void FriendJobs(string dataDir) {
-            var data = (Hashtable)JsonHash.Parse(File.ReadAllText(Path.Combine(dataDir, "friends.json")));
+            var data = Data(dataDir, "friends");
             todayMessages = (Hashtable)data["today_message"];
             // A member's friends are the members it added; a new friend added it first.
             Hashtable added = Kept("friends", (Hashtable)data["friends"]);

@@ -33,7 +33,7 @@ namespace GameServer {
         const string ContentUrl = "http://www.learning-service.example/content/";
 
         partial void LibraryJobs(string dataDir) {
-            var library = (Hashtable)JsonHash.Parse(File.ReadAllText(Path.Combine(dataDir, "library.json")));
+            var library = Data(dataDir, "library");
             var books = ((ArrayList)library["books"]).Cast<Hashtable>().ToList();
             var categories = (ArrayList)library["categories"];
             var myBooks = Kept("my_books", Merge((Hashtable)library["my_books"], new Hashtable()));

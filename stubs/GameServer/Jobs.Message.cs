@@ -4,13 +4,12 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 
 namespace GameServer {
     public partial class JobServer {
         partial void MessageJobs(string dataDir) {
-            var data = (Hashtable)JsonHash.Parse(File.ReadAllText(Path.Combine(dataDir, "messages.json")));
+            var data = Data(dataDir, "messages");
             var notices = (ArrayList)data["notices"];
             ArrayList letters = Kept("letters", (ArrayList)data["letters"]);
             Hashtable blocks = Kept("blocks", new Hashtable());  // member_no: the senders it blocked

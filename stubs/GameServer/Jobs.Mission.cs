@@ -20,13 +20,12 @@
 using System;
 using System.Collections;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 
 namespace GameServer {
     public partial class JobServer {
         partial void MissionJobs(string dataDir) {
-            Hashtable data = (Hashtable)JsonHash.Parse(File.ReadAllText(Path.Combine(dataDir, "mission.json")));
+            Hashtable data = Data(dataDir, "mission");
             Hashtable medals = (Hashtable)data["medals"];
             var first = new Hashtable();
             foreach (DictionaryEntry e in (Hashtable)data["days"]) {

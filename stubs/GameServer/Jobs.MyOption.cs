@@ -1,14 +1,13 @@
 // Stand-in for the job server's codes of the member's own page and options: tp1050 (the MY tab), tp1052 (logout), tp1053 (member options), tp1060 (today's message), tp1070 (the card collection).
 using System;
 using System.Collections;
-using System.IO;
 using System.Linq;
 
 namespace GameServer {
     public partial class JobServer {
         partial void MyOptionJobs(string dataDir) {
-            ArrayList cards = (ArrayList)((Hashtable)JsonHash.Parse(File.ReadAllText(Path.Combine(dataDir, "cards.json"))))["cards"];
-            ArrayList words = (ArrayList)((Hashtable)JsonHash.Parse(File.ReadAllText(Path.Combine(dataDir, "shop.json"))))["words"];
+            ArrayList cards = (ArrayList)Data(dataDir, "cards")["cards"];
+            ArrayList words = (ArrayList)Data(dataDir, "shop")["words"];
             // The cards of the levels the member has passed, each with the word that passed it.
             ArrayList Cards(Hashtable m) {
                 var list = new ArrayList();

@@ -3,7 +3,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 
 namespace GameServer {
@@ -11,8 +10,8 @@ namespace GameServer {
         static readonly string[] RankingTypes = { "TS", "VO", "WR", "SP", "LI", "DI", "SVO", "WR2" };
 
         partial void RankingJobs(string dataDir) {
-            foreach (var (code, file) in new[] { ("tp2130", "ranking.json"), ("tp2120", "last_week_ranking.json") }) {
-                Hashtable data = (Hashtable)JsonHash.Parse(File.ReadAllText(Path.Combine(dataDir, file)));
+            foreach (var (code, file) in new[] { ("tp2130", "ranking"), ("tp2120", "last_week_ranking") }) {
+                Hashtable data = Data(dataDir, file);
                 // list_type A = world, C = the member's campus (company), B = battle; chap_serv_type picks the score.
                 jobs[code] = q => {
                     Hashtable me = SessionMember(q);

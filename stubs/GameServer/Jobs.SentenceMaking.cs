@@ -16,14 +16,13 @@
 using System;
 using System.Collections;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 
 namespace GameServer {
     public partial class JobServer {
         partial void SentenceJobs(string dataDir) {
-            var rules = (Hashtable)JsonHash.Parse(File.ReadAllText(Path.Combine(dataDir, "study.json")));
-            var books = ((ArrayList)((Hashtable)JsonHash.Parse(File.ReadAllText(Path.Combine(dataDir, "library.json"))))["books"]).Cast<Hashtable>().ToList();
+            var rules = Data(dataDir, "study");
+            var books = ((ArrayList)Data(dataDir, "library")["books"]).Cast<Hashtable>().ToList();
             var results = Kept("study_results", new Hashtable());
             var scores = Kept("study_scores", new Hashtable());
             var last = Kept("last_results", new Hashtable());

@@ -14,13 +14,12 @@
 //          ("1", "2" or "1,2"), voca_yn, svoca_yn, gram_yn, lc_yn, speak_yn, dic_yn, contents, item_image, item_count}]
 using System;
 using System.Collections;
-using System.IO;
 using System.Linq;
 
 namespace GameServer {
     public partial class JobServer {
         partial void ShopJobs(string dataDir) {
-            var data = (Hashtable)JsonHash.Parse(File.ReadAllText(Path.Combine(dataDir, "shop.json")));
+            var data = Data(dataDir, "shop");
             var words = (ArrayList)data["words"];
             var items = ((ArrayList)data["items"]).Cast<Hashtable>().ToList();
             var held = Kept("shop_held", (Hashtable)data["held"]);

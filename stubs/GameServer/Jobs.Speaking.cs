@@ -32,15 +32,14 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
-using System.IO;
 using System.Linq;
 using System.Text;
 
 namespace GameServer {
     public partial class JobServer {
         partial void SpeakingJobs(string dataDir) {
-            var data = (Hashtable)JsonHash.Parse(File.ReadAllText(Path.Combine(dataDir, "study.json")));
-            var library = (Hashtable)JsonHash.Parse(File.ReadAllText(Path.Combine(dataDir, "library.json")));
+            var data = Data(dataDir, "study");
+            var library = Data(dataDir, "library");
             var books = ((ArrayList)library["books"]).Cast<Hashtable>().ToList();
             var results = Kept("study_results", new Hashtable());
             var scores = Kept("study_scores", new Hashtable());

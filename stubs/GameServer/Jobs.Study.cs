@@ -27,7 +27,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 
 namespace GameServer {
@@ -36,8 +35,8 @@ namespace GameServer {
             { "VO", "voca" }, { "SVO", "svoca" }, { "WR", "gram" }, { "WR2", "gram" }, { "SP", "speak" }, { "LI", "lc" }, { "DI", "dic" } };
 
         partial void StudyJobs(string dataDir) {
-            var data = (Hashtable)JsonHash.Parse(File.ReadAllText(Path.Combine(dataDir, "study.json")));
-            var library = (Hashtable)JsonHash.Parse(File.ReadAllText(Path.Combine(dataDir, "library.json")));
+            var data = Data(dataDir, "study");
+            var library = Data(dataDir, "library");
             var books = ((ArrayList)library["books"]).Cast<Hashtable>().ToList();
             var results = Kept("study_results", new Hashtable());
             var scores = Kept("study_scores", Merge((Hashtable)data["scores"], new Hashtable()));
