@@ -276,7 +276,9 @@ public class TodoCheck : MonoBehaviour
 					PlayerPrefs.SetString("LOGIN_EMAIL", _email);
 					PlayerPrefs.SetString("LOGIN_TOKEN", _access_token);
 
-					OnAutoLogin();
+					_allelixLogin = Instantiate(Resources.Load("Prefabs/Login")) as GameObject;
+					_allelixLogin.GetComponent<Login>().IsPturnLoginState = true;
+					_allelixLogin.GetComponent<Login>().OnPturnAutoLogin();
 
 				} else {
 					this.OnLoadLogin();
@@ -289,16 +291,11 @@ public class TodoCheck : MonoBehaviour
 		}
 	}
 
-	private void OnAutoLogin() {
-		_allelixLogin = Instantiate(Resources.Load("Prefabs/Login")) as GameObject;
-		_allelixLogin.GetComponent<Login>().IsPturnLoginState = true;
-		_allelixLogin.GetComponent<Login>().OnPturnAutoLogin();
-	}
-
 	private void OnLoadLogin() {
-		// A login kept from the last session ("keep login") signs in again with its token, as the launcher's does.
+		// A login kept from the last session ("keep login") signs in again with its token, as a typed login (the terms first where they are due).
 		if(PlayerPrefs.GetString("LOGIN_PW_SAVE_CHECK").Equals("Y") && !string.IsNullOrEmpty(PlayerPrefs.GetString("LOGIN_TOKEN"))) {
-			OnAutoLogin();
+			_allelixLogin = Instantiate(Resources.Load("Prefabs/Login")) as GameObject;
+			_allelixLogin.GetComponent<Login>().OnPturnAutoLogin();
 			return;
 		}
 		if(SceneManager.getInstance() != null)

@@ -150,8 +150,11 @@ namespace Game.Tests
 			StartAtLogin();
 			LogIn("newterms@example.com", "pass1234");
 			RunUntil(() => Find("Checkbox_PrivateAndPolicy") != null, "the terms");
+			// Quit there: the kept login meets the terms again on the next start.
+			Start();
+			RunUntil(() => Find("Checkbox_PrivateAndPolicy") != null, "the terms");
 			Engine.Run(1f);
-			Assert.Equal("Login", Application.loadedLevelName);
+			Assert.Equal("TodoCheck", Application.loadedLevelName);
 			Click("Checkbox_TearmAndConditions");
 			Click("Checkbox_PrivateAndPolicy");
 			RunUntilScene("Main");
