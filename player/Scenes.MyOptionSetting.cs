@@ -53,20 +53,7 @@ namespace Player
 				Child(option, "RadioLines");
 				options.ProgramLabel = Child(option, "ProgramLabel", typeof(UILabel)).GetComponent<UILabel>();
 				foreach (string key in new[] { "PROGRAM_LAN_BTN", "MOVIE_BTN" }) OptionButton(option, key);
-				foreach (string key in new[] { "BG_SOUND_ON_BTN", "BG_SOUND_OFF_BTN", "EFFECT_SOUND_ON_BTN", "EFFECT_SOUND_OFF_BTN", "PUSH_ON_BTN", "PUSH_OFF_BTN" })
-				{
-					GameObject sound = OptionButton(option, key);
-					sound.tag = key;
-					Child(sound, "Background");
-				}
-				options.BattleInvationBtnOn = OptionButton(option, "BATTLE_INVATION_ON_BTN", "BattleInvationBtnOn");
-				options.BattleInvationBtnOff = OptionButton(option, "BATTLE_INVATION_OFF_BTN", "BattleInvationBtnOff");
-				foreach (GameObject b in new[] { options.BattleInvationBtnOn, options.BattleInvationBtnOff })
-				{
-					b.tag = b.GetComponent<OptionsClickEventReceiver>().targetName;
-					Add(b, typeof(UIButton));
-					Child(b, "Background");
-				}
+				OptionSwitches(option, "BG_SOUND_ON_BTN", "BG_SOUND_OFF_BTN", "EFFECT_SOUND_ON_BTN", "EFFECT_SOUND_OFF_BTN", "PUSH_ON_BTN", "PUSH_OFF_BTN");
 				// The program language menu: a radio button per language, named Checkbox{n}_{language}.
 				options.menuPanel = Child(option, "MenuPanel");
 				OptionButton(options.menuPanel, "SELECT_HIDE_BTN", "SelectBtn").SetActive(false);
@@ -75,8 +62,9 @@ namespace Player
 				for (int i = 0; i < Nations.ArrNationLanguageList().Count; i++)
 				{
 					string[] nation = (string[])Nations.ArrNationLanguageList()[i];
-					GameObject c = OptionButton(options.MenuRadioButtonSet, "Check1", "Checkbox" + i + "_" + nation[1]);
-					Add(c, typeof(UICheckbox)).GetComponent<UICheckbox>().startsChecked = false;
+					// The checkbox toggles before its receiver, which then leaves only this language checked.
+					GameObject c = Checkbox(options.MenuRadioButtonSet, "Checkbox" + i + "_" + nation[1], typeof(OptionsClickEventReceiver));
+					c.GetComponent<OptionsClickEventReceiver>().targetName = "Check1";
 					Child(c, "Label", typeof(UILabel)).GetComponent<UILabel>().text = nation[7];
 				}
 				Obj("Perform", null, typeof(Perform));
@@ -120,6 +108,30 @@ namespace Player
 			GameObject b = Child(parent, name, typeof(UIButton), typeof(BoxCollider), typeof(MyoptButtonEvent));
 			b.GetComponent<MyoptButtonEvent>().targetName = targetName ?? name;
 			return b;
+		}
+
+		/// <summary>
+		/// The on/off switches, tagged with their names, each with the Background that shows it chosen, and the battle
+		/// invitation's pair, as OptionsController and its click receivers find them.
+		/// </summary>
+		static void OptionSwitches(GameObject option, params string[] keys)
+		{
+			foreach (string key in keys)
+			{
+				GameObject sound = OptionButton(option, key);
+				sound.tag = key;
+				// Nothing reads the push choice back: the switch starts on.
+				Child(sound, "Background").SetActive(key != "PUSH_OFF_BTN");
+			}
+			OptionsController options = option.GetComponent<OptionsController>();
+			options.BattleInvationBtnOn = OptionButton(option, "BATTLE_INVATION_ON_BTN", "BattleInvationBtnOn");
+			options.BattleInvationBtnOff = OptionButton(option, "BATTLE_INVATION_OFF_BTN", "BattleInvationBtnOff");
+			foreach (GameObject b in new[] { options.BattleInvationBtnOn, options.BattleInvationBtnOff })
+			{
+				b.tag = b.GetComponent<OptionsClickEventReceiver>().targetName;
+				Add(b, typeof(UIButton));
+				Child(b, "Background");
+			}
 		}
 
 		static GameObject OptionButton(GameObject parent, string targetName, string name = null)

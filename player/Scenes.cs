@@ -113,12 +113,7 @@ namespace Player
 				OptionsGridController grid = root.GetComponent<OptionsGridController>();
 				grid.LineParent = Child(root, "RadioLines", typeof(UIGrid));
 				grid.NationParent = Child(root, "RadioRoot2", typeof(UIGrid));
-				foreach (string tag in new[] { "BG_SOUND_ON_BTN", "BG_SOUND_OFF_BTN", "EFFECT_SOUND_ON_BTN", "EFFECT_SOUND_OFF_BTN" })
-				{
-					GameObject sound = Child(root, tag);
-					sound.tag = tag;
-					Child(sound, "Background");
-				}
+				OptionSwitches(root, "BG_SOUND_ON_BTN", "BG_SOUND_OFF_BTN", "EFFECT_SOUND_ON_BTN", "EFFECT_SOUND_OFF_BTN");
 			};
 			Engine.Prefabs["Prefabs/NationPrefab"] = root =>
 			{

@@ -91,6 +91,7 @@ namespace Game.Tests
 		public void TheSwitchesAreKeptAndHeardAndTheBattleInvitationReachesTheServer()
 		{
 			OpenFromMain("OptionBtn", "MyOptionSetting");
+			Assert.Equal(new[] { true, false }, new[] { "PUSH_ON_BTN", "PUSH_OFF_BTN" }.Select(b => Find(b + "/Background") != null));
 			Click("EFFECT_SOUND_OFF_BTN");
 			Click("BG_SOUND_OFF_BTN");
 			Click("PUSH_OFF_BTN");
@@ -111,6 +112,7 @@ namespace Game.Tests
 			// The language menu: another language is another server, so the member is logged out.
 			Click("PROGRAM_LAN_BTN");
 			Click("Checkbox0_Korean");
+			Assert.Equal(new[] { "Checkbox0_Korean" }, Find("RadioRoot").GetComponentsInChildren<UICheckbox>().Where(c => c.isChecked).Select(c => c.name));
 			RunUntilScene("Login");
 			Assert.Equal("Korean", PlayerPrefs.GetString("Language"));
 			Assert.Contains("tp1052", Jobs());
@@ -174,6 +176,10 @@ namespace Game.Tests
 			RunUntil(() => Find("Checkbox1_English") != null, "the first-run choice");
 			Assert.Null(Find("BattleInvationBtnOn/Background"));
 			Assert.NotNull(Find("BattleInvationBtnOff/Background"));
+			Click("BG_SOUND_OFF_BTN");
+			Click("EFFECT_SOUND_OFF_BTN");
+			Assert.Equal(("N", "N"), (PlayerPrefs.GetString("BG_SOUND"), PlayerPrefs.GetString("EFFECT_SOUND")));
+			Assert.NotNull(Find("BG_SOUND_OFF_BTN/Background"));
 		}
 	}
 }
