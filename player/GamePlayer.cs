@@ -59,11 +59,28 @@ namespace Player
 			keybd_event(vk, 0, 2, UIntPtr.Zero);
 		}
 
-		/// <summary>A click reaches an object unless its collider is switched off (as NGUI's raycast misses it).</summary>
+		/// <summary>
+		/// A click reaches what NGUI's raycast hits: a sibling's collider that is on, in the same place and in front
+		/// (a lock over a button), takes it; an object whose collider is switched off gets none.
+		/// </summary>
 		public static void Click(GameObject g)
 		{
+			if (g.transform.parent != null)
+				foreach (Transform t in g.transform.parent)
+				{
+					Collider over = t.GetComponents<Collider>().FirstOrDefault();
+					if (over != null && over.enabled && t.gameObject.activeInHierarchy && t.localPosition.z < g.transform.localPosition.z
+						&& ((Vector2)t.localPosition).Equals((Vector2)g.transform.localPosition)) g = t.gameObject;
+				}
 			Collider c = g.GetComponent<Collider>();
 			if (c == null || c.enabled) g.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		}
+
+		/// <summary>NGUI's drag reaches an object whose collider is on (a slider follows it).</summary>
+		public static void Drag(GameObject g, Vector2 delta)
+		{
+			Collider c = g.GetComponent<Collider>();
+			if (c != null && c.enabled) g.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
 		}
 
 		/// <summary>An active object by path ("A/B/C") or by name; "name#3" is the third active object of that name.</summary>

@@ -29,6 +29,7 @@ namespace Player
 					break;
 				case "drag":
 					Vector2 move = new Vector2(Number(words[0]), Number(words[1]));
+					GamePlayer.Drag(target, move);
 					foreach (DragRecognizer r in All<DragRecognizer>()) r.Raise(target, centre, centre + move);
 					break;
 				case "pinch": foreach (PinchRecognizer r in All<PinchRecognizer>()) r.Raise(target, centre, Number(words[0])); break;

@@ -60,7 +60,7 @@ namespace Player
 				Add(row, typeof(TP406_SentenceMainGrid_New), typeof(cUIScrollListBase));
 				GameObject main = Child(row, "TP406_ChapterMain");
 				ChapterButton(main, "TP406_MainNumber", "btn_chapter", typeof(UIButtonScale));
-				Child(main, "chapter_lock_main", typeof(UISprite), typeof(BoxCollider)).GetComponent<UISprite>().spriteName = "chapter_lock";
+				Lock(main, "chapter_lock_main");
 				UIGrid sub = Child(row, "TP406_SubGrid", typeof(UIGrid)).GetComponent<UIGrid>();
 				sub.maxPerLine = 5;
 				sub.cellWidth = 150f;
@@ -73,7 +73,7 @@ namespace Player
 				ChapterButton(sub, "TP406_SubNumber", "btn_sentence");
 				// The pass mark that MissionChapterList sets.
 				Child(Find(sub, "chaptermain"), "chapter_mission_pass", typeof(UISprite)).GetComponent<UISprite>().spriteName = "ico_mission_pass";
-				Child(sub, "chapter_lock", typeof(UISprite), typeof(BoxCollider)).GetComponent<UISprite>().spriteName = "chapter_lock";
+				Lock(sub, "chapter_lock");
 			};
 			// A video; tagged like the chapters, so that a change of tab clears it.
 			Engine.Prefabs["Prefabs/TP406_ChapterMovie"] = row =>
@@ -99,6 +99,15 @@ namespace Player
 				setting.NoImage.GetComponent<UISprite>().spriteName = "chapter_mov_noimage";
 				Child(row, "TP300_Img_viewbooktitle_line", typeof(UISprite));
 			};
+		}
+
+		/// <summary>The lock of a chapter or a sentence, in front of its button: its collider, off at first, is what the game switches on to lock it.</summary>
+		static void Lock(GameObject parent, string name)
+		{
+			GameObject over = Child(parent, name, typeof(UISprite), typeof(BoxCollider));
+			over.GetComponent<UISprite>().spriteName = "chapter_lock";
+			over.GetComponent<BoxCollider>().enabled = false;
+			over.transform.localPosition = new Vector3(0, 0, -1);
 		}
 
 		/// <summary>The button of a chapter or a sentence: its number sprites, label, stars.</summary>

@@ -167,7 +167,7 @@ namespace Player
 			book.SetActive(false);
 
 			GameObject review = popup.reviewWriteWindow = Child(root, "ReviewWriteWindow");
-			GameObject bar = Child(review, "TP300_RatingBar_Write", typeof(UISlider), typeof(TP300_RatingBar));
+			GameObject bar = Child(review, "TP300_RatingBar_Write", typeof(UISlider), typeof(BoxCollider), typeof(TP300_RatingBar));
 			bar.GetComponent<UISlider>().sliderValue = 0.5f;
 			for (int i = 1; i <= 5; i++) Child(bar, "leaf" + i, typeof(UISprite)).GetComponent<UISprite>().spriteName = "library_view_leaf_off";
 			Child(bar, "txt_rating_value", typeof(UILabel));

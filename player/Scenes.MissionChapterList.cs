@@ -40,7 +40,7 @@ namespace Player
 				Child(pass, "txt_chapterpass", typeof(UILabel)).GetComponent<UILabel>().enabled = false;
 				Child(pass, "chapterpass", typeof(UISprite)).GetComponent<UISprite>().spriteName = "ico_chapter_fail";
 				Child(pass, "chapter_mission_pass", typeof(UISprite)).GetComponent<UISprite>().enabled = false;
-				Child(main, "chapter_lock_main", typeof(UISprite), typeof(BoxCollider));
+				Lock(main, "chapter_lock_main");
 				UIGrid grid = Child(item, "TP406_SubGrid", typeof(UIGrid)).GetComponent<UIGrid>();
 				grid.maxPerLine = 5;
 				grid.cellHeight = 100f;

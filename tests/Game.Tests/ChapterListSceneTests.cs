@@ -136,6 +136,11 @@ namespace Game.Tests
 			RunUntilScene("ChapterList");
 			Tab("gram");
 			ShowsChapters("C000271790:open", "C000271791:locked");
+			// The lock in front of a locked chapter's sentence takes the click.
+			GamePlayer.Click(GameObject.FindGameObjectsWithTag("TP406_SentenceMainGrid").First(r => r.GetComponent<TP406_SentenceMainGrid_New>().Chapter_code == "C000271791")
+				.transform.Find("TP406_SubGrid/TP406_ChapterSub_1/chaptermain").gameObject);
+			Engine.Run(1f);
+			Assert.Equal("ChapterList", Application.loadedLevelName);
 			Click("TP406_ChapterSub_3/chaptermain");
 			RunUntilScene("SentenceMakingBasic");
 			Assert.Equal("C000271790", ValueManager.getInstance.hashValue["chapter_code"]);
@@ -159,6 +164,9 @@ namespace Game.Tests
 			LogInToLibrary(guest: true);
 			OpenChapters("P000001320", "Everyday English 1");
 			ShowsChapters("C000271788:open", "C000271789:locked");
+			Click("C000271789/TP406_ChapterMain/chaptermain");
+			Engine.Run(1f);
+			Assert.Equal("ChapterList", Application.loadedLevelName);
 			Tab("mov");
 			RunUntil(() => Jobs().Contains("tp4013"), "the videos' request");
 			Engine.Run(2f);

@@ -152,10 +152,15 @@ namespace Game.Tests
 			Click("btn_List");
 			RunUntilScene("ChapterList");
 			RunUntil(() => Find("TP406_ChapterSub_3/chaptermain") != null, "the chapter's sentences");
+			// The third waits for the first two: its lock takes the click.
 			Click("TP406_ChapterSub_3/chaptermain");
+			Engine.Run(1f);
+			Assert.Equal("ChapterList", Application.loadedLevelName);
+			Click("TP406_ChapterSub_1/chaptermain");
 			RunUntilScene("Dictation");
 			RunUntil(() => Find("ReadyGo(Clone)") != null, "the chapter's start");
-			Assert.Equal(2, PlayerPrefs.GetInt("DICT_DATA_LIST_NUMBER"));
+			Assert.Equal("S27179601", ValueManager.getInstance.hashValue["sentence_code"]);
+			Assert.Equal(0, PlayerPrefs.GetInt("DICT_DATA_LIST_NUMBER"));
 			Assert.Equal(2, PlayerPrefs.GetInt("DICT_DATA_LIST_TOTAL_COUNT"));
 			Assert.True(Engine.RunUntil(() => Find("Dictation_Sequence1/Example03/Dict_Make_Label(Clone)") != null, 30f), "the translations");
 			// Both steps answered just before their time runs out.
@@ -163,14 +168,13 @@ namespace Game.Tests
 			Choose();
 			Assert.True(Engine.RunUntil(() => Buttons().Length > 0, 30f), "the word buttons");
 			RunUntil(() => Study_TimeGauage_Manager.fNowTime > Study_TimeGauage_Manager.fTotalTime - 0.4f, "the second step's time nearly gone");
-			Build("We", "eat", "lunch", "at", "noon.");
+			Build("I", "read", "a", "book.");
 			RunUntil(() => Find("Study_TryAgain(Clone)/btn_Next") != null, "the try-again panel");
 			Assert.NotEqual("0", Sent("tp4022")[0]["remain_time"]);
-			Assert.Equal("S27179603", Sent("tp4022")[0]["chap_sent_cd"]);
+			Assert.Equal("S27179601", Sent("tp4022")[0]["chap_sent_cd"]);
 			Assert.Equal("-10", Label("Study_TryAgain(Clone)/Point"));
-			// The last sentence left: next is the chapter's result.
 			Click("Study_TryAgain(Clone)/btn_Next");
-			RunUntilScene("ChapterClear");
+			RunUntil(() => PlayerPrefs.GetInt("DICT_DATA_LIST_NUMBER") == 1, "the next sentence");
 		}
 
 		/// <summary>Opens the pause menu, clicks one of its buttons and confirms.</summary>

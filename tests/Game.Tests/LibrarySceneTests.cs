@@ -197,7 +197,7 @@ namespace Game.Tests
 			Click("btn_review_write");
 			Engine.Step();
 			Assert.Equal("2.5", Label("txt_rating_value"));
-			Find("TP300_RatingBar_Write").GetComponent<UISlider>().sliderValue = 0.2f;
+			GamePlayer.Drag(Find("TP300_RatingBar_Write"), new Vector2(-30, 0));
 			Assert.Equal("1.0", Label("txt_rating_value"));
 			Click("btn_reviewwrite");
 			RunUntil(() => Label("txt_review_count") == "3", "the new review");

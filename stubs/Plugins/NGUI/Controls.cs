@@ -104,7 +104,7 @@ public class UIInput : MonoBehaviour
 	}
 }
 
-/// <summary>A value from 0 to 1. Each change calls onValueChange and sends functionName(float) to eventReceiver (this object by default); Start reports the value once.</summary>
+/// <summary>A value from 0 to 1, which a drag moves. Each change calls onValueChange and sends functionName(float) to eventReceiver (this object by default); Start reports the value once.</summary>
 public class UISlider : MonoBehaviour
 {
 	public delegate void OnValueChange(float val);
@@ -121,6 +121,9 @@ public class UISlider : MonoBehaviour
 		if (eventReceiver == null) eventReceiver = gameObject;
 		Set(rawValue, true);
 	}
+
+	/// <summary>A drag along the bar moves the value with the pointer: the bar (blank art here) is 100 pixels long.</summary>
+	void OnDrag(Vector2 delta) { sliderValue += delta.x / 100f; }
 
 	void Set(float value, bool force)
 	{
