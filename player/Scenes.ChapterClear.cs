@@ -70,8 +70,9 @@ namespace Player
 					number.pref = (GameObject)Resources.Load("Prefabs/VocaNumber");
 					Child(rank, "Score_0" + i, typeof(RankingEffectScore)).tag = "Score_0" + i;
 					GameObject level = Child(rank, "Level", i == 1 ? typeof(RankingMyLevelSetting) : typeof(RankingOtherLevelSetting));
-					if (i == 1) { level.GetComponent<RankingMyLevelSetting>().key_name = "member_level"; level.GetComponent<RankingMyLevelSetting>().sprite_name = "level_num_"; }
-					else { level.GetComponent<RankingOtherLevelSetting>().key_name = "member_level"; level.GetComponent<RankingOtherLevelSetting>().sprite_name = "level_num_"; }
+					GameObject digit = (GameObject)Resources.Load("Prefabs/Number");
+					if (i == 1) { RankingMyLevelSetting my = level.GetComponent<RankingMyLevelSetting>(); my.key_name = "member_level"; my.sprite_name = "level_num_"; my.pref = digit; }
+					else { RankingOtherLevelSetting other = level.GetComponent<RankingOtherLevelSetting>(); other.key_name = "member_level"; other.sprite_name = "level_num_"; other.pref = digit; }
 				}
 				Clicks(root, "OKBtn", typeof(RankingClickEventReceiver), "OKBtn");
 			};

@@ -18,7 +18,7 @@
 // tp4030  a content error report (division M, I, S, G or E), kept.
 // tp4070  the member's last result of the chapter (plus_point, add_point, score_sum (the member's high scores of the
 //         book's chapters of that kind), starcount, high_score_yn), list (the chapter's ranking: rank, member_no,
-//         member_name, hi_score, my_yn), before_info and my_info (the member overtaken by that result, and the member),
+//         member_name, member_level, hi_score, my_yn), before_info and my_info (the member overtaken by that result, and the member),
 //         k_proc ("done/total"), k_yn and k_chapter_code (the first chapter not done, else the last) for each study kind k,
 //         chapter_info {prev_chapter_code, next_chapter_code}
 // tp4080  the book's result for a kind (goods_code, chap_serv_type): list (ranking by the sum of the kind's high scores),
@@ -55,7 +55,7 @@ namespace GameServer {
                 var list = new ArrayList();
                 foreach (var r in members.Cast<Hashtable>().Select(m => (m, s: scoreOf(S(m, "member_no")))).Where(r => r.s != null).OrderByDescending(r => r.s)) {
                     Hashtable prev = list.Count > 0 ? (Hashtable)list[list.Count - 1] : null;
-                    list.Add(new Hashtable { { "member_no", r.m["member_no"] }, { "member_name", r.m["member_name"] }, { "hi_score", r.s.ToString() },
+                    list.Add(new Hashtable { { "member_no", r.m["member_no"] }, { "member_name", r.m["member_name"] }, { "member_level", r.m["member_level"] }, { "hi_score", r.s.ToString() },
                         { "rank", prev != null && S(prev, "hi_score") == r.s.ToString() ? prev["rank"] : (list.Count + 1).ToString() }, { "my_yn", r.m == me ? "Y" : "N" } });
                 }
                 return list;

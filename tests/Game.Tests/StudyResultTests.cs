@@ -91,6 +91,7 @@ namespace Game.Tests
 			RunUntilFound("RankingChangeController(Clone)/Ranking_02/Name");
 			Assert.Equal("Minji Kim", Label("Ranking_01/Name"));
 			Assert.Equal("Junho Lee", Label("Ranking_02/Name"));
+			Assert.Equal(new[] { "level_num_3", "level_num_1" }, new[] { "Ranking_01", "Ranking_02" }.Select(r => Find(r + "/Level").GetComponentInChildren<UISprite>().spriteName));
 			Assert.Equal("Minji Kim", Label("RankingList/UIGrid/00/nameLabel"));
 			Assert.Equal("Junho Lee", Label("RankingList/UIGrid/01/nameLabel"));
 			Assert.Equal(0, Find("TP407_StarCount").transform.childCount);
