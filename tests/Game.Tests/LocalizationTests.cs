@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-	/// <summary>The interface texts: every key the game's code hands to the localization has a text.</summary>
+	/// <summary>The interface texts: every key the game's code (or a scene's label) hands to the localization has a text.</summary>
 	public class LocalizationTests : GameTest
 	{
 		const string Key = "[A-Z][A-Z0-9]*(?:_[A-Z0-9]+)+";
@@ -27,7 +27,7 @@ namespace Game.Tests
 		{
 			string root = System.AppContext.BaseDirectory;
 			while (!File.Exists(Path.Combine(root, "Game.sln"))) root = Path.GetDirectoryName(root);
-			return new[] { "001_part/src", "002_part/src" }
+			return new[] { "001_part/src", "002_part/src", "player" }
 				.SelectMany(dir => Directory.GetFiles(Path.Combine(root, dir), "*.cs"))
 				.SelectMany(file => Passes.SelectMany(p => p.Matches(File.ReadAllText(file)).Cast<Match>()))
 				.SelectMany(m => Regex.Split(m.Groups[1].Value, ",\\s*"))
