@@ -34,7 +34,7 @@ namespace Player
 				}
 				lobby.quickMatch = Child(root, "QuickMatch", typeof(QuickMatch));
 				GameObject book = LobbyButton(lobby.quickMatch, "SelectedBook", "BOOK_SELECT_BEFORE");
-				Child(book, "BookCoverTexture", typeof(UITexture));
+				Texture(Child(book, "BookCoverTexture"), "goods_image");
 				lobby.btnQuickMatch = LobbyButton(root, "QUICK_MATCH_BTN", "QUICK_MATCH_BTN");
 				// The panel's layout (QuickMatch) and the guide finger place themselves by the book and the services' row.
 				QuickMatch panel = lobby.quickMatch.GetComponent<QuickMatch>();
@@ -65,7 +65,7 @@ namespace Player
 			Engine.Prefabs["Prefabs/BattleBook"] = book =>
 			{
 				LobbyButton(book, null, "BOOK_SELECT_AFTER");
-				Child(book, "BookCover", typeof(UITexture));
+				Texture(Child(book, "BookCover"), "goods_image");
 				Child(book, "BookTitle", typeof(UILabel), typeof(MessageSettingText)).GetComponent<MessageSettingText>().key_name = "goods_name";
 			};
 			// The invitation bar: who invites, to which battle, the countdown from 10, accept and reject.
@@ -75,6 +75,7 @@ namespace Player
 				bar.panel = Child(root, "Panel");
 				bar.message = Child(bar.panel, "Message", typeof(UILabel), typeof(UILocalize)).GetComponent<UILabel>();
 				bar.battleService = Child(bar.panel, "BattleService", typeof(UISprite)).GetComponent<UISprite>();
+				bar.photo = Texture(Child(bar.panel, "Photo"), "member_image");
 				bar.countdownSprite = Child(bar.panel, "Countdown", typeof(UISprite)).GetComponent<UISprite>();
 				bar.buttons = Child(bar.panel, "Buttons");
 				foreach (string name in new[] { "ACCEPT_BTN", "REJECT_BTN" })
@@ -120,6 +121,8 @@ namespace Player
 					BattleResultInfo info = panel.GetComponent<BattleResultInfo>();
 					info.MemberName = Child(panel, "MemberName", typeof(UILabel)).GetComponent<UILabel>();
 					info.CompanyName = Child(panel, "CompanyName", typeof(UILabel)).GetComponent<UILabel>();
+					info.MemberProfile = Texture(Child(panel, "MemberProfile"), "member_image").GetComponent<UITexture>();
+					info.MemberFlag = Texture(Child(panel, "MemberFlag"), "flag_image").GetComponent<UITexture>();
 					info.LoseSprite = Child(panel, "LoseSprite", typeof(UISprite));
 					info.LoseSprite.GetComponent<UISprite>().spriteName = "result_lose";
 					info.WinParticle = Child(panel, "WinParticle", typeof(UISprite));
@@ -156,17 +159,17 @@ namespace Player
 		static GameObject ProfilePanel(GameObject parent, string name)
 		{
 			GameObject panel = Child(parent, name);
-			Child(Child(panel, "3.ProfilePhoto"), "member_image", typeof(UITexture));
+			Texture(Child(Child(panel, "3.ProfilePhoto"), "member_image"), "member_image");
 			Child(panel, "WeeklyMedal", typeof(UISprite));
 			GameObject sheet = Child(panel, "4.NameSheet");
-			Child(sheet, "2.Flag");
+			Texture(Child(sheet, "2.Flag"), "flag_image");
 			Child(sheet, "3.Name", typeof(UILabel));
 			Child(Child(panel, "5.CompanyInfoSheet"), "2.CompanyName", typeof(UILabel));
 			GameObject ranking = Child(panel, "Ranking");
 			Child(ranking, "WorldRankingTxt", typeof(UILabel));
 			Child(ranking, "BattleRankingTxt", typeof(UILabel));
 			GameObject book = Child(panel, "BookInfo");
-			Child(book, "BookCover");
+			Texture(Child(book, "BookCover"), "goods_image");
 			Child(book, "BookTitle", typeof(UILabel));
 			Child(panel, "LevelPosition");
 			return panel;

@@ -85,7 +85,7 @@ namespace Player
 				GameObject play = Child(main, "btn_vimeo", typeof(UIButton), typeof(BoxCollider), typeof(TP406_ClickEventReceiver));
 				TP406_ClickEventReceiver click = play.GetComponent<TP406_ClickEventReceiver>();
 				click.targetName = "btn_sentence_movie";
-				Child(play, "Background", typeof(UITexture));
+				Texture(Child(play, "Background"), "image_url");
 				Child(Child(play, "chapter_mov_second"), "txt_chapter_mov_second", typeof(UILabel));
 				click.mov_link_url = Child(play, "txt_mov_link_url", typeof(UILabel)).GetComponent<UILabel>();
 				click.mov_link_url.enabled = false;

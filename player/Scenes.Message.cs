@@ -80,6 +80,7 @@ namespace Player
 				read.areaLabel = Text(root, "AreaLabel");
 				read.dateLabel = Text(root, "DateLabel");
 				read.contentLabel = Text(root, "ContentLabel");
+				Texture(Child(root, "MemberImage"), "member_image");
 				foreach (string name in new[] { "NoticeReadList", "NoticeReadClose" }) MessageButton(root, name, name);
 			};
 			Engine.Prefabs["Prefabs/_LetterReadWindow"] = root =>
@@ -90,6 +91,7 @@ namespace Player
 				read.areaLabel = Text(root, "AreaLabel");
 				read.todayMsg = Text(root, "TodayLabel");
 				read.messageLabel = Text(root, "MessageLabel");
+				Texture(Child(root, "MemberImage"), "member_image");
 				foreach (string name in new[] { "Reply", "Reject", "LetterReadList", "LetterReadClose" }) MessageButton(root, name, name);
 			};
 			// The letter to write: the input's label is the message, showing "no comment" until typed in.
@@ -100,6 +102,7 @@ namespace Player
 				write.emailLabel = Text(root, "EmailLabel");
 				write.areaLabel = Text(root, "AreaLabel");
 				write.todayMsg = Text(root, "TodayLabel");
+				Texture(Child(root, "MemberImage"), "member_image");
 				write.messageLabel = Text(Child(root, "MessageInput", typeof(UIInput), typeof(BoxCollider)), "Label");
 				Add(write.messageLabel.gameObject, typeof(UILocalize)).GetComponent<UILocalize>().key = "COM_NO_COMMENT";
 				foreach (string name in new[] { "LetterWriteOk", "LetterWriteCancel", "LetterWriteClose" }) MessageButton(root, name, name);

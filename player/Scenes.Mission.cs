@@ -50,6 +50,7 @@ namespace Player
 				GameObject o = Child(row, "Object");
 				foreach (string name in new[] { "BG", "rank_sprite", "weeklyMedal" }) Child(o, name, typeof(UISprite));
 				foreach (string name in new[] { "rank_number", "medal_number" }) Child(o, name, typeof(CommonNumberToSprite));
+				Texture(Child(o, "Photo"), "member_image");
 				Child(o, "NameLabel", typeof(UILabel), typeof(MessageSettingText)).GetComponent<MessageSettingText>().key_name = "member_name";
 			};
 			// The ranking's pages (over 20 rows): its buttons, which MissionButtonEvent sends to the ranking.

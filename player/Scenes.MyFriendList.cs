@@ -91,6 +91,7 @@ namespace Player
 				send.emailLabel = Text(root, "EmailLabel");
 				send.areaLabel = Text(root, "AreaLabel");
 				send.todayMsg = Text(root, "TodayLabel");
+				Texture(Child(root, "MemberImage"), "member_image");
 				send.sendMsgInput = Child(root, "MessageInput", typeof(UIInput), typeof(BoxCollider)).GetComponent<UIInput>();
 				Text(send.sendMsgInput.gameObject, "Label");
 				Receiver(root, "SendOkBtn", typeof(FriendSendClickEventReceiver), "SEND_OK_BTN");

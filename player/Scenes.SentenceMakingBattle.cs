@@ -27,7 +27,7 @@ namespace Player
 				foreach (GameObject side in new[] { rounds.MyRound, rounds.OtherRound })
 				{
 					foreach (string n in new[] { "1", "2", "3" }) Child(side, n, typeof(UISprite)).GetComponent<UISprite>().spriteName = "ico_victory_off";
-					Child(side, "Texture", typeof(UITexture));
+					Texture(Child(side, "Texture"), "member_image");
 				}
 				battle.BattleSliderBar = Child(root, "BattleSliderBar", typeof(SentenceBattleLeftTimer));
 				battle.BattleSliderBar.GetComponent<SentenceBattleLeftTimer>().Slider = Child(battle.BattleSliderBar, "Slider", typeof(UISprite));

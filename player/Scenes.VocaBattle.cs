@@ -33,6 +33,8 @@ namespace Player
 				bar.balanceBar.sliderValue = 0.5f;
 				bar.timeLabel1 = Child(manager.BalanceBar, "Time1", typeof(UISprite)).GetComponent<UISprite>();
 				bar.timeLabel2 = Child(manager.BalanceBar, "Time2", typeof(UISprite)).GetComponent<UISprite>();
+				bar.MyPhoto = Texture(Child(manager.BalanceBar, "MyPhoto"), "member_image");
+				bar.RivalPhoto = Texture(Child(manager.BalanceBar, "RivalPhoto"), "member_image");
 				manager.BalanceBar.SetActive(false);
 				Obj("ComboManager", null, typeof(ComboManager));
 				Obj("Perform", null, typeof(Perform));

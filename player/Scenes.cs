@@ -68,6 +68,7 @@ namespace Player
 			{
 				root.tag = "ConditionSetting";
 				Add(root, typeof(ConditionSetting));
+				root.GetComponent<ConditionSetting>().LogoTexture = Texture(Child(root, "LogoTexture"), "logo_image").GetComponent<UITexture>();
 				foreach (string name in new[] { "Checkbox_TearmAndConditions", "Checkbox_PrivateAndPolicy" })
 					Checkbox(root, name, typeof(ConditionSelectButtonSetting));
 			};

@@ -52,6 +52,9 @@ namespace Game.Tests
 
 		static void AwaitResult() { Await(() => Find("MyInfoResult/MemberName") != null && Label("MyInfoResult/MemberName") != "", "the result"); }
 
+		/// <summary>The name of the picture a texture shows (a loaded one is named after its file).</summary>
+		static string Picture(string texture) { return Find(texture).GetComponent<UITexture>().mainTexture.name; }
+
 		static bool Dimmed(string button) { return Find(button + "/Background").GetComponent<UISprite>().color.r < 1f; }
 
 		[Fact]
@@ -87,6 +90,7 @@ namespace Game.Tests
 			Assert.Equal("Minji Kim", Label("MyInfo/4.NameSheet/3.Name"));
 			Assert.Equal("Junho Lee", Label("RivalInfo/4.NameSheet/3.Name"));
 			Assert.Equal("15(75%)", Label("RivalInfo/Ranking/BattleRankingTxt"));
+			Await(() => Picture("MyInfo/3.ProfilePhoto/member_image") == "member1001" && Picture("RivalInfo/4.NameSheet/2.Flag") == "flag_KR", "Minji's photo and Junho's flag");
 			Await(() => rival.Values.ContainsKey("RoundReadyCount") && rival.Values["RoundReadyCount"] == 1, "the game's count");
 			Engine.Run(3f);
 			Assert.Equal("Main", Application.loadedLevelName);
@@ -133,6 +137,7 @@ namespace Game.Tests
 			StartBattle(PlayType.VocaLongTerm, "VocaBattle");
 			Await(() => Find("BattleBalanceBarPrefs") != null, "Ready-Go");
 			UISlider bar = Find("BalanceBar").GetComponent<UISlider>();
+			Await(() => Picture("MyPhoto") == "member1001", "Minji's photo on the bar");
 			Spell("0", "apple");
 			Await(() => rival.Values.TryGetValue("BalanceBarValue", out double v) && v == -1, "the rival to see the balance");
 			Await(() => bar.sliderValue > 0.5f, "the bar to move");
@@ -150,6 +155,7 @@ namespace Game.Tests
 			Assert.True(rival.Has("room closed"));
 			Assert.Equal("BattleLobby", Application.loadedLevelName);
 			Assert.Equal("Junho Lee", Label("RivalInfoResult/MemberName"));
+			Await(() => Picture("MyInfoResult/MemberProfile") == "member1001" && Picture("RivalInfoResult/MemberFlag") == "flag_KR", "the result's photo and flag");
 			Assert.True(Find("MyInfoResult/WinParticle") != null && Find("MyInfoResult/Bingo") != null);
 			Assert.Null(Find("RivalInfoResult/WinParticle"));
 			Assert.Equal("30", Label("BattlePoint"));
@@ -176,6 +182,7 @@ namespace Game.Tests
 		{
 			StartBattle(PlayType.SentenceLongTerm, "SentenceMakingBattle");
 			Engine.Run(1f);
+			Assert.Equal("member1001", Picture("MyRound/Texture"));
 			Assert.Equal("", Label("SentenceQ"));
 			rival.Room.AddServerValue("SentenceBattleStartSync", 1);
 			Await(() => Label("SentenceQ") != "", "the first sentence");

@@ -102,6 +102,7 @@ namespace Game.Tests
 			Tab("mov");
 			RunUntil(() => Find("C000271801") != null, "the videos");
 			Assert.Equal("Breakfast words", Label("C000271800/TP406_ChapterMain/btn_vimeo/txt_chapter_mov_title"));
+			RunUntil(() => Find("C000271800/TP406_ChapterMain/btn_vimeo/Background").GetComponent<UITexture>().mainTexture.name == "mov1", "the video's picture");
 			Assert.NotNull(Find("C000271800/Border"));
 			Click("C000271801/TP406_ChapterMain/btn_vimeo");
 			Assert.Equal(new[] { "http://media.learning-service.example/upload/mov/P000001320_2.mp4" }, opened);

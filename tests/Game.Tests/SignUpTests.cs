@@ -152,7 +152,7 @@ namespace Game.Tests
 			RunUntil(() => Find("Checkbox_PrivateAndPolicy") != null, "the terms");
 			// Quit there: the kept login meets the terms again on the next start.
 			Start();
-			RunUntil(() => Find("Checkbox_PrivateAndPolicy") != null, "the terms");
+			RunUntil(() => Find("LogoTexture") != null && Find("LogoTexture").GetComponent<UITexture>().mainTexture.name == "logo", "the terms and the academy's logo");
 			Engine.Run(1f);
 			Assert.Equal("TodoCheck", Application.loadedLevelName);
 			Click("Checkbox_TearmAndConditions");
