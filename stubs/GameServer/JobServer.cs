@@ -239,7 +239,7 @@ namespace GameServer {
                 keepToken = S(q, "token_yn") == "Y";
             }
             if (S(m, "login_type") == "guest") {
-                if (S(m, "became_member_yn") == "Y") return Fail("1008", "This guest has become a member.\\rWould you like to sign up or log in as a member?");
+                if (S(m, "became_member_yn") == "Y") return Fail("1008", "This guest has become a member.\nWould you like to sign up or log in as a member?");
                 if (Days(S(m, "expire_date")) < 0) return Fail("1001", "The guest period is over.");
             }
             Hashtable co = Company(S(m, "company_code"));
@@ -248,7 +248,12 @@ namespace GameServer {
             foreach (DictionaryEntry e in Pick(m, "member_option", "login_type", "country_code", "stipul_used_yn")) a[e.Key] = e.Value;
             a["login_member_no"] = m["member_no"];
             a["login_member_email"] = m["member_email"];
-            if (keepToken) { string t = Token(); loginTokens[t] = m; ((Hashtable)saved["login_tokens"])[t] = m["member_no"]; a["login_token"] = t; }
+            if (keepToken) {
+                // A new token replaces the member's old ones.
+                foreach (string old in loginTokens.Where(e => e.Value == m).Select(e => e.Key).ToList()) { loginTokens.Remove(old); ((Hashtable)saved["login_tokens"]).Remove(old); }
+                m["login_token"] = "";
+                string t = Token(); loginTokens[t] = m; ((Hashtable)saved["login_tokens"])[t] = m["member_no"]; a["login_token"] = t;
+            }
             string secure = Token();
             secureTokens[secure] = m;
             a["secure_token"] = secure;

@@ -9,9 +9,9 @@
 //     request  my_yn (Y = the member's own books), and any of: program_seq; category_group (goods_category_all = every
 //              group) + category_code (empty = the whole group); program_code (the level: all, intro, elem, inter_m, upper_m,
 //              adv); sort (new, popul, recomm); search_type (title, author; else both) + search_word; page_number (1 first)
-//     answer   result_code; total_page (4 books a page); list [{goods_code, goods_name, complete_yn, sample_yn, recommend_yn
-//              (the row's badge), pay_yn (N = free, never locked), enable_yn (N = locked: the payment prompt), video_yn (Y = a
-//              video-only book)}]
+//     answer   result_code; total_page (4 books a page); list [{goods_code, goods_name, complete_yn (Y = the member has done
+//              every chapter of the book's study kinds), sample_yn, recommend_yn (the row's badge), pay_yn (N = free, never
+//              locked), enable_yn (N = locked: the payment prompt), video_yn (Y = a video-only book)}]
 //   tp3021 removes the member's books: goods_code_list (comma-separated) -> result_code
 //   tp3030 the book detail (TP300_BookDetail.ShowDetailWindowInit): goods_code -> result_code; the list fields and goods_level,
 //              author, publisher, goods_intro, tip_list [text], pdf_url, ebook_url, grade (the reviews' average, one
@@ -45,7 +45,13 @@ namespace GameServer {
             Func<Hashtable, Hashtable> done = m => (Hashtable)(results[S(m, "member_no")] ?? new Hashtable());
             Func<Hashtable, Hashtable> book = q => books.FirstOrDefault(b => S(b, "goods_code") == S(q, "goods_code"));
             Func<Hashtable, string, ArrayList> chapters = (b, kind) => ((Hashtable)b["chapters"])[kind] as ArrayList ?? new ArrayList();
-            Func<Hashtable, Hashtable> row = b => Pick(b, "goods_code", "goods_name", "complete_yn", "sample_yn", "recommend_yn", "pay_yn", "enable_yn", "video_yn");
+            // A book's row; complete_yn Y once the member has done every chapter of its study kinds.
+            Func<Hashtable, Hashtable, Hashtable> row = (b, m) => {
+                var cs = StudyKinds.SelectMany(k => chapters(b, k).Cast<Hashtable>()).ToList();
+                Hashtable r = Pick(b, "goods_code", "goods_name", "sample_yn", "recommend_yn", "pay_yn", "enable_yn", "video_yn");
+                r["complete_yn"] = cs.Count > 0 && cs.All(c => S(done(m)[S(c, "chapter_code")] as Hashtable ?? new Hashtable(), "complete_yn") == "Y") ? "Y" : "N";
+                return r;
+            };
             // A chapter's or sentence's fields, with the member's result for it.
             Func<Hashtable, string, Hashtable, Hashtable> result = (fields, code, member) => {
                 var r = done(member)[code] as Hashtable ?? new Hashtable();
@@ -83,7 +89,7 @@ namespace GameServer {
                 }
                 var all = found.ToList();
                 int page = Math.Max(1, int.TryParse(S(q, "page_number"), out int n) ? n : 1);
-                var list = new ArrayList(all.Skip((page - 1) * BooksPerPage).Take(BooksPerPage).Select(row).ToList());
+                var list = new ArrayList(all.Skip((page - 1) * BooksPerPage).Take(BooksPerPage).Select(b => row(b, m)).ToList());
                 return Ok(new Hashtable { { "list", list }, { "total_page", ((all.Count + BooksPerPage - 1) / BooksPerPage).ToString() } });
             };
             jobs["tp3021"] = q => {
@@ -96,7 +102,7 @@ namespace GameServer {
                 Hashtable m = SessionMember(q), b = book(q);
                 if (m == null) return Fail("9001", "Please log in again.");
                 if (b == null) return Fail("3001", "The book was not found.");
-                Hashtable a = Ok(Merge(row(b), Pick(b, "goods_level", "author", "publisher", "goods_intro", "tip_list", "pdf_url", "ebook_url")));
+                Hashtable a = Ok(Merge(row(b, m), Pick(b, "goods_level", "author", "publisher", "goods_intro", "tip_list", "pdf_url", "ebook_url")));
                 foreach (string kind in StudyKinds.Append("mov")) a[kind + "_yn"] = chapters(b, kind).Count > 0 ? "Y" : "N";
                 var list = (ArrayList)reviews[b["goods_code"]];
                 a["review_list"] = list;

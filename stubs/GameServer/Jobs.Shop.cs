@@ -7,7 +7,7 @@
 //   tp1113 uses one of the member's item_seq (refused when none is left)
 // Codes picked here (the game's files do not name them):
 //   tp1080 the card shop: correct_word (the word of the member's level; "" at the top level), card_point (a
-//          card's price), list [{card_char, card_count}] of the cards held
+//          card's price), list [{card_char, card_count}] of the cards held and of each letter of the word (0 when none is held)
 //   tp1081 buys the card card_char; when it completes the word its letters are used up and the level rises:
 //          levelup_yn Y, member_level (the level left), correct_word
 //   tp1110 the items: list [{item_seq, item_name, item_effect, item_level, item_point, new_yn, item_type
@@ -46,7 +46,8 @@ namespace GameServer {
             jobs["tp1090"] = ForMember((m, q) => Ok(new Hashtable { { "member_point", N(m, "member_point") }, { "member_level", N(m, "member_level") } }));
             jobs["tp1080"] = ForMember((m, q) => {
                 var list = new ArrayList();
-                foreach (DictionaryEntry c in Held(m, "cards")) list.Add(new Hashtable { { "card_char", c.Key }, { "card_count", c.Value } });
+                Hashtable cards = Held(m, "cards");
+                foreach (string c in cards.Keys.Cast<string>().Union(Word(m).Select(x => x.ToString()))) list.Add(new Hashtable { { "card_char", c }, { "card_count", N(cards, c) } });
                 return Ok(new Hashtable { { "correct_word", Word(m) }, { "card_point", data["card_point"] }, { "list", list } });
             });
             jobs["tp1081"] = ForMember((m, q) => {

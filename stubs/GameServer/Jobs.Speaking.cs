@@ -1,5 +1,5 @@
 // Stand-in for the job server's speaking, speed vocabulary, listening and dictation codes, from data/study.json (speaking_pass,
-// pass_score, remove_point, grades), the books of data/library.json and what the runs wrote.
+// pass_score, remove_point, grades, speaking_tutorial), the books of data/library.json and what the runs wrote.
 // Kept: "study_results" (member_no -> {chap_sent_cd or chapter code: {complete_yn, starcount[, high_score, add_point]}}),
 // "study_scores" and "last_results" (as in Jobs.Study.cs), "svoca_saves" (member_no -> {goods_code/chapter_code: json_data}),
 // the members' member_point.
@@ -14,6 +14,8 @@
 //         the sentence kept as done; the chapter is done once every sentence is, or in a conversation every sentence of one
 //         role (its score: the done sentences' best, averaged). Otherwise result_yn N, and remove_point taken from the points.
 //         With a mission_seq the passed sentence also counts in the mission as tp4026 counts a word: mission_info, high_score.
+//         The tutorial's sentence (speaking_tutorial, sent under the tutorial's fixed codes) is no chapter's: scored alike, with
+//         add_point 0, but neither kept nor paid.
 // tp4018  a speed vocabulary chapter: list [eng_sentence, l_trans_sent_kr, chap_sent_cd, sound_nm, hyeryun_sound],
 //         chapter_info {chapter_number, chapter_name, total_chapter_count}, resume_data {json_data: what tp4019 kept, or ""}
 // tp4019  keeps json_data (the game left in the middle) for the member's chapter; tp4031 removes it
@@ -25,9 +27,9 @@
 // tp4027  a listening sentence (chap_sent_cd, star_count: the stars left, 0-5): score 20 a star
 // tp4022  a dictation sentence (chap_sent_cd, remain_time and tot_time in ms, s3click_count, s3spell_count, combo): score =
 //         100 remain_time / tot_time, times s3spell_count / s3click_count when the typing step was played; plus_point the combo
-//         Both, from pass_score up: result_yn Y, starcount, add_point score / 10 (paid, with plus_point), high_score, the
-//         sentence kept as done as tp4020 keeps it (and in a mission counted as tp4026 counts a word); otherwise result_yn N and
-//         remove_point.
+//         Both, from pass_score up: result_yn Y, starcount, add_point score / 10 (paid, with plus_point), high_score (the
+//         sentence's best before this play), the sentence kept as done as tp4020 keeps it (and in a mission counted as tp4026
+//         counts a word); otherwise result_yn N and remove_point.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -45,6 +47,7 @@ namespace GameServer {
             var scores = Kept("study_scores", new Hashtable());
             var last = Kept("last_results", new Hashtable());
             var saves = Kept("svoca_saves", new Hashtable());
+            var tutorial = (Hashtable)data["speaking_tutorial"];
             long N(Hashtable h, string key) => h == null || h[key] == null ? 0 : Convert.ToInt64(Convert.ToDouble(h[key].ToString(), CultureInfo.InvariantCulture));
             Hashtable Of(Hashtable h, string key) => h[key] as Hashtable ?? (Hashtable)(h[key] = new Hashtable());
             long Stars(long score) => score >= 90 ? 3 : score >= 70 ? 2 : 1;
@@ -98,7 +101,9 @@ namespace GameServer {
                 if (m == null) return Fail("9001", "Please log in again.");
                 Hashtable c = Chapter(q, "speak").chapter;
                 var sentences = c == null ? new List<Hashtable>() : ((ArrayList)c["sentences"]).Cast<Hashtable>().ToList();
-                Hashtable s = sentences.FirstOrDefault(x => S(x, "chap_sent_cd") == S(q, "chap_sent_cd"));
+                // The tutorial's sentence is no chapter's: scored, but neither kept nor paid.
+                bool practice = S(q, "chap_sent_cd") == S(tutorial, "chap_sent_cd");
+                Hashtable s = practice ? tutorial : sentences.FirstOrDefault(x => S(x, "chap_sent_cd") == S(q, "chap_sent_cd"));
                 if (s == null) return Fail("4020", "The sentence was not found.");
                 double[] levels = Levels((q["file"] as Hashtable)?["data"] as byte[]);
                 if (levels == null) return Fail("4025", "The recording could not be read.");
@@ -114,20 +119,20 @@ namespace GameServer {
                 long score = (long)Math.Round((pronunciation + accent + intonation + duration) / 4.0);
                 if (score < N(data, "speaking_pass")) return Failed(m);
 
-                Hashtable mine = Of(results, S(m, "member_no")), done = Of(mine, S(s, "chap_sent_cd"));
+                Hashtable mine = Of(results, S(m, "member_no")), done = practice ? new Hashtable() : Of(mine, S(s, "chap_sent_cd"));
                 done["complete_yn"] = "Y";
                 done["starcount"] = Math.Max(Stars(score), N(done, "starcount")).ToString();
                 done["high_score"] = Math.Max(score, N(done, "high_score"));
-                done["add_point"] = score / 10;
-                m["member_point"] = N(m, "member_point") + score / 10;
+                done["add_point"] = practice ? 0 : score / 10;
+                m["member_point"] = N(m, "member_point") + N(done, "add_point");
                 Func<Hashtable, bool> isDone = x => S(mine[S(x, "chap_sent_cd")] as Hashtable ?? new Hashtable(), "complete_yn") == "Y";
                 bool conversation = sentences.Any(x => S(x, "interactive") == "B");
-                if (sentences.All(isDone) || conversation && (sentences.Where(x => S(x, "interactive") == "B").All(isDone) || sentences.Where(x => S(x, "interactive") != "B").All(isDone))) {
+                if (!practice && (sentences.All(isDone) || conversation && (sentences.Where(x => S(x, "interactive") == "B").All(isDone) || sentences.Where(x => S(x, "interactive") != "B").All(isDone)))) {
                     var passed = sentences.Where(isDone).Select(x => (Hashtable)mine[S(x, "chap_sent_cd")]).ToList();
                     Pass(m, S(c, "chapter_code"), (long)Math.Round(passed.Average(x => (double)N(x, "high_score"))), passed.Sum(x => N(x, "add_point")));
                 }
                 return Step(q, Ok(new Hashtable { { "result_yn", "Y" }, { "remove_point", "0" }, { "score", score.ToString() }, { "avg_score", score.ToString() },
-                    { "high_score", done["high_score"].ToString() }, { "starcount", Stars(score).ToString() }, { "add_point", (score / 10).ToString() },
+                    { "high_score", done["high_score"].ToString() }, { "starcount", Stars(score).ToString() }, { "add_point", done["add_point"].ToString() },
                     { "pronunciation", pronunciation.ToString() }, { "intonation", intonation.ToString() }, { "accent", accent.ToString() }, { "duration", duration.ToString() },
                     { "word_score", string.Join(" ", words.Select((w, i) => w + "_" + wordScores[i])) } }), S(s, "chap_sent_cd"), score);
             };
@@ -155,15 +160,16 @@ namespace GameServer {
                 if (!sentences.Any(x => S(x, "chap_sent_cd") == S(q, "chap_sent_cd"))) return Fail("4004", "The sentence was not found.");
                 if (score < N(data, "pass_score")) return Failed(m);
                 Hashtable mine = Of(results, S(m, "member_no")), done = Of(mine, S(q, "chap_sent_cd"));
+                long high = N(done, "high_score");
                 done["complete_yn"] = "Y";
                 done["starcount"] = Math.Max(Stars(score), N(done, "starcount")).ToString();
-                done["high_score"] = Math.Max(score, N(done, "high_score"));
+                done["high_score"] = Math.Max(score, high);
                 done["add_point"] = score / 10 + plus;
                 m["member_point"] = N(m, "member_point") + score / 10 + plus;
                 var kept = sentences.Select(x => mine[S(x, "chap_sent_cd")] as Hashtable).ToList();
                 if (kept.All(x => S(x ?? new Hashtable(), "complete_yn") == "Y"))
                     Pass(m, S(c, "chapter_code"), (long)Math.Round(kept.Average(x => (double)N(x, "high_score"))), kept.Sum(x => N(x, "add_point")));
-                return Step(q, Ok(new Hashtable { { "result_yn", "Y" }, { "remove_point", "0" }, { "score", score.ToString() }, { "high_score", done["high_score"].ToString() },
+                return Step(q, Ok(new Hashtable { { "result_yn", "Y" }, { "remove_point", "0" }, { "score", score.ToString() }, { "high_score", high.ToString() },
                     { "starcount", Stars(score).ToString() }, { "add_point", (score / 10).ToString() }, { "plus_point", plus.ToString() } }), S(q, "chap_sent_cd"), score);
             }
             jobs["tp4016"] = Sentences("lc");

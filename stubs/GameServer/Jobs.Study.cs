@@ -4,7 +4,7 @@
 // mission's word results where the mission plan has none), "content_reports", the members' member_point.
 // tp4004  a word chapter (goods_code, chapter_code [, mission_seq]): chapter_info {chapter_number, chapter_name,
 //         total_chapter_count}, goods_info {goods_level: the letter grade of the book's level}, list [the words' fields,
-//         pass_yn in a mission]
+//         pass_yn in a mission; for a member of country JP l_trans_sent_kr is the word's l_trans_sent_jp, where it has one]
 // tp4021  a vocabulary chapter's result. Score = 0.5 s4_score + 0.3 spelling + 0.2 s6_score, spelling = 100 s5spell_count /
 //         s5click_count (letters spelled per key or button pressed). complete_yn Y and score >= pass_score: result_yn Y,
 //         starcount 3 (>= 90), 2 (>= 70) or 1, add_point score / 10, plus_point the combos, kept as the chapter's result.
@@ -97,6 +97,7 @@ namespace GameServer {
                 var list = new ArrayList();
                 foreach (Hashtable s in (ArrayList)c["sentences"]) {
                     Hashtable word = new Hashtable(s);
+                    if (S(m, "country_code") == "JP" && S(s, "l_trans_sent_jp") != "") word["l_trans_sent_kr"] = s["l_trans_sent_jp"];
                     Hashtable row = rows?.Cast<Hashtable>().FirstOrDefault(r => S(r, "chap_sent_cd") == S(s, "chap_sent_cd"));
                     if (rows != null) word["pass_yn"] = row == null ? "Y" : S(row, "pass_yn");
                     list.Add(word);

@@ -52,6 +52,8 @@ namespace Game.Tests
 			RunUntil(() => Find("BookGrid/P000000606") != null, "the book rows");
 			Assert.Equal("Everyday English 1", Label("BookGrid/P000001320/Label"));
 			Assert.Equal("First Words", Label("BookGrid/P000000606/Label"));
+			// Not every chapter of it done by the member: no finished badge.
+			Assert.False(Find("BookGrid/P000000606/booksIcn").GetComponent<UISprite>().enabled);
 			Assert.Equal(2, Find("BookGrid").transform.childCount);
 			Assert.Equal("Y", Last("tp3020")["my_yn"]);
 			Click("btn_close");

@@ -100,6 +100,9 @@ namespace Game.Tests
 			Assert.All(Words(), w => Assert.Equal(ListeningBlankType.LABEL, w.BlankType));
 			Assert.Equal("is on", Words()[2].Label.GetComponent<UILabel>().text);
 			Assert.NotNull(Find("CalbezoExplain"));
+			// Its first score beats the best before it (none): a new record.
+			Engine.Run(1f);
+			Assert.NotNull(Find("StepClear(Clone)/NewRecord"));
 			Click("StepClear(Clone)/Buttons/btnOK");
 
 			AnswerAll();

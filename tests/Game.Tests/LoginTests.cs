@@ -133,6 +133,7 @@ namespace Game.Tests
 			StartAtLogin();
 			Click("btn_guest");
 			RunUntil(() => Find("SelectMsgLabel") != null, "the question");
+			Assert.Equal("This guest has become a member.\nWould you like to sign up or log in as a member?", Label("SelectMsgLabel"));
 			Click("OK");
 			RunUntil(() => Find("registStep01") != null, "the sign-up");
 			Assert.Equal("Login", Application.loadedLevelName);

@@ -31,6 +31,7 @@ namespace Game.Tests
 			Click("btn_close");
 			Engine.Run(0.5f);
 			Assert.Equal("Weekly word mission", Label("titleLabel"));
+			Assert.Equal(new[] { "Admin", "admin@example.com" }, new[] { Label("nameLabel"), Label("emailLabel") });
 			Click("btn_close");
 			Engine.Run(0.5f);
 			Assert.Equal(new[] { "TodayMessage(Clone)" }, Popups());

@@ -137,6 +137,9 @@ namespace Game.Tests
 			Assert.Equal(token, Last("tp1052")["login_token"]);
 			RunUntil(() => !BattleSocketManager.IsChannelOpened, "the channel to close");
 
+			// Nor does an older kept token (the sample's, which the login's new one replaced).
+			PlayerPrefs.SetString("LOGIN_TOKEN", "keep-student1");
+			PlayerPrefs.SetString("LOGIN_PW_SAVE_CHECK", "Y");
 			Start();
 			RunUntilScene("Login");
 			Engine.Run(2f);

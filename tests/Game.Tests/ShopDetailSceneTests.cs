@@ -57,7 +57,7 @@ namespace Game.Tests
 			Click("MY_CARD_BTN");
 			RunUntil(() => Find("MyCardGrid/3") != null, "my cards");
 			Assert.Null(Find("CardShop"));
-			Assert.Equal(new[] { "shop_card_b", "shop_card_i" }, new[] { Sprite("MyCardGrid/0/Button/Alphabet"), Sprite("MyCardGrid/1/Button/Alphabet") });
+			Assert.Equal(new[] { "shop_card_b", "shop_card_i", "shop_card_r", "shop_card_d" }, new[] { 0, 1, 2, 3 }.Select(i => Sprite("MyCardGrid/" + i + "/Button/Alphabet")));
 			Assert.Equal("2", Label("MyCardGrid/1/Button/Count/CountBG/Label"));
 			Assert.Null(Find("MyCardGrid/3/Button/Count/CountBG"));
 

@@ -155,6 +155,7 @@ namespace Game.Tests
 			RunUntil(() => Find("LogoTexture") != null && Find("LogoTexture").GetComponent<UITexture>().mainTexture.name == "logo", "the terms and the academy's logo");
 			Engine.Run(1f);
 			Assert.Equal("TodoCheck", Application.loadedLevelName);
+			Assert.Equal("Sunrise terms of service\n1. Classes follow the institute's timetable.", Label("TermAndCondition"));
 			Click("Checkbox_TearmAndConditions");
 			Click("Checkbox_PrivateAndPolicy");
 			RunUntilScene("Main");

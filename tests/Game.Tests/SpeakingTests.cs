@@ -136,6 +136,8 @@ namespace Game.Tests
 			RunUntil(() => Sent("tp4020").Length == 1 && Find("MainMent_Next") != null, "the tutorial's result", 30f);
 			Hashtable sent = Sent("tp4020")[0];
 			Assert.Equal(new[] { "P000000039", "C000003844", "C000003848" }, new[] { sent["goods_code"], sent["chapter_code"], sent["chap_sent_cd"] });
+			// The tutorial's sentence is no chapter's: it pays no points.
+			Assert.Equal("0", Digits("SentenceAddPoint"));
 			Click("MainMent_Next");
 			Click("MainMent_Next");
 			RunUntil(() => Sent("tp4001").Length == 1, "the study");

@@ -8,12 +8,12 @@ namespace Game.Tests
 	/// <summary>A played chapter's result (ChapterClear), the book's (ServiceClear), and the rules the results rest on.</summary>
 	public class StudyResultTests : StudyTest
 	{
-		/// <summary>Plays the School chapter (the root "teach", then "teacher" and "teaching"), spelling each word on the keyboard.</summary>
+		/// <summary>Plays the School chapter (the root "teach", then "teacher", "teaching", "taught" and "teachable"), spelling each word on the keyboard.</summary>
 		void PlaySchool(params string[] typed)
 		{
 			OpenChapter("student1@example.com", "P000001320", "voca", "C000271789", "Vocabulary");
-			string[] meanings = { "선생님", "가르침" };
-			for (int i = 0; i < 2; i++)
+			string[] meanings = { "선생님", "가르침", "가르쳤다", "가르칠 수 있는" };
+			for (int i = 0; i < meanings.Length; i++)
 			{
 				Assert.True(Engine.RunUntil(() => Find("05Study/Label") != null && Label("05Study/Label") == meanings[i] && Find("KeyboardIcon") != null, 60f), "the spelling of " + meanings[i]);
 				Type(typed[i]);
@@ -31,23 +31,23 @@ namespace Game.Tests
 		{
 			Microphone(speaking: true);
 			// Seven quick letters start a fever, counting from the fourth: "teacher" (combo 4, fever 1), then "teachin" (combo 4,
-			// fever 2) whose chain a wrong letter breaks before its last letter.
-			PlaySchool("teacher", "teachinxg");
+			// fever 2) whose chain a wrong letter breaks before its last letter, "taught" (combo 3), "teachable" (combo 6, fever 3).
+			PlaySchool("teacher", "teachinxg", "taught", "teachable");
 			Hashtable result = Sent("tp4021")[0];
-			Assert.Equal("8", result["combo"].ToString());
-			Assert.Equal("2", result["fever"].ToString());
-			Assert.Equal("16", result["s5click_count"].ToString());
-			Assert.Equal("15", result["s5spell_count"].ToString());
+			Assert.Equal("17", result["combo"].ToString());
+			Assert.Equal("3", result["fever"].ToString());
+			Assert.Equal("31", result["s5click_count"].ToString());
+			Assert.Equal("30", result["s5spell_count"].ToString());
 			Assert.Equal("100", result["s6_score"]);
-			Assert.Equal("S27178901,S27178902,S27178903", result["chap_sent_cd_list"]);
-			// 0.5 × s4_score + 0.3 × (15 of 16 letters) + 0.2 × 100
+			Assert.Equal("S27178901,S27178902,S27178903,S27178904,S27178905", result["chap_sent_cd_list"]);
+			// 0.5 × s4_score + 0.3 × (30 of 31 letters) + 0.2 × 100
 			double s4 = double.Parse(result["s4_score"].ToString(), System.Globalization.CultureInfo.InvariantCulture);
-			string score = System.Math.Round(0.5 * s4 + 0.3 * 100.0 * 15 / 16 + 20).ToString();
+			string score = System.Math.Round(0.5 * s4 + 0.3 * 100.0 * 30 / 31 + 20).ToString();
 			RunUntilScene("ChapterClear");
 			RunUntil(() => Find("TotalScore/numberToImage(Clone)") != null, "the result");
 			Assert.Equal(score, Digits("TotalScore"));
 			Assert.Equal((int.Parse(score) / 10).ToString(), Digits("MemberPointScore"));
-			Assert.Equal("8", Digits("MemberPlusScore"));
+			Assert.Equal("17", Digits("MemberPlusScore"));
 		}
 
 		[Fact]
@@ -55,14 +55,14 @@ namespace Game.Tests
 		{
 			Microphone(speaking: false);
 			// Six wrong letters each cost four seconds: two of the three lives go before the word is spelled.
-			PlaySchool("xxxxxxteacher", "xxxxxxteaching");
+			PlaySchool("xxxxxxteacher", "xxxxxxteaching", "xxxxxxtaught", "xxxxxxteachable");
 			// Each word: the first silent recording (N) is taken again, the second is shown as it is.
-			Assert.Equal(4, Sent("tp4025").Length);
+			Assert.Equal(8, Sent("tp4025").Length);
 			Assert.Equal("S27178902", Sent("tp4025")[0]["chap_sent_cd"]);
 			Assert.Equal("S27178902", Sent("tp4025")[1]["chap_sent_cd"]);
 			Assert.Equal("0", Sent("tp4021")[0]["s6_score"]);
 			Assert.Equal("Y", Sent("tp4021")[0]["complete_yn"]);
-			// About a third of the time left (0.5 × 33), 15 of 27 letters right (0.3 × 56) and silence: below 50.
+			// About a third of the time left (0.5 × 33), 30 of 54 letters right (0.3 × 56) and silence: below 50.
 			RunUntil(() => Find("Study_TryAgain(Clone)/Point") != null, "the try-again of a failed chapter");
 			Assert.Equal("-10", Label("Study_TryAgain(Clone)/Point"));
 			Assert.Equal("Vocabulary", Application.loadedLevelName);
@@ -85,7 +85,7 @@ namespace Game.Tests
 		public void TheChapterResultShowsPointsTheRankingChangeAndStarsAndLeadsOnToTheBookAndItsStudies()
 		{
 			Microphone(speaking: true);
-			PlaySchool("teacher", "teaching");
+			PlaySchool("teacher", "teaching", "taught", "teachable");
 			RunUntilScene("ChapterClear");
 			// The score passed Junho Lee's 70 on this chapter: the ranking change shows first, then the stars.
 			RunUntilFound("RankingChangeController(Clone)/Ranking_02/Name");

@@ -243,7 +243,8 @@ namespace Game.Tests
 				Engine.Run(0.6f);
 				if (Find("hanja_label") == null && Find("KeyboardIcon") != null) Type("water");
 			}
-			Assert.Contains(Label("CalbezoLabelParent/CalbezoLabelGroup(Clone)/hanja_label"), new[] { "사과", "빵", "물", "우유", "달걀" });
+			Assert.Contains(Label("CalbezoLabelParent/CalbezoLabelGroup(Clone)/hanja_label") + "|" + Label("CalbezoLabelParent/CalbezoLabelGroup(Clone)/hiragana_label"),
+				new[] { "林檎|りんご", "パン|", "水|みず", "牛乳|ぎゅうにゅう", "卵|たまご" });
 		}
 
 		[Fact]

@@ -84,8 +84,8 @@ namespace com.timecontents.tp.client
 			return new TpMessage { ["list"] = ToValue(v["list"]) };
 		}
 
-		/// <summary>Asks the server to close the room: both members get CLOSED, then OnClose.</summary>
-		public void RequestClose() { Send(new JsonObject { ["t"] = "close" }); }
+		/// <summary>Asks the server to close the room: both members get CLOSED, then OnClose; a room already closed, nothing.</summary>
+		public void RequestClose() { if (IsAlive) Send(new JsonObject { ["t"] = "close" }); }
 
 		/// <summary>Leaves the room; the other member sees a JoinedList of one.</summary>
 		public void Close() { Shut(); }
