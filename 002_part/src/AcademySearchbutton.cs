@@ -67,8 +67,10 @@ public class AcademySearchbutton : MonoBehaviour {
         yield return StartCoroutine(WWWFactory.isResult(retry));
         www = retry.WWW;
         if (!String.IsNullOrEmpty(www.error)) {
-            // On a network error the exception ends the coroutine before StopIndicator runs and
-            // before isEnterKey is reset, so Enter searches stop until the next click.
+            // On a network error the indicator is stopped and isEnterKey is reset before the
+            // exception ends the coroutine, so Enter searches keep working.
+            StopIndicator();
+            isEnterKey = true;
             throw new Exception(www.error);
         }
         Hashtable ht_output = JSonUtils.JSONStringToHashtable(www.text);
