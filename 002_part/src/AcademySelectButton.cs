@@ -38,8 +38,9 @@ public class AcademySelectButton : MonoBehaviour {
         www = retry.WWW;
         if (!string.IsNullOrEmpty(www.error)) {
             CommonFunction.NetworkCheckPopup("MAIN_EXCEP_MSG_SYSTEM_FAILURE", "NetworkOKPressed", this.gameObject);
-            // The popup is shown before the throw, because the throw ends the coroutine and the
-            // indicator is not stopped.
+            // The popup is shown and the indicator stopped before the throw, because the throw
+            // ends the coroutine.
+            StopIndicator();
             throw new System.Exception(www.error);
         }
         Hashtable ht_output = JSonUtils.JSONStringToHashtable(www.text);
@@ -146,7 +147,7 @@ public class AcademySelectButton : MonoBehaviour {
             strBZ = ObjLabelBZ_Num.GetComponent<UILabel>().text;  // 사업자 모종
 
             // For business types 4 and 6 only the student checkbox is left; the teacher and parent
-            // checkboxes are hidden and never shown again here.
+            // checkboxes are hidden, and they are shown again for the other types.
             if ("4".Equals(strBZ) || "6".Equals(strBZ)) {
                 // 일반회원은 선생님과 학부모를 보이지 않게 처리.
                 GameObject step3FormList = GameObject.Find("Item_Normal");
@@ -157,6 +158,10 @@ public class AcademySelectButton : MonoBehaviour {
 
                 ChkBox_T.SetActive(false);
                 ChkBox_P.SetActive(false);
+            } else {
+                GameObject chkBoxList = step3Form.transform.FindChild("memberCheckbox").gameObject;
+                chkBoxList.transform.FindChild("Checkbox_teacher").gameObject.SetActive(true);
+                chkBoxList.transform.FindChild("Checkbox_parent").gameObject.SetActive(true);
             }
         } else {
             CommonFunction.NetworkCheckPopup("MAIN_EXCEP_MSG_SYSTEM_FAILURE", "NetworkOKPressed", this.gameObject);
