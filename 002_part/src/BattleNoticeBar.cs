@@ -145,6 +145,8 @@ public class BattleNoticeBar : MonoBehaviour
     //Listener for accept button.
     private void OnAccept()
     {       
+        if (status != NoticeBarStatus.EXCEPTION)
+            return;
         status = NoticeBarStatus.ACCEPT;
 
 	    // accept.
@@ -156,6 +158,8 @@ public class BattleNoticeBar : MonoBehaviour
     //Listener for reject button.
     private void OnReject()
     {
+        if (status != NoticeBarStatus.EXCEPTION)
+            return;
         status = NoticeBarStatus.REJECT;
         BattleSocketManager.RejectBattleInvite(false);
 
