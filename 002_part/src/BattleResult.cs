@@ -62,8 +62,9 @@ public class BattleResult : MonoBehaviour
 
         if (!string.IsNullOrEmpty(www.error))
         {
-            // The exception ends the coroutine, so no failure popup is shown on a network error.
-            throw new Exception(www.error);
+            // A network error shows the failure popup, whose OK returns to the battle lobby.
+            CommonFunction.NetworkCheckPopup("MAIN_EXCEP_MSG_SYSTEM_FAILURE", "NetworkOKPressed", gameObject);
+            yield break;
         }
 
         Hashtable ht_output = JSonUtils.JSONStringToHashtable(www.text);        
