@@ -415,7 +415,7 @@ public class BattleSocketManager : MonoBehaviour
 	/// <summary> 롬 세션에 서버 값 추가하기 </summary>
 	public static void AddServerValue(string key, int _value)
 	{		
-		_room.AddServerValue("RoundReadyCount", _value);
+		_room.AddServerValue(key, _value);
 	}
 	
 	/// <summary> 로그오프 </summary>
