@@ -19,16 +19,17 @@ public class CheckBoxStateNormalMember : MonoBehaviour {
         yield return StartCoroutine(WWWFactory.isResult(retry));
         www = retry.WWW;
         if (!String.IsNullOrEmpty(www.error)) {
+            this.StartCoroutine("StopIndicator");
             CommonFunction.NetworkCheckPopup("MAIN_EXCEP_MSG_SYSTEM_FAILURE", "NetworkOKPressed", this.gameObject);
             throw new Exception(www.error);
         }
         Hashtable ht_output = JSonUtils.JSONStringToHashtable(www.text);
         if (ht_output.getObject("result_code", String.Empty).Equals("0000")) {
             GridNormalItem.SendMessage("SetDataForItems", ht_output["list"]);
-            // The indicator is stopped only on success; on the failure popup path it keeps
-            // running.
+            // The indicator is stopped on success here, and before each failure popup.
             this.StartCoroutine("StopIndicator");
         } else {
+            this.StartCoroutine("StopIndicator");
             CommonFunction.NetworkCheckPopup("MAIN_EXCEP_MSG_SYSTEM_FAILURE", "NetworkOKPressed", this.gameObject);
         }
     }
