@@ -102,8 +102,9 @@ public class ComboManager : MonoBehaviour {
                 if (pComboCount > 3) {
                     pComboCount2 = pComboCount - 3;     // 이전 변수
                 }
-                pComboCount = 0;
+                pComboCount = 1;
                 timeList.Clear();
+                timeList.Add(comboTime);
             }
         }
         if (flag) {
