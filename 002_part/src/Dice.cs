@@ -194,11 +194,12 @@ public class Dice : MonoBehaviour {
 		if (Application.loadedLevelName.Equals(Scene.SC_SM_BAT.Attribute()))
         {
             string me = String.Empty;
-            if (_sentenceManager != null)
-                me = _sentenceManager.GetComponent<NewSentenceBattleManager>().OnSelectWordCheck(selectedWord);
+            if (_sentenceManager == null)
+                yield break;
+            me = _sentenceManager.GetComponent<NewSentenceBattleManager>().OnSelectWordCheck(selectedWord);
 
-			// In battle mode this line runs even when _sentenceManager is null, because the null
-			// check above guards only the call to OnSelectWordCheck.
+			// In battle mode this line runs only when _sentenceManager was found, because the
+			// null check above ends the coroutine otherwise.
 			if (_sentenceManager.GetComponent<NewSentenceBattleManager>().IsCorrect)
 			{
 				SoundManager.PlaySound(Sound.EFF_STU_BT_COR);
