@@ -324,6 +324,8 @@ public class Dict_EventHandler : MonoBehaviour
         _commonfunction.ChapterClearGo();
       }else
       {
+        if(Se03.activeSelf) Se03.GetComponent<Dict_Sequence03_Setting>().DeleteLabelObject();
+        
         int iDICT_DATA_LIST_NUMBER = PlayerPrefs.GetInt("DICT_DATA_LIST_NUMBER");
         iDICT_DATA_LIST_NUMBER = iDICT_DATA_LIST_NUMBER + 1;
         PlayerPrefs.SetInt("DICT_DATA_LIST_NUMBER", iDICT_DATA_LIST_NUMBER);
