@@ -105,8 +105,8 @@ public class Dict_Sequence01_Setting : MonoBehaviour {
 
 		depth = NGUITools.CalculateNextDepth (Ex_02_BG);
 		Bounds b2 = NGUIMath.CalculateRelativeWidgetBounds (Parent_ex02.transform);
-		// This centre uses b from Parent_ex01, while the size uses b2.
-		Parent_ex02.GetComponent<BoxCollider> ().center  = b.center + Vector3.back * (depth * 0.25f);
+		// The centre and the size both come from b2.
+		Parent_ex02.GetComponent<BoxCollider> ().center  = b2.center + Vector3.back * (depth * 0.25f);
 		Parent_ex02.GetComponent<BoxCollider> ().size = new Vector3 (b2.size.x, b2.size.y, 0.0f );
 
 		depth = NGUITools.CalculateNextDepth (Ex_03_BG);
