@@ -49,6 +49,10 @@ public class IntroMoviePlay_Standalone : MonoBehaviour
 	{
 		currentWaitTime += Time.deltaTime;
 		
+		if (movieTexture == null){
+			return;
+		}
+		
 		if(movieTexture.isPlaying && !PlayerPrefs.HasKey("IntroMovieShowCheck")){
 			
 			PlayerPrefs.SetInt("IntroMovieShowCheck", 1);
