@@ -15,6 +15,7 @@ public class ItemManager : MonoBehaviour
 	{
 		if (Instance != null && Instance != this) {
 			Destroy (gameObject);
+			return;
 		}
 		
 		Instance = this;
