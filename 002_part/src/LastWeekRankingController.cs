@@ -58,6 +58,7 @@ public class LastWeekRankingController : MonoBehaviour
     private string list_type;
     private int start;
     private IList list;
+    private int loadRequestId = 0;
 
     private bool _isCheck = false;
 	
@@ -128,6 +129,7 @@ public class LastWeekRankingController : MonoBehaviour
     /// </summary>
     private IEnumerator LoadData(string jobId)
     {
+        int requestId = ++loadRequestId;
         //읽기 시작점 초기화(맨처음 20개)
         start = 0;
         //읽기 자료만큼 초기화(맨처음 20)
@@ -143,6 +145,9 @@ public class LastWeekRankingController : MonoBehaviour
         
         WWW www = WWWFactory.create (jobId, args);
         yield return www;
+        if (requestId != loadRequestId) {
+            yield break;
+        }
         
         if (www.error == null) {
             if (!string.IsNullOrEmpty (www.error)) {
