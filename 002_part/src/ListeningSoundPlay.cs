@@ -75,6 +75,7 @@ public class ListeningSoundPlay : MonoBehaviour {
 	/// </summary>
 	private IEnumerator OnWaitTime() {
 		yield return new WaitForSeconds(1.0f);
+		if(_isStop) yield break;
 		
 		// mp3 해제되기 전에 변수에 값을 복사.
 		_length = MP3Player.Length;
