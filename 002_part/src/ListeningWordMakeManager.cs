@@ -238,8 +238,8 @@ public class ListeningWordMakeManager : MonoBehaviour
                     string split = sdf.GetComponent<ListeningBlankLabelManager>().CorrectWord;
 
                     // nonnowTopil counts every blank made so far, and the comparison stops adding
-                    // once it goes over the combined shortfall.
-                    if (nonnowTopil <= needAllOtherCount)
+                    // once it reaches the existing blanks plus the combined shortfall.
+                    if (nonnowTopil < nowBlank + nowLinking + needAllOtherCount)
                     {
                         isNotEnoughOtherWord = true;
 
@@ -301,7 +301,7 @@ public class ListeningWordMakeManager : MonoBehaviour
                     if (sdf.GetComponent<ListeningBlankLabelManager>().BlankType == ListeningBlankType.NOTHING || 
                         sdf.GetComponent<ListeningBlankLabelManager>().BlankType == ListeningBlankType.NOTBLANK)
                     {
-                        if (nonnowTopil < needAllOtherCount)
+                        if (nonnowTopil < nowBlank + nowLinking + needAllOtherCount)
                         {
                             for (int k = 0; k < _labelArray.Count; k++)                                
                             {
