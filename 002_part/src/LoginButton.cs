@@ -224,12 +224,12 @@ public class LoginButton : MonoBehaviour
     {
         _email = goEmailInput.GetComponent<UIInput>().text;
         _pw = pwdInput.text;
-        // Taken before newlines are stripped, so a newline in the raw text still counts in the
-        // check below.
+        // Taken again after newlines are stripped, so the check below sees the stripped text.
         var pwdTest = _pw.ToCharArray();
         
         _email = _email.Replace("\t", string.Empty).Trim();
         _pw = _pw.Replace("\n", string.Empty);
+        pwdTest = _pw.ToCharArray();
         
         if (string.IsNullOrEmpty(_email))
         {
