@@ -19,8 +19,6 @@ public class MP3Player : MonoBehaviour
     public static float Length;
     public static float CurrentPosition;
 
-    private WWW www;
-
     private static AudioSource audioSource;
 
     #region Events
@@ -86,7 +84,7 @@ public class MP3Player : MonoBehaviour
         Uri uri = new Uri(sFileName);
         string converted = uri.AbsoluteUri;
 
-        www = new WWW(converted);
+        WWW www = new WWW(converted);
         yield return www;
 
         if (!String.IsNullOrEmpty(www.error))
