@@ -186,8 +186,7 @@ public class MessageWindowController : MonoBehaviour
 
 	/// <summary>
 	/// Does nothing on an empty list. Shifts every row, shows its checkbox and narrows its title by
-	/// 100 so the checkbox fits; CompleteMode reverses the shift and checkbox but not the title
-	/// width.
+	/// 100 so the checkbox fits; CompleteMode reverses the shift, checkbox and title width.
 	/// </summary>
 	private void ModifyMode()
 	{
@@ -229,12 +228,14 @@ public class MessageWindowController : MonoBehaviour
 			gameObject.transform.FindChild("Checkbox").GetComponent<UICheckbox>().isChecked = false;
 			gameObject.transform.FindChild("Main").GetComponent<TweenTransform>().Toggle();
 			gameObject.transform.FindChild("Checkbox").gameObject.SetActive(false);
+			gameObject.transform.FindChild("Main/Title").GetComponent<UILabel>().lineWidth += 100;
 			if (this._grid.transform.FindChild("MoreButton") != null)
 			{
 				this._grid.transform.FindChild("MoreButton").gameObject.SetActive(true);
 			}
 		}
 		this.isModifyMode = false;
+		this.editMode = false;
 	}
 
 	private void ValidationCheckBox()
@@ -548,6 +549,9 @@ public class MessageWindowController : MonoBehaviour
 		{
 			this.DismissIndicator();
 			// On success the whole first page is reloaded instead of removing rows locally.
+			this.curPage = 1;
+			this.start = 0;
+			this.len = 20;
 			base.StartCoroutine("LoadDataForLetter", "tp2020");
 		}
 		else
