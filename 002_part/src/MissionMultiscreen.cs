@@ -38,8 +38,8 @@ public class MissionMultiscreen : MonoBehaviour
         DayGameObject.transform.localPosition = new Vector3(MainExitBtn.transform.localPosition.x-47, DayGameObject.transform.localPosition.y, DayGameObject.transform.localPosition.z);
         Top3Button.transform.localPosition = new Vector3(-halfXPos,Top3Button.transform.localPosition.y, Top3Button.transform.localPosition.z);
             
-         _date = DateTime.Today;
-        // A default date means no week was saved (the exit path clears it), so start on today;
+         _date = DateTime.Today.DayOfWeek == DayOfWeek.Sunday ? DateTime.Today.AddDays(-1) : DateTime.Today;
+        // A default date means no week was saved (the exit path clears it), so start on today's week;
         // otherwise return to the week the user last viewed.
         if (default(DateTime) == ValueManager.getInstance.OnMissionSaveCurrentDate)
         {
@@ -194,7 +194,7 @@ public class MissionMultiscreen : MonoBehaviour
             string saveDate = PlayerPrefs.GetString("MISSION_WEEKLY_RESULT_DATE");
 
             DateTime today = DateTime.Today;
-            DateTime nowMonday = today.AddDays((Convert.ToInt32(DayOfWeek.Monday) - Convert.ToInt32(today.DayOfWeek)));
+            DateTime nowMonday = today.AddDays(-((Convert.ToInt32(today.DayOfWeek) + 6) % 7));
             // Dates become yyyyMMdd integers so that numeric order matches date order.
             int td = Convert.ToInt32(today.ToString("yyyyMMdd", CultureInfo.GetCultureInfo("en-US")));
             int nd = Convert.ToInt32(nowMonday.ToString("yyyyMMdd", CultureInfo.GetCultureInfo("en-US")));
