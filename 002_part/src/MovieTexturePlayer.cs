@@ -83,7 +83,7 @@ public class MovieTexturePlayer : UnityEngine.MonoBehaviour {
         // Ends the player when the movie stops by itself; a pause first clears playBack so it is
         // not mistaken for the end.
         if (this.playBack && !this.movieTexture.isPlaying) {
-            UnityEngine.Object.Destroy(base.gameObject);
+            UnityEngine.Object.Destroy(base.gameObject.transform.root.gameObject);
         }
     }
 
