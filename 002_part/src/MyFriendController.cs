@@ -163,6 +163,11 @@ public class MyFriendController : MonoBehaviour {
 				}
 				// len is the exclusive end index of the page, not a row count. With 7 friends the
 				// first page is 0 to 7.
+				if (start >= count) {
+					curPage = totPage;
+					start = (totPage - 1) * RANGE;
+					len = start + RANGE;
+				}
 				if (len > count) len = count;
 				param[0] = list;
 				param[1] = start;
@@ -671,12 +676,13 @@ public class MyFriendController : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// RecommendFriend runs first, so mode is already 3 when CompleteMode restores the normal
-	/// buttons.
+	/// CompleteMode runs first to restore the normal buttons. Its current friends load is stopped
+	/// before RecommendFriend starts the suggested friends load.
 	/// </summary>
 	private void MoveToRecommend() {
-		RecommendFriend();
 		CompleteMode();
+		StopCoroutine("LoadData");
+		RecommendFriend();
 	}
 
 	private void StartIndicator() {
