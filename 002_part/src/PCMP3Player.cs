@@ -57,11 +57,11 @@ public class PCMP3Player
     }
 
     /// <summary>
-    /// MCI speed is in thousandths, so the "%" suffix is sent as given.
+    /// MCI speed is in thousandths, so the value is sent as a plain number.
     /// </summary>
     public static void PitchTo(int pitch)
     {
         StringBuilder SB = new StringBuilder(128);
-        mciSendString("set MediaFile speed " + pitch + "%", SB, 128, 0);
+        mciSendString("set MediaFile speed " + pitch, SB, 128, 0);
     }
 }
