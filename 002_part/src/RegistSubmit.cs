@@ -56,9 +56,8 @@ public class RegistSubmit : MonoBehaviour
         ht_input.Add("member_name", strSendName);
         ht_input.Add("member_email", strSendEmail);
         ht_input.Add("member_pwd", strSendPwd);
-        // Sent as "KR" regardless of the nation checkbox; strSendCountryCode is set in OnClick but
-        // never read here.
-        ht_input.Add("country_code", "KR");
+        // Taken from the nation checkbox read in OnClick; "KR" if no box has been checked.
+        ht_input.Add("country_code", strSendCountryCode ?? "KR");
         ht_input.Add("com_emp_no", strSendCompNum);
         ht_input.Add("gcs_mship_yn", "N");
         ht_input.Add("gcs_mship_nm", string.Empty);
