@@ -12,6 +12,18 @@ public class SearchFriendUIGridInitialization : MonoBehaviour
 
     GameObject itemPrefabs;
 
+    private static UILabel FindTaggedLabel(GameObject root, string labelTag)
+    {
+        foreach (UILabel label in root.GetComponentsInChildren<UILabel>())
+        {
+            if (label.CompareTag(labelTag))
+            {
+                return label;
+            }
+        }
+        return null;
+    }
+
     /// <summary>
     /// Every entry of list must be a Hashtable, or the foreach cast throws; if the prefab is null
     /// no rows are made but the grid is still repositioned.
@@ -40,14 +52,10 @@ public class SearchFriendUIGridInitialization : MonoBehaviour
                 item.transform.parent = transform;
                 item.transform.localScale = Vector3.one;
 
-                // The tag lookups run after the new item is parented, so the i_part-th match is
-                // meant to pair with this item; the order FindGameObjectsWithTag returns is not
-                // guaranteed.
-                GameObject[] search_name_label = GameObject.FindGameObjectsWithTag("search_name_label");
-                GameObject[] search_area_label = GameObject.FindGameObjectsWithTag("search_area_label");
+                // The labels are looked up under the new item itself, so they pair with this row.
 	
-				UILabel Unamelabel = search_name_label[i_part].GetComponent<UILabel>();
-				UILabel Uarealabel = search_area_label[i_part].GetComponent<UILabel>();
+				UILabel Unamelabel = FindTaggedLabel(item, "search_name_label");
+				UILabel Uarealabel = FindTaggedLabel(item, "search_area_label");
 	
 				// The area label starts 8 units right of the name label's printed width; e.g.
 				// relativeSize.x 3.5 at font size 20 from x 10 gives 3.5*20+10+8 = 88.
@@ -82,9 +90,6 @@ public class SearchFriendUIGridInitialization : MonoBehaviour
             itemPrefabs = ValueManager.getInstance.gameObjectValues;
         }
 		
-		// i_part counts from 0 for tag lookups while item names keep the absolute list index i.
-		int i_part = 0;
-
         float fPosX;
 
         for (int i = starti; i < endi; ++i)
@@ -101,18 +106,14 @@ public class SearchFriendUIGridInitialization : MonoBehaviour
 			item.transform.parent = transform;
             item.transform.localScale = Vector3.one;
 
-            GameObject[] search_name_label = GameObject.FindGameObjectsWithTag("search_name_label");
-            GameObject[] search_area_label = GameObject.FindGameObjectsWithTag("search_area_label");
-
-			UILabel Unamelabel = search_name_label[i_part].GetComponent<UILabel>();
-			UILabel Uarealabel = search_area_label[i_part].GetComponent<UILabel>();
+			UILabel Unamelabel = FindTaggedLabel(item, "search_name_label");
+			UILabel Uarealabel = FindTaggedLabel(item, "search_area_label");
 
 			fPosX = Unamelabel.relativeSize.x * Unamelabel.font.size + Unamelabel.transform.localPosition.x + 8;
 
 			Uarealabel.transform.localPosition = new Vector3(fPosX, Uarealabel.transform.localPosition.y, Uarealabel.transform.localPosition.z);
             
             item.name = i.ToString();
-            ++i_part;
 
             item.transform.localPosition = new Vector3(0, 0, 0);
 			
