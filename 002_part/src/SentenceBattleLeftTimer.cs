@@ -30,6 +30,7 @@ public class SentenceBattleLeftTimer : MonoBehaviour {
 
     public void OnTimerStart() {
         // Started by name so that StopCoroutine("TimerStart") can cancel it.
+        _isStop = true;
         StartCoroutine("TimerStart");
     }
 
