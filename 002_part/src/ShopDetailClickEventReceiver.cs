@@ -85,8 +85,9 @@ public class ShopDetailClickEventReceiver : MonoBehaviour {
 		}else if(ITEM_MY_BTN.Equals(targetName))
 		{	
 			// A visible Lock sibling blocks opening details. FindChild returns null when no Lock
-			// exists, so the .gameObject access throws before the null check is reached.
-			GameObject objLock = base.gameObject.transform.parent.FindChild ("Lock").gameObject;
+			// exists, so the result is checked before its gameObject is read.
+			Transform lockTransform = base.gameObject.transform.parent.FindChild ("Lock");
+			GameObject objLock = lockTransform != null ? lockTransform.gameObject : null;
 			if (objLock != null && objLock.activeSelf) {
 				return;
 			}
