@@ -227,9 +227,9 @@ public class SoundManager : MonoBehaviour
         if (StoredAudioSource == null)
             StoredAudioSource = new hashtable();
 
-        // The stored value is an AudioSource, never a string, so this comparison never matches and
-        // each call adds another source and replaces the table entry.
-        if (StoredAudioSource.get(sound.Name(), string.Empty).Equals(sound.Name()))
+        // A sound already kept in the table is left as it is, so repeated calls add no further
+        // source.
+        if (StoredAudioSource.ContainsKey(sound.Name()))
             return;
 
         AudioSource source = Instance.gameObject.AddComponent<AudioSource>();
@@ -373,8 +373,8 @@ public class SoundManager : MonoBehaviour
         // never raised by a fade.
         if (isBgsound)
         {
-            // Only one tween target is held. Starting a second volume or pitch tween redirects the
-            // updates of any tween still running to the newer source.
+            // Only one tween target is held. Starting a second volume tween redirects the
+            // updates of any volume tween still running to the newer source.
             tweenSource = source;
 
             iTween.ValueTo(Instance.gameObject, iTween.Hash("from", source.volume,
@@ -392,18 +392,21 @@ public class SoundManager : MonoBehaviour
 
     public static void TweenPitchTo(AudioSource source, float toValue, float time)
     {
-        tweenSource = source;
-
-        iTween.ValueTo(Instance.gameObject, iTween.Hash("from", source.pitch,
-                                                        "to", toValue,
-                                                        "onupdatetarget", Instance.gameObject,
-                                                        "onupdate", "TweenPitchUpdate",
-                                                        "time", time));
+        Instance.StartCoroutine(TweenPitchRoutine(source, toValue, time));
     }
 
-    private void TweenPitchUpdate(float theValue)
+    private static IEnumerator TweenPitchRoutine(AudioSource source, float toValue, float time)
     {
-        tweenSource.pitch = theValue;
+        float from = source.pitch;
+        float elapsed = 0f;
+        while (elapsed < time && source != null)
+        {
+            elapsed += Time.deltaTime;
+            source.pitch = Mathf.Lerp(from, toValue, elapsed / time);
+            yield return null;
+        }
+        if (source != null)
+            source.pitch = toValue;
     }
 
     #endregion
