@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class SpeedVocaBombAnimationSetting : MonoBehaviour
@@ -175,9 +176,9 @@ public class SpeedVocaBombAnimationSetting : MonoBehaviour
         }
 
         this.IsBombPlayState = false;
-        // The path tween is only paused, not removed. This stops OnPathMoveEnd from firing for an
+        // The path tween on the spark is removed. This stops OnPathMoveEnd from firing for an
         // abandoned bomb.
-        iTween.Pause(this.gameObject);
+        iTween.Stop(this.SimParticle);
         this._isStopAnimation = false;
         StopAllCoroutines();
         this.Bomb1.SetActive(false);
@@ -300,7 +301,7 @@ public class SpeedVocaBombAnimationSetting : MonoBehaviour
             // Example: 10 s total with 3.456 s elapsed leaves 6.544, formatted as "06.54" and
             // shown as "0654".
             if (_totalTime - currentTime >= 0f)
-                this.OnTimerSet((_totalTime - currentTime).ToString("00.00").Replace(".", string.Empty));
+                this.OnTimerSet((_totalTime - currentTime).ToString("00.00", CultureInfo.InvariantCulture).Replace(".", string.Empty));
 
             yield return null;
         }

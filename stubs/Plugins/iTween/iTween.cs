@@ -72,6 +72,9 @@ public class iTween : MonoBehaviour
 	/// <summary>Halts the tweens on target (not on its children).</summary>
 	public static void Pause(GameObject target) { foreach (iTween t in target.GetComponents<iTween>()) t.enabled = false; }
 
+	/// <summary>Ends the tweens on target (not on its children).</summary>
+	public static void Stop(GameObject target) { foreach (iTween t in target.GetComponents<iTween>()) t.Dispose(); }
+
 	/// <summary>Ends every tween whose type and method start with type ("ShakePosition", "Move"…), wherever it stands.</summary>
 	public static void Stop(string type)
 	{
