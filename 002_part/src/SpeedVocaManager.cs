@@ -199,6 +199,7 @@ public class SpeedVocaManager : MonoBehaviour
 		
 		WWWRetry retry = new WWWRetry(www, "tp4030", ht_input);
 		yield return StartCoroutine(WWWFactory.isResult(retry));
+		www = retry.WWW;
 		
 		if(!string.IsNullOrEmpty(www.error))
 		{
@@ -315,6 +316,11 @@ public class SpeedVocaManager : MonoBehaviour
 
 				StartCoroutine("StopIndicator");
 			}
+		}
+		else
+		{
+			StartCoroutine("StopIndicator");
+			CommonFunction.NetworkCheckPopup("MAIN_EXCEP_MSG_SYSTEM_FAILURE", "NetworkOKPressed", gameObject);
 		}
 	}
 
@@ -706,7 +712,7 @@ public class SpeedVocaManager : MonoBehaviour
 				}
 			}
 
-			Study_TimeGauage_Manager.ht_label_setting["chap_sent_cd"] = _wordList[_curIndex].chap_sent_cd;
+			Study_TimeGauage_Manager.ht_label_setting["chap_sent_cd"] = (_currentRound == Round.ROUND_3) ? _round3WordList[_curIndex].chap_sent_cd : _wordList[_curIndex].chap_sent_cd;
 		}
 		else
 		{
