@@ -30,14 +30,15 @@ public class SpeedVocaRound3 : MonoBehaviour
         {
             for (int i = 0; i < _words.Count; i++) { _exampleList.Add(_words[i]); }
 
-            int v = _words.Count - 1;
+            int v = _words.Count;
 
-            while (v < _totalCount)
+            while (v < _totalCount && _words.Exists(w => w.word != _answer.word))
             {
                 if (_words[j].word != _answer.word)
-                { _exampleList.Add(_words[v]); j++; v++;}
+                { _exampleList.Add(_words[j]); v++; }
+                j++;
 
-                if (j >= _totalCount) { j = 0; }
+                if (j >= _words.Count) { j = 0; }
             }
         }
         else
