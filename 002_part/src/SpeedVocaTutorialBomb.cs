@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections;
+using System.Globalization;
 
 /// <summary>
 /// Drives one tutorial bomb: drop-in animation, a countdown that drains the fuse sprite while a
@@ -167,6 +168,7 @@ public class SpeedVocaTutorialBomb : MonoBehaviour
     public void OnFirstAnimationStop()
     {
         iTween.Pause(gameObject);
+        iTween.Pause(SimParticle);
 
         _isStopAnimation = false;
         StopCoroutine("OnSimAnimationStart");
@@ -327,7 +329,7 @@ public class SpeedVocaTutorialBomb : MonoBehaviour
                 // 7.256 becomes "07.26", then "0726". The string has fewer than four characters
                 // only if the time is 100 seconds or more, where it becomes five digits and the
                 // last is dropped.
-                OnTimerSet((_totalTime - currentTime).ToString("00.00").Replace(".", string.Empty));
+                OnTimerSet((_totalTime - currentTime).ToString("00.00", CultureInfo.InvariantCulture).Replace(".", string.Empty));
             }
 
             yield return null;
