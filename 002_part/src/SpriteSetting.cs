@@ -11,7 +11,9 @@ public string keyName = "Sprite_BG";
     // The value must have the form "atlas/sprite". A value with no "/" makes split[1] throw.
     string[] split = hashtable[keyName].ToString().Split('/');
 		
-	sprite.atlas.name = split[0];
+	foreach (UIAtlas atlas in Resources.FindObjectsOfTypeAll(typeof(UIAtlas))) {
+		if (atlas.name == split[0]) { sprite.atlas = atlas; break; }
+	}
 	sprite.spriteName = split[1];
 	
 	}

@@ -164,6 +164,11 @@ namespace UnityEngine
 			Type t = type != typeof(Object) ? type : kind;
 			return typeof(Component).IsAssignableFrom(t) ? null : Assets.Blank(t, path.Substring(path.LastIndexOf('/') + 1));
 		}
+		/// <summary>Every loaded object of the type, inactive ones too.</summary>
+		public static Object[] FindObjectsOfTypeAll(Type type)
+		{
+			return Engine.LiveObjects().SelectMany(g => g.components).Where(c => type.IsInstanceOfType(c)).Cast<Object>().ToArray();
+		}
 		/// <summary>Assets here are plain objects that the runtime frees once nothing holds them: nothing is left to unload.</summary>
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
 		public static T[] LoadAll<T>(string path) where T : Object
