@@ -116,7 +116,7 @@ public class TP300_BookMain : MonoBehaviour {
         btn_my_button.SetActive(true);
         btn_program_button.SetActive(true);
         btn_category_button.SetActive(true);
-        btn_edit.SetActive(true);
+        btn_edit.SetActive(selMenu != "btn_program");
         btn_search.SetActive(true);
         lst_level.SetActive(true);
 
