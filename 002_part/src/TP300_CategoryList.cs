@@ -61,7 +61,8 @@ public class TP300_CategoryList : MonoBehaviour {
 
         if (!string.IsNullOrEmpty(www.error))
         {
-            // On error the indicator started above is never stopped.
+            // On error the indicator started above is stopped before throwing.
+            StopIndicator();
             throw new System.Exception(www.error);
         }
 
