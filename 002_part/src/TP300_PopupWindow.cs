@@ -83,6 +83,7 @@ public class TP300_PopupWindow : MonoBehaviour {
 	//팝업창 닫기
 	void DestroyBookDetailWindow()
 	{
+		FadeOut( bookDetailGrayLayer ) ;
 		bookDetailWindow.SetActive( false ) ;
 	}
 	
@@ -110,7 +111,8 @@ public class TP300_PopupWindow : MonoBehaviour {
 	//비디오 재생창 닫기
 	void DestroyMoviePlayWindow()
 	{
-		FadeOut( searchWindow ) ;
+		FadeOut( searchGrayLayer ) ;
+		searchWindow.SetActive( false ) ;
 	}
 
 	//리뷰쓰기 닫기
@@ -225,7 +227,9 @@ public class TP300_PopupWindow : MonoBehaviour {
 	}
 	void FadeOut(GameObject grayLayer)
 	{
-		// Whatever layer is passed, only the search window is hidden.
-		searchWindow.SetActive( false ) ;
+		// The passed layer stops blocking touches and is no longer drawn.
+		BoxCollider bCollider = grayLayer.collider as BoxCollider ;
+		bCollider.enabled = false ;
+		grayLayer.GetComponent<UITexture>().enabled = false ;
 	}
 }
