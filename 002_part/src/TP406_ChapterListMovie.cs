@@ -182,7 +182,7 @@ public class TP406_ChapterListMovie : MonoBehaviour
 			chapterNum++;
 		}
 
-		string goods_code = ValueManager.getInstance.hashValue.getObject("goods_code",string.Empty).ToString();
+		string goods_code = ValueManager.getInstance != null ? ValueManager.getInstance.hashValue.getObject("goods_code",string.Empty).ToString() : "P000000001";
 		
 
 		// The saved value is a JSON map from goods_code to the last chosen chapter_no. It holds
