@@ -91,8 +91,8 @@ public class TP407_ChapterClear : MonoBehaviour
 
 	IEnumerator initSceneData() // tp4070
 	{
-		// Started by name so it can be matched by StopIndicator. A failed request throws before
-		// the stop, which leaves the indicator running.
+		// Started by name so it can be matched by StopIndicator. A failed request stops the
+		// indicator before throwing.
 		StartCoroutine("StartIndicator");
 		
 		string sel_goods_code=string.Empty;
@@ -116,6 +116,8 @@ public class TP407_ChapterClear : MonoBehaviour
 		www = retry.WWW;
 
 		if( !string.IsNullOrEmpty(www.error) ) {
+			StartCoroutine("StopIndicator");
+			CommonFunction.NetworkCheckPopup("MAIN_EXCEP_MSG_SYSTEM_FAILURE", "NetworkOKPressed", gameObject);
 			throw new Exception(www.error);
 		}
 		
@@ -220,13 +222,10 @@ public class TP407_ChapterClear : MonoBehaviour
 				widgets[1].enabled = false;
 			}
 		}
-		// Both ranking tables present means the ranking-change popup is shown instead of the
-		// stars. If both are present but one is empty, neither is shown.
-		if(rankingBeforeInfo != null && rankingMyInfo != null){	// 학습중만족도 팝업에서 이 게임이 실행되면 호출되지 않도록
-			if(rankingMyInfo.Count > 0 && rankingBeforeInfo.Count > 0)
-			{
-				RankingChange();
-			}
+		// Both ranking tables present and non-empty means the ranking-change popup is shown
+		// instead of the stars. Otherwise the stars are shown.
+		if(rankingBeforeInfo != null && rankingMyInfo != null && rankingMyInfo.Count > 0 && rankingBeforeInfo.Count > 0){	// 학습중만족도 팝업에서 이 게임이 실행되면 호출되지 않도록
+			RankingChange();
 		}else{
 			setStarCount();
 		}
