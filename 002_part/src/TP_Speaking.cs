@@ -1146,16 +1146,14 @@ float tmp;
     /// <returns></returns>
     IEnumerator RecordingTimeStart()
     {
-        // Counts down from the recording length set in ContentsRecordingSoundPlay; the label is
-        // split on '.', so a value with no fractional part (such as an exact 0) gives no second
-        // element and the millisecond read fails.
+        // Counts down from the recording length set in ContentsRecordingSoundPlay.
         while (fNowTime > 0)
         {
             fNowTime -= Time.deltaTime;
-            // Seconds come from the integer part of the float's text form, so 12.7 shows as "12"
+            // Seconds come from the integer part of the float, so 12.7 shows as "12"
             // (after setYearDate formatting) and the tenths label shows "7".
-            txt_game_timer_sec.text = _commonFunction.setYearDate(int.Parse(fNowTime.ToString().Split('.')[0].ToString()));
-            txt_game_timer_mile.text = fNowTime.ToString().Split('.')[1].ToString().Substring(0, 1);
+            txt_game_timer_sec.text = _commonFunction.setYearDate((int)fNowTime);
+            txt_game_timer_mile.text = ((int)(Mathf.Abs(fNowTime) * 10f) % 10).ToString();
             yield return null;
         }
         StartCoroutine("StartIndicator");
@@ -1826,6 +1824,7 @@ float tmp;
         Study_TimeGauage_Manager.OnClickList -= new EventHandler(this.OnClickList);
         Study_TimeGauage_Manager.OnClickTutorial -= new EventHandler(this.OnClickTutorial);
         Study_TimeGauage_Manager.TimeGauageOver -= new EventHandler(this.TimeGauageOver);
+        Study_TimeGauage_Manager.TimeGauageLifeCount -= new EventHandler(this.TimeGauageLifeCount);
 
         Study_TryAgain_Manager.TryAgain_List -= new EventHandler(this.TryAgain_List);
         Study_TryAgain_Manager.TryAgain_Replay -= new EventHandler(this.TryAgain_Replay);
