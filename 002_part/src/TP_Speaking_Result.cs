@@ -213,8 +213,8 @@ public class TP_Speaking_Result : MonoBehaviour {
 		
 		FadeIn(popGrayLayer, popWindow);
 		
-		// Throws when member_image is missing, since the indexer returns null.
-		if(hashResult["member_image"].ToString() != string.Empty){
+		// A missing member_image counts as empty, so no image is loaded.
+		if(hashResult.getObject("member_image", string.Empty).ToString() != string.Empty){
             GameObject.Find("member_image_result").BroadcastMessage("LoadTextureFromFileOrWWW", hashResult);
             GameObject.Find("member_image_result").GetComponent<UITexture>().enabled = true;
             GameObject.Find("member_image_frame_result").GetComponent<UISprite>().enabled = true;
@@ -379,9 +379,8 @@ public class TP_Speaking_Result : MonoBehaviour {
     		btnRightSprite.spriteName = btnRightSprite.spriteName.Replace("_off", "_on");
             btnLeftSprite.spriteName = btnLeftSprite.spriteName.Replace("_on", "_off");
 
+    		// OnOpenFinished starts the progress coroutine once the file is open.
     		MP3Player.Open(strFullPath);
-    		
-			StartCoroutine("PlayingMpSoundAndSetting");
 		}
 		else
 		{
