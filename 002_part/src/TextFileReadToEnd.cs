@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Opens both text files and closes them without reading, then sets the labels to "test". The paths
-/// are relative to the working directory, so OpenText throws where Assets/ is not present.
+/// are relative to the working directory, so a file that is not present there is skipped.
 /// </summary>
 public class TextFileReadToEnd : MonoBehaviour
 {
@@ -17,17 +17,23 @@ public class TextFileReadToEnd : MonoBehaviour
 
         objFile = new System.IO.FileInfo("Assets/Resources/Textures/LoginRegist/termsAndconditions.txt");
 
-        objReader = objFile.OpenText();
+        if (objFile.Exists)
+        {
+            objReader = objFile.OpenText();
 
-        objReader.Close();
+            objReader.Close();
+        }
 
         System.IO.StreamReader objReader02 = null;
         System.IO.FileInfo objFile02 = null;
 
         objFile02 = new System.IO.FileInfo("Assets/Resources/Textures/LoginRegist/privateAndpolicy.txt");
 
-        objReader02 = objFile02.OpenText();
-        objReader02.Close();
+        if (objFile02.Exists)
+        {
+            objReader02 = objFile02.OpenText();
+            objReader02.Close();
+        }
 
         TermsAndConditionsText.GetComponent<UILabel>().text = "test";
         PrivateAndPolicyText.GetComponent<UILabel>().text = "test";
