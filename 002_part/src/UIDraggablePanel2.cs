@@ -387,6 +387,10 @@ public class UIDraggablePanel2 : UIDraggablePanel
                     trans.localPosition = new Vector3(0.0f, trans.gameObject.GetComponent<TP406_SentenceMainGrid_New>().PositionY, z);
                 }
             }
+            else if (Grid.arrangement == UIGrid.Arrangement.Horizontal)
+            {
+                trans.localPosition = new Vector3(Grid.cellWidth * mList[i].Index, 0.0f, z);
+            }
         }
     }
 
