@@ -47,6 +47,8 @@ public class UIRootMenuList : MonoBehaviour
 			}
 		}
 
+		arrItemList.Clear();
+
 		int j;
 		for(j=0;j<arrLineList.Count;j++)
 		{
@@ -56,6 +58,8 @@ public class UIRootMenuList : MonoBehaviour
 				Destroy(arrLineList[j].gameObject);				
 			}
 		}
+
+		arrLineList.Clear();
 
 		StartCoroutine("initSceneData", ht);
 	}
