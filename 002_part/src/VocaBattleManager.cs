@@ -282,6 +282,7 @@ public class VocaBattleManager : MonoBehaviour ,IItemUseable
 		if( _selectFloor.transform.FindChild("Panel_Sub") == null) {
 			//subcube없는 경우
 			CubeInStopCoroutine();
+			yield break;
 		}
 
 		_singleSet = _selectFloor.transform.FindChild("Panel_Sub").transform.FindChild("SingleCount").gameObject;
