@@ -23,12 +23,11 @@ public class VocaCalbezoLabel : MonoBehaviour
         //기존에 있었던 것은 깨끗하게 지운다.	
         if (LabelGroup != null)
         {
-            // All objects with this tag anywhere in the scene are destroyed, not only this label's
-            // children. Another VocaCalbezoLabel in the scene would lose its labels too.
+            // Only objects with this tag that are children of this label are destroyed.
             GameObject[] oldOnes = GameObject.FindGameObjectsWithTag("CalbezoLabelGroup");
             foreach (GameObject oldOne in oldOnes)
             {
-                DestroyImmediate(oldOne);
+                if (oldOne.transform.parent == transform) DestroyImmediate(oldOne);
             }
         }
 
