@@ -215,7 +215,7 @@ public class VocaListenHelper : MonoBehaviour
             if (mode == 1)
             {
                 // 한글 파일이 있다면 한글음 재생
-                if (isKoSound())
+                if (isKoSound() && ValueManager.getInstance.OnCountryCode.Equals("KR"))
                 {
                     KrSound();
                 }
@@ -243,7 +243,8 @@ public class VocaListenHelper : MonoBehaviour
     {
         yield return new WaitForSeconds(1.5f);
         isReady = true;
-        MP3Player.Play();
+        if (!isPause)
+            MP3Player.Play();
     }
 
     //
