@@ -581,15 +581,16 @@ public class VocaMissionController : MonoBehaviour {
 				
 			} else if (nextNumber >= 9) {
 				int su 			= GetMultipleValue();
+				int shownPlusNumber = cubePlusNumber;
 				cubePlusNumber 	= 9 * su;
 				minusNumber 	= 9 * su;
 				calNumber 		= nextNumber - minusNumber;
 				
 				// 큐브를 움직이는 기능
 				if(calNumber >= 0) {
-					// Only the first row of a new page refills and spins the cubes. Later rows on
-					// the same page just zoom to their slot.
-					if(nextNumber % 9 == 0)
+					// Only the first row shown from a new page refills and spins the cubes. Later
+					// rows on the same page just zoom to their slot.
+					if(nextNumber % 9 == 0 || shownPlusNumber != cubePlusNumber)
 						yield return StartCoroutine("CubeEffectWithNextQuestion");	// if you want to move cube with question, fire this method.
 					
 					yield return StartCoroutine("NextCube");
@@ -853,7 +854,7 @@ public class VocaMissionController : MonoBehaviour {
 	
 	/// <summary>
 	/// Picks the index of a wrong letter for a button. The integer Random.Range excludes its upper
-	/// bound, so draws fall in 0..length-2.
+	/// bound, so draws fall in 0..length-1.
 	/// </summary>
 	private int getRandomNumber() {
 		var length 			= Replace_Answer_spell.Length;
@@ -861,7 +862,7 @@ public class VocaMissionController : MonoBehaviour {
 		
 		if(length > 2) {
 			while(true) {
-				randomNumber 	= UnityEngine.Random.Range(0, length - 1);
+				randomNumber 	= UnityEngine.Random.Range(0, length);
 				// The wrong letter must differ from the correct one both by position and by
 				// character, so the two buttons never show the same letter.
 				if(no != randomNumber) {
