@@ -880,7 +880,7 @@ public class VocaWindowController : MonoBehaviour {
 	
 	/// <summary>
 	/// Picks a decoy letter index for the spelling step that differs from the current index no and
-	/// holds a different letter. Random.Range(0, ln-1) never returns the last index.
+	/// holds a different letter. Random.Range(0, ln) can return any index, the last one too.
 	/// </summary>
 	int getRandomNumber() {
 		int ln = Replace_Answer_spell.Length;
@@ -888,7 +888,7 @@ public class VocaWindowController : MonoBehaviour {
 
 		if(ln > 2) {
 			while (true) {
-			    rNum = UnityEngine.Random.Range(0, ln-1);
+			    rNum = UnityEngine.Random.Range(0, ln);
 					
 				if (no != rNum)
 				{
