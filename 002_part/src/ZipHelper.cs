@@ -29,7 +29,7 @@ public class ZipHelper
         {
             // The +1 drops the separator after the root. For example, root C:\src and file
             // C:\src\a\b.txt give a\b.txt.
-            string fileRelativePath = fileInfo.FullName.Substring(sourceDirectory.FullName.Length + 1);
+            string fileRelativePath = fileInfo.FullName.Substring(sourceDirectory.FullName.TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar).Length + 1);
             zipStream.PutNextEntry(new ZipEntry(fileRelativePath));
 
             using (FileStream fileStreamRead = fileInfo.OpenRead())
