@@ -21,7 +21,7 @@ public class Zipper
 			byte[] bb = new byte[s];
 			inStream.Read(bb, 0, bb.Length);
 			FileInfo fi = new FileInfo(fullFileName);
-			string newFile = fi.DirectoryName + System.IO.Path.DirectorySeparatorChar + fi.Name.Replace(fi.Extension, ".gz");
+			string newFile = fi.DirectoryName + System.IO.Path.DirectorySeparatorChar + System.IO.Path.ChangeExtension(fi.Name, ".gz");
 			Stream s1 = System.IO.File.Create(newFile);
 			outStream = new GZipOutputStream(s1);
 			outStream.SetLevel(9);
