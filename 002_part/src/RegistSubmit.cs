@@ -68,10 +68,11 @@ public class RegistSubmit : MonoBehaviour
         yield return  StartCoroutine(WWWFactory.isResult(retry));
         www = retry.WWW;
 
-        // On a network error the indicator started above is not stopped here, and the throw ends
-        // the coroutine.
+        // On a network error the indicator started above is stopped before the throw ends the
+        // coroutine.
         if (!string.IsNullOrEmpty(www.error))
         {
+            StartCoroutine("StopIndicator");
             CommonFunction.NetworkCheckPopup("MAIN_EXCEP_MSG_SYSTEM_FAILURE", "NetworkOKPressed", gameObject); 
 			throw new Exception(www.error);
         }
@@ -134,6 +135,7 @@ public class RegistSubmit : MonoBehaviour
 
         if (!string.IsNullOrEmpty(www.error))
         {
+            StartCoroutine("StopIndicator");
             CommonFunction.NetworkCheckPopup("MAIN_EXCEP_MSG_SYSTEM_FAILURE", "NetworkOKPressed", gameObject); 
 			throw new Exception(www.error);
         }

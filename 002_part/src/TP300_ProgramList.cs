@@ -50,9 +50,10 @@ public class TP300_ProgramList : MonoBehaviour {
 		yield return StartCoroutine( WWWFactory.isResult(retry));
 		www =retry.WWW;
 
-		// On a network error a popup is shown and the exception ends the coroutine, so the
-		// indicator is not stopped by this path.
+		// On a network error the indicator is stopped and a popup is shown before the exception
+		// ends the coroutine.
 		if ( !string.IsNullOrEmpty(www.error) ) {
+			StartCoroutine ("StopIndicator");
 			CommonFunction.NetworkCheckPopup("MAIN_EXCEP_MSG_SYSTEM_FAILURE", "NetworkOKPressed", gameObject);
 			throw new Exception(www.error);
 		}

@@ -64,6 +64,7 @@ public class TP406_ChapterListMovie : MonoBehaviour
 
 		if(String.IsNullOrEmpty(www.error) == false)
 		{
+			StopIndicator();
 			CommonFunction.NetworkCheckPopup ("MAIN_EXCEP_MSG_SYSTEM_FAILURE", "NetworkOKPressed", gameObject);
 			// Throwing ends the coroutine here, so nothing after this line runs for a failed
 			// request.

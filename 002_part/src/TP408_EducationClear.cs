@@ -106,9 +106,10 @@ public class TP408_EducationClear : MonoBehaviour {
 		www = retry.WWW;
 		
 		if (!string.IsNullOrEmpty(www.error)) {
+			StartCoroutine("StopIndicator");
 			CommonFunction.NetworkCheckPopup("MAIN_EXCEP_MSG_SYSTEM_FAILURE", "NetworkOKPressed", gameObject);
-			// The popup is raised first because the throw ends the coroutine, so the indicator is
-			// never stopped on this path.
+			// The indicator is stopped and the popup raised first, because the throw ends the
+			// coroutine.
 			throw new System.Exception(www.error);
 		}
 		

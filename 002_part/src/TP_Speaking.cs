@@ -415,6 +415,7 @@ float tmp;
 
         if (!String.IsNullOrEmpty(www.error))
         {
+        	StartCoroutine("StopIndicator");
             CommonFunction.NetworkCheckPopup("MAIN_EXCEP_MSG_SYSTEM_FAILURE", "NetworkOKPressed", this.gameObject);
 			throw new Exception(www.error);
 		}
