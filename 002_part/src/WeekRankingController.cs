@@ -184,6 +184,8 @@ public class WeekRankingController : MonoBehaviour {
 	private void callData(string type){
 		this.curPage=1;
 		this.service_type=type;
+		// A load still waiting for its answer is stopped, so only the newest list is drawn.
+		StopCoroutine("LoadData");
 		StartCoroutine("LoadData","tp2130");
 	}
 	
