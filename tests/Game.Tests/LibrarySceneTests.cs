@@ -182,6 +182,7 @@ namespace Game.Tests
 			Assert.Equal("Words and sentences for every day, from breakfast to bedtime.", Label("BookDetailWindow/txt_goods_intro"));
 			Click("btn_book_detail_close");
 			Assert.Null(Find("BookDetailWindow"));
+			Assert.False(Find("bookDetailGrayLayer").collider.enabled);
 			Click("btn_book_pdf");
 			Click("btn_book_ebook");
 			Assert.Equal(new[] { "http://www.learning-service.example/content/P000001320/book.pdf", "http://www.learning-site.example/ebook/P000001320" }, opened);

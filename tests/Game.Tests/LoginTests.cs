@@ -33,6 +33,11 @@ namespace Game.Tests
 			RunUntil(() => Find("AlertMsgLabel") != null, "the alert");
 			Assert.Contains("password", Label("AlertMsgLabel"));
 			Assert.Equal("Login", Application.loadedLevelName);
+			Click("OK");
+			Engine.Run(1f);
+			// Enter in the password field leaves a newline, which is not part of the password.
+			LogIn("student2@example.com", "pass1234\n");
+			RunUntilScene("Main");
 		}
 
 		[Fact]

@@ -176,6 +176,9 @@ namespace Game.Tests
 			Assert.Equal(Localization.Localize("FRIEND_POPUP_DEF_NO_FRIEND"), Label("SelectMsgLabel"));
 			Click("OK");
 			RunUntil(() => Count("tp2072") == 1, "the recommended members");
+			Engine.Run(1f);
+			Assert.NotEmpty(Rows());
+			Assert.Null(Find("NODATA"));
 		}
 
 		[Fact]

@@ -70,9 +70,11 @@ namespace Game.Tests
 			Click("Checkbox_TermAndConditions");
 			Click("Checkbox_PrivateAndPolicy");
 			Engine.Run(1f);
+			Click("Nation/JP");
 			Fill("Sunny", "sunny@example.com", "secret12");
 			RunUntil(() => Jobs().Contains("tp1041"), "the sign-up");
 			Assert.Equal("C0003", Received("tp1041")["company_code"]);
+			Assert.Equal("JP", Received("tp1041")["country_code"]);
 		}
 
 		static Hashtable Received(string code)
