@@ -27,7 +27,7 @@ namespace Game.Tests
 		{
 			string root = System.AppContext.BaseDirectory;
 			while (!File.Exists(Path.Combine(root, "Game.sln"))) root = Path.GetDirectoryName(root);
-			return new[] { "001_part/src", "002_part/src", "player" }
+			return new[] { "game/src", "player" }
 				.SelectMany(dir => Directory.GetFiles(Path.Combine(root, dir), "*.cs"))
 				.SelectMany(file => Passes.SelectMany(p => p.Matches(File.ReadAllText(file)).Cast<Match>()))
 				.SelectMany(m => Regex.Split(m.Groups[1].Value, ",\\s*"))
