@@ -44,17 +44,17 @@ namespace GameServer {
             }
             version = Data(dataDir, "version");
             notices = Data(dataDir, "notices");
-            Hashtable co = Data(dataDir, "companies"), me = Data(dataDir, "members");
-            generalCompany = S(co, "general_company");
-            guestDays = Convert.ToInt32(co["guest_days"]);
-            foreach (Hashtable c in (ArrayList)co["list"]) companies.Add(Merge((Hashtable)co["defaults"], c));
+            Hashtable companyData = Data(dataDir, "companies"), memberData = Data(dataDir, "members");
+            generalCompany = S(companyData, "general_company");
+            guestDays = Convert.ToInt32(companyData["guest_days"]);
+            foreach (Hashtable c in (ArrayList)companyData["list"]) companies.Add(Merge((Hashtable)companyData["defaults"], c));
             LibraryJobs(dataDir); MissionJobs(dataDir); RankingJobs(dataDir); MessageJobs(dataDir);
             FriendJobs(dataDir); ShopJobs(dataDir); BattleLobbyJobs(dataDir); MyOptionJobs(dataDir);
             StudyJobs(dataDir);
             SpeakingJobs(dataDir);
             SentenceJobs(dataDir);
-            memberDefaults = (Hashtable)me["defaults"];
-            foreach (Hashtable m in (ArrayList)me["list"]) members.Add(Merge(memberDefaults, m));
+            memberDefaults = (Hashtable)memberData["defaults"];
+            foreach (Hashtable m in (ArrayList)memberData["list"]) members.Add(Merge(memberDefaults, m));
             members = Kept("members", members);
             var tokens = Kept("login_tokens", new Hashtable());
             foreach (Hashtable m in members) if (S(m, "login_token") != "") tokens[S(m, "login_token")] = m["member_no"];

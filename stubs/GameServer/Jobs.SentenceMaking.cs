@@ -91,7 +91,7 @@ namespace GameServer {
                 done["complete_yn"] = "Y";
                 done["starcount"] = Math.Max(stars, N(done, "starcount")).ToString();
                 var sentences = ((ArrayList)c["sentences"]).Cast<Hashtable>().Select(x => S(x, "chap_sent_cd")).ToList();
-                long chapterScore = (long)Math.Round(sentences.Average(x => (double)N(Of(scores, x), no)));
+                long chapterScore = (long)Math.Round(sentences.Average(x => N(Of(scores, x), no)));
                 bool chapterHigh = chapterScore > N(Of(scores, chapter), no);
                 if (chapterHigh) Of(scores, chapter)[no] = chapterScore;
                 if (sentences.All(x => S(mine[x] as Hashtable ?? new Hashtable(), "complete_yn") == "Y"))

@@ -41,8 +41,7 @@ namespace GameServer {
     public partial class JobServer {
         partial void SpeakingJobs(string dataDir) {
             var data = Data(dataDir, "study");
-            var library = Data(dataDir, "library");
-            var books = ((ArrayList)library["books"]).Cast<Hashtable>().ToList();
+            var books = ((ArrayList)Data(dataDir, "library")["books"]).Cast<Hashtable>().ToList();
             var results = Kept("study_results", new Hashtable());
             var scores = Kept("study_scores", new Hashtable());
             var last = Kept("last_results", new Hashtable());
@@ -129,7 +128,7 @@ namespace GameServer {
                 bool conversation = sentences.Any(x => S(x, "interactive") == "B");
                 if (!practice && (sentences.All(isDone) || conversation && (sentences.Where(x => S(x, "interactive") == "B").All(isDone) || sentences.Where(x => S(x, "interactive") != "B").All(isDone)))) {
                     var passed = sentences.Where(isDone).Select(x => (Hashtable)mine[S(x, "chap_sent_cd")]).ToList();
-                    Pass(m, S(c, "chapter_code"), (long)Math.Round(passed.Average(x => (double)N(x, "high_score"))), passed.Sum(x => N(x, "add_point")));
+                    Pass(m, S(c, "chapter_code"), (long)Math.Round(passed.Average(x => N(x, "high_score"))), passed.Sum(x => N(x, "add_point")));
                 }
                 return Step(q, Ok(new Hashtable { { "result_yn", "Y" }, { "remove_point", "0" }, { "score", score.ToString() }, { "avg_score", score.ToString() },
                     { "high_score", done["high_score"].ToString() }, { "starcount", Stars(score).ToString() }, { "add_point", done["add_point"].ToString() },
@@ -168,7 +167,7 @@ namespace GameServer {
                 m["member_point"] = N(m, "member_point") + score / 10 + plus;
                 var kept = sentences.Select(x => mine[S(x, "chap_sent_cd")] as Hashtable).ToList();
                 if (kept.All(x => S(x ?? new Hashtable(), "complete_yn") == "Y"))
-                    Pass(m, S(c, "chapter_code"), (long)Math.Round(kept.Average(x => (double)N(x, "high_score"))), kept.Sum(x => N(x, "add_point")));
+                    Pass(m, S(c, "chapter_code"), (long)Math.Round(kept.Average(x => N(x, "high_score"))), kept.Sum(x => N(x, "add_point")));
                 return Step(q, Ok(new Hashtable { { "result_yn", "Y" }, { "remove_point", "0" }, { "score", score.ToString() }, { "high_score", high.ToString() },
                     { "starcount", Stars(score).ToString() }, { "add_point", (score / 10).ToString() }, { "plus_point", plus.ToString() } }), S(q, "chap_sent_cd"), score);
             }

@@ -36,8 +36,7 @@ namespace GameServer {
 
         partial void StudyJobs(string dataDir) {
             var data = Data(dataDir, "study");
-            var library = Data(dataDir, "library");
-            var books = ((ArrayList)library["books"]).Cast<Hashtable>().ToList();
+            var books = ((ArrayList)Data(dataDir, "library")["books"]).Cast<Hashtable>().ToList();
             var results = Kept("study_results", new Hashtable());
             var scores = Kept("study_scores", Merge((Hashtable)data["scores"], new Hashtable()));
             var last = Kept("last_results", new Hashtable());
@@ -167,7 +166,7 @@ namespace GameServer {
                 Hashtable row = rows.Cast<Hashtable>().FirstOrDefault(r => S(r, "chap_sent_cd") == S(q, "chap_sent_cd"));
                 if (row == null) return Fail("4026", "The word is not in the mission.");
                 long basic = mission != null && mission["basic_starcount"] != null ? N(mission, "basic_starcount") : N(data, "basic_starcount");
-                bool chapterWas = rows.Cast<Hashtable>().All(r => S(r, "pass_yn") == "Y"), pass = N(q, "starcount") >= basic;
+                bool chapterWasPassed = rows.Cast<Hashtable>().All(r => S(r, "pass_yn") == "Y"), pass = N(q, "starcount") >= basic;
                 if (pass) row["pass_yn"] = "Y";
                 row["play_yn"] = "Y";
                 row["sent_starcount"] = Math.Max(N(row, "sent_starcount"), N(q, "starcount"));
@@ -175,7 +174,7 @@ namespace GameServer {
                 bool chapterPass = rows.Cast<Hashtable>().All(r => S(r, "pass_yn") == "Y");
                 bool missionPass = mission == null ? chapterPass : ((ArrayList)mission["chap_list"]).Cast<Hashtable>()
                     .All(x => ((ArrayList)x["sent_list"]).Cast<Hashtable>().All(r => S(r, "pass_yn") == "Y"));
-                if (chapterPass && !chapterWas) m["member_point"] = N(m, "member_point") + N(data, "chap_reward_point") + (missionPass ? N(data, "mission_reward_point") : 0);
+                if (chapterPass && !chapterWasPassed) m["member_point"] = N(m, "member_point") + N(data, "chap_reward_point") + (missionPass ? N(data, "mission_reward_point") : 0);
                 return Ok(new Hashtable { { "high_score", row["high_score"].ToString() }, { "mission_info", new Hashtable {
                     { "basic_starcount", basic.ToString() }, { "pass_yn", pass ? "Y" : "N" }, { "chap_pass_yn", chapterPass ? "Y" : "N" },
                     { "mission_pass_yn", missionPass ? "Y" : "N" }, { "mission_name", mission == null ? "Mission " + S(q, "mission_seq") : S(mission, "mission_name") },
@@ -218,7 +217,7 @@ namespace GameServer {
                 Hashtable a = Ok(Pick(b, "goods_code", "goods_name", "sample_yn", "recommend_yn"));
                 a["complete_yn"] = chapters.Count > 0 && chapters.All(c => Done(m, S(c, "chapter_code"))) ? "Y" : "N";
                 Hashtable mine = Of(results, S(m, "member_no"));
-                a["starcount"] = chapters.Count == 0 ? "0" : Math.Round(chapters.Average(c => (double)N(mine[S(c, "chapter_code")] as Hashtable, "starcount"))).ToString();
+                a["starcount"] = chapters.Count == 0 ? "0" : Math.Round(chapters.Average(c => N(mine[S(c, "chapter_code")] as Hashtable, "starcount"))).ToString();
                 a["list"] = Ranking(m, x => {
                     var played = chapters.Where(c => Of(scores, S(c, "chapter_code"))[x] != null).ToList();
                     return played.Count == 0 ? (long?)null : played.Sum(c => N(Of(scores, S(c, "chapter_code")), x));

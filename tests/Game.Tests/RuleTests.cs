@@ -20,8 +20,7 @@ namespace Game.Tests
 		WWWRetry Request(string job, Hashtable args)
 		{
 			Start();
-			WWW www = WWWFactory.create(job, args);
-			var retry = new WWWRetry(www, job, args);
+			var retry = new WWWRetry(WWWFactory.create(job, args), job, args);
 			bool done = false;
 			new GameObject("runner").AddComponent<Runner>().StartCoroutine(Then(WWWFactory.isResult(retry), () => done = true));
 			RunUntil(() => done, "the request");
