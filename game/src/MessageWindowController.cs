@@ -10,8 +10,7 @@ using UnityEngine;
 public class MessageWindowController : MonoBehaviour
 {
 	/// <summary>
-	/// Page size. The paging code below uses the literal 20 rather than this constant, so both must
-	/// change together.
+	/// Page size.
 	/// </summary>
 	private const int RANGE = 20;
 
@@ -102,11 +101,11 @@ public class MessageWindowController : MonoBehaviour
 	{
 		// The list background fills the screen minus these margins: 6 wide and 140 tall, scaled by
 		// the camera's orthographic size.
-		float num = -6f;
-		float num2 = 140f;
-		float num3 = (float)Screen.width * this.CameraOrthroSize.orthographicSize - num;
-		float num4 = (float)Screen.height * this.CameraOrthroSize.orthographicSize - num2;
-		this.ListBackGround.transform.localScale = new Vector3(num3, num4, 1f);
+		float marginX = -6f;
+		float marginY = 140f;
+		float bgWidth = Screen.width * this.CameraOrthroSize.orthographicSize - marginX;
+		float bgHeight = Screen.height * this.CameraOrthroSize.orthographicSize - marginY;
+		this.ListBackGround.transform.localScale = new Vector3(bgWidth, bgHeight, 1f);
 		this.ListScrollBar.transform.localPosition = new Vector3(this.ListBackGround.transform.localScale.x / 2f - 22f, 165f, -1f);
 		this.mode = 0;
 		this.count = 0;
@@ -134,7 +133,7 @@ public class MessageWindowController : MonoBehaviour
 		this.isModifyMode = false;
 		this.curPage = 1;
 		this.start = 0;
-		this.len = 20;
+		this.len = RANGE;
 		this.noticeSprite.spriteName = "menu_notice_on";
 		this.letterSprite.spriteName = "menu_letter_off";
 		this.mode = 1;
@@ -157,7 +156,7 @@ public class MessageWindowController : MonoBehaviour
 		}
 		this.curPage = 1;
 		this.start = 0;
-		this.len = 20;
+		this.len = RANGE;
 		this.noticeSprite.spriteName = "menu_notice_off";
 		this.letterSprite.spriteName = "menu_letter_on";
 		this.mode = 2;
@@ -198,13 +197,12 @@ public class MessageWindowController : MonoBehaviour
 		this.EditButtonActive(true);
 		this.CloseBtn.SetActive(false);
 		GameObject[] array = GameObject.FindGameObjectsWithTag("_MessageItem");
-		GameObject[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		for (int i = 0; i < array.Length; i++)
 		{
-			GameObject gameObject = array2[i];
-			gameObject.transform.FindChild("Main").GetComponent<TweenTransform>().Toggle();
-			gameObject.transform.FindChild("Checkbox").gameObject.SetActive(true);
-			gameObject.transform.FindChild("Main/Title").GetComponent<UILabel>().lineWidth -= 100;
+			GameObject item = array[i];
+			item.transform.FindChild("Main").GetComponent<TweenTransform>().Toggle();
+			item.transform.FindChild("Checkbox").gameObject.SetActive(true);
+			item.transform.FindChild("Main/Title").GetComponent<UILabel>().lineWidth -= 100;
 			if (this._grid.transform.FindChild("MoreButton") != null)
 			{
 				this._grid.transform.FindChild("MoreButton").gameObject.SetActive(false);
@@ -221,14 +219,13 @@ public class MessageWindowController : MonoBehaviour
 		{
 			this.deleteArray.Clear();
 		}
-		GameObject[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		for (int i = 0; i < array.Length; i++)
 		{
-			GameObject gameObject = array2[i];
-			gameObject.transform.FindChild("Checkbox").GetComponent<UICheckbox>().isChecked = false;
-			gameObject.transform.FindChild("Main").GetComponent<TweenTransform>().Toggle();
-			gameObject.transform.FindChild("Checkbox").gameObject.SetActive(false);
-			gameObject.transform.FindChild("Main/Title").GetComponent<UILabel>().lineWidth += 100;
+			GameObject item = array[i];
+			item.transform.FindChild("Checkbox").GetComponent<UICheckbox>().isChecked = false;
+			item.transform.FindChild("Main").GetComponent<TweenTransform>().Toggle();
+			item.transform.FindChild("Checkbox").gameObject.SetActive(false);
+			item.transform.FindChild("Main/Title").GetComponent<UILabel>().lineWidth += 100;
 			if (this._grid.transform.FindChild("MoreButton") != null)
 			{
 				this._grid.transform.FindChild("MoreButton").gameObject.SetActive(true);
@@ -240,20 +237,19 @@ public class MessageWindowController : MonoBehaviour
 
 	private void ValidationCheckBox()
 	{
-		bool flag = false;
+		bool anyChecked = false;
 		GameObject[] array = GameObject.FindGameObjectsWithTag("_MessageItem");
-		GameObject[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		for (int i = 0; i < array.Length; i++)
 		{
-			GameObject gameObject = array2[i];
-			if (gameObject.transform.FindChild("Checkbox").GetComponent<UICheckbox>().isChecked)
+			GameObject item = array[i];
+			if (item.transform.FindChild("Checkbox").GetComponent<UICheckbox>().isChecked)
 			{
 				this.showSelectAlert(Localization.Localize("MSG_POPUP_DEF_DELETE_MESSAGE"), "OKPressed", "CancelPressed");
-				flag = true;
+				anyChecked = true;
 				break;
 			}
 		}
-		if (!flag)
+		if (!anyChecked)
 		{
 			this.showAlert("MSG_POPUP_DEF_SELECT_MESSAGE");
 		}
@@ -265,12 +261,12 @@ public class MessageWindowController : MonoBehaviour
 	/// </summary>
 	private void AddArray(object[] param)
 	{
-		int num = int.Parse(param[0].ToString());
-		bool flag = (bool)param[1];
-		if (flag)
+		int row = int.Parse(param[0].ToString());
+		bool isChecked = (bool)param[1];
+		if (isChecked)
 		{
 			Hashtable hashtable = new Hashtable();
-			hashtable.Add("message_seq", ((Hashtable)this.list[num])["message_seq"].ToString());
+			hashtable.Add("message_seq", ((Hashtable)this.list[row])["message_seq"].ToString());
 			this.deleteArray.Add(hashtable);
 		}
 		else if (this.isModifyMode && this.deleteArray != null && this.deleteArray.Count > 0)
@@ -280,7 +276,7 @@ public class MessageWindowController : MonoBehaviour
 			for (int i = 0; i < this.deleteArray.Count; i++)
 			{
 				string text = ((Hashtable)this.deleteArray[i])["message_seq"].ToString();
-				if (text.Equals(((Hashtable)this.list[num])["message_seq"].ToString()))
+				if (text.Equals(((Hashtable)this.list[row])["message_seq"].ToString()))
 				{
 					this.deleteArray.RemoveAt(i);
 				}
@@ -295,22 +291,22 @@ public class MessageWindowController : MonoBehaviour
 	private int getLength()
 	{
 		int result = 0;
-		if (this.count > 20)
+		if (this.count > RANGE)
 		{
 			if (this.len < this.count)
 			{
-				result = 20;
+				result = RANGE;
 			}
 			else if (this.len == this.count)
 			{
 				result = this.len - this.start;
 			}
 		}
-		else if (this.count < 20)
+		else if (this.count < RANGE)
 		{
 			result = this.count;
 		}
-		else if (this.count == 20)
+		else if (this.count == RANGE)
 		{
 			result = this.count;
 		}
@@ -346,20 +342,19 @@ public class MessageWindowController : MonoBehaviour
 
 	private void Delete()
 	{
-		bool flag = false;
+		bool anyChecked = false;
 		GameObject[] array = GameObject.FindGameObjectsWithTag("_MessageItem");
-		GameObject[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		for (int i = 0; i < array.Length; i++)
 		{
-			GameObject gameObject = array2[i];
-			if (gameObject.transform.FindChild("Checkbox").GetComponent<UICheckbox>().isChecked)
+			GameObject item = array[i];
+			if (item.transform.FindChild("Checkbox").GetComponent<UICheckbox>().isChecked)
 			{
 				this.showSelectAlert(Localization.Localize("MSG_POPUP_DEF_DELETE_MESSAGE"), "OKPressed", "CancelPressed");
-				flag = true;
+				anyChecked = true;
 				break;
 			}
 		}
-		if (!flag)
+		if (!anyChecked)
 		{
 			this.showAlert("MSG_POPUP_DEF_SELECT_MESSAGE");
 		}
@@ -394,9 +389,9 @@ public class MessageWindowController : MonoBehaviour
 			Hashtable tab_info = ht_output["tab_info"] as Hashtable;
 			// Badge counts come from tab_info on the notice load only; a missing tab_info or key
 			// throws here.
-			int num = int.Parse(tab_info["notice_count"].ToString());
-			int num2 = int.Parse(tab_info["message_count"].ToString());
-			if (num <= 0)
+			int noticeCount = int.Parse(tab_info["notice_count"].ToString());
+			int messageCount = int.Parse(tab_info["message_count"].ToString());
+			if (noticeCount <= 0)
 			{
 				this.noticeBG.SetActive(false);
 				this.noticeLabel.text = string.Empty;
@@ -404,9 +399,9 @@ public class MessageWindowController : MonoBehaviour
 			else
 			{
 				this.noticeBG.SetActive(true);
-				this.noticeLabel.text = num.ToString();
+				this.noticeLabel.text = noticeCount.ToString();
 			}
-			if (num2 <= 0)
+			if (messageCount <= 0)
 			{
 				this.letterBG.SetActive(false);
 				this.letterLabel.text = string.Empty;
@@ -414,7 +409,7 @@ public class MessageWindowController : MonoBehaviour
 			else
 			{
 				this.letterBG.SetActive(true);
-				this.letterLabel.text = num2.ToString();
+				this.letterLabel.text = messageCount.ToString();
 			}
 			if (this.count <= 0)
 			{
@@ -449,7 +444,7 @@ public class MessageWindowController : MonoBehaviour
 				this.setGrid();
 				// The notice load never sets totPage, so the paging button shows whatever the last
 				// letter load left, or 0.
-				if (this.count > 20)
+				if (this.count > RANGE)
 				{
 					this.AddMoreButton();
 				}
@@ -488,7 +483,7 @@ public class MessageWindowController : MonoBehaviour
 			this.list = (ht_output.getObject("list", new ArrayList()) as IList);
 			this.count = this.list.Count;
 			// Example: 45 messages give 3 pages.
-			this.totPage = Mathf.CeilToInt((float)this.count / 20f);
+			this.totPage = Mathf.CeilToInt((float)this.count / RANGE);
 			if (this.count <= 0)
 			{
 				this.NODATA.SetActive(true);
@@ -516,7 +511,7 @@ public class MessageWindowController : MonoBehaviour
 				this.param[3] = this.count;
 				this._grid.SendMessage("SetDataForObject", this.param);
 				this.setGrid();
-				if (this.count > 20)
+				if (this.count > RANGE)
 				{
 					this.AddMoreButton();
 				}
@@ -551,7 +546,7 @@ public class MessageWindowController : MonoBehaviour
 			// On success the whole first page is reloaded instead of removing rows locally.
 			this.curPage = 1;
 			this.start = 0;
-			this.len = 20;
+			this.len = RANGE;
 			base.StartCoroutine("LoadDataForLetter", "tp2020");
 		}
 		else
@@ -565,10 +560,10 @@ public class MessageWindowController : MonoBehaviour
 	private void SetNoticeSeq(string idx)
 	{
 		// A null index opens the first row.
-		int num = (idx != null) ? int.Parse(idx) : 0;
+		int row = (idx != null) ? int.Parse(idx) : 0;
 		if (this.list != null)
 		{
-			Hashtable hashtable = (Hashtable)this.list[num];
+			Hashtable hashtable = (Hashtable)this.list[row];
 			string text = hashtable.getObject("article_seq", string.Empty).ToString();
 			if (!string.IsNullOrEmpty(text))
 			{
@@ -589,10 +584,10 @@ public class MessageWindowController : MonoBehaviour
 		{
 			return;
 		}
-		int num = (idx != null) ? int.Parse(idx) : 0;
+		int row = (idx != null) ? int.Parse(idx) : 0;
 		if (this.list != null)
 		{
-			Hashtable hashtable = (Hashtable)this.list[num];
+			Hashtable hashtable = (Hashtable)this.list[row];
 			if (ValueManager.getInstance != null)
 			{
 				ValueManager.getInstance.letterHashValues = hashtable;
@@ -678,10 +673,9 @@ public class MessageWindowController : MonoBehaviour
 	private void destroyNoticeItem()
 	{
 		GameObject[] array = GameObject.FindGameObjectsWithTag("_NoticeItem");
-		GameObject[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		for (int i = 0; i < array.Length; i++)
 		{
-			GameObject obj = array2[i];
+			GameObject obj = array[i];
 			UnityEngine.Object.DestroyImmediate(obj);
 		}
 		// The paging button is a grid child that must be destroyed with the rows, or a new one
@@ -692,10 +686,9 @@ public class MessageWindowController : MonoBehaviour
 	private void destroyLetterItem()
 	{
 		GameObject[] array = GameObject.FindGameObjectsWithTag("_MessageItem");
-		GameObject[] array2 = array;
-		for (int i = 0; i < array2.Length; i++)
+		for (int i = 0; i < array.Length; i++)
 		{
-			GameObject obj = array2[i];
+			GameObject obj = array[i];
 			UnityEngine.Object.DestroyImmediate(obj);
 		}
 		UnityEngine.Object.DestroyImmediate(GameObject.Find("MoreButton"));
@@ -728,20 +721,20 @@ public class MessageWindowController : MonoBehaviour
 			this.destroyNoticeItem();
 			this.destroyLetterItem();
 			this.curPage--;
-			this.start -= 20;
+			this.start -= RANGE;
 			// On the last page len equals count, so the previous end is rebuilt from start.
 			// Example: count 45, start 40 to 20, len becomes 40.
 			if (this.len == this.count)
 			{
-				this.len = this.start + 20;
+				this.len = this.start + RANGE;
 			}
 			else
 			{
-				this.len -= 20;
+				this.len -= RANGE;
 			}
-			if (this.len < 20)
+			if (this.len < RANGE)
 			{
-				this.len = 20;
+				this.len = RANGE;
 			}
 			this.param[0] = this.list;
 			this.param[1] = this.start;
@@ -765,8 +758,8 @@ public class MessageWindowController : MonoBehaviour
 			this.destroyNoticeItem();
 			this.destroyLetterItem();
 			this.curPage++;
-			this.start += 20;
-			this.len += 20;
+			this.start += RANGE;
+			this.len += RANGE;
 			if (this.len > this.count)
 			{
 				this.len = this.count;
@@ -776,7 +769,7 @@ public class MessageWindowController : MonoBehaviour
 			this.param[2] = this.len;
 			this.param[3] = this.count;
 			this._grid.SendMessage("SetDataForObject", this.param);
-			if (this.count > 20)
+			if (this.count > RANGE)
 			{
 				this.AddMoreButton();
 			}
