@@ -170,7 +170,7 @@ public class LastWeekRankingController : MonoBehaviour
                     count = list.Count;
                     
                     //전체 페이지 수 (20개 단위)
-                    totPage = Mathf.CeilToInt (count / 20f);
+                    totPage = Mathf.CeilToInt (count / (float)RANGE);
                     
                     param [0] = list;
                     //첫페이지니까 0번부터가 읽기 시작점(배열의 첫번째 인덱스, 배열은 0번지부터 시작) 

@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class MyFriendController : MonoBehaviour {
 	private const int RANGE = 20;
-	private int len = 20;
+	private int len = RANGE;
 	private object[] param = new object[4];
 	public GameObject prefs;
 	public GameObject myBtn;

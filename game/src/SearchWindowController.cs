@@ -212,7 +212,7 @@ public class SearchWindowController : MonoBehaviour {
             list = ht_output.getObject("list", new ArrayList()) as IList;
             count = list.Count;
             // Rounds up to whole pages. For example, 45 rows give 3 pages and 0 rows give 0 pages.
-            totPage = Mathf.CeilToInt(count / (float)20);
+            totPage = Mathf.CeilToInt(count / (float)RANGE);
             arr = new ArrayList();
             for (int i = 0; i < count; i++) {
                 arr.Add((Hashtable)list[i]);
@@ -283,7 +283,7 @@ public class SearchWindowController : MonoBehaviour {
             list = ht_output.getObject("list", new ArrayList()) as IList;
             count = list.Count;
 
-            totPage = Mathf.CeilToInt(count / (float)20);
+            totPage = Mathf.CeilToInt(count / (float)RANGE);
             arr = new ArrayList();
             for (int i = 0; i < count; i++) {
                 arr.Add((Hashtable)list[i]);
