@@ -12,51 +12,51 @@ public class MissionButtonEvent : MonoBehaviour
 	private void OnClick()
 	{
 		SoundManager.PlaySound(Sound.EFF_BTN_CLK);
-		GameObject gameObject = GameObject.FindGameObjectWithTag("missionMain");
-		GameObject gameObject2 = GameObject.FindGameObjectWithTag("MissionRanking");
-		GameObject gameObject3 = GameObject.Find("MissionWeeklyRankingResultPopup");
-		if (gameObject != null)
+		GameObject missionMain = GameObject.FindGameObjectWithTag("missionMain");
+		GameObject missionRanking = GameObject.FindGameObjectWithTag("MissionRanking");
+		GameObject weeklyResultPopup = GameObject.Find("MissionWeeklyRankingResultPopup");
+		if (missionMain != null)
 		{
 			if ("btn_Exit".Equals(this.targetName))
 			{
-				gameObject.SendMessage("ExitEvent");
+				missionMain.SendMessage("ExitEvent");
 			}
 			else if ("MissionButton".Equals(this.targetName))
 			{
-				gameObject.SendMessage("OnMissionMain");
+				missionMain.SendMessage("OnMissionMain");
 			}
 			else if ("MissionRankingButton".Equals(this.targetName))
 			{
-				gameObject.SendMessage("OnMissionRanking");
+				missionMain.SendMessage("OnMissionRanking");
 			}
 			else if ("MissionMedalButton".Equals(this.targetName))
 			{
-				gameObject.SendMessage("OnMissionMedal");
+				missionMain.SendMessage("OnMissionMedal");
 			}
 			else if ("DayLeft".Equals(this.targetName))
 			{
 				// true for the left button, false for the right.
-				gameObject.SendMessage("OnLeftRightDayButton", true);
+				missionMain.SendMessage("OnLeftRightDayButton", true);
 			}
 			else if ("DayRight".Equals(this.targetName))
 			{
-				gameObject.SendMessage("OnLeftRightDayButton", false);
+				missionMain.SendMessage("OnLeftRightDayButton", false);
 			}
 		}
-		if (gameObject2 != null)
+		if (missionRanking != null)
 		{
 			if ("btn_Prev".Equals(this.targetName))
 			{
-				gameObject2.SendMessage("PrevPaging");
+				missionRanking.SendMessage("PrevPaging");
 			}
 			else if ("btn_Next".Equals(this.targetName))
 			{
-				gameObject2.SendMessage("NextPaging");
+				missionRanking.SendMessage("NextPaging");
 			}
 		}
-		if (gameObject3 != null && "WeeklyExit".Equals(this.targetName))
+		if (weeklyResultPopup != null && "WeeklyExit".Equals(this.targetName))
 		{
-			gameObject3.SendMessage("OnExitPopup");
+			weeklyResultPopup.SendMessage("OnExitPopup");
 		}
 	}
 }

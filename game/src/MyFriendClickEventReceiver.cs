@@ -59,11 +59,11 @@ public class MyFriendClickEventReceiver : UnityEngine.MonoBehaviour {
         // Each branch ends with return once it acts; if "MyFriend" is missing, the click does
         // nothing else.
         if (MyFriendClickEventReceiver.VS_BTN.Equals(this.targetName)) {
-            UnityEngine.GameObject gameObject = UnityEngine.GameObject.Find("MyFriend");
-            if (gameObject != null) {
+            UnityEngine.GameObject myFriend = UnityEngine.GameObject.Find("MyFriend");
+            if (myFriend != null) {
                 // Sends the text of the first child UILabel, so that label must hold the friend's
                 // identifier the receiver expects.
-                gameObject.SendMessage("SendToVSMessage", base.gameObject.GetComponentInChildren<UILabel>().text);
+                myFriend.SendMessage("SendToVSMessage", base.gameObject.GetComponentInChildren<UILabel>().text);
                 return;
             }
         }
@@ -236,9 +236,9 @@ public class MyFriendClickEventReceiver : UnityEngine.MonoBehaviour {
         string text = base.gameObject.GetComponentInChildren<UILabel>().text;
         this.param[0] = text;
         this.param[1] = isChecked;
-        UnityEngine.GameObject gameObject = UnityEngine.GameObject.Find("MyFriend");
-        if (gameObject != null) {
-            gameObject.SendMessage("AddArray", this.param);
+        UnityEngine.GameObject myFriend = UnityEngine.GameObject.Find("MyFriend");
+        if (myFriend != null) {
+            myFriend.SendMessage("AddArray", this.param);
         }
     }
 }

@@ -55,18 +55,18 @@ public class NoticeReadWindowController : MonoBehaviour
 	private void setData(Hashtable ht)
 	{
 		// Dates are compact digit strings; only non-empty ones are reformatted.
-		string text = ht.getObject("notice_start_dtime", string.Empty).ToString();
-		if (text != string.Empty)
+		string startDate = ht.getObject("notice_start_dtime", string.Empty).ToString();
+		if (startDate != string.Empty)
 		{
-			text = this.ConvertDate(text);
+			startDate = this.ConvertDate(startDate);
 		}
-		string text2 = ht.getObject("member_email", string.Empty).ToString();
+		string email = ht.getObject("member_email", string.Empty).ToString();
 		this.nameLabel.text = ht.getObject("member_name", string.Empty).ToString();
-		this.emailLabel.text = text2;
+		this.emailLabel.text = email;
 		// Places the email 10 units after the rendered end of the name, so the name text must be
 		// set first.
-		float num = this.nameLabel.relativeSize.x * this.nameLabel.font.size + this.nameLabel.transform.localPosition.x + 10f;
-		this.emailLabel.transform.localPosition = new Vector3(num, this.emailLabel.transform.localPosition.y, this.emailLabel.transform.localPosition.z);
+		float emailX = this.nameLabel.relativeSize.x * this.nameLabel.font.size + this.nameLabel.transform.localPosition.x + 10f;
+		this.emailLabel.transform.localPosition = new Vector3(emailX, this.emailLabel.transform.localPosition.y, this.emailLabel.transform.localPosition.z);
 		this.areaLabel.text = ht.getObject("company_name", string.Empty).ToString();
 		this.titleLabel.text = ht.getObject("article_title", string.Empty).ToString();
 		// processedText is what fits the label; when shorter, the title is cut and "..." appended,
@@ -77,7 +77,7 @@ public class NoticeReadWindowController : MonoBehaviour
 			this.titleLabel.lineWidth += 20;
 		}
 		this.contentLabel.text = ht.getObject("app_contents", string.Empty).ToString().Replace("\\r", string.Empty);
-		this.dateLabel.text = text;
+		this.dateLabel.text = startDate;
 		base.BroadcastMessage("LoadTextureFromFileOrWWW", ht);
 	}
 
