@@ -98,7 +98,7 @@ public class BattleLobby : MonoBehaviour {
 		yield return StartCoroutine("LoadData", "tp4102");
 		
 		
-		RankingList.SendMessage("SetBattleRank", (object)rankDataHolder);
+		RankingList.SendMessage("SetBattleRank", rankDataHolder);
 		
 		
 		StopIndicator();

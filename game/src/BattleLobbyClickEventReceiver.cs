@@ -27,7 +27,7 @@ public class BattleLobbyClickEventReceiver : MonoBehaviour {
 			bool isSelectedService = RootLobby.GetComponent<BattleLobby>().IsSelectedService();
 			
 			if(RootLobby != null) {
-				Hashtable detailData = RootLobby.GetComponent<BattleLobby>().GetDetailData()[(object)"battle_option"] as Hashtable;
+				Hashtable detailData = RootLobby.GetComponent<BattleLobby>().GetDetailData()["battle_option"] as Hashtable;
 				// A match starts only with both a book and a service chosen; otherwise the finger
 				// points at the missing one.
 				if(!string.IsNullOrEmpty(detailData["battle_goods_code"].ToString()) && isSelectedService!=false) {
@@ -74,7 +74,7 @@ public class BattleLobbyClickEventReceiver : MonoBehaviour {
 			if(RootLobby != null)	{
 				if(RootLobby.CompareTag("UIRoot")) {
 					bool isSelectedService = RootLobby.GetComponent<BattleLobby>().IsSelectedService();
-					Hashtable detailData = RootLobby.GetComponent<BattleLobby>().GetDetailData()[(object)"battle_option"] as Hashtable;
+					Hashtable detailData = RootLobby.GetComponent<BattleLobby>().GetDetailData()["battle_option"] as Hashtable;
 					if(!string.IsNullOrEmpty(detailData["battle_goods_code"].ToString()) && isSelectedService!=false) {
 						RootLobby.SendMessage("FriendSelectStart", targetNo.text);
 					} else if(string.IsNullOrEmpty(detailData["battle_goods_code"].ToString())) {
