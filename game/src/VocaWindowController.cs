@@ -312,7 +312,7 @@ public class VocaWindowController : MonoBehaviour {
 					count = word_count;
 				}
 
-				isOrigin ();
+				checkWordRoot ();
 				getWord (list);
 			} else {
 				showAlert (ht_output.@get ("result_message", string.Empty).ToString ());
@@ -331,7 +331,7 @@ public class VocaWindowController : MonoBehaviour {
 		yield return StartCoroutine("EventRegister");
 	}
 	
-	void isOrigin() {
+	void checkWordRoot() {
 		for (int i = 0; i < list.Count; i++) {
 			Hashtable ht = (Hashtable)list[i];
 			
