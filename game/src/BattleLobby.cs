@@ -35,7 +35,7 @@ public class BattleLobby : MonoBehaviour {
 
 	void Awake() {
 		CommonFunction.BGMPlayStop();
-		SoundManager.PlaySound(Sound.BGM_BATTLE_LOBBY, true);	
+		SoundManager.PlayBGSound(Sound.BGM_BATTLE_LOBBY, true);	
 		
 		// Flag stays true only while this lobby exists; OnDestroy resets it.
 		ValueManagerBattle.getInstance.IsBattleLobby = true;

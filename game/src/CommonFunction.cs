@@ -334,7 +334,7 @@ public class CommonFunction : MonoBehaviour {
 		{
 			AudioSource src = SoundManager.StoredAudioSource[current_sound] as AudioSource;
 			if(src == null){
-				SoundManager.PlaySoundRandomly(true, Sound.BGM_COM_BC, Sound.BGM_COM_LH);
+				SoundManager.PlayBGSoundRandomly(true, Sound.BGM_COM_BC, Sound.BGM_COM_LH);
 			}
 		}
 	}

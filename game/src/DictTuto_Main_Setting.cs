@@ -45,7 +45,7 @@ public class DictTuto_Main_Setting : MonoBehaviour
 		ComboManager.getInstance.Init();
 		PlayerPrefs.SetString("DICT_GAME_MODE", "TUTORIAL");
 		
-		SoundManager.PlaySound(Sound.BGM_STU_TT, true);
+		SoundManager.PlayBGSound(Sound.BGM_STU_TT, true);
 
 		
 		Se01.SetActive(false);

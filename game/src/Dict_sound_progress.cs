@@ -61,7 +61,7 @@ public class Dict_sound_progress : MonoBehaviour
 
         RunTimer = new StudyRunTimeCalculator();
 
-        SoundManager.PlaySound(Sound.BGM_STU_DT, true);
+        SoundManager.PlayBGSound(Sound.BGM_STU_DT, true);
 
         //ReadyGo Init Delegate 등록
         ReadyGoInit.ReadyGoEnd += ReadyGoEnd;

@@ -267,7 +267,7 @@ public class ListeningManager : MonoBehaviour {
     
     private void ReadyGoEnd(object sender, EventArgs e)
     {
-        SoundManager.PlaySound(Sound.BGM_STU_LI,true);
+        SoundManager.PlayBGSound(Sound.BGM_STU_LI, true);
         AudioSource using_sound = SoundManager.StoredAudioSource[Sound.BGM_STU_LI.Name()] as AudioSource;
         if( using_sound != null)
         {

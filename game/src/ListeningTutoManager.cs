@@ -85,7 +85,7 @@ public class ListeningTutoManager : MonoBehaviour {
 
 		Steps[_currentIndex].SetActive(true);
 
-		SoundManager.PlaySound(Sound.BGM_STU_DT, true);
+		SoundManager.PlayBGSound(Sound.BGM_STU_DT, true);
 		
 		// Both the basic and the expert listening tutorials are marked as seen as soon as this one
 		// opens, not when it finishes.

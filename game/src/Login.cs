@@ -37,7 +37,7 @@ public class Login : MonoBehaviour {
             PlayerPrefs.SetString("MAIN_NOTICE", "YES");
             PlayerPrefs.SetString("MAIN_MISSION", "YES");
             PlayerPrefs.SetString("MAIN_EVENT", "YES");
-            SoundManager.PlaySoundRandomly(true, Sound.BGM_COM_BC, Sound.BGM_COM_LH);
+            SoundManager.PlayBGSoundRandomly(true, Sound.BGM_COM_BC, Sound.BGM_COM_LH);
 
             // Turns on the back key. Update turns it off while the exit dialog is open, and cancel
             // turns it back on, so only one exit dialog opens at a time.
@@ -100,7 +100,7 @@ public class Login : MonoBehaviour {
         PlayerPrefs.SetString("MAIN_NOTICE", "YES");
         PlayerPrefs.SetString("MAIN_MISSION", "YES");
         PlayerPrefs.SetString("MAIN_EVENT", "YES");
-        SoundManager.PlaySoundRandomly(true, Sound.BGM_COM_BC, Sound.BGM_COM_LH);
+        SoundManager.PlayBGSoundRandomly(true, Sound.BGM_COM_BC, Sound.BGM_COM_LH);
 
         PlayerPrefs.SetString("LOGIN_BEFORE_AFTER", "N");
 

@@ -64,7 +64,7 @@ public class MyFriendController : MonoBehaviour {
 				AudioSource audio = SoundManager.StoredAudioSource[audioName] as AudioSource;
 				if (audio != null) audio.Play();
 			} else {
-				SoundManager.PlaySoundRandomly(true, Sound.BGM_COM_BC, Sound.BGM_COM_LH);
+				SoundManager.PlayBGSoundRandomly(true, Sound.BGM_COM_BC, Sound.BGM_COM_LH);
 			}
 		}
 		_hashParam = new Hashtable ();

@@ -29,7 +29,7 @@ public class SentenceMaking : MonoBehaviour
     void Awake()
     {
         BattleSocketManager.ChangeChannelState(com.timecontents.tp.client.SessionStateType.SENTENCE_MAKING);
-        SoundManager.PlaySound(Sound.BGM_STU_SM, true);
+        SoundManager.PlayBGSound(Sound.BGM_STU_SM, true);
     }
 
     void Start()

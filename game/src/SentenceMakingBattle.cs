@@ -39,7 +39,7 @@ public class SentenceMakingBattle : MonoBehaviour
         Study_TimeGauage_Manager.isItemState = true;
         
         SoundManager.StopLoopingSound();
-        SoundManager.PlaySound(Sound.BGM_BATTLE_GAME, true);
+        SoundManager.PlayBGSound(Sound.BGM_BATTLE_GAME, true);
 
         // Clears the shared room values before the round count is raised and the round is
         // initialised.

@@ -7,7 +7,7 @@ public class SentenceMakingTutorial : MonoBehaviour
     {
         // The mode key stays absent while the tutorial runs; OnDestroy sets it back to EXPERT.
         PlayerPrefs.DeleteKey("SENTENCE_MODE");
-        SoundManager.PlaySound(Sound.BGM_STU_TT, true);
+        SoundManager.PlayBGSound(Sound.BGM_STU_TT, true);
     }
 
     void Start()

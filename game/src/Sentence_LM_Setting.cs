@@ -74,7 +74,7 @@ public class Sentence_LM_Setting : MonoBehaviour {
 		 * ************/
 		BattleSocketManager.ChangeChannelState (com.timecontents.tp.client.SessionStateType.STUDY_WR);
 		
-		SoundManager.PlaySound(Sound.BGM_STU_SM, true);
+		SoundManager.PlayBGSound(Sound.BGM_STU_SM, true);
 		
 		_runTime = new StudyRunTimeCalculator();
 		isTimegauageOver = false;

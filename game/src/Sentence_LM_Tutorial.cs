@@ -59,7 +59,7 @@ public class Sentence_LM_Tutorial : MonoBehaviour {
 		isSentenceMakingBasicTutorialMode = true;
 		isCorrOk = false;
 
-		SoundManager.PlaySound(Sound.BGM_STU_TT, true);
+		SoundManager.PlayBGSound(Sound.BGM_STU_TT, true);
 		// Subscribed here and removed in OnDestroy with a new delegate of the same method, which
 		// removes this subscription.
 		GameScore_Multiscreen.StepScoreEnd += new System.EventHandler(StepScoreEnd);

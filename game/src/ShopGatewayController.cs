@@ -39,7 +39,7 @@ public class ShopGatewayController : MonoBehaviour
             }
             else
             {
-                SoundManager.PlaySoundRandomly(true, 
+                SoundManager.PlayBGSoundRandomly(true, 
                 new Sound[] 
                 { 
                     Sound.BGM_COM_BC, 

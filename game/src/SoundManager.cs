@@ -204,7 +204,7 @@ public class SoundManager : MonoBehaviour
     /// Throws when sounds is empty. The pick is saved under "StoredSoundName" only when it is also
     /// kept in StoredAudioSource; otherwise the key is cleared.
     /// </summary>
-    public static AudioSource PlaySoundRandomly(bool isNeedStoreAudioSource, params Sound[] sounds)
+    public static AudioSource PlayBGSoundRandomly(bool isNeedStoreAudioSource, params Sound[] sounds)
     {
         Sound slt = sounds[UnityEngine.Random.Range(0, sounds.Length)];
 
@@ -213,9 +213,8 @@ public class SoundManager : MonoBehaviour
         else
             PlayerPrefs.DeleteKey("StoredSoundName");
 
-        // This overload goes through PlayBGSound, so the random pick loops and follows the
-        // background setting, not the effect setting.
-        return PlaySound(slt, isNeedStoreAudioSource);
+        // The random pick loops and follows the background setting, not the effect setting.
+        return PlayBGSound(slt, isNeedStoreAudioSource);
     }
 
     /// <summary>
@@ -253,9 +252,9 @@ public class SoundManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Despite the name, this plays a looping background sound, not a one-shot effect.
+    /// Plays a looping background sound and can keep its source under the sound's name.
     /// </summary>
-    public static AudioSource PlaySound(Sound sound, bool isNeedStoreAudioSource)
+    public static AudioSource PlayBGSound(Sound sound, bool isNeedStoreAudioSource)
     {
         AudioSource source = PlayBGSound(sound);
 

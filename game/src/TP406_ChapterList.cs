@@ -108,7 +108,7 @@ public class TP406_ChapterList : MonoBehaviour {
 				}
 			} else {
 				// 백그라운드 사운드가 없다면.
-				SoundManager.PlaySoundRandomly(true, Sound.BGM_COM_BC, Sound.BGM_COM_LH);
+				SoundManager.PlayBGSoundRandomly(true, Sound.BGM_COM_BC, Sound.BGM_COM_LH);
 			}
 		}
 	}

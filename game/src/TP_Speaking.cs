@@ -113,7 +113,7 @@ public class TP_Speaking : MonoBehaviour
 	void Awake()
     {
         BattleSocketManager.ChangeChannelState(SessionStateType.BATTLE_GOODS_CLASS);
-        AudioSource _as = SoundManager.PlaySound(Sound.BGM_STU_SM, true);
+        AudioSource _as = SoundManager.PlayBGSound(Sound.BGM_STU_SM, true);
 		SoundManager.TweenVolumeTo(_as, 0f, 0f);
 
 		ScrollBarBackScaleX = GameObject.Find("ScrollBarBackBottom").transform.localScale.x;

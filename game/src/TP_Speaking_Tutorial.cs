@@ -317,7 +317,7 @@ public class TP_Speaking_Tutorial : MonoBehaviour {
     {
 		if(activeState)
         {
-			SoundManager.PlaySound(Sound.BGM_STU_TT, true);
+			SoundManager.PlayBGSound(Sound.BGM_STU_TT, true);
 			UITutorialPanel.SetActive(true);
 			idx = 1;
 			SetMessage();

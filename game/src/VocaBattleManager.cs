@@ -237,7 +237,7 @@ public class VocaBattleManager : MonoBehaviour ,IItemUseable
 
 		CubeSetActiveState (true);
 
-		SoundManager.PlaySound (Sound.BGM_BATTLE_GAME,true);
+		SoundManager.PlayBGSound (Sound.BGM_BATTLE_GAME,true);
 
 		BalanceBar.SetActive (true);
 		BalanceBar.SendMessage ("StartCountdown");

@@ -2157,7 +2157,7 @@ public class VocaMissionController : MonoBehaviour {
 	
 	// 게임 세팅
 	private void GameSettings() {
-		SoundManager.PlaySound(Sound.BGM_STU_VC, true);
+		SoundManager.PlayBGSound(Sound.BGM_STU_VC, true);
 		tryAgain = (TimeGaugeController.transform.FindChild ("Study_TryAgain(Clone)")).gameObject;
 		StartCoroutine("StartCube");
 	}

@@ -58,7 +58,7 @@ public class VocaTutorialController : MonoBehaviour
 		timegauageObject = GameObject.FindGameObjectWithTag("Study_TimeGauageAndPause");
 		timegauageObject.SendMessage("ItemAndPauseDisable");
 		
-		source = SoundManager.PlaySound(Sound.BGM_STU_TT,true);
+		source = SoundManager.PlayBGSound(Sound.BGM_STU_TT, true);
 		
 		TutorialPanel = GameObject.Find("TutorialPanel");
 		mainCamera = GameObject.FindGameObjectWithTag("MainCamera");

@@ -1800,7 +1800,7 @@ public class VocaWindowController : MonoBehaviour {
 	}
 
 	void GameSettings() {
-		SoundManager.PlaySound(Sound.BGM_STU_VC, true);
+		SoundManager.PlayBGSound(Sound.BGM_STU_VC, true);
 
 		tryAgain = TimeGaugeController.transform.FindChild("Study_TryAgain(Clone)").gameObject;
 
