@@ -69,13 +69,13 @@ public class BattleBalanceBar : MonoBehaviour {
 			// Both end paths go by GameObject lookup by name; if the root is absent, the round is
 			// not finished here.
 			if(ValueManagerBattle.Battle_Service_Type.Equals("WR2")) { //for Grammar
-				GameObject SentenceMaking = GameObject.Find("SentenceMaking") as GameObject;
+				GameObject SentenceMaking = GameObject.Find("SentenceMaking");
 				if(SentenceMaking != null) {
 					SentenceMaking.SendMessage("FinishOneRound");	
 				}
 				
 			} else if(ValueManagerBattle.Battle_Service_Type.Equals("VO")) {  //for Vocabulary
-				GameObject VocaBattleRoot = GameObject.Find("VocaBattleRoot") as GameObject;
+				GameObject VocaBattleRoot = GameObject.Find("VocaBattleRoot");
 				if(VocaBattleRoot != null) {
 					VocaBattleRoot.SendMessage("FinishRound");	
 				}
@@ -113,13 +113,13 @@ public class BattleBalanceBar : MonoBehaviour {
 		if(val >= 1.0f || val <= 0.0f) {
 			CancelInvoke("SettingCountdownTimeLabel");
 			if(ValueManagerBattle.Battle_Service_Type.Equals("WR2")) { //for Grammar
-				GameObject SentenceMaking = GameObject.Find("SentenceMaking") as GameObject;
+				GameObject SentenceMaking = GameObject.Find("SentenceMaking");
 				if(SentenceMaking != null) {
 					SentenceMaking.SendMessage("FinishOneRound");	
 				}
 				
 			} else if (ValueManagerBattle.Battle_Service_Type.Equals("VO")) { 	//for Vocabulary
-				GameObject VocaBattleRoot = GameObject.Find("VocaBattleRoot") as GameObject;	
+				GameObject VocaBattleRoot = GameObject.Find("VocaBattleRoot");	
 				if(VocaBattleRoot != null) {
 					VocaBattleRoot.SendMessage("FinishRound");	
 				}

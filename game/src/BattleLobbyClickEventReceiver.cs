@@ -22,7 +22,7 @@ public class BattleLobbyClickEventReceiver : MonoBehaviour {
 
 		} else if("QUICK_MATCH_BTN".Equals(targetName)){
 			
-			GameObject RootLobby = GameObject.FindGameObjectWithTag("UIRoot") as GameObject;
+			GameObject RootLobby = GameObject.FindGameObjectWithTag("UIRoot");
 			// GetComponent is called before the null check, so a missing root throws here.
 			bool isSelectedService = RootLobby.GetComponent<BattleLobby>().IsSelectedService();
 			
@@ -40,7 +40,7 @@ public class BattleLobbyClickEventReceiver : MonoBehaviour {
 				}
 			}
 		} else if ("btn_edu_kind".Equals(targetName)){
-			GameObject RootLobby = GameObject.FindGameObjectWithTag("UIRoot") as GameObject;
+			GameObject RootLobby = GameObject.FindGameObjectWithTag("UIRoot");
 
 			if(RootLobby != null) {
 				Hashtable ht_input = new Hashtable();
@@ -60,15 +60,15 @@ public class BattleLobbyClickEventReceiver : MonoBehaviour {
 				RootLobby.GetComponent<BattleLobby>().StartSendData(ht_input, "service");
 			}
 		} else if("VS_BTN".Equals(targetName)){
-			GameObject RootLobby = GameObject.FindGameObjectWithTag("UIRoot") as GameObject;
+			GameObject RootLobby = GameObject.FindGameObjectWithTag("UIRoot");
 			// Falls back to the chapter-clear and education-clear roots; those start the friend
 			// match without the book checks.
 			if(RootLobby == null) {
-				RootLobby = GameObject.FindGameObjectWithTag("RootChapterClear") as GameObject;
+				RootLobby = GameObject.FindGameObjectWithTag("RootChapterClear");
 			}
 			
 			if(RootLobby == null) {
-				RootLobby = GameObject.FindGameObjectWithTag("RootEducationClear") as GameObject;
+				RootLobby = GameObject.FindGameObjectWithTag("RootEducationClear");
 			}
 			
 			if(RootLobby != null)	{
@@ -87,18 +87,18 @@ public class BattleLobbyClickEventReceiver : MonoBehaviour {
 				}
 			}
 		} else if ("btn_prev_page".Equals(targetName)) {
-			GameObject RankingList = GameObject.FindGameObjectWithTag("RankingList") as GameObject;
+			GameObject RankingList = GameObject.FindGameObjectWithTag("RankingList");
 			if(RankingList != null) {
 				RankingList.SendMessage("SetBattleRankPrevPage");
 			}
 		} else if ("btn_next_page".Equals(targetName)) {
-			GameObject RankingList = GameObject.FindGameObjectWithTag("RankingList") as GameObject;
+			GameObject RankingList = GameObject.FindGameObjectWithTag("RankingList");
 			if(RankingList != null) {
 				RankingList.SendMessage("SetBattleRankNextPage");
 			}
 		} else if("btn_Item".Equals(targetName))
 		{
-			ItemCarrier = GameObject.FindGameObjectWithTag("GameItemCarrier") as GameObject;
+			ItemCarrier = GameObject.FindGameObjectWithTag("GameItemCarrier");
 			if(ItemCarrier != null) {
 				// Static toggle, shared by every receiver, alternates raising and lowering the
 				// item carrier.
@@ -111,7 +111,7 @@ public class BattleLobbyClickEventReceiver : MonoBehaviour {
 				}	
 			}
 		} else if("BOOK_SELECT_BEFORE".Equals(targetName)){
-			GameObject RootLobby = GameObject.FindGameObjectWithTag("UIRoot") as GameObject;
+			GameObject RootLobby = GameObject.FindGameObjectWithTag("UIRoot");
 			
 			if(RootLobby != null) {
 				RootLobby.SendMessage("DestroyGuideFigner");
@@ -128,7 +128,7 @@ public class BattleLobbyClickEventReceiver : MonoBehaviour {
 			
 			Resources.UnloadUnusedAssets();
 		} else if("BOOK_SELECT_AFTER".Equals(targetName)){
-			GameObject RootLobby = GameObject.FindGameObjectWithTag("UIRoot") as GameObject;
+			GameObject RootLobby = GameObject.FindGameObjectWithTag("UIRoot");
 			
 			if(RootLobby != null) {
 				Hashtable ht_input = new Hashtable();

@@ -43,7 +43,7 @@ public class BattleNoticeBar : MonoBehaviour
     {
         // A leftover result popup from the previous battle is removed before the new invite is
         // shown.
-        GameObject BattleResult = GameObject.FindGameObjectWithTag("BattleResultPopup") as GameObject;
+        GameObject BattleResult = GameObject.FindGameObjectWithTag("BattleResultPopup");
         if (BattleResult != null)
         {
             Destroy(BattleResult);
