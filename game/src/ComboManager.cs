@@ -186,7 +186,7 @@ public class ComboManager : MonoBehaviour {
                 if( comboSource.isPlaying ) {
                     comboSource.Stop();
                     comboSource = SoundManager.PlaySound(Sound.EFF_STU_BT_CB6);
-                    comboSource.volume = 0.3f;
+                    comboSource.volume = SoundManager.isEffSound ? 0.3f : 0f;
                 }
                 ShowCombo(count - 3);
                 break;

@@ -269,7 +269,7 @@ public class ListeningManager : MonoBehaviour {
     {
         SoundManager.PlayBGSound(Sound.BGM_STU_LI, true);
         AudioSource using_sound = SoundManager.StoredAudioSource[Sound.BGM_STU_LI.Name()] as AudioSource;
-        if( using_sound != null)
+        if( using_sound != null && SoundManager.isBgsound)
         {
             using_sound.volume = (float)0.05;
         }  

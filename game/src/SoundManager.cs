@@ -19,12 +19,12 @@ public class SoundManager : MonoBehaviour
     /// <summary>
     /// bgsound 재생 여부
     /// </summary>
-    static bool isBgsound;
+    public static bool isBgsound;
 
     /// <summary>
     /// effect 효과음 재생 여부
     /// </summary>
-    static bool isEffSound;
+    public static bool isEffSound;
 
     public static hashtable StoredAudioSource;
 
@@ -277,10 +277,11 @@ public class SoundManager : MonoBehaviour
     /// <returns></returns>
     public static AudioSource PlaySVOSound(Sound sound, bool isNeedStoreAudioSource = false)
     {
-        // The fixed 0.05 volume is applied after PlaySound, so it also holds when effects are
-        // switched off; the toggles later reset it to 0 or 0.3.
+        // The lower 0.05 volume is applied only while effects are on; switched off, PlaySound's 0
+        // stays. The toggles later reset it to 0 or 0.3.
         AudioSource source = PlaySound(sound);
-        source.volume = 0.05f;
+        if (isEffSound)
+            source.volume = 0.05f;
 
         if (isNeedStoreAudioSource)
         {
@@ -304,7 +305,8 @@ public class SoundManager : MonoBehaviour
     public static AudioSource PlaySVOBGSound(Sound sound, bool isNeedStoreAudioSource)
     {
         AudioSource source = PlayBGSound(sound);
-        source.volume = 0.05f;
+        if (isBgsound)
+            source.volume = 0.05f;
 
         if (isNeedStoreAudioSource)
         {

@@ -497,11 +497,12 @@ public class SpeedVocaManager : MonoBehaviour
 		if(audio != null)
 		{
 			// If the stored source already holds this background clip, it is replayed at low
-			// volume; otherwise the clip is started through SoundManager.
+			// volume (none while background sound is off); otherwise the clip is started through
+			// SoundManager.
 			if(Sound.BGM_STU_SVO_01.Attribute().IndexOf(audio.clip.name) != -1)
 			{
 				audio.Play();
-				audio.volume = 0.05f;
+				audio.volume = SoundManager.isBgsound ? 0.05f : 0f;
 			}
 			else
 			{
@@ -704,7 +705,7 @@ public class SpeedVocaManager : MonoBehaviour
 			{
 				if(Sound.BGM_STU_SVO_01.Attribute().IndexOf(audio.clip.name) != -1)
 				{
-					audio.volume = 0.05f;
+					audio.volume = SoundManager.isBgsound ? 0.05f : 0f;
 				}
 				else
 				{

@@ -121,8 +121,10 @@ namespace Game.Tests
 		[Fact]
 		public void AWrongAnswerCostsTimeAndEachTimeoutAStarUntilTheSentenceIsToBeTriedAgain()
 		{
+			PlayerPrefs.SetString("BG_SOUND", "N");
 			OpenChapter("student1@example.com", "P000001320", "lc", "C000271794", "Listening");
 			ListeningBlankLabelManager cat = WaitForBlank();
+			Assert.All(SoundManager.Instance.GetComponents<AudioSource>().Where(a => a.loop), a => Assert.Equal(0f, a.volume));
 			float before = Study_TimeGauage_Manager.fNowTime;
 			Answer(cat, "cut");
 			Assert.True(Study_TimeGauage_Manager.fNowTime >= before + 0.5f, "a wrong choice costs half a second");

@@ -58,12 +58,16 @@ namespace Game.Tests
 		[Fact]
 		public void ABombGoesOffAfterItsFuseAndAWordMissedThreeTimesPlaysAThirdRound()
 		{
+			PlayerPrefs.SetString("EFFECT_SOUND", "N");
+			PlayerPrefs.SetString("BG_SOUND", "N");
 			OpenFeelings();
 			NextWord();
 			float shown = Time.time;
 			RunUntil(() => Find("BombParticle") != null, "the blast", 10f);
 			Assert.InRange(Time.time - shown, 4.8f, 5.4f);
 			foreach (string word in new[] { "tired", "hungry", "angry" }) Assert.Equal(word, Choose(true));
+			// Both sounds were switched off, so the bombs, the answers and the music play silent.
+			Assert.All(SoundManager.Instance.GetComponents<AudioSource>(), a => Assert.Equal(0f, a.volume));
 			foreach (string bomb in new[] { "Bomb2", "Bomb3" })
 			{
 				Assert.Equal("happy", NextWord());
