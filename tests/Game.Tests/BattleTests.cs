@@ -269,6 +269,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AHostWhoseBoardCannotBeHadIsLeftWithTheExitMessage()
+		{
+			OpenLobbyWithRival();
+			rival.Board = null;
+			rival.Channel.Offer(PlayType.VocaLongTerm, "1001");
+			Await(() => Find("ACCEPT_BTN") != null, "the invitation bar");
+			Click("ACCEPT_BTN");
+			Alert("BAT_POPUP_DEF_EXIT_ROOM");
+			Await(() => rival.Has("room closed"), "the room to close");
+		}
+
+		[Fact]
 		public void AnUnansweredInvitationBarRejectsAfterTenSecondsAndACanceledOneGoes()
 		{
 			OpenLobbyWithRival();
