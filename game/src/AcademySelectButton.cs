@@ -110,8 +110,12 @@ public class AcademySelectButton : MonoBehaviour {
             GameObject inputBackGround = step3Form.transform.FindChild("bg_middle").gameObject;
             GameObject subMitBtn = step3Form.transform.FindChild("btnSubmit_N").gameObject;
 
-            // 6Label_Office
-            GameObject officeNumLabel = GameObject.Find("6Label_Office");
+            // 6Label_Office: looked up under the form, as an earlier choice may have hidden it.
+            GameObject officeNumLabel = step3Form.transform.FindChild("6Label_Office").gameObject;
+
+            // A form left without the office field by an earlier choice gets its full height back first.
+            if (!inputOfficeNumber.activeSelf)
+                inputBackGround.transform.localScale += new Vector3(0, 80, 0);
 
             // With the office number shown, the submit button goes 50 units below the background's
             // bottom edge, using its scale as the height.
@@ -128,8 +132,7 @@ public class AcademySelectButton : MonoBehaviour {
                 officeNumLabel.SetActive(false);
                 Vector3 pos = inputBackGround.transform.localScale;
                 // Without the office field the background is 80 units shorter, and the button sits
-                // 20 units above the old bottom edge. These changes are made each time this runs,
-                // so a second pass shrinks the background again.
+                // 20 units above the old bottom edge.
                 inputBackGround.transform.localScale = new Vector3(pos.x, pos.y - 80, pos.z);
                 subMitBtn.transform.localPosition = new
                     Vector3(subMitBtn.transform.localPosition.x, inputBackGround.transform.localPosition.y - pos.y + 20, subMitBtn.transform.localPosition.z);

@@ -121,6 +121,15 @@ namespace Game.Tests
 			Click("registStep02/btn_back");
 			Engine.Run(1f);
 			Assert.Equal(0f, steps.localPosition.x);
+
+			// The first academy has no office number, so its form was made shorter; Blue Sky asks for one and gets it back.
+			float shorter = Find("bg_middle").transform.localScale.y;
+			Click("AcademySearchList#3");
+			Click("OK");
+			RunUntil(() => Jobs().Count(j => j == "tp1030") == 2, "Blue Sky's terms");
+			Engine.Run(1f);
+			Assert.Equal(shorter + 80, Find("bg_middle").transform.localScale.y);
+			Assert.NotNull(Find("6Label_Office"));
 		}
 
 		[Fact]
