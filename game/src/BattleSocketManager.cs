@@ -764,19 +764,9 @@ public class BattleSocketManager : MonoBehaviour
 			catch (Exception)
 			{
 				// Without the floors or the sentences the battle cannot start, so the room is left as when the rival goes.
-				string local_key = "BAT_POPUP_DEF_EXIT_ROOM";
-				Perform.OnMainThread(()=>{
-					PopupManager.AlertWindow(PopupManager.Hash(
-						"Controller_Name", "Prefabs/AlertWindowController",
-						"Event_OK_Target", this.gameObject,
-						"Event_OK_Message", "OnOkButtonPressed",
-						"Set_Label", local_key
-					));
-				});
-				if (_room != null)
-				{
-					_room.RequestClose();
-				}
+				Perform.OnMainThread(() => PopupManager.AlertWindow(PopupManager.Hash("Controller_Name", "Prefabs/AlertWindowController",
+					"Event_OK_Target", this.gameObject, "Event_OK_Message", "OnOkButtonPressed", "Set_Label", "BAT_POPUP_DEF_EXIT_ROOM")));
+				if (_room != null) _room.RequestClose();
 			}
 		}
 		else if (e.MySession.SessionState == SessionStateType.READY_COMPLETE && e.OtherSession.SessionState == SessionStateType.READY_COMPLETE)
